@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// Signed values, so the sign gives the play direction and 0 means toggle.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+	
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay = 1,
+	}
+
+	/// <summary>
+	/// Mirrors Direction: -1 disables after reverse, 1 after forward, 0 never.
+	/// </summary>
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+	/// <summary>
+	/// Explicit numbers 0 to 13; keep them fixed if they are stored in serialized components.
+	/// </summary>
+	public enum Trigger
+	{
+		OnClick = 0,
+
+		OnHover = 1,
+
+		OnPress = 2,
+
+		OnHoverTrue = 3,
+
+		OnHoverFalse = 4,
+
+		OnPressTrue = 5,
+
+		OnPressFalse = 6,
+
+		OnActivate = 7,
+
+		OnActivateTrue = 8,
+
+		OnActivateFalse = 9,
+
+		OnDoubleClick = 10,
+
+		OnSelect = 11,
+
+		OnSelectTrue = 12,
+
+		OnSelectFalse = 13,
+	}
+}

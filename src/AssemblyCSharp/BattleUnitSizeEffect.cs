@@ -1,0 +1,12 @@
+using COTK.Models;
+using utils;
+
+namespace AssemblyCSharp
+{
+	public class BattleUnitSizeEffect 
+	{
+		public BattleUnitSizeEffect ()
+		{
+		}
+	}
+}

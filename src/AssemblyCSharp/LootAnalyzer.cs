@@ -1,0 +1,12 @@
+namespace AssemblyCSharp
+{
+    /// <summary>
+    /// Holds no state or behaviour.
+    /// </summary>
+    public class LootAnalyzer
+    {
+        public LootAnalyzer()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component used in tests.
+/// </summary>
+public class BGTest : UIComponent {
+    
+
+
+}

@@ -1,0 +1,7 @@
+namespace COTK.Controllers
+{
+    public class BulletConstants
+    {
+        public const string BULLET_PREFAB = "prefabs/bullet";
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using Holoville.HOTween;
+using utils;
+using OBRONEX.BattleModel;
+using model;
+using efx;
+
+namespace COTK.Controllers
+{
+    public class CheckBattleEnd : IBehavior
+    {
+
+        public void act()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace COTK.Controllers{
+/// <summary>
+/// Starts login for an account backend.
+/// </summary>
+public interface IAccount{
+	void login();
+}
+}

@@ -1,0 +1,22 @@
+using OBRONEX.IntroSystem;
+using CYMEZO.UIData;
+using CYMEZO.UIData.Farm;
+
+namespace COTK.Controllers.IntroImpl
+{
+    public class ReturnToMainUIAction : IAction
+    {
+        public ReturnToMainUIAction()
+        {
+            
+        }
+
+        public void act()
+        {
+            // Closes open windows to return to the main UI before finishing.
+            MainUIManager.getInstence().popWindows(string.Empty, null, true);
+            model.GameManager.getInstance().introductionManager.OnActionFinished(this);
+
+        }
+    }
+}

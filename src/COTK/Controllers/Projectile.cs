@@ -1,0 +1,9 @@
+using UnityEngine;
+using model;
+
+namespace COTK.Controllers
+{
+    class Projectile
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using COTK.Models;
+using model;
+using System;
+using model.skill;
+using COTK.Controllers.LineBattle;
+using COTK.Controllers;
+
+using COTK.Controllers.Factory.GameController;
+using COTK.Controllers.IDGenerator;
+using COTK.Models.Enumerations;
+
+using model.gameController;
+using CYMEZO.Resources;
+using COTK;
+using COTK.Controllers.Notifier;
+namespace COTK.Factory
+{
+	/// <summary>
+	/// Builds a battle unit; createOver gets the model once creation finishes.
+	/// </summary>
+	public interface LineBattleUnitFactory
+	{
+		/// <summary>
+		/// teamMember defaults to null, so implementations must handle a call without team data.
+		/// </summary>
+		IBattleUnit createBattleUnit(UnitData data, Action<HeroUnitModel> createOver, ISkillFactory skillFactory, UnitData[] teamMember = null);
+	}
+}

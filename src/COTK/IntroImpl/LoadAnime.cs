@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using OBRONEX.IntroSystem;
+using UnityEngine;
+using OBRONEX.Framework.GUI;
+using CYMEZO.Game;
+using CYMEZO.UIData;
+using CYMEZO.Drawing;
+using CYMEZO.Assets;
+using OBRONEX.Framework.Assets;
+using model.inner.elite;
+
+namespace COTK.IntroImpl
+{
+    public class LoadAnime : IAction
+    {
+        private List<string[]> animeList;
+        private IntroductionManager introMgr;
+        public LoadAnime(List<string[]> animeList, IntroductionManager introMgr, int timeLen = 0)
+        {
+            this.animeList = animeList;
+            this.introMgr = introMgr;
+
+        }
+
+        public void act()
+        {
+            // The action finishes only when the animation callback runs.
+            UIGuideManager.INSTANCE.PlayAnime(animeList
+                , () =>
+                    {
+                        introMgr.OnActionFinished(this);
+                    });
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace COTK.Utils.Unlocker
+{
+	/// <summary>
+	/// Holds no data.
+	/// </summary>
+	public class UnlockData
+	{
+		public UnlockData ()
+		{
+		}
+	}
+}

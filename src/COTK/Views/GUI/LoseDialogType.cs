@@ -1,0 +1,16 @@
+using COTK.Controllers.AudioOrVideo;
+using COTK.Controllers.Notifier;
+using COTK.Language;
+using CYMEZO.Views.GUI;
+
+namespace COTK.Views.GUI
+{
+    /// <summary>
+    /// Chooses a one-button or a two-button lose dialog.
+    /// </summary>
+    public enum LoseDialogType
+    {
+        SINGLE_CONFIRM,
+        CONFIRM_CANCEL
+    }
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+namespace DrasaNia.Framework
+{
+	public static class SourceHelper
+	{
+		public static bool ValidateSource<T>(this T source) where T : ISource, new()
+		{
+			if (source == null)
+			{
+				return false;
+			}
+			// Before InitializeSourceTable the current version is 0.
+			if (source.SourceVersion != SourceCache<T>.GetCurrentVersion())
+			{
+				return false;
+			}
+
+			return true;
+		}
+
+        public static object ToJSON<T>(this List<T> dataList) where T : IJSON
+        {
+            List<object> result = new List<object>();
+            foreach (T data in dataList)
+            {
+                // The result is a List<object> typed as object, one entry per item.
+                result.Add(data.ToJSON());
+            }
+            return result;
+        }
+	}
+}

@@ -1,0 +1,13 @@
+namespace OBRONEX.BattleModel
+{
+	/// <summary>
+	/// DIRECT and CURE sit next to the physical and magic damage kinds.
+	/// </summary>
+	public enum DamageType
+	{
+		PHYSICAL,
+		MAGIC,
+		DIRECT,
+		CURE
+	}
+}

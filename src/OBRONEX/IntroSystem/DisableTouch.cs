@@ -1,0 +1,7 @@
+namespace OBRONEX.IntroSystem
+{
+	/// <summary>
+	/// Hook invoked to block touch input.
+	/// </summary>
+	public delegate void DisableTouch();
+}

@@ -1,0 +1,7 @@
+namespace OBRONEX.IntroSystem
+{
+	/// <summary>
+	/// Counterpart to DisableTouch for restoring touch input.
+	/// </summary>
+	public delegate void EnableTouch();
+}

@@ -1,0 +1,7 @@
+namespace OBRONEX.IntroSystem
+{
+	/// <summary>
+	/// Signals completion with no data.
+	/// </summary>
+	public delegate void OnFinished();
+}

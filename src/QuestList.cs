@@ -1,0 +1,9 @@
+using UnityEngine;
+using CYMEZO.Proto;
+
+/// <summary>
+/// Owner type handed to QuestComponent.setQuestList; it has no members of its own.
+/// </summary>
+public class QuestList : UIComponent
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using ui;
+using model;
+using COTK.Controllers.switchBehavior;
+using COTK;
+using commands.utils;
+using DrasaNia.Framework;
+using CYMEZO.Game;
+
+/// <summary>
+/// Adds nothing to NUIManager; it exists only as its own component type.
+/// </summary>
+public class TestBattleMenuManager : NUIManager
+{
+}

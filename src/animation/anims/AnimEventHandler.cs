@@ -1,0 +1,5 @@
+namespace animation.anims
+{
+	//动画事件回调
+	public delegate void AnimEventHandler();
+}

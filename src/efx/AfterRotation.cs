@@ -1,0 +1,7 @@
+namespace efx
+{
+	/// <summary>
+	/// After rotation.
+	/// </summary>
+	public delegate void AfterRotation();
+}

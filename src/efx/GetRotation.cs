@@ -1,0 +1,7 @@
+namespace efx
+{
+	/// <summary>
+	/// Get rotation.
+	/// </summary>
+	public delegate float GetRotation(int turn);
+}

@@ -1,0 +1,7 @@
+namespace efx
+{
+	/// <summary>
+	/// Get scale.
+	/// </summary>
+	public delegate float GetScale(int turn);
+}

@@ -1,0 +1,7 @@
+namespace efx
+{
+	/// <summary>
+	/// On splashed over.
+	/// </summary>
+	public delegate void OnSplashedOver();
+}

@@ -1,0 +1,7 @@
+namespace view.ui
+{
+    /// <summary>
+    /// Parameterless arena callback.
+    /// </summary>
+    public delegate void onArenaCallback();
+}
