@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CYMEZO.Debugger;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using COTK.Plugin;

@@ -3,7 +3,6 @@ using OBRONEX.BundleManager;
 using COTK.Factory;
 using model;
 using model.fury;
-using COTK.Prefabs;
 using COTK.Models;
 using COTK.IntroImpl;
 using COTK.Helpers;

@@ -1,8 +1,6 @@
 using UnityEngine;
-using COK.Data;
 using System;
 using CYMEZO.Game;
-using DrasaNia.Core;
 using DrasaNia.Framework;
 using model.hero;
 using model;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using model;
 using System.Collections.Generic;
-using ResCfg;
 using utils;
 
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using COTK.Models;
 using System;
 using COTK.Game;
-using COTK.Sounds;
 using COTK.Scene;
 using COTK.Managers;
 

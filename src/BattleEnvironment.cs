@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using model;
-using model.modelConfig;
 using model.skill;
 using efx;
 using System.Linq;
-using COTK.Debug;
 using COTK.Controllers;
 
 public delegate void OnBattleEvent(GameEvent evt);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using OBRONEX.BundleManager;
 using System.Xml.Serialization;
-using model.story;
 using COTK.Controllers;
 using COTK.Helpers;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DrasaNia.Framework;
 using CYMEZO.Game;
-using CYMEZO.Sharp.Protocol;
 
 using COTK;
 using COTK.Game;
@@ -157,7 +156,7 @@ public class ClientModule : MonoBehaviour
     /// </summary>
     private void backToHome(object[] args)
     {
-        Plugin.SDK.Logout();
+        COTK.Plugin.SDK.Logout();
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using model;
-using utils.SceneCreator;
 using utils;
 
 public class CreateListener : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using model;
-using CYMEZO.LocalServer;
 using CYMEZO.Game;
 
 public class DebugTools : MonoBehaviour

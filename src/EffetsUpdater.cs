@@ -2,7 +2,6 @@ using UnityEngine;
 using efx;
 using model.skill;
 using model;
-using OBRONEX.Effect;
 
 /// <summary>
 /// Advances the effect and skill managers once per frame.

@@ -3,7 +3,7 @@ using System;
 using System.Xml.Serialization;
 using UnityEngine;
 using DrasaNia;
-using DrasaNia.UI;
+using DrasaNia.Framework;
 using CYMEZO.Game;
 using CYMEZO;
 using CYMEZO.UIData;
@@ -43,7 +43,7 @@ public class EquipItemGaleryListManager : NUIManager
             listEquipBtn = new List<GameObject>();
 
             List<Item> tmpList = new List<Item>();
-            List<ItemSource> allEquipItemSourceList = SourceCache<ItemSource>.GetSourceList().FindAll(it =>
+            List<ItemSource> allEquipItemSourceList = new List<ItemSource>(SourceCache<ItemSource>.GetSourceList()).FindAll(it =>
             {
                 // Strict less-than keeps only items whose required level is at most nine above the
                 // player's. At player level 30 an item needing level 39 is listed, but one needing

@@ -8,18 +8,10 @@ using DrasaNia.Framework;
 using COTK;
 using COTK.Utils;
 using utils;
-using cambrian_game.utils;
 using CYMEZO.Game;
-using LMEngine.Command;
-using LMEngine.Command.UI;
 using model;
-using system;
-using domain;
-using LMEngine.Net;
-using COTK.Localization;
 using COTK.Controllers;
 using CYMEZO.UIData;
-using CYMEZO.Game.Equip;
 using model.hero;
 
 public class EquipItemListManager : NUIManager {

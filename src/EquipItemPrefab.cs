@@ -7,6 +7,22 @@ using CYMEZO.Utils;
 public class EquipItemPrefab : UIComponent
 {
 	/// <summary>
+	/// Pools of atlasPrefab, by index: the equipment icon is pool 0.
+	/// </summary>
+	public enum Idx
+	{
+		EquipIcon = 0
+	}
+
+	/// <summary>
+	/// Depths an icon is shown at (setEquipItem); a single icon in a pop-up sits at 10.
+	/// </summary>
+	public enum MergeType
+	{
+		Icon = 10
+	}
+
+	/// <summary>
 	/// Pool of icon objects with one slot per prefab; every index argument below must be below
 	/// atlasPrefab.Length.
 	/// </summary>

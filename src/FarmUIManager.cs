@@ -4,16 +4,10 @@ using System;
 using System.Text.RegularExpressions;
 using COTK;
 using System.Linq;
-using CYMEZO.RUISystem;
 using utils;
-using DragonBones;
 using ui;
-using data;
 using model;
 using model.hero;
-using model.item;
-using model.equip;
-using DragonBonesHelper;
 using COTK.Controllers;
 using CYMEZO.UIData;
 using DrasaNia.Framework;
@@ -1182,7 +1176,7 @@ public class FarmUIManager : NUIManager
         OnBuyGemClick(null);
     }
 
-    public bool checkHaveEnoughHeroRoom(int needRoom,GameObject windowBG)
+    public bool checkHaveEnoughHeroRoom(int needRoom = 0,GameObject windowBG = null)
     {
         // Fails when one more hero would exceed the slot count.
         if (LocalCache.Gamer.HeroList.Count+1 > LocalCache.Gamer.MaxHeroSlotNumber)
@@ -1257,7 +1251,7 @@ public class FarmUIManager : NUIManager
         if (coupon.Data.IsConsumable)
         {
             //careful this callback
-            WaitingManager.getInstence().StartConnecting();
+            WaitingManager.getInstance().StartConnecting();
             DataSender.UseItem(coupon, 1, string.Empty);
         }
         else

@@ -8,8 +8,6 @@ using COTK.Game;
 using model;
 using efx;
 using model.skill;
-using COTK.Skill;
-using COTK.Models.BattleActions;
 using COTK.Controllers;
 
 public class FlagManager : MonoBehaviour {

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using CYMEZO;
-using CYMEZO.Audio;
 using CYMEZO.Game;
 using COTK.Views;
 using CYMEZO.UIData;
 using COTK.Controllers;
 using DrasaNia.Framework;
 using COTK.IntroImpl;
-using CYMEZO.Analytics;
 public class GachaUIManager : NUIManager
 {
     protected const string UI_PREFAB = "uiGachaPanel";

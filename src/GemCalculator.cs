@@ -1,6 +1,5 @@
 using model;
 using System;
-using OBRONEX.DataCache;
 using CYMEZO.Game;
 using utils;
 

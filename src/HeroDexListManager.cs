@@ -2,16 +2,13 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using DrasaNia.Factory;
 using CYMEZO.Game;
-using CYMEZO.Cache;
 using CYMEZO.UIData;
 using model;
 using model.hero;
-using model.user;
-using model.ObserverNotify;
 using COTK;
 using ui;
+using utils;
 
 /// <summary>
 /// Numbered hero catalogue: lists every hero source with a positive DexIndex and opens hero info on

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using CYMEZO.Item;
 using model;
 using model.hero;
 using CYMEZO.Game;

@@ -7,9 +7,7 @@ using model.hero;
 
 using ui;
 using CYMEZO.Game;
-using Data;
 using CYMEZO.UIData;
-using GA;
 
 /// <summary>
 /// Picker for one formation slot, addressed by line (wayType) and column (idx). Picking a hero

@@ -5,6 +5,7 @@ using ui;
 using COTK;
 using model;
 using model.hero;
+using CYMEZO.Game;
 
 /// <summary>
 /// Picks fusion materials: up to maxNumber heroes of one star level, with the hero being merged

@@ -5,12 +5,6 @@ using utils;
 using CYMEZO.Game;
 using DrasaNia.Framework;
 
-/// <summary>
-/// This is the callback for card taps and presses. It receives the card's current container, which
-/// can be null.
-/// </summary>
-public delegate void OnEvent(HeroContainer container);
-
 public class HeroHeadComponent : UIComponent {
 	
 	private HeroContainer heroContainer;

@@ -7,6 +7,14 @@ using UnityEngine;
 /// </summary>
 public class HeroHeadPrefab : UIComponent {
 	
+	/// <summary>
+	/// Pools of atlasPrefab, by index: the hero portrait is pool 0.
+	/// </summary>
+	public enum Idx
+	{
+		Icon = 0
+	}
+	
 	public GameObject[] atlasPrefab;
 	
 	private GameObject[] cacheRoot;

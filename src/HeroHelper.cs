@@ -3,17 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using model;
-using model.log;
 using model.hero;
-using Common.Log;
-using cs.packet;
 using DrasaNia.Framework;
 using CYMEZO.Game;
-using CYMEZO.Game.Assets;
 using utils;
-using design;
 using ui;
-using COTK.UI;
 using COTK.Controllers.Helpers;
 
 
@@ -280,6 +274,13 @@ public static class HeroHelper {
         return sources.FirstOrDefault(
             delegate(HeroSource h) { return h.MobID == mobID; }
         ) ?? new HeroSource();
+    }
+
+    /// <summary>
+    /// A new list with the entries of list that match; list itself is left as it is.
+    /// </summary>
+    public static List<T> FindAll<T>(List<T> list, Predicate<T> match) {
+        return list.FindAll(match);
     }
 
     public static HeroSource GetHeroByHeroID(int heroID) {

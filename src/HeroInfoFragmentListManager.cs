@@ -6,12 +6,8 @@ using model;
 using ui;
 using model.hero;
 using COTK.Models;
-using locale;
-using COTK.Campaign;
-using COTK.Formation;
 using COTK.Utils;
 using utils;
-using tutorial.condition;
 using OBRONEX.IntroSystem;
 using CYMEZO.Game;
 

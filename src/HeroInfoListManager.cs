@@ -6,20 +6,12 @@ using model.hero;
 using utils;
 using COTK.Models;
 using COTK;
-using COTK.Prefabs.MenuControl;
 using COTK.Utils;
-using COTK.Prefabs;
-using COTK.Common;
 using System.Linq;
 using COTK.Controllers;
 using CYMEZO.UIData;
-using COTK.UIControls;
 using OBRONEX.IntroSystem;
 using CYMEZO.Game;
-using CYMEZO.Wrapper.BillingHelper;
-using COTK.UIControls.ViewPlayer;
-using COTK.Agents;
-using COTK.UIControls.ViewPlayer.ViewData;
 using DrasaNia.Framework;
 
 public class HeroInfoListManager : HeroListManager

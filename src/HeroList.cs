@@ -1,11 +1,6 @@
 using UnityEngine;
 using model;
 using model.hero;
-using model.user;
-using model.guild;
-using model.store;
-using model.item;
-using model.property;
 using utils;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using COTK.Utils;
 using model;
-using model.character;
 using model.hero;
 using ui;
 using UnityEngine;

@@ -2,15 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CYMEZO.Data.ConfigModel;
 using UnityEngine.UI;
 using view.ui;
 using model;
 using CYMEZO.Game;
-using CYMEZO.Dialog;
 using CYMEZO.UIData;
 using model.hero;
-using CYMEZO.Config;
 using COTK;
 using COTK.Controllers;
 

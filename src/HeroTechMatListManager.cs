@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CYMEZO.Data.ConfigModel;
 using UnityEngine.UI;
 using view.ui;
 using model;
 using CYMEZO.Game;
-using CYMEZO.Dialog;
 using model.hero;
 using CYMEZO.UIData;
 using COTK;

@@ -6,7 +6,6 @@ using System;
 /// Generic UI callback; callers shown here pass null.
 /// </summary>
 public delegate void OnEvent(System.Object obj);
-public delegate void OnBattleEvent(model.GameEvent battleEvent);
 /// <summary>
 /// Lifecycle calls shared by UI managers, each with an optional argument.
 /// </summary>

@@ -6,10 +6,8 @@ using CYMEZO.Game;
 using CYMEZO.Client;
 using DrasaNia.Framework;
 using chameleon;
-using pomelo.area;
 using COTK;
 using COTK.Game;
-using COTK.Assets;
 using COTK.Models;
 using COTK.Controllers;
 

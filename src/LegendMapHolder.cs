@@ -8,8 +8,6 @@ using CYMEZO.Game;
 using COTK;
 using model;
 using COTK.Controllers;
-using COTK.Observer;
-using COTK.Network;
 
 public class LegendMapHolder : MonoBehaviour 
 {

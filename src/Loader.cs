@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using utils;
-using utils.SceneCreator;
 
 
 /// <summary>

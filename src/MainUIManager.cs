@@ -57,7 +57,7 @@ public class MainUIManager
 	}
 
 
-	public NUIManager pushWindows(string uiname,object arg)
+	public NUIManager pushWindows(string uiname,object arg = null)
 	{
 		if (parent == null) {
 			parent=GameObject.Find(ANCHOR);
@@ -108,7 +108,7 @@ public class MainUIManager
 	/// Pops and destroys every menu down to and including uiname. If uiname is not on the stack,
 	/// the whole stack is emptied.
 	/// </summary>
-	public void popWindows(string uiname,object arg,bool isReopen=true)
+	public void popWindows(string uiname,object arg = null,bool isReopen=true)
 	{
 		while (menuList.Count > 0) {
 			MenuInfo mi = menuList.Pop();
@@ -137,7 +137,7 @@ public class MainUIManager
 
 
 	
-	public PopManager createPopWindows(string uiname,object arg,bool isInQueue=false,bool ignoreSame=false)
+	public PopManager createPopWindows(string uiname,object arg = null,bool isInQueue=false,bool ignoreSame=false)
 	{
 		if (parent == null) {
 			parent=GameObject.Find(ANCHOR);

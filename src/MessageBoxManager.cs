@@ -14,7 +14,6 @@ public class MessageBoxManager : MonoBehaviour {
 	// Manager单例
 	private static MessageBoxManager instance = null;
 
-	public delegate void	msgBoxDelegate( object[] args );	// 回调声明（用这个声明要传的回调函数）
 
 	protected const string	PREFAB_NAME = "UIGeneralMsgBox";	// prefab名称
 	protected const string	ANCHOR = "Anchor center";			// 父物体名称
@@ -95,11 +94,11 @@ protected	string				message			= string.Empty;		// 对话窗口显示文字
 	public void Choose( string title, 
 		                string message,
 		                string yestext, 
-		                string notext, 
-		                msgBoxDelegate confirmCB,
-		                msgBoxDelegate cancelCB,
-		                object[] args,
-		                int type,
+		                string notext = "", 
+		                msgBoxDelegate confirmCB = null,
+		                msgBoxDelegate cancelCB = null,
+		                object[] args = null,
+		                int type = 0,
 						msgBoxDelegate confirmCB2 = null,
 		                msgBoxDelegate cancelCB2 = null )
 	{

@@ -103,7 +103,7 @@ public class NMainSceneIniter : MonoBehaviour
             // points needs at least as many entries as shown heroes.
             foreach (int p in formationSource.SlotList)
             {
-                int[] realpos = COTK.utils.FormationHelper.GetFormationPos(p);
+                int[] realpos = COTK.Utils.FormationHelper.GetFormationPos(p);
                 var pHero = HeroHelper.FormationGetHero(LocalCache.Gamer, realpos[0], realpos[1],
                                                         LocalCache.Gamer.CurrentFormationID);
 

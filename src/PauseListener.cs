@@ -1,7 +1,6 @@
 using UnityEngine;
 using model;
 using COTK;
-using COTK.general;
 
 public class PauseListener : MonoBehaviour {
 	void OnApplicationQuit(){

@@ -4,10 +4,7 @@ using ui;
 using model;
 using CYMEZO.UIData;
 using CYMEZO.Game;
-using UTGameTools;
-using com.u3d.bases;
 using DrasaNia.Framework;
-using UTFramework.Net;
 using COTK.Controllers;
 using COTK;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using setting;
 using utils;
 using ui;
 

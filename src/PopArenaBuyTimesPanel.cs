@@ -2,7 +2,6 @@ using UnityEngine;
 using ui;
 using COTK;
 using System.Collections.Generic;
-using UTGameTools;
 using CYMEZO.Game;
 
 public class PopArenaBuyTimesPanel : PopManager

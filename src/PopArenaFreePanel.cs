@@ -5,7 +5,6 @@ using CYMEZO.Game;
 using ui;
 using COTK.Utils;
 using view.ui;
-using unit;
 using model.hero;
 
 /**

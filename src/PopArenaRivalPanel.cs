@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using event_system.enums;
-using event_system.vo;
-using event_system.handler;
-using command;
 using utils;
 using model;
-using model.rank;
 using model.hero;
 using CYMEZO.Game;
 

@@ -1,12 +1,7 @@
 using System;
-using event_system.vo;
 using utils;
 using model;
 using UnityEngine;
-using command;
-using event_system.enums;
-using event_system.handler;
-using control.rank;
 
     /// <summary>
     /// Rule text passed to PopArenaRulePanel.open(). A literal backslash-n in desc becomes a real

@@ -3,10 +3,8 @@ using CYMEZO.Game;
 using UnityEngine;
 using COTK;
 using model;
-using model.item;
 using model.level;
 using model.hero;
-using DrasaNia.Net;
 using CYMEZO.UIData;
 using DrasaNia.Framework;
 using System.Collections.Generic;
@@ -14,7 +12,6 @@ using CYMEZO.Scene;
 using CYMEZO.Controllers;
 using COTK.Controllers;
 using COTK.Controllers.Helpers;
-using DBSchema;
 using COTK.Utils;
 using COTK.IntroImpl;
 public class PopBattleChapterListManager : PopManager {
@@ -76,7 +73,7 @@ public class PopBattleChapterListManager : PopManager {
 		Destroy (this.gameObject);
 	}
 
-	public override void hide(object arg){
+	public override void hide(object arg = null){
 		if(rushResultPanel!=null)
 			rushResultPanel.close(null);
 		
@@ -91,7 +88,7 @@ public class PopBattleChapterListManager : PopManager {
         }
 	}
 
-	public override void reopen(object arg){
+	public override void reopen(object arg = null){
 		if (window != null) {
 			window.transform.localPosition = Vector3.zero;
 		}
@@ -315,7 +312,7 @@ public class PopBattleChapterListManager : PopManager {
                     totalTimes = list.Count * 3;
 				}
 
-                RewardSource source = CampaignHelper.GetCampaignChapterReward(campaignList,campaignList[0].Data);
+                RewardSource source = CYMEZO.Game.CampaignHelper.GetCampaignChapterReward(campaignList,campaignList[0].Data);
 
                 if (source != null)
                 {
@@ -560,7 +557,7 @@ public class PopBattleChapterListManager : PopManager {
 			
 			// This overload receives only the stage data, while refreshList and getStarRewardID
 			// also pass the whole list.
-			RewardSource source = CampaignHelper.GetCampaignChapterReward(campaignList[0].Data);
+			RewardSource source = CYMEZO.Game.CampaignHelper.GetCampaignChapterReward(campaignList[0].Data);
 			
 			Reward reward = null;
 			if(source != null)
@@ -592,7 +589,7 @@ public class PopBattleChapterListManager : PopManager {
 		if(campaignList!=null&&campaignList.Count>0)
 		{
 			CampaignHistory history = campaignList[0];
-			RewardSource source = CampaignHelper.GetCampaignChapterReward(campaignList,history.Data);
+			RewardSource source = CYMEZO.Game.CampaignHelper.GetCampaignChapterReward(campaignList,history.Data);
 			if(source != null)
 			{
 				rewardID = source.RewardID;

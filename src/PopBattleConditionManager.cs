@@ -82,7 +82,7 @@ public class PopBattleConditionManager : PopManager
     /// Reopening rebuilds the formation view because the player may have changed heroes in the
     /// formation screen while this window was hidden.
     /// </summary>
-    public override void reopen(object arg)
+    public override void reopen(object arg = null)
     {
         UIDataManager.getInstance().getMainMenu().setOtherBarVisiable(false);
         UIDataManager.getInstance().getMainMenu().setHeadBarVisiable(false);
@@ -95,7 +95,7 @@ public class PopBattleConditionManager : PopManager
         InitFormation();
     }
 
-    public override void hide(object arg)
+    public override void hide(object arg = null)
     {
         if (menu != null)
         {
@@ -184,7 +184,7 @@ public class PopBattleConditionManager : PopManager
         List<CampaignRule> failList = new List<CampaignRule>();
         if (rules != null)
         {
-            okList = CampaignHelper.Filter(rules, compareList, out failList);
+            okList = CYMEZO.Game.CampaignHelper.Filter(rules, compareList, out failList);
         }
         // With rules left null this branch is skipped, so a challenge never starts before
         // SetLegendInfo or SetCondition has supplied rules.
@@ -225,7 +225,7 @@ public class PopBattleConditionManager : PopManager
         // The window is hidden, not destroyed, so OnUIBack or OnFormationSetted can reopen it with
         // the same state.
         hide(null);
-        MainUIManager.getInstence().pushWindows("prefabs/menuControl/formationMenuControl", (OnEvent)this.OnFormationSetted, null, false, 1, (OnEvent)this.OnUIBack);
+        MainUIManager.getInstence().pushWindows("prefabs/menuControl/formationMenuControl", new object[] { (OnEvent)this.OnFormationSetted, null, false, 1, (OnEvent)this.OnUIBack });
     }
 
     private void OnUIBack(object arg)
@@ -285,7 +285,7 @@ public class PopBattleConditionManager : PopManager
             List<Hero> okList = new List<Hero>(compareList);
             if(rules != null)
             {
-                okList = CampaignHelper.Filter(rules, compareList, out failList);
+                okList = CYMEZO.Game.CampaignHelper.Filter(rules, compareList, out failList);
             }
             foreach (var item in formationHeroList)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using com.u.ngui;
 using UnityEngine;
 using OBRONEX.IntroSystem;
 using utils;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System;
-using DrasaNia.UI;
 using System.Collections.Generic;
 using DrasaNia.Framework;
 using CYMEZO.Game;
-using COTK.Configs.Tables;
 using COTK.Controllers.Helpers;
 
 /// <summary>
@@ -82,7 +80,7 @@ public class PopEquipMergeMenu : ui.UIWithDynamicComponent
 
     public override void onCloseComplete()
     {
-        ui.UIPopManager.getInstence().popWindows(root);
+        ui.UIPopManager.getInstence().popWindows(this.root);
 
         // Children are destroyed and then detached, because Destroy is deferred to the end of the
         // frame. Detaching empties the grids straight away, before the next open fills them.

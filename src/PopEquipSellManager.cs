@@ -6,7 +6,6 @@ using CYMEZO.Game;
 using model;
 using model.hero;
 using DrasaNia.Framework;
-using DrasaNia.Framework.Exception;
 
 /// <summary>
 /// Pop-up for a single inventory item: sell a count, use a count, view details and wearers, or

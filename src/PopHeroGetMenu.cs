@@ -2,15 +2,10 @@ using UnityEngine;
 using ui;
 using CYMEZO.Game;
 using System.Collections.Generic;
-using BELDENEX.Game.Logic.Model;
 using System;
 using CYMEZO.Utils;
 using model;
-using CYMEZO.IO;
-using CYMEZO.Game.Logic;
 using utils;
-using model.gamer;
-using CYMEZO.Game.Logic.Model.Items;
 using model.hero;
 
 /// <summary>

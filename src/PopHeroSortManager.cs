@@ -6,7 +6,6 @@ using model;
 using ui;
 using view.ui;
 using model.hero;
-using model.squad;
 
 /// <summary>
 /// Opens the hero sort pop-up with a filter list and a starting tab, then passes the picked sort to

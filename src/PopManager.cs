@@ -11,7 +11,7 @@ public class PopManager : MonoBehaviour , IUIManager
 
     public string uiname;
 
-    public virtual void close(object arg)
+    public virtual void close(object arg = null)
     {
         // A pop-up whose uiname is null cannot close itself through MainUIManager.
         if (uiname != null)
@@ -23,7 +23,7 @@ public class PopManager : MonoBehaviour , IUIManager
         Debug.LogWarning("open do nothing");
     }
 
-    public virtual void reopen(object arg)
+    public virtual void reopen(object arg = null)
     {
         Debug.LogWarning("reopen do nothing");
     }
@@ -33,7 +33,7 @@ public class PopManager : MonoBehaviour , IUIManager
         Debug.LogWarning("destory do nothing");
     }
 	
-	public virtual void hide(object arg)
+	public virtual void hide(object arg = null)
     {
         Debug.LogWarning("hide do nothing");
     }

@@ -8,8 +8,6 @@ using model;
 using utils;
 
 using CYMEZO.UIData;
-using CYMEZO.UIData.generation;
-using CYMEZO.UIData.behavior;
 using CYMEZO.Game;
 using model.hero;
 

@@ -6,17 +6,11 @@ using model;
 using COTK;
 using COTK.Controllers;
 using COTK.Game;
-using CYMEZO.Framework;
 using CYMEZO.Game;
 using DrasaNia.Framework;
-using CYMEZO.UI;
 using CYMEZO.UIData;
 using ui;
 using utils;
-using CYMEZO.UITween.Action;
-using CYMEZO.UITween;
-using CYMEZO.Net.WWResource;
-using CYMEZO.Debugger;
 
 /// <summary>
 /// 说明：充值界面

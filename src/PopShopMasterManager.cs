@@ -5,10 +5,7 @@ using COTK;
 using model;
 using COTK.Controllers;
 using COTK.Game;
-using DrasaNia.Localize;
-using CYMEZO.Framework;
 using CYMEZO.Game;
-using CYMEZO.UI;
 using ui;
 
 /// <summary>

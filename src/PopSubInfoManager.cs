@@ -3,7 +3,6 @@ using ui;
 using model.hero;
 using System.Collections.Generic;
 using utils;
-using cambrian.sound;
 using UnityEngine.SocialPlatforms;
 using CYMEZO.Game;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using utils;
-using cambrian.sound;
 using CYMEZO.Game;
 using CYMEZO.UIData;
 using DrasaNia.Framework;
@@ -158,7 +157,7 @@ public class PopTowerBriefManager : PopManager {
         List<CampaignRule> triggeredRuleList = new List<CampaignRule>();
         int towerID = LocalCache.Gamer.TowerData.TowerID;
         if (rules!=null)  
-            filteredList = CampaignHelper.Filter(rules, _heroList, out triggeredRuleList);
+            filteredList = CYMEZO.Game.CampaignHelper.Filter(rules, _heroList, out triggeredRuleList);
 
         // The challenge goes ahead only when every tower rule is met by the formation and all its
         // heroes are alive. With no rules loaded, the click does nothing.
@@ -223,7 +222,7 @@ public class PopTowerBriefManager : PopManager {
 			List<Hero> filteredList = new List<Hero> (_heroList);
 			List<CampaignRule> triggeredRuleList = null;
 			if(rules!=null)
-				filteredList = CampaignHelper.Filter(rules, _heroList, out triggeredRuleList);
+				filteredList = CYMEZO.Game.CampaignHelper.Filter(rules, _heroList, out triggeredRuleList);
 			// show
 			foreach (FormationHero fmtHero in fmtHeroList) {
 				FormationHero fmtHero1 = fmtHero;
@@ -247,7 +246,7 @@ public class PopTowerBriefManager : PopManager {
 			
 			// rivals
 			// hero level = top5 in hero list
-			List<HeroContainer> top5Heroes = utils.HeroHelper.GetHerosByPower (LocalCache.Gamer).Take(5).ToList();
+			List<HeroContainer> top5Heroes = HeroHelper.GetHerosByPower (LocalCache.Gamer).Take(5).ToList();
 			List<BattleHeroInfo> rivalsheroes = new List<BattleHeroInfo> ();
 			List<int> levels = new List<int>();
 			foreach(HeroContainer container in top5Heroes){

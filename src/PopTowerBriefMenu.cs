@@ -261,7 +261,7 @@ public class PopTowerBriefMenu : UIComponent
             HeroHeadComponent heroHeadComponent = heroObj.GetComponent<HeroHeadComponent>();
             if (formation.Count > i)
             {
-                CYMEZO.Game.HeroSource heroData = CYMEZO.Game.HeroHelper.GetHeroByMobID(formation[i].MobID);
+                CYMEZO.Game.HeroSource heroData = global::HeroHelper.GetHeroByMobID(formation[i].MobID);
                 if (heroData != null)
                 {
                     HeroContainer hero = utils.HeroUtils.convertToHeroContainer(heroData.HeroID);

@@ -1,12 +1,10 @@
 using model.hero;
-using model.objmodel;
 using ui;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using OBRONEX.IntroSystem;
 using CYMEZO.Game;
-using CYMEZO.Proto;
 using utils;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CYMEZO.Proto;
 
 /// <summary>
 /// Owner type handed to QuestComponent.setQuestList; it has no members of its own.

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using model;
 using CYMEZO.Game;
-using modelControl;
-using modelcontrol;
 
 using model;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using model.hero;
-using model.item;
 using utils;
 using model;
 using ui;
-using COTK.TableData;
 
 #pragma warning disable 0618
 /// <summary>

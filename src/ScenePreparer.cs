@@ -3,7 +3,6 @@ using model;
 using Utils;
 using CYMEZO.Game;
 using OBRONEX.BundleManager;
-using OBRONEX.BundleManager.Dynamics;
 
 /// <summary>
 /// Boot scene: logs device info, starts loading data bundles, then leaves for scene 1.

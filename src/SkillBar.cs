@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using UniRx;
 using DrasaNia.Framework;
-using model.skills;
 using model;
 using COTK.Game;
 using COTK.Helpers;
@@ -368,7 +366,7 @@ public class SkillBar : UIComponent
                                             if (heroes[checkIdx].GetRestCDTime() <= 0)
                                             {
                                                 if (heroes[checkIdx].getMainSkill().canAffect() &&
-                                                     SkillHelper.IsTriggerAllPassed(heroes[checkIdx].getMainSkill()))
+                                                     COTK.Helpers.SkillHelper.IsTriggerAllPassed(heroes[checkIdx].getMainSkill()))
                                                 {
                                                     cdReady = true;
                                                 }

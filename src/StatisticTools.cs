@@ -3,7 +3,6 @@ using System;
 using Umeng;
 using COTK.Game;
 using COTK.Plugin;
-using CYMEZO.LocalServer;
 using chameleon;
 
 /// <summary>

@@ -6,8 +6,7 @@ using model;
 using COTK.Controllers;
 using textureUtil;
 using model.hero;
-using commands.utils;
-using COTK.utils;
+using utils;
 using CYMEZO.Game;
 using DrasaNia.Framework;
 

@@ -1,21 +1,10 @@
 using UnityEngine;
 using COTK;
-using COTK.GUI;
-using COTK.Language;
-using CYMEZO.Console;
-using COTK.Controllers.debug;
 using COTK.Controllers;
-using CYMEZO.Files;
 using COTK.Views.GUI;
 using CYMEZO.Game;
-using COTK.Templates;
 using COTK.Game;
-using switchBehavior;
-using CYMEZO.Console.Debug;
 using COTK.Models;
-using COTK.Controllers.ChatMessage;
-using COTK.Controllers.Notifier;
-using CYMEZO.Views.GUI;
 
 
 /// <summary>

@@ -6,7 +6,6 @@ using model;
 using model.hero;
 using utils;
 using OBRONEX.BundleManager;
-using commands.utils;
 using DrasaNia.Framework;
 using CYMEZO.Game;
 using System.Linq;

@@ -3,7 +3,6 @@ using ui;
 using model;
 using COTK.Controllers.switchBehavior;
 using COTK;
-using commands.utils;
 using DrasaNia.Framework;
 using CYMEZO.Game;
 

@@ -3,7 +3,6 @@ using ui;
 using model;
 using OBRONEX.BundleManager;
 using modelFactory;
-using commands.utils;
 using DrasaNia.Framework;
 using CYMEZO.Game;
 

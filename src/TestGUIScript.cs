@@ -1,17 +1,13 @@
 using model;
 using System;
 using UnityEngine;
-using model.message;
 using CYMEZO.Game;
 using DrasaNia.Framework;
 using utils;
-using BattleHelper = CYMEZO.Game.BattleHelper;
 using HeroHelper = CYMEZO.Game.HeroHelper;
 using ItemHelper = CYMEZO.Game.ItemHelper;
-using TowerHelper = CYMEZO.Game.TowerHelper;
 using model.hero;
 using COTK.Utils;
-using model.item;
 using UnityEngine.SocialPlatforms;
 
 /// <summary>

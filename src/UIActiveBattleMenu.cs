@@ -2,7 +2,6 @@ using ui;
 using System.Collections.Generic;
 using UnityEngine;
 using CYMEZO.Game;
-using CYMEZO.Proto;
 
 /// <summary>
 /// Event battle detail view: label setters plus back, battle and close hooks that a controller

@@ -1,12 +1,9 @@
-using model.objmodel;
 using ui;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using OBRONEX.IntroSystem;
 using CYMEZO.Game;
-using CYMEZO.Net.Msg;
-using CYMEZO.Proto;
 using utils;
 
 /// <summary>

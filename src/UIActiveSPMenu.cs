@@ -1,8 +1,6 @@
 using UnityEngine;
-using data;
 using model;
 using ui;
-using NUIGachaEnum;
 
 /// <summary>
 /// Tabbed event window with top-up, sign-in, lucky draw and ranking pages. It only exposes views
@@ -465,7 +463,7 @@ public class UIActiveSPMenu : UIWithDynamicComponent {
     /// Shows or hides one tab button and sets its caption, which is taken from the first object on
     /// the button's reference component. The index must be a valid tab button index.
     /// </summary>
-    public void openMenu(int index,bool isOpen,string name){
+    public void openMenu(int index,bool isOpen,string name = ""){
         tabButton[index].SetActive(isOpen);
         UIRefrence refrence = tabButton[index].GetComponent<UIRefrence>();
         refrence.objs[0].GetComponent<UILabel>().text = name;

@@ -1,5 +1,5 @@
 using COTK.Controllers;
-using COTK.Services;
+using COTK;
 using COTK.Utils;
 using model;
 using System;
@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using CYMEZO.Game;
-using CYMEZO.Storage;
 using CYMEZO.UIData;
 using DrasaNia.Framework;
 using utils;

@@ -1,8 +1,6 @@
 using UnityEngine;
-using data;
 using model;
 using ui;
-using NUIGachaEnum;
 
 /// <summary>
 /// Same event window without the ranking page. Its lists are expected to be wired in the scene.

@@ -3,7 +3,6 @@ using System.Linq;
 using COTK;
 using COTK.Controllers;
 using model;
-using model.Utils;
 using UnityEngine;
 using CYMEZO.Game;
 using DrasaNia.Framework;

@@ -10,7 +10,6 @@ using view.ui;
 using view;
 using CYMEZO.Game;
 using modelFactory;
-using utils.heroFrame;
 using CYMEZO.UIData;
 using COTK;
 using COTK.IntroImpl;
@@ -487,7 +486,7 @@ public class UIActivityGachaManager : NUIManager
             }
             else
             {
-                RewardSource rs = RewardSource.GetSource(rewardID);
+                RewardSource rs = DrasaNia.Framework.SourceCache<RewardSource>.GetSource(rewardID);
                 List<object> args = new List<object>();
                 args.Add(rs.RewardValueList);
                 args.Add(rs.RewardItemRewardList);
@@ -504,7 +503,7 @@ public class UIActivityGachaManager : NUIManager
         WaitingManager.getInstance().StopConnecting();
 
         int id = (int)evt.getArgs()[0];
-        RewardSource rs = RewardSource.GetSource(id);
+        RewardSource rs = DrasaNia.Framework.SourceCache<RewardSource>.GetSource(id);
         List<object> args = new List<object>();
         args.Add(rs.RewardValueList);
         args.Add(rs.RewardItemRewardList);

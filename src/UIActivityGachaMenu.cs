@@ -1,11 +1,6 @@
 using UnityEngine;
-using data;
 using model;
 using ui;
-using NUIGachaEnum;
-using NRewardEnum;
-using DataLocal;
-using NUtils;
 /// <summary>
 /// Lucky draw window showing draw progress, remaining time, draw buttons and a ranking entry.
 /// Presses go to handlers registered by the game logic.

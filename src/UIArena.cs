@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using DrasaNia.Framework;
 using System.Collections.Generic;
-using COTK.Security;
 using COTK.Models;
 using utils;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
-using CYMEZO.Core;
 using System.Collections.Generic;
-using aa.facade;
 
 /// <summary>
 /// Barracks screen. Widgets are found by index into UIRefrence.objs arrays, so the constants below

@@ -4,7 +4,6 @@ using UnityEngine;
 using System;
 
 using COTK.Models;
-using COTK.Managers.Base;
 
 /// <summary>
 /// Final defeat panel: plays the lose music once on open and restores battle music on confirm.

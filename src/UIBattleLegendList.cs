@@ -1,8 +1,6 @@
 using UnityEngine;
-using CYMEZO.Core;
 using CYMEZO.Game;
 using System.Collections.Generic;
-using aa.facade;
 
 /// <summary>
 /// Legend list screen. Item clicks pass the button's argument through; close passes null.

@@ -5,7 +5,6 @@ using CYMEZO.Game;
 using utils;
 
 using COTK.Views.GUI;
-using COTK.Managers.Base;
 
 /// <summary>
 /// Loss confirmation with tips, a rewards list and either one centred button or confirm plus

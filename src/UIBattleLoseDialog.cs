@@ -3,7 +3,6 @@ using System;
 using CYMEZO.Game;
 using utils;
 
-using COTK.Managers.Base;
 
 /// <summary>
 /// Revive prompt after a loss: coupon revive, diamond revive or give up. Each button destroys the

@@ -1,6 +1,4 @@
 using UnityEngine;
-using CYMEZO.Core;
-using aa.facade;
 
 /// <summary>
 /// Page screen with left/right arrows and a row of page dots.

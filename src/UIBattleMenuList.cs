@@ -1,11 +1,9 @@
 using UnityEngine;
-using CYMEZO.Core;
 
 
 
 using CYMEZO.Game;
 using System.Collections.Generic;
-using aa.facade;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using COTK.Managers.Base;
 using model;
 using UnityEngine;
 using System;

@@ -49,7 +49,7 @@ public class UIBuilderMenu : UIComponent
 	/// Items must be added with ids 0,1,2... in order, because updateMenuItem looks the item up by
 	/// list index, not by the button arg.
 	/// </summary>
-	public void addMenuItem(int id,string picName,model.ResourceCost res,string txt)
+	public void addMenuItem(int id,string picName,model.ResourceCost res = null,string txt = null)
 	{
 		UIRefrence refrence = GetComponent<UIRefrence>();
 		GameObject listMenu = refrence.objs[MENU_LISTMENU];

@@ -1,5 +1,4 @@
 using utils;
-using COTK.Managers.Base;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

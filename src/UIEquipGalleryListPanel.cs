@@ -1,6 +1,5 @@
 using UnityEngine;
 using CYMEZO.Game;
-using CYMEZO.View;
 using CYMEZO.Utils;
 using utils;
 

@@ -1,10 +1,6 @@
 using UnityEngine;
 using model;
-using model.property;
-using model.vip;
-using model.user;
 using utils;
-using ui.windows;
 
 /// <summary>
 /// Health bar with a brown trail that drains from the old value down to the new one over several

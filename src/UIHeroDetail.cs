@@ -1,5 +1,4 @@
 using COTK;
-using COTK.Config;
 using COTK.Controllers;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using model.property;
 
 /// <summary>
 /// Hero gallery screen; the controller registers callbacks and this class forwards button clicks to

@@ -1,12 +1,6 @@
 using UnityEngine;
 using COTK.Models;
-using COTK.Localization;
-using COTK.Constants;
-using COTK.DataProxy;
-using game.cmd;
-using model.user;
 using model;
-using cambio;
 
 /// <summary>
 /// Hero detail screen; it fills labels and buttons and passes each click to the callback set by the
@@ -421,7 +415,7 @@ public class UIHeroInfo : UIComponent {
 			}
 	}
 	
-	public void setHeroExp(int exp, int next, bool isMax)
+	public void setHeroExp(int exp, int next, bool isMax = false)
 	{
 		if(isMax)
 		{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using utils;
-using model.property;
 
 /// <summary>
 /// Material chooser screen; forwards confirm, sort and close to registered callbacks with a null

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using utils;
 using model;
-using game;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using utils;
-using game;
 using model;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using utils;
 using model;
-using game;
 using UnityEngine;
 
 /// <summary>

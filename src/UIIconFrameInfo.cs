@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using COTK.ServerData;
-using COTK.TableData;
-using COTK.Mail;
-using AssetBundleManager;
 using model.hero;
 using CYMEZO.Game;
 using utils;
 using GameEvent = model.GameEvent;
 using EventConstants = model.EventConstants;
 using GameManager = model.GameManager;
-using ServiceManager = model.ServiceManager;
 using DrasaNia.Framework;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using COTK.Models;
-using COTK.Managers.Base;
 
 /// <summary>
 /// Arena loss panel showing arena points and rank.

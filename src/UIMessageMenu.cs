@@ -58,7 +58,7 @@ public class UIMessageMenu : UIComponent {
                        return u.IsDirect; }).Count;			
 		// Any unread mail or any direct reward triggers the new-reward-mail intro step.
 		if(unreadMails.Count+countDIRECTQuest>0){
-			model.GameManager.getInstance().introductionManager.UpdateIntro(IntroImpl.IntroductionConstants.ON_NEWRWARDMAIL);
+			model.GameManager.getInstance().introductionManager.UpdateIntro(COTK.IntroImpl.IntroductionConstants.ON_NEWRWARDMAIL);
         }
 	}
     

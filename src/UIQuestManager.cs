@@ -9,7 +9,6 @@ using COTK.Controllers;
 using COTK.Utils;
 using CYMEZO.Game;
 using CYMEZO.UIData;
-using DrasaNia.Common;
 using DrasaNia.Framework;
 using utils;
 	

@@ -1,7 +1,5 @@
 using UnityEngine;
 using model;
-using model.property;
-using model.ladder;
 using utils;
 
 /// <summary>

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DrasaNia.UIFramework;
 using utils;
 using CYMEZO.Game;
 using DrasaNia.Framework;
 using CYMEZO.UIData;
 using COTK.Utils;
 using ui;
-using model.tutorial;
 
 /// <summary>
 /// Screen manager for the rewards window with four tabs: daily sign-in, online rewards, level-up

@@ -1,31 +1,18 @@
-using COTK.TableData;
 using COTK.Utils;
 using model;
-using model.fairarena;
 using model.hero;
 using UnityEngine;
 using System.Collections;
-using model.item;
-using model.message;
 using System.Collections.Generic;
-using model.hero.data;
 
 using utils;
-using utils.net;
 
 using DrasaNia.Framework;
 using CYMEZO.Game;
-using CYMEZO.Server.Protocol;
 
 using HeroHelper = CYMEZO.Game.HeroHelper;
-using PersonalHelper = CYMEZO.Game.PersonalHelper;
-using FairArenaHelper = CYMEZO.Game.FairArenaHelper;
 using UnityEngine.SocialPlatforms;
-using COTK.Mail;
-using AssetBundleManager;
 using OBRONEX.BundleManager;
-using utils.log;
-using OBRONEX.Console;
 using ui;
 
 /// <summary>

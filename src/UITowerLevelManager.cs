@@ -6,6 +6,7 @@ using COTK;
 using UnityEngine;
 using ui;
 using model;
+using model.hero;
 using utils;
 using CYMEZO.Game;
 using CYMEZO.UIData;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using COTK;
 using COTK.Game;
-using COTK.utils;
 using CYMEZO.Managers;
 using System;
 

@@ -4,9 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using CYMEZO.Client;
-using CYMEZO.DatBase;
 using CYMEZO.Game;
-using CYMEZO.PB;
 using CYMEZO.Utils;
 using DrasaNia.Framework;
 using COTK.Helpers;
@@ -153,7 +151,7 @@ namespace COTK
         {
             List<int> wikiList = SerializationHelper.Deserialize<List<int>>(CollectionHelper.Get<byte[]>(msg.Obj, 0));
             LocalGamer gamer = LocalCache.Gamer;
-            HeroHelper.RenewWiki(gamer.HeroWikiList, wikiList, WikiStatus.Grey);
+            CYMEZO.Game.HeroHelper.RenewWiki(gamer.HeroWikiList, wikiList, WikiStatus.Grey);
             ClientNotifier.Instance().NotifyAll(NotifyType.BattleCommited, null);
         }
     }
@@ -410,7 +408,7 @@ namespace COTK
             // up over the payment UI.
             WaitingManager.getInstance().StopConnecting();
 
-            Camera.main.GetComponent<PayHandler>().callPay(1, productID, sequenceNumber, "http://203.0.113.10:8989", "" + orderID);
+            Camera.main.GetComponent<PayHandler>().callPay(1, productID, sequenceNumber, ((TextAsset)Resources.Load("config/paynotifyurl")).text.Trim(), "" + orderID);
         }
 
         public static void Error(Message msg)

@@ -66,7 +66,11 @@ namespace COTK
                         var observer = (Observer)attribute; ;
                         // An observer appears once per attribute, so a method tagged twice gets
                         // called for each of its types.
-                        _observerTable.Add(observer.Type, notifyReceiver);
+                        if (!_observerTable.ContainsKey(observer.Type))
+                        {
+                            _observerTable.Add(observer.Type, new List<NotifyObserver>());
+                        }
+                        _observerTable[observer.Type].Add(notifyReceiver);
                     }
                 }
 

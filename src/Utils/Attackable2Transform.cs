@@ -1,10 +1,6 @@
 using UnityEngine;
-using Extension;
 using model;
-using COK.Data;
-using com.zenbezo.service;
 using model.hero;
-using DrasaNia.Core;
 
 namespace utils
 {

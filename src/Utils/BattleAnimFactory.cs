@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using model;
-using Extension;
 using animation.anims;
 using model.hero;
 using System.Linq;
-using Gen.Galrarex.Battle;
 using COTK.Helpers;
 
 namespace utils

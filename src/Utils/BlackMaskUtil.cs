@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
-using Extension;
 using model;
-using DrasaNia.Core;
 using CYMEZO.Game;
-using COK.Data;
 using COTK.Helpers;
 
 namespace utils

@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Extension;
 using model;
-using Gen.Galrarex.Battle;
 using model.hero;
 using COTK.Helpers;
-using DrasaNia.Core;
 using DrasaNia.Framework;
 using CYMEZO.Game;
-using COK.Data;
-using CYMEZO.Utility;
 
 
 namespace utils

@@ -7,17 +7,12 @@ using CYMEZO.Game;
 using model;
 using model.hero;
 
-using COTK.Containers;
 using COTK.Models;
 
 namespace utils
 {
-    public class HeroUtils
+    public static class HeroUtils
     {
-        public HeroUtils()
-        {
-
-        }
 
         /// <summary>
         /// Slot indices pack three per row. This gives the row, and getFormIndex gives the column.
@@ -124,7 +119,7 @@ namespace utils
         /// <summary>
         /// 将用站位创建的英雄数据转换成用HeroContainer表示
         /// </summary>
-        public static HeroContainer convertToHeroContainer(int heroID, int heroExp, int roomID, Hero hero = null, int itemID = 0)
+        public static HeroContainer convertToHeroContainer(this int heroID, int heroExp = 0, int roomID = 0, Hero hero = null, int itemID = 0)
         {
             HeroUnitModel heroModel = createHeroData(heroID, heroExp, GameSide.defencer);
 
@@ -183,7 +178,7 @@ namespace utils
         /// <summary>
         /// 英雄最新战力排行
         /// </summary>
-        public List<model.hero.HeroContainer> getHeroByPower(List<model.hero.HeroContainer> heroList)
+        public static List<model.hero.HeroContainer> getHeroByPower(List<model.hero.HeroContainer> heroList)
         {
             // This takes the first five entries in the given order, so the list must already be
             // sorted by power. It returns a new list.

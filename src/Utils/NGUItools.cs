@@ -4,12 +4,8 @@ using model;
 
 namespace utils
 {
-    public class NGUItools
+    public static class NGUItools
     {
-        public NGUItools()
-        {
-            
-        }
         
         //减少逻辑层频繁操作游戏节点的次数
         static public void freeCacheChildern(GameObject parent, GameObject cacheRoot)
@@ -63,7 +59,7 @@ namespace utils
             }
         }
         
-        static public bool isGameObjectShow(GameObject root)
+        static public bool isGameObjectShow(this GameObject root)
         {
             if(root == null)
             {
@@ -80,7 +76,7 @@ namespace utils
             return true;
         }
         
-        static public void ShowGameObject(GameObject root, bool isShow, float z = 0)
+        static public void ShowGameObject(this GameObject root, bool isShow, float z = 0)
         {
             if(root == null)
             {
@@ -98,9 +94,21 @@ namespace utils
         }
         
         /// <summary>
+        /// Moves root onto one of the nine anchor points of cam's view (ScreenPosition runs in row
+        /// order from the top left), keeping its z.
+        /// </summary>
+        static public void ScreenPlacement(this GameObject root, ScreenPosition position, Camera cam)
+        {
+            int index = (int)position;
+            Vector3 viewportPoint = new Vector3((index % 3) * 0.5f, 1f - (index / 3) * 0.5f, 0f);
+            Vector3 worldPoint = cam.ViewportToWorldPoint(viewportPoint);
+            root.transform.position = new Vector3(worldPoint.x, worldPoint.y, root.transform.position.z);
+        }
+
+        /// <summary>
         /// 将sprite置灰
         /// </summary>
-        static public void SpriteChangeToGrey(GameObject root, bool includeChildren = false)
+        static public void SpriteChangeToGrey(this GameObject root, bool includeChildren = false)
         {
             // A black tint is used as the grey look.
             Color color = Color.black;
@@ -110,7 +118,7 @@ namespace utils
         /// <summary>
         /// 将sprite变成特殊色彩
         /// </summary>
-        static public void SpriteChangeToColor(GameObject root, Color color, bool includeChildren = false)
+        static public void SpriteChangeToColor(this GameObject root, Color color, bool includeChildren = false)
         {
             UISprite uiSprite = root.GetComponent<UISprite>();
             if(uiSprite != null)

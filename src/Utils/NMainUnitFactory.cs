@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using COTK.Http.Payload;
 using modelFactory;
 using utils;
 

@@ -14,6 +14,14 @@ namespace utils
         private T[] theArray;
         private IComparer<T> theComparer;
 
+        /// <summary>
+        /// Orders by T's own comparison (Comparer<T>.Default).
+        /// </summary>
+        public PriorityQueue()
+            : this(Comparer<T>.Default)
+        {
+        }
+
         public PriorityQueue(IComparer<T> comparer)
         {
             theArray = new T[defaultCapacity];

@@ -1,4 +1,3 @@
-using common.log;
 using model;
 using System;
 using System.IO;

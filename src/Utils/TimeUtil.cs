@@ -1,5 +1,5 @@
 using System;
-using LocalCache;
+using static LocalCache;
 using model;
 using CYMEZO.Game;
 
@@ -36,7 +36,7 @@ namespace utils
 		public static bool checkNeedSign ()
 		{
 			// Compares only day-of-year, so the same day in another year counts as already signed.
-			if(Gamer.LastSignDay != TimeUtil.ServerRenewTime ().DayOfYear){
+			if(LocalCache.Gamer.LastSignDay != TimeUtil.ServerRenewTime ().DayOfYear){
 				return true;	
 			}
 			return false;

@@ -1,13 +1,10 @@
 using UnityEngine;
-using COTK.StateMachine.action;
 using System;
 using System.Collections.Generic;
 using animation.anims;
 
 namespace animation
 {
-    public delegate void OnStateOver(BaseAnimationState state);
-    public delegate void OnStateEnter(BaseAnimationState state);
 
     /// <summary>
     /// Runs one current animation state and keeps a queue of pending or paused states that resume

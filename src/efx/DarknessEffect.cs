@@ -1,4 +1,3 @@
-using COTK.efx;
 using utils;
 using model;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using model;
 namespace efx
 {
     public class VarFrameSwitchAnimeEffect : GeneralAnimeEffect

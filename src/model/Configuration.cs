@@ -9,7 +9,6 @@ using ProtoBuf;
 using CYMEZO.Game;
 using COTK.Models;
 using OBRONEX.BundleManager;
-using COTK.model;
 using model.hero;
 
 namespace model

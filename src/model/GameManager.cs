@@ -11,11 +11,7 @@ using OBRONEX.IntroSystem;
 using pathfinder;
 using utils;
 using COTK.Controllers.LineBattle;
-using COTK.model;
 using ProtoBuf;
-using COTK.Controllers.LineBattle.handler;
-using COTK.Controllers.LineBattle.data;
-using COTK.Controllers.LineBattle.LevelPreState;
 
 namespace model
 {
@@ -86,7 +82,7 @@ public class GameManager
         return disconnectorDetector;
     }
 
-    public void initConfiguration(bool isLocal)
+    public void initConfiguration(bool isLocal = false)
     {
         config = new Configuration(isLocal, false);
         
@@ -395,6 +391,16 @@ public class GameManager
     public List<IMouseListener> getMouseListener()
     {
         return null;
+    }
+
+    /// <summary>
+    /// Hands the listener to the scene's GlobalListener: the one set here, else the one on the
+    /// main camera.
+    /// </summary>
+    public void addMouseListener(IMouseListener listener)
+    {
+        GlobalListener target = globalListener != null ? globalListener : Camera.main.GetComponent<GlobalListener>();
+        target.AddMouseListener(listener);
     }
 
     public efx.EfxManager getEfxManager()
@@ -726,7 +732,7 @@ public class GameEvent
 }
 }
 
-namespace COTK.model
+namespace COTK.Models
 {
     [ProtoContract]
     public class SwitcherConfig

@@ -6,9 +6,7 @@ using COTK.Models;
 using model.skill;
 using System.Linq;
 using OBRONEX.BattleModel;
-using COTK.GlobalData;
 using COTK.Game;
-using model.skill.trigger;
 
 namespace model
 {    
@@ -54,7 +52,7 @@ namespace model
         HashSet<string> tempMark = new HashSet<string>();
 
         protected int[] occupySize;//占用的大小
-        private BattleLine _line = BattleLine.LINE_0;
+        private BattleLine _line = BattleLine.UP;
 
         //攻击目标 为了攻击方便
         protected IBattleUnit attackingTarget;

@@ -6,7 +6,6 @@ using model.hero;
 namespace modelFactory
 {
 
-    public delegate void HeroModelCreateDone(GameObject go);
     public class GeneralModelFactory : MonoBehaviour
     {
 

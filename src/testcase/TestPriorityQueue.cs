@@ -7,7 +7,6 @@ using utils;
 namespace testcase
 {
 	using ProtoBuf;
-	using CYMEZO.LocalServer;
 	using UnityEngine;
 	using UUnit;
 	using utils;

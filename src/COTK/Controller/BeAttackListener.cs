@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using model;
-using COTK.Events;
 using OBRONEX.BattleModel;
 using utils;
 
@@ -45,12 +44,12 @@ namespace COTK.Controller
 					float motionNum = random.next () / 100.0f;
 					//shake
 					try {
-						var BeAttackTrink = owner.getRenderLayer ().gameObject.GetComponent<COTK.efx.BeAttackTrink> ();
+						var BeAttackTrink = owner.getRenderLayer ().gameObject.GetComponent<efx.BeAttackTrink> ();
 						// The component is added on the first hit and reused after that.
 						if (BeAttackTrink == null)
-							BeAttackTrink = owner.getRenderLayer ().gameObject.AddComponent<COTK.efx.BeAttackTrink> ();
+							BeAttackTrink = owner.getRenderLayer ().gameObject.AddComponent<efx.BeAttackTrink> ();
 						
-						BeAttackTrink.Twinkle ();
+						BeAttackTrink.Twinkle (0.2f);
 					} catch (Exception e) {
 
 					}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using COTK.Controllers;
-using COTK.Model;
 using COTK.Game;
-using COTK.Maps;
 using COTK.Controller;
 
 using model;

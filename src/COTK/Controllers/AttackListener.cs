@@ -2,7 +2,6 @@ using UnityEngine;
 using model;
 using OBRONEX.BattleModel;
 using model.hero;
-using model.efxTypes;
 using efx;
 using COTK.Helpers;
 

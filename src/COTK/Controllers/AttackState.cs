@@ -1,7 +1,6 @@
 using UnityEngine;
 using model;
 using model.hero;
-using model.efxTypes;
 using COTK.Factory;
 using COTK.Helpers;
 using COTK.Models;

@@ -1,6 +1,5 @@
 using System;
 using animation;
-using COTK.Events;
 using model;
 using OBRONEX.BattleModel;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using System;
 
 using model;
-using model.ui;
 using utils;
-using util;
 
 namespace COTK.Controllers
 {
@@ -11,13 +9,13 @@ namespace COTK.Controllers
     /// Reacts to battle-end events for the unit that sent them, and only when that unit is on the
     /// side named in the event's first argument.
     /// </summary>
-    public class ConquerListenner : IObserver<GameEvent>
+    public class ConquerListenner : model.IObserver<GameEvent>
     {
         public ConquerListenner()
         {
         }
 
-        public void update(IObservable<GameEvent> notifier, GameEvent evt)
+        public void update(model.IObservable<GameEvent> notifier, GameEvent evt)
         {
             if (evt.getName() == EventConstants.BATTLE_WIN)
             {

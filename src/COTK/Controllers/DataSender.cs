@@ -6,25 +6,11 @@ using CYMEZO.Client;
 using model;
 using CYMEZO.Game;
 using model.hero;
-using CYMEZO.UIData.SubData;
 using CYMEZO.UIData;
 using UnityEngine;
 using COTK.Models;
-using DrasaNia.Client;
-using COTK.Serialization;
-using COTK.UIImpl;
-using COTK.UIControls.Boxes;
-using COTKGameAnalysis;
-using COTK.LogReport;
-using COTK.DataImpl;
-using COTK.Structure;
-using COTK.Configuration;
-using CYMEZO.UIData.DataManager.ResourceManager;
-using CYMEZO.UIData.ResourceData;
-using DrasaNia.Math;
 using OBRONEX.BundleManager;
 using chameleon;
-using com.UCMGame.AnalyticsPlugin;
 
 namespace COTK.Controllers
 {

@@ -5,13 +5,9 @@ using COTK.Controllers;
 using COTK.Controllers.LineBattle;
 using COTK.Models;
 using OBRONEX.BattleModel;
-using OBRONEX.BattleModel.BattleConstant;
-using OBRONEX.BattleModel.Skill;
 using model;
 using model.skill;
-using model.controller.skill;
 using utils;
-using OBRONEX.Logger;
 namespace COTK.Controllers
 {
 	/// <summary>

@@ -1,13 +1,10 @@
 using COTK.Helpers;
 using COTK.Models;
-using COTK.Skills;
 using COTK.Models.Enumerations;
 
 using UnityEngine;
 
-using model.ui;
 using utils;
-using util;
 using model;
 using efx;
 using model.hero;

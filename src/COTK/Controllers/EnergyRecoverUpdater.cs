@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using datas;
 using model;
 
 namespace COTK.Controllers

@@ -7,7 +7,7 @@ using utils;
 using efx;
 using COTK.Controller;
 using COTK.Models;
-using OBRONEX;
+using BattleModel = OBRONEX.BattleModel;
 
 namespace COTK.Controllers {
     /// <summary>
@@ -368,8 +368,8 @@ namespace COTK.Controllers {
             }
             //子弹发射完销毁...
             TransformUtil.getInstance().poolGameObject(owner, "prefabs/bullet");
-            Bullet bullet = owner.GetComponent<Bullet>();
-            BulletHelper.PlaySound(bullet);
+            Bullet ownerBullet = owner.GetComponent<Bullet>();
+            BulletHelper.PlaySound(ownerBullet);
         }
 
         public void onDamage() {
@@ -514,8 +514,8 @@ namespace COTK.Controllers {
                 attacker.setHP(0);
             }
 
-            Bullet bullet = owner.GetComponent<Bullet>();
-            BulletHelper.PlaySound(bullet);
+            Bullet ownerBullet = owner.GetComponent<Bullet>();
+            BulletHelper.PlaySound(ownerBullet);
         }
 
         public void onDamage() {

@@ -3,27 +3,13 @@ using System;
 using System.Collections.Generic;
 
 using utils;
-using utils.json;
-using utils.relation;
-using COTK.UI.Util;
 using COTK.Game;
-using COTK.Gambling;
 using COTK.Helpers;
-using COTK.Conf.Structure;
-using COTK.UI.Helper;
-using COTK.UI;
-using COTK.UI.Dialog;
-using COTK.Gambling.ValueGetter;
-using COTK.Gambling.EffectAction;
-using COTK.Events;
-using COTK.UI.RuntimeInit.Animation;
 using COTK.Models;
 using COTK.Models.Enumerations;
 using COTK.Controller;
 
 using model;
-using model.ui;
-using model.equip;
 
 namespace COTK.Controllers
 {
@@ -31,7 +17,7 @@ namespace COTK.Controllers
 	/// Drives a hero unit's state machine, keeping the states array indexed by BattleUnitState so a
 	/// state change on the model maps straight to a state object.
 	/// </summary>
-	public class HeroController : BattleUnitController, IObserver<OBRONEX.BattleModel.BattleEvent>, IObserver<GameEvent>
+	public class HeroController : BattleUnitController, model.IObserver<OBRONEX.BattleModel.BattleEvent>, model.IObserver<GameEvent>
 	{
 		private static int CONTROLLER_ID = 0;
 
@@ -194,7 +180,7 @@ namespace COTK.Controllers
         #endregion
 
 
-        public void update(IObservable<OBRONEX.BattleModel.BattleEvent> notifier, OBRONEX.BattleModel.BattleEvent evt)
+        public void update(model.IObservable<OBRONEX.BattleModel.BattleEvent> notifier, OBRONEX.BattleModel.BattleEvent evt)
         {
             if (evt.eventType == OBRONEX.BattleModel.BattleEventType.ATTR_CHANGED)
             {
@@ -213,7 +199,7 @@ namespace COTK.Controllers
 
         }
 
-        public void update(IObservable<GameEvent> notifier, GameEvent evt)
+        public void update(model.IObservable<GameEvent> notifier, GameEvent evt)
         {
             // Adds this side's battle-wide attribute modifiers to the hero when the battle becomes
             // ready.

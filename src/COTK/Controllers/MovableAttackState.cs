@@ -1,7 +1,5 @@
-using model.ui;
 using model;
 using utils;
-using util;
 
 using COTK.Controllers;
 using COTK.Controller;

@@ -15,8 +15,8 @@ namespace COTK.Controllers
         public PVPController(HeroUnitModel model)
             : base(model)
         {
-            states[BattleUnitState.WALK] = new PvPMoveState(this);
-            states[BattleUnitState.READY] = new PVPReadyState(this, BattleUnitState.WALK);
+            states[(int)BattleUnitState.WALK] = new PvPMoveState(this);
+            states[(int)BattleUnitState.READY] = new PVPReadyState(this, BattleUnitState.WALK);
         }
     }
 }

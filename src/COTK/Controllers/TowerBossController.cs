@@ -3,7 +3,6 @@ using model;
 using DrasaNia.Framework;
 using COTK.Controllers;
 using COTK.Models;
-using COTK.UIImpl.Controllers;
 
 namespace COTK.Controllers
 {

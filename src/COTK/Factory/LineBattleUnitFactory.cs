@@ -6,14 +6,9 @@ using model.skill;
 using COTK.Controllers.LineBattle;
 using COTK.Controllers;
 
-using COTK.Controllers.Factory.GameController;
-using COTK.Controllers.IDGenerator;
 using COTK.Models.Enumerations;
 
-using model.gameController;
-using CYMEZO.Resources;
 using COTK;
-using COTK.Controllers.Notifier;
 namespace COTK.Factory
 {
 	/// <summary>

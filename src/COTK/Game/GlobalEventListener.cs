@@ -1,4 +1,3 @@
-using CYMEZO.GameInterface;
 using model;
 using CYMEZO.UIData;
 

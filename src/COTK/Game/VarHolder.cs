@@ -1,6 +1,5 @@
 using System;
 using DrasaNia.Framework;
-using CYMEZO.GameInterface;
 
 namespace COTK.Game
 {

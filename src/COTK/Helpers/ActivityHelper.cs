@@ -1,5 +1,4 @@
 using CYMEZO.Game;
-using CYMEZO.Game.Properties;
 
 namespace COTK.Helpers
 {

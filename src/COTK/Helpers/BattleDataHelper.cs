@@ -1,8 +1,6 @@
 using System;
 using OBRONEX.BundleManager;
 using DrasaNia.Framework;
-using DrasaNia.Helper;
-using CYMEZO.GameInterface;
 using CYMEZO.UIData;
 using COTK.Models;
 using CYMEZO.Game;

@@ -84,7 +84,7 @@ namespace COTK.Helpers
                         if (u.Group == wave.Group && u.X >= 0)
                         {
                             UnitData unitData = u.GetUnitData();
-                            HeroSource hero = HeroHelper.GetHeroByMobID(unitData.ID);
+                            HeroSource hero = global::HeroHelper.GetHeroByMobID(unitData.ID);
                             // HeroWikiList keeps each hero ID once, even when several spawns share
                             // a hero.
                             if (!btlData.battleResult.HeroWikiList.Contains(hero.HeroID))

@@ -87,7 +87,7 @@ namespace COTK.Helpers
                                 int heroId = MobIDTransfer.GetHeroID(heroInfo2);
                                 // Only sources of type Hero become units; other types leave their
                                 // slot null.
-                                if (SourceCache<HeroSource>.GetSource(MobIDTransfer.GetHeroID(heroInfo2)).Type == HeroSourceType.Hero)
+                                if (SourceCache<HeroSource>.GetSource(MobIDTransfer.GetHeroID(heroInfo2)).Type == CYMEZO.Game.HeroType.Hero)
                                 {
                                     UnitData item = new UnitData(heroInfo2, true);
                                     item.Rank = heroInfo2.Rank;

@@ -6,7 +6,6 @@ using pathfinder;
 using CYMEZO.Game;
 using System;
 using COTK.Models;
-using BundleManagerHelper;
 
 namespace COTK.Helpers
 {
@@ -186,7 +185,7 @@ namespace COTK.Helpers
 				// The cast applies before the multiply, so the seed moves only once per whole
 				// second of game time.
 				System.Random rand = new System.Random((int)Time.time * 10);
-				lootItemList.ForEach (u => ItemHelper.AddItem (units [(int)(units.Count * rand.NextDouble ())].loot, u, null));
+				lootItemList.ForEach (u => CYMEZO.Game.ItemHelper.AddItem (units [(int)(units.Count * rand.NextDouble ())].loot, u, null));
 			}
 		}
 

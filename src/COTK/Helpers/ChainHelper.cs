@@ -3,7 +3,6 @@ using CYMEZO.Game;
 using DrasaNia.Framework;
 using System.Linq;
 using COTK.Models;
-using BundleManagerHelper;
 
 namespace COTK.Helpers
 {

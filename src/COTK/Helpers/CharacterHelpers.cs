@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using OBRONEX.BattleModel;
 using CYMEZO.Game;
 using DrasaNia.Framework;
-using BundleManagerHelper;
 
 namespace COTK.Helpers
 {

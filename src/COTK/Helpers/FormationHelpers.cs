@@ -1,6 +1,5 @@
 using OBRONEX.BattleModel;
 using COTK.Models;
-using BundleManagerHelper;
 
 namespace COTK.Helpers
 {

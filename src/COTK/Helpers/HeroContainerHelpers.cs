@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using model.hero;
 using CYMEZO.Game;
 using utils;
-using BundleManagerHelper;
 
 namespace COTK.Helpers
 {

@@ -4,7 +4,6 @@ using model;
 using CYMEZO.Game;
 using model.hero;
 using utils;
-using BundleManagerHelper;
 
 namespace COTK.Helpers
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using model;
 using System;
-using BundleManagerHelper;
 using UnityEngine;
 
 namespace COTK.Helpers

@@ -1,4 +1,3 @@
-using BundleManagerHelper;
 using System.Linq;
 using CYMEZO.Game;
 using DrasaNia.Framework;

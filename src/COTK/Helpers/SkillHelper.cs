@@ -3,7 +3,6 @@ using UnityEngine;
 using model.skill;
 using model;
 using model.skill.skillImpl;
-using View;
 using DrasaNia;
 using CYMEZO.Game;
 

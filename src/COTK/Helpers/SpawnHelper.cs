@@ -6,7 +6,6 @@ using COTK.Models;
 using COTK.Models.Enumerations;
 
 using DrasaNia.Framework;
-using model.skill.attribute;
 
 namespace COTK.Helpers
 {

@@ -5,7 +5,6 @@ using COTK.Models;
 using COTK.Helpers;
 using DrasaNia.Framework;
 using model.hero;
-using model.equip;
 
 namespace COTK.IntroImpl
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using OBRONEX.IntroSystem;
 using utils;
 using model;
-using model.battle.environment;
 using COTK.Controllers.IntroImpl;
 
 namespace COTK.IntroImpl

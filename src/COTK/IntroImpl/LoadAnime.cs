@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using OBRONEX.IntroSystem;
 using UnityEngine;
-using OBRONEX.Framework.GUI;
 using CYMEZO.Game;
 using CYMEZO.UIData;
-using CYMEZO.Drawing;
-using CYMEZO.Assets;
-using OBRONEX.Framework.Assets;
-using model.inner.elite;
 
 namespace COTK.IntroImpl
 {

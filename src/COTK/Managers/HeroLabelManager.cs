@@ -1,16 +1,11 @@
-using com.u3d.bases.console;
 using System.Collections.Generic;
 using UnityEngine;
-using Models.action;
 using Models;
-using COTK.Network;
 using model;
 using OBRONEX.BattleModel;
 using COTK.Models;
-using COTK.Skill;
 using model.skill;
 using efx;
-using COTK.Sounds;
 
 namespace COTK.Managers
 {

@@ -3,11 +3,7 @@ using COTK.Game;
 using Models;
 using model;
 using OBRONEX.BattleModel;
-using model.skill.trigger;
 using COTK.Controllers;
-using COTK.Game.Output;
-using COTK.Game.BattleUnit;
-using COTK.Models.BattleActions;
 
 
 namespace COTK.Models

@@ -26,6 +26,13 @@ namespace COTK.Models
 		BATTLE_PVE = 0,
 		BATTLE_PVP = 1,
 		BATTLE_LEGEND = 2,
-		BATTLE_TOWER = 3
+		BATTLE_TOWER = 3,
+		/// <summary>
+		/// BATTLE_TRAINING is a mode of its own. The other names below are the campaign (PVE) battle.
+		/// </summary>
+		BATTLE_TRAINING = 4,
+		BATTLE_NORMAL = BATTLE_PVE,
+		BATTLE_MAIN_LINE = BATTLE_PVE,
+		BATTLE_NEWSTORY = BATTLE_PVE
 	}
 }

@@ -1,14 +1,10 @@
-using cambrian.battle.render;
-using COTK.Gesture;
 using COTK.Models.Enumerations;
-using com.tencent.pandora;
 using model;
 using System.Collections.Generic;
 using UnityEngine;
 using OBRONEX.BattleModel;
 using CYMEZO.Game;
 using utils;
-using COTK.MobUI;
 using System.Linq;
 
 namespace COTK.Models

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
-using CYMEZO.LocalServer;
 using UnityEngine;
-using COTK.Commands;
 using System.Xml;
 
 namespace COTK.Models

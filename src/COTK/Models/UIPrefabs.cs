@@ -1,17 +1,8 @@
 using UnityEngine;
-using COTK.Sounds;
 using DrasaNia.Framework;
 using COTK.Models;
 using CYMEZO.Game;
-using COTK.UIController;
 using DrasaNia;
-using COTK.GameScreens.GameUI;
-using COTK.TutorialManager;
-using TaharezLook;
-using CEGUI;
-using COTK.WarningTip;
-using COTK.GameScreens.Legend;
-using COTK.GameScreens.JJC;
 
 namespace COTK.Models
 { 

@@ -1,6 +1,4 @@
-using com.tencent.pandora;
 using model;
-using CEGUI;
 using utils;
 using CYMEZO.Game;
 using System.Collections.Generic;

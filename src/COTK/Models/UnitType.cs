@@ -1,4 +1,3 @@
-using CYMEZO.Data;
 using model;
 using UnityEngine;
 using COTK.Controllers;

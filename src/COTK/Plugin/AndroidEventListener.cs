@@ -1,16 +1,11 @@
 using System;
-using COTK.DAO;
 using COTK.Game;
-using COTK.UI;
 using CYMEZO.Game;
 using CYMEZO.Models;
 using CYMEZO.UIData;
-using CYMEZO.UI;
 using model;
-using CYMEZO.LocalServer;
 using chameleon;
 using UnityEngine;
-using COTK.Commands;
 
 namespace COTK.Plugin
 {

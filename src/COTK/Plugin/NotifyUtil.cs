@@ -13,7 +13,7 @@ namespace COTK.Plugin
 		private static readonly string[] NOTIFY_MESSAGE = new string[] { "NOTI12", "NOTI18" };
 		public static void InitNotification()
 		{
-			DateTime localTime = CYMEZO.LocalServer.LocalCache.Server.ServerTime;
+			DateTime localTime = LocalCache.Server.ServerTime;
 			int[] delayTime = new int[]{NOTIFY_HOUR[0] * 3600, NOTIFY_HOUR[1] * 3600};
 			int hour = localTime.Hour;
 			int minute = localTime.Minute;

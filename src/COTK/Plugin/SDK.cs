@@ -4,7 +4,6 @@ using UnityEngine;
 using COTK.Game;
 using COTK.Plugin;
 using CYMEZO.Game;
-using CYMEZO.LocalServer;
 using chameleon;
 
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using CYMEZO.Game;
 using COTK.Game;
-using CYMEZO.LocalServer;
 
 namespace COTK.Plugin
 {

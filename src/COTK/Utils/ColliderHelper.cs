@@ -1,4 +1,3 @@
-using BundleManagerHelper;
 using UnityEngine;
 using CYMEZO.Game;
 

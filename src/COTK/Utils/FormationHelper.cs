@@ -1,4 +1,4 @@
-namespace COTK.utils
+namespace COTK.Utils
 {
     public static class FormationHelper
     {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using OBRONEX.BattleModel;
-using COTK.Effects;
 using efx;
 
 namespace COTK.Views

@@ -6,7 +6,6 @@ using COTK.Helpers;
 using COTK.Managers;
 using Color = UnityEngine.Color;
 using Object = UnityEngine.Object;
-using COTK.Effects;
 using efx;
 
 namespace COTK.Views

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace COTK.efx{
+namespace efx{
     /// <summary>
     /// Blinks the renderer's rim colour to white and back when the unit is hit; hits that arrive
     /// mid-blink are ignored.

@@ -12,6 +12,7 @@ namespace CYMEZO.Game
 		/// Unknown jumps to 9, leaving a gap after Pause.
 		/// </summary>
 		Unknown						= 9,
+		None = Waiting
 	}
 
 	public enum ActivityType

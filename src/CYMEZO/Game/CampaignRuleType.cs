@@ -50,5 +50,10 @@ namespace CYMEZO.Game
 		Normal						= 0,
 		TimeLimit					= 1,
 		Elite						= 2,
+		/// <summary>
+		/// Main and Story are the normal (main story) campaigns.
+		/// </summary>
+		Main = Normal,
+		Story = Normal
 	}
 }

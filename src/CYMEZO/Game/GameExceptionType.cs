@@ -7,6 +7,8 @@ namespace CYMEZO.Game
 	{
 		// 公共异常
 
+		NONE						= 0x0000,	// 没有异常
+
 		Success						= 0x0001,	// 成功
 		Unknown						= 0x0002,	// 未知异常
 		InvalidToken				= 0x0003,	// 无效的登录token

@@ -19,7 +19,8 @@ namespace CYMEZO.Game
 		Wine,			//英雄进化用物品 BOSS掉落
 		GachaPoint,			//常规抽卡付费积分
 		TowerToken,			//中级副本中获取的货币
-		GachaPoint_SA		//指定时间抽卡限定积分
+		GachaPoint_SA,		//指定时间抽卡限定积分
+		None = Unknown
 
 	}
 }

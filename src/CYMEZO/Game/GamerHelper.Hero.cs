@@ -101,6 +101,14 @@ namespace CYMEZO.Game
                 return 0;
             }
 
+            /// <summary>
+            /// Value of one attribute in a rank attribute list; 0 when the list has none of it.
+            /// </summary>
+            public static int GetHeroRankAttribute(List<AttributeValue> attributeList, AttributeType type)
+            {
+                return attributeList.GetValue(type).Value;
+            }
+
             public static int GetAttributeValue(this Hero hero, AttributeType type)
             {
                 // Rank 1 maps to index 0, which yields an empty rank list. Rank equipment only

@@ -19,6 +19,14 @@ namespace CYMEZO.Game
 		Exp,
 		Special,
 		Skill,
-		PrimeTypeSkill // 不可学习的主属性技能
+		PrimeTypeSkill, // 不可学习的主属性技能
+		/// <summary>
+		/// Other names: a normal (playable) hero is Hero, and Flesh is the hero material.
+		/// </summary>
+		Normal = Hero,
+		NormalHero = Hero,
+		TYPE_NORMAL = Hero,
+		PLAYABLE = Hero,
+		Flesh = Material
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using CYMEZO.Framework;
 using ProtoBuf;
 
 namespace CYMEZO.Game

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYMEZO.Framework;
 
 namespace CYMEZO.Game
 {

@@ -15,6 +15,11 @@ namespace CYMEZO.Game
 		HeroFragment,
 		Scroll,
 		ScrollFragment,
-		Token
+		Token,
+		/// <summary>
+		/// Hero is a whole hero; FRAGMENT is the hero fragment.
+		/// </summary>
+		Hero,
+		FRAGMENT = HeroFragment
 	}
 }

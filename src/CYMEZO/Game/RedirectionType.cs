@@ -25,6 +25,9 @@ namespace CYMEZO.Game
 		Legend,//英雄副本
 		Reward,//奖励
 		Fusion,//武将培养 融合
-		Tower//爬塔
+		Tower,//爬塔
+		Hint,
+		NONE = None,
+		NoneRedirection = None
 	}
 }

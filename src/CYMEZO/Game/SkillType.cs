@@ -7,6 +7,8 @@ namespace CYMEZO.Game
 		/// </summary>
 		Normal = 0,//主动技能
 		Passive,//被动技能
-		Leader//领袖技能
+		Leader,//领袖技能
+		AutoAttack,
+		ACTIVE = Normal
 	}
 }

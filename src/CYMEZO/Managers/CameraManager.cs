@@ -1,4 +1,3 @@
-using com.u3d.bases.console;
 using UnityEngine;
 using COTK.Game;
 

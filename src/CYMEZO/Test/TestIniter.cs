@@ -1,17 +1,8 @@
 using UnityEngine;
-using cambrian.sound;
 using model;
 using model.hero;
-using model.gamer;
-using group;
 using utils;
-using battleData;
-using dataModel.coverData;
 using ui;
-using wartask;
-using COTK.StateMachine;
-using utils.groupmanager;
-using wartask.action;
 using DrasaNia.Framework;
 using CYMEZO.Game;
 using OBRONEX.IntroSystem;

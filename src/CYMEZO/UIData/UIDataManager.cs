@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using model;
 using model.hero;
 using utils;
-using model.currency;
 
 using COTK.Game;
 using COTK.Controllers;
@@ -13,8 +12,6 @@ using COTK;
 using CYMEZO.Game;
 using CYMEZO.Utils;
 using DrasaNia.Framework;
-using DrasaNia.General;
-using DrasaNia.Observer;
 using System.Linq;
 
 

@@ -4,24 +4,13 @@ using System.Collections.Generic;
 using System.Xml;
 using COTK.Controllers;
 using COTK.Controllers.IntroImpl;
-using COTK.Controllers.Ads;
-using COTK.Controllers.Ads.Impl;
 using COTK.Game;
-using COTK.Game.LoginMenu;
 using COTK.Helpers;
-using COTK.Layered;
 using COTK.Models;
-using COTK.Models.Impl;
 using COTK.Plugin;
-using COTK.Ui.LoginServer;
-using COTK.Ui.MainCity;
 using COTK.Utils;
-using UMGameAnalyticsLibForAndroid;
 using OBRONEX.BundleManager;
 using OBRONEX.IntroSystem;
-using OBRONEX.TextConverter;
-using CYMEZO.Game.ScriptSupport;
-using CYMEZO.Game.ScriptSupport.Action;
 using CYMEZO.Managers;
 using CYMEZO.Models;
 using CYMEZO.Utils;
@@ -61,9 +50,10 @@ namespace CYMEZO.Utils
         private static readonly string INTRO_CONFIG = "introconfig";
 
         /// <summary>
-        /// Base address for the update check; the platform folder below is appended to it.
+        /// Base address for the update check, a setting (Resources "config/updateurl"); the platform
+        /// folder below is appended to it.
         /// </summary>
-        static readonly string url = "http://203.0.113.10/";
+        static readonly string url = ((TextAsset)Resources.Load("config/updateurl")).text.Trim();
        
         static readonly string platformPath = "Android" + OBRONEX.BundleManager.Version.VERSION_CODE + "/";
 

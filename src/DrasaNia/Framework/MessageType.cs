@@ -7,6 +7,7 @@ namespace DrasaNia.Framework
 		/// </summary>
 		UnKnown,
 		Request,
-		Response
+		Response,
+		Unknown = UnKnown
 	}
 }

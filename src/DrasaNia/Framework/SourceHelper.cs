@@ -19,6 +19,15 @@ namespace DrasaNia.Framework
 			return true;
 		}
 
+		/// <summary>
+		/// Adds a source keyed by its SourceID; a second source with the same ID throws, as
+		/// Dictionary.Add does.
+		/// </summary>
+		public static void Add<T>(this Dictionary<int, T> sourceTable, T source) where T : ISource
+		{
+			sourceTable.Add(source.SourceID, source);
+		}
+
         public static object ToJSON<T>(this List<T> dataList) where T : IJSON
         {
             List<object> result = new List<object>();

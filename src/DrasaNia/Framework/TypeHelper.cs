@@ -73,8 +73,10 @@ namespace DrasaNia.Framework
 			{
 				// BinaryFormatter throws SerializationException for types not marked
 				// [Serializable].
+#pragma warning disable SYSLIB0011
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
 				binaryFormatter.Serialize(memStream, obj);
+#pragma warning restore SYSLIB0011
 				return memStream.ToArray();
 			}
 		}

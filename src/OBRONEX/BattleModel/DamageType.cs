@@ -8,6 +8,8 @@ namespace OBRONEX.BattleModel
 		PHYSICAL,
 		MAGIC,
 		DIRECT,
-		CURE
+		CURE,
+		NORMAL = PHYSICAL,
+		Physic = PHYSICAL
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using COTK.Config;
 
 namespace OBRONEX.BundleManager
 {
@@ -10,7 +9,9 @@ namespace OBRONEX.BundleManager
 	{
 		NEEDUPDATE,
 		NONEEDUPDATE,
-		FAILURE
+		FAILURE,
+		NEED_UPDATED = NEEDUPDATE,
+		UPDATED = NONEEDUPDATE
 	}
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using COTK;
 using model;
-using COTK.Game.Rule;
 using CYMEZO.Game;
 
 namespace Utils.Notifier

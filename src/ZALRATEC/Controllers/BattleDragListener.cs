@@ -1,14 +1,11 @@
 using System.Collections.Generic;
-using ZALRATEC;
-using ZALRATEC.Models;
-using ZALRATEC.Scripts;
 using model;
 using animation;
 using efx;
 using UnityEngine;
 using utils;
 
-namespace ZALRATEC.Controllers
+namespace COTK.Controllers
 {
     /// <summary>
     /// Background drag listener for the battle view: drags the camera, hands off to inertia on

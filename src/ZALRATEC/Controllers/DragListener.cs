@@ -1,13 +1,10 @@
-using ZALRATEC;
-using ZALRATEC.Models;
-using ZALRATEC.Scripts;
 using model;
 using animation;
 using efx;
 using UnityEngine;
 using utils;
 
-namespace ZALRATEC.Controllers
+namespace COTK.Controllers
 {
     /// <summary>
     /// Drag listener for the scene background: pans the camera with a capped speed and turns a

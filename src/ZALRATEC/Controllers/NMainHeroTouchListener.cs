@@ -3,11 +3,9 @@ using model;
 using animation;
 using utils;
 using UnityEngine;
-using ZALRATEC.Models;
-using ZALRATEC.Scripts;
-using ZALRATEC.Utils;
+using COTK.Models;
 
-namespace ZALRATEC.Controllers
+namespace COTK.Controllers
 {
     /// <summary>
     /// Tapping the hero's collider plays the SHOW animation once and then returns to IDLE.

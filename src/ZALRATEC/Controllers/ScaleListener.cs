@@ -1,10 +1,8 @@
-using ZALRATEC;
-using ZALRATEC.Models;
 using model;
 using utils;
 using UnityEngine;
 
-namespace ZALRATEC.Controllers
+namespace COTK.Controllers
 {
     /// <summary>
     /// Pinch-zoom listener that changes the orthographic size of the main camera.

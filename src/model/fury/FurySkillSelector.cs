@@ -5,7 +5,6 @@ using model.hero;
 
 namespace model.fury
 {
-	public delegate void OnFuryChanged();
 
 	public abstract class ISkillSelector
 	{

@@ -3,8 +3,6 @@ using System.Xml;
 using System.Collections.Generic;
 using UnityEngine;
 using utils;
-using com.obnorio.frame;
-using utils.dataload;
 
 namespace model.gacha
 {

@@ -8,6 +8,7 @@ namespace model.hero
 		POWER		= 0,	// 力量
 		AGILITY		= 1,	// 敏捷
 		INTELLIGENCE= 2,	// 智力
-		NONE		= 3		// 无
+		NONE		= 3,		// 无
+		STRENGTH = POWER
 	}
 }

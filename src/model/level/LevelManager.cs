@@ -4,7 +4,7 @@ namespace model.level
 	using System.Collections.Generic;
 	using System.Xml;
 
-	public class LevelManager : IObservable<GameEvent>
+	public class LevelManager : model.IObservable<GameEvent>
 	{
 		private Dictionary<int, int> lv2star;
 

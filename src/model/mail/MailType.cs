@@ -1,6 +1,4 @@
 using COTK.Models;
-using combat;
-using cambrian_explosion;
 
 namespace model.mail
 {
@@ -12,5 +10,6 @@ namespace model.mail
     {
         MESSAGE,
         REWARD,
+        NormalMail = MESSAGE
     }
 }

@@ -1,4 +1,3 @@
-using CodeBetter;
 using System.Xml;
 using UnityEngine;
 

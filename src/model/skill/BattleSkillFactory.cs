@@ -7,10 +7,8 @@ using model.skill.skillImpl;
 using UnityEngine;
 using utils;
 using OBRONEX.BattleModel;
-using OBRONEX.BattleService.Geometry;
 using CYMEZO.Game;
 using DrasaNia.Framework;
-using HeroHelper = COTK.Models.StateMachine.HeroHelper;
 using Object = UnityEngine.Object;
 
 namespace model.skill {

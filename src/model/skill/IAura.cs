@@ -36,7 +36,7 @@ namespace model.skill
 			this.auraEffect = effect;
 		}
 
-		public override bool canAffect(HashSet<model.skill.IBattleUnit> attackableUnion)
+		public override bool canAffect(HashSet<model.IBattleUnit> attackableUnion)
 		{
 			return true;
 		}

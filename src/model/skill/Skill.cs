@@ -1,4 +1,3 @@
-using Config;
 using COTK.Controllers;
 using COTK.Models;
 using System;

@@ -32,7 +32,7 @@ namespace view.renderer
 
             if (resource.Prefix != null && resource.Prefix.Length > 0)
             {
-                this.player = new TexturePlayer(resource.Prefix, resource.Width, resource.Height, resource.Count, owner);
+                this.player = new TexturePlayer(resource.Prefix, resource.Width, resource.Height, resource.Count, owner, resource.Size, true);
             }
             else
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using model;
-using View.utils;
 using utils;
 using CYMEZO.Game;
 

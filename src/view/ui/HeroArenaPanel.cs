@@ -3,21 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using COTK;
 using COTK.Controllers;
-using COTK.DbusServices.ResponseObjects;
-using model.item;
 using UnityEngine;
 using CYMEZO.Game;
 using CYMEZO.UIData;
 using DrasaNia.Framework;
 using model;
-using model.cache;
 using model.hero;
-using model.role;
 using ui;
 using utils;
-using model.battle;
-using model.Battle;
-using newbattle.Battle;
 using CYMEZO.Scene;
 
 
@@ -42,7 +35,7 @@ namespace view.ui
         protected GameObject[] heroBigItems;
 		
         protected onArenaCallback closeCallBack;
-        protected ArenaRivalData activeData;
+        protected ArenaGamerDisplay activeData;
         protected float lastTime;
         protected bool needRefresh;
 

@@ -6,7 +6,6 @@ using COTK.Controllers;
 using COTK.Helpers;
 using COTK.Views;
 using model;
-using model.battleunit;
 using model.hero;
 using UnityEngine;
 using CYMEZO.Game;
@@ -654,7 +653,7 @@ namespace view.ui
 				SkillSource newSS = SourceCache<SkillSource>.GetSource(newSkill.SkillID);
 				menu.setTechName(newSS.Name);
 				menu.setTechDesc(newSS.Description);
-				menu.setTechCost(SkillHelper.GetSkillCost(newSS,newSkill.Level));
+				menu.setTechCost(COTK.Helpers.SkillHelper.GetSkillCost(newSS,newSkill.Level));
 				if (oldSkill != null)
 				{
 					SkillSource oldSS = SourceCache<SkillSource>.GetSource(oldSkill.SkillID);
@@ -662,7 +661,7 @@ namespace view.ui
 					{
 						menu.setTechAfterName(oldSS.Name);
 						menu.setTechAfterDesc(oldSS.Description);
-						menu.setTechAfterCost(SkillHelper.GetSkillCost(oldSS,oldSkill.Level) + string.Empty);
+						menu.setTechAfterCost(COTK.Helpers.SkillHelper.GetSkillCost(oldSS,oldSkill.Level) + string.Empty);
 						menu.techSrcTween.ResetToBeginning();
 						menu.techSrcTween.Play();
 					}
@@ -682,7 +681,7 @@ namespace view.ui
 						SkillSource oldSS = SourceCache<SkillSource>.GetSource(oldSkill.SkillID);
 						menu.setTechAfterName(oldSS.Name);
 						menu.setTechAfterDesc(oldSS.Description);
-						menu.setTechAfterCost(SkillHelper.GetSkillCost(oldSS,oldSkill.Level) + string.Empty);
+						menu.setTechAfterCost(COTK.Helpers.SkillHelper.GetSkillCost(oldSS,oldSkill.Level) + string.Empty);
 						menu.techSrcTween.ResetToBeginning();
 						menu.techSrcTween.Play();
 					}

@@ -8,14 +8,11 @@ using COTK.IntroImpl;
 using CYMEZO.UIData;
 using CYMEZO.Game;
 using System.Linq;
-using model.battle;
 using DrasaNia.Framework;
-using MySelfUILib;
 using COTK;
 using COTK.Game;
 using COTK.Helpers;
 using COTK.Controllers;
-using COTK.Constants;
 
 namespace view.ui
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using ui;
 using model;
 using model.hero;
-using Config;
 using System.Collections.Generic;
 
 using COTK.Models;
@@ -679,7 +678,7 @@ namespace view.ui
                 // Lv.1.
                 this.menu.setTechName(tempSkill.Name + "(Lv." + (sourceSkill.Level + 1) + ")");
                 this.menu.setTechDesc(tempSkill.Description);
-                this.menu.setTechCost(SkillHelper.GetSkillCost(tempSkill, sourceSkill.Level));
+                this.menu.setTechCost(COTK.Helpers.SkillHelper.GetSkillCost(tempSkill, sourceSkill.Level));
                 // The train button is hidden once the stored level reaches TotalLevel, and also
                 // whenever the hero has no normal skill.
                 if (sourceSkill.Level >= sourceSkill.Data.TotalLevel)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using UnityEngine;
-using COTK.Bp;
 using COTK.Controllers;
 using COTK.Utils;
 using modelFactory;
@@ -12,8 +11,6 @@ using ui;
 using utils;
 using model;
 using model.hero;
-using model.mainMenu.icon;
-using Config;
 using COTK.Helpers;
 using CYMEZO.Game;
 using CYMEZO.UIData;
@@ -567,7 +564,7 @@ namespace view.ui
                         menu.setTechName(skillData.Name + "(Lv." + (this.skill.Level + 1) + ")") ;
                         menu.setTechDesc(skillData.Description);
                     }
-                    int cost = SkillHelper.GetSkillCost(skillData, this.skill.Level);
+                    int cost = COTK.Helpers.SkillHelper.GetSkillCost(skillData, this.skill.Level);
                     if (cost > 0)
                     {
                         NGUItools.ShowGameObject(menu.ImgTechCost, true);

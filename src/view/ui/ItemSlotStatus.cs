@@ -1,5 +1,4 @@
 using UnityEngine;
-using CYMEZO.Tool;
 using CYMEZO.Game;
 
 namespace view.ui

@@ -8,7 +8,6 @@ using COTK;
 using COTK.Controllers;
 using model.hero;
 using utils;
-using gamelogic;
 using ui;
 using System.Linq;
 using COTK.Utils;
@@ -16,8 +15,6 @@ using System;
 
 namespace view.ui
 {
-    using rs;
-    using info;
     public class PopArenaRankListPanel : PopManager
     {
         protected const string UI_PREFAB = "PopArenaRankList";

@@ -2,19 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using model;
-using model.rank;
 using model.hero;
 using model.mail;
-using model.bag;
-using model.quest;
-using model.battle;
-using control.command;
-using event_system.enums;
-using event_system.vo;
-using event_system.handler;
 using CYMEZO.Game;
 using CYMEZO.Utils;
-using CYMEZO.Localization;
 
 namespace view.ui
 {

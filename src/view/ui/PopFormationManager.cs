@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using CYMEZO.Game;
-using DrasaNia.Framework.Exception;
 using CYMEZO.UIData;
 
 namespace view.ui

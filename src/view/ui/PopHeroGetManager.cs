@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DrasaNia.Framework.Exception;
 using CYMEZO.Game;
 
 namespace view.ui

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DrasaNia.Framework.Exception;
 using CYMEZO.Game;
 using model.hero;
 

@@ -1,7 +1,5 @@
 using System;
-using COTK.GameInterface;
 using CYMEZO.Game;
-using CYMEZO.GameInterface;
 using DrasaNia.Framework;
 
 namespace COTK.Controllers.Helpers

@@ -1,9 +1,7 @@
 using UnityEngine;
-using OBRONEX.Effect;
 using OBRONEX.IntroSystem;
 using COTK.Models;
 using DrasaNia.Framework;
-using DrasaNia.Serialization;
 using COTK.Helpers;
 using model;
 

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using OBRONEX.IntroSystem;
 using model.hero;
 using UnityEngine;
-using OBRONEX.Utils;
 using COTK.Helpers;
-using COTK.BattleImpl;
 using CYMEZO.UIData;
 using model;
 namespace COTK.Controllers.IntroImpl

@@ -1,10 +1,8 @@
 using UnityEngine;
 using OBRONEX.IntroSystem;
-using uTools;
 
 using CYMEZO.UIData;
 using model;
-using CYMEZO.UI;
 
 namespace COTK.Controllers.IntroImpl
 {

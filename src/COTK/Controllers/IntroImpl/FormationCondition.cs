@@ -4,7 +4,6 @@ using OBRONEX.IntroSystem;
 using DrasaNia.Framework;
 using CYMEZO.Game;
 using utils;
-using CYMEZO.UserAction;
 using COTK.Game;
 using COTK.IntroImpl;
 

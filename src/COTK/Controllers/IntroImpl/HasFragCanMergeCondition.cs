@@ -8,12 +8,7 @@ using DrasaNia.Framework;
 using CYMEZO.Game;
 using model;
 using model.hero;
-using model.battle;
-using model.factory;
 using utils;
-using model.battle.speedcontroller;
-using model.vipparam;
-using LWUI;
 
 namespace COTK.Controllers.IntroImpl
 {

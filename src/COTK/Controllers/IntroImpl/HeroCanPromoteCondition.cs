@@ -6,7 +6,6 @@ using DrasaNia.Framework;
 using CYMEZO.Game;
 using model;
 using model.hero;
-using model.battle;
 using COTK.Helpers;
 
 namespace COTK.Controllers.IntroImpl

@@ -1,5 +1,4 @@
 using COTK.Models;
-using model.gameController;
 using model;
 using CYMEZO.Game;
 namespace COTK.Controllers.IntroImpl{

@@ -1,9 +1,6 @@
 using UnityEngine;
-using CYMEZO.UIData.Tutorial;
-using OBRONEX.Assets;
 using OBRONEX.IntroSystem;
 using utils;
-using OBRONEX.Framework.GUI;
 using UnityUI = UnityEngine.UI;
 
 namespace COTK.Controllers.IntroImpl

@@ -1,8 +1,5 @@
 using UnityEngine;
-using CYMEZO.UIData.Tutorial;
-using OBRONEX.Assets;
 using OBRONEX.IntroSystem;
-using OBRONEX.Framework.GUI;
 using utils;
 namespace COTK.Controllers.IntroImpl
 {

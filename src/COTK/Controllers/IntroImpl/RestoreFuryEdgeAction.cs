@@ -2,13 +2,8 @@ using System;
 using OBRONEX.IntroSystem;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using OBRONEX.Framework.GUI;
-using OBRONEX.Drawing;
 using CYMEZO.UIData;
 using CYMEZO.Scene;
-using OBRONEX.IO;
-using OBRONEX.Assets;
-using OBRONEX.Framework.Assets;
 
 namespace COTK.Controllers.IntroImpl
 {

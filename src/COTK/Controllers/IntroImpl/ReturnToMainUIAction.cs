@@ -1,6 +1,5 @@
 using OBRONEX.IntroSystem;
 using CYMEZO.UIData;
-using CYMEZO.UIData.Farm;
 
 namespace COTK.Controllers.IntroImpl
 {

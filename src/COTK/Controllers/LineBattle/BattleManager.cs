@@ -4,11 +4,8 @@ using System.Linq;
 using model;
 using model.fury;
 using COTK.Models;
-using COTK.Interface;
 using modelFactory;
 using UnityEngine;
-using model.modelConfig;
-using model.net.analytics;
 using COTK.Helpers;
 using CYMEZO.Game;
 using COTK.Controllers.LineBattle;
@@ -124,7 +121,7 @@ namespace COTK.Controllers.LineBattle
 
 			WaitingManager.getInstance().StopConnecting();
 
-			Helpers.BattleDataHelper.ClearArchive(LocalCache.battleData);
+			COTK.Helpers.BattleDataHelper.ClearArchive(LocalCache.battleData);
 			SceneManager.getInstence().loadScene(SceneType.FARM);
 		}
 

@@ -4,14 +4,10 @@ using model;
 using DrasaNia.Framework;
 using CYMEZO.Game;
 
-using COTK.Behaviours.Common;
-using COTK.Controllers.Guide;
 using COTK.Helpers;
 using COTK.Models;
 using COTK.Views.GUI;
 using COTK.LineBattle;
-using OBRONEX.Helpers;
-using CYMEZO.Game.Helpers;
 
 namespace COTK.Controllers.LineBattle
 {	

@@ -8,7 +8,13 @@ namespace COTK.Controllers.LineBattle
         BATTLING,
         SWITCHING,
         LOSECHECKOUT,
-        WINCHECKOUT
+        WINCHECKOUT,
+        /// <summary>
+        /// Other names of the states above, as the battle manager's state table names them.
+        /// </summary>
+        BATTLE_IN = BATTLING,
+        BATTLE_SWITCH_SCENE = SWITCHING,
+        BATTLE_CHECK_OUT = LOSECHECKOUT
 
     }
 }

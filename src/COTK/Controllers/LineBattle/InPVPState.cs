@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using COTK.Components.BattleUnit;
 using COTK.Models;
-using COTK.UI;
 using model;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,3 @@
-using AppUtils;
-using COTK.Components.Plot;
-using COTK.UI;
 using model;
 using System.Collections.Generic;
 using UnityEngine;

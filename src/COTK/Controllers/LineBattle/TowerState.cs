@@ -1,7 +1,6 @@
 using COTK.Helpers;
 using COTK.Models;
 using COTK.Models.Enumerations;
-using COTK.UI;
 using model;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,7 +72,7 @@ namespace COTK.Controllers.LineBattle
                 }
                 LocalCache.battleData.battleResult.HeroInfoList = LocalCache.battleData.enemyHeroes;
                  
-                battleMgr.getResultUIManager().OpenFinalLoseDialog(ConfirmLose);
+                battleMgr.getResultUIManager().OpenFinalLoseDialog(() => ConfirmLose());
             }, 2f);
         }
 

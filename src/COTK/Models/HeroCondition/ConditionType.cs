@@ -20,6 +20,8 @@ namespace COTK.Models{
     public enum HeroListMode
     {
         NORMAL = 1,
-        FRAGMENTS = 2
+        FRAGMENTS = 2,
+        GALLERY = 3,
+        SELL = 4
     }
 }

@@ -1,7 +1,3 @@
-using COTK.Controllers.AudioOrVideo;
-using COTK.Controllers.Notifier;
-using COTK.Language;
-using CYMEZO.Views.GUI;
 
 namespace COTK.Views.GUI
 {
@@ -11,6 +7,7 @@ namespace COTK.Views.GUI
     public enum LoseDialogType
     {
         SINGLE_CONFIRM,
-        CONFIRM_CANCEL
+        CONFIRM_CANCEL,
+        CONFIRM = SINGLE_CONFIRM
     }
 }

@@ -3,18 +3,17 @@ using System.Collections.Generic;
 using model;
 using System.Linq;
 using System;
-using ZALRATEC.Models;
+using COTK.Models;
 using utils;
-using ZALRATEC.Models.Enumerations;
-using ZALRATEC.Helpers;
+using COTK.Models.Enumerations;
+using COTK.Helpers;
 using DrasaNia.Framework;
 using CYMEZO.Game;
 using CYMEZO.Scene;
-using Assets.DrasaNia.TaskDispatching;
 using CYMEZO.UIData;
-using ZALRATEC.IntroImpl;
+using COTK.IntroImpl;
 
-namespace ZALRATEC.Controllers.LineBattle
+namespace COTK.Controllers.LineBattle
 {
     /// <summary>
     /// 战斗正常进行阶段的state
@@ -471,7 +470,7 @@ namespace ZALRATEC.Controllers.LineBattle
             }
         }
 
-        [ZALRATEC.Observer(NotifyType.GamerGainExp)]
+        [COTK.Observer(NotifyType.GamerGainExp)]
         public void onGamerGainExp(GameEvent evt)
         {
             // The first event argument is the number of levels gained; zero or less means no
@@ -481,7 +480,7 @@ namespace ZALRATEC.Controllers.LineBattle
             {
                 return;
             }
-            ZALRATEC.AudioManager.getInstance().PlaySound(AudioConstants.SOUND_PLAYERLEVELUP, false);
+            AudioManager.getInstance().PlaySound(AudioConstants.SOUND_PLAYERLEVELUP, false);
 
             int old = LocalCache.Gamer.Level - upped;
             //提示文字，准备数组
@@ -500,7 +499,7 @@ namespace ZALRATEC.Controllers.LineBattle
             UIDataManager.getInstance().setNeedCheckLevelupUnlock(true);
         }
 
-        [ZALRATEC.Observer(NotifyType.BattleCommited)]
+        [COTK.Observer(NotifyType.BattleCommited)]
         public void OnResultCommitted(GameEvent evt)
         {
             ClientNotifier.Instance().Unbind<InBattleState>(this);
@@ -822,7 +821,7 @@ namespace ZALRATEC.Controllers.LineBattle
                 GameManager.getInstance().battleManager.battleEnvironment.InvokeLater(
                     delegate
                     {
-                        battleMgr.getResultUIManager().OpenFinalLoseDialog(ConfirmLose);
+                        battleMgr.getResultUIManager().OpenFinalLoseDialog(delegate { ConfirmLose(); });
                     }, 2.0f);
             }
         }
@@ -962,7 +961,7 @@ namespace ZALRATEC.Controllers.LineBattle
                             }
                         }
                     }
-                    ZALRATEC.LineBattle.ChainManager.InitChain(GameManager.getInstance()
+                    COTK.LineBattle.ChainManager.InitChain(GameManager.getInstance()
                         .battleManager.attackerHeroes.ToList());
 
                     // In the tutorial the formation banner is skipped and the battle starts at

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 #region Android
-namespace ZALRATEC.Controllers.payImpl
+namespace COTK.Controllers.payImpl
 {
     /// <summary>
     /// Android login, called on the current activity of the Unity player through Java interop.

@@ -3,7 +3,7 @@ using model;
 using System;
 using System.Collections.Generic;
 
-namespace ZALRATEC.Controllers.switchBehavior
+namespace COTK.Controllers.switchBehavior
 {
     /// <summary>
     /// Scene switcher that shows a loading prefab in front of the parent camera while the scene
@@ -63,7 +63,7 @@ namespace ZALRATEC.Controllers.switchBehavior
 	        bundleInited = false;
             
             // 设置UI加载
-            ZALRATEC.ui.UIManager ui = ZALRATEC.ui.UIManager.getInstance();
+            global::ui.UIManager ui = global::ui.UIManager.getInstance();
         }
 
         public void onUpdate()
@@ -88,7 +88,7 @@ namespace ZALRATEC.Controllers.switchBehavior
                     callback(callBackData);
                 }
             }
-            else if (async.progress >= 1f && !isOver &&ZALRATEC.ui.UIManager.getInstance().isLoaded)
+            else if (async.progress >= 1f && !isOver &&global::ui.UIManager.getInstance().isLoaded)
             {
                 // 上层显示关闭
                 Camera[] cameras = Camera.allCameras;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using COTK.Models;
 using model;
+using OBRONEX.BattleModel;
 using System.Text;
 using UnityEngine;
 

@@ -25,7 +25,7 @@ namespace model.skill.skillImpl
             if (evt.eventType == BattleEventType.HP_CHANGED)
             {
                 // HP_CHANGED is expected to carry the old HP then the new HP, both boxed as int.
-                object[] args = evt.GetArgs();
+                System.Collections.Generic.List<object> args = evt.GetArgs();
                 int oldHP = (int)(args[0]);
                 int newHP = (int)(args[1]);
                 if (newHP > oldHP)

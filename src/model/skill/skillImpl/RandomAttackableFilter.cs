@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using COTK.Factory;
-using COTK.GameCase;
-using OBRONEX.Battle;
 namespace model.skill.skillImpl
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using COTK.GameCase;
 using COTK.Models;
 using COTK.Factory;
 

@@ -1,4 +1,3 @@
-using COTK.GameCase;
 using UnityEngine;
 using COTK.Models;
 namespace model.skill.skillImpl

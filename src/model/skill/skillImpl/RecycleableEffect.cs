@@ -1,5 +1,4 @@
 using COTK.Factory;
-using COTK.GameCase;
 using COTK.Models;
 using model.hero;
 using model.skill;

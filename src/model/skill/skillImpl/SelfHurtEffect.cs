@@ -1,4 +1,3 @@
-using COTK.GameCase;
 using COTK.Models;
 using UnityEngine;
 using OBRONEX.BattleModel;

@@ -3,7 +3,6 @@ using COTK.Models;
 using COTK.Factory;
 using COTK.Helpers;
 using model.hero;
-using COTK.GameCase;
 using OBRONEX.BattleModel;
 
 namespace model.skill.skillImpl

@@ -1,6 +1,5 @@
 using COTK.Models;
 using UnityEngine;
-using COTK.GameCase;
 using model.fury;
 
 namespace model.skill.skillImpl

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using COTK.Factory;
-using COTK.GameCase;
 namespace model.skill.skillImpl
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using COTK.GameCase;
 using COTK.Models;
 using model.hero;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using efx;
 using UnityEngine;
 using utils;
 
-namespace ZALRATEC.Controllers.listeners.skillListener
+namespace COTK.Controllers.listeners.skillListener
 {
     /// <summary>
     /// Shows a skill name by giving the text material to one of five particle emitters for each

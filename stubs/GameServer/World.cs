@@ -1,0 +1,154 @@
+// Stand-in for the game's server: what it keeps in memory. One Gamer for each user id that signed in (made on
+// its first login from the tables), the server's own ServerData (the special activities of the table) and the
+// system mails.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYMEZO.Game;
+using DrasaNia.Framework;
+
+namespace GameServer
+{
+    public static class World
+    {
+        public const int START_LEVEL = 1;
+        public const int START_MONEY = 10000;
+        public const int START_HERO_NUMBER = 2;
+
+        public static ServerData Server = new ServerData();
+        public static List<SystemMail> MailList = new List<SystemMail>();
+        static Dictionary<string, Gamer> gamerTable = new Dictionary<string, Gamer>();
+
+        /// <summary>
+        /// Every special activity of the table runs from today and never ends (DateTime.MaxValue, as
+        /// GamerHelper.getEndTime reads it).
+        /// </summary>
+        public static void Initialize()
+        {
+            foreach (SpecialActivitySource source in SourceCache<SpecialActivitySource>.GetSourceList())
+            {
+                Server.SpecialActivityList.Add(new SpecialActivity
+                {
+                    UniqueID = Guid.NewGuid(),
+                    SpecialActivityID = source.SpecialActivityID,
+                    Status = ActivityStatus.Ongoing,
+                    StartTime = DateTime.Today,
+                    EndTime = DateTime.MaxValue,
+                    NextRenewTime = DateTime.MaxValue,
+                    RemoveTime = DateTime.MaxValue,
+                    EnableGetReward = true
+                });
+            }
+        }
+
+        public static Gamer FindGamer(string username)
+        {
+            return gamerTable.Get(username);
+        }
+
+        public static Gamer FindGamer(Guid gamerID)
+        {
+            return gamerTable.Values.FirstOrDefault(g => g.GamerID == gamerID);
+        }
+
+        public static Gamer FindGamerBySocket(Guid tokenID)
+        {
+            return gamerTable.Values.FirstOrDefault(g => g.SocketToken != null && g.SocketToken.UniqueID == tokenID);
+        }
+
+        /// <summary>
+        /// The gamer is online on this connection from now; a session still open is closed first.
+        /// </summary>
+        public static void SetOnline(Gamer gamer, SocketToken token)
+        {
+            SetOffline(gamer);
+            gamer.SocketToken = token;
+            gamer.CoreData.LastLoginTime = DateTime.Now;
+            gamer.IsDisconnect = false;
+        }
+
+        /// <summary>
+        /// The session's online time goes into the stored totals (GamerHelper adds the open session to them
+        /// only while the gamer is online).
+        /// </summary>
+        public static void SetOffline(Gamer gamer)
+        {
+            if (gamer.IsDisconnect)
+            {
+                return;
+            }
+            gamer.CoreData.TodayOnlineTime = gamer.GetTodayOnlineTime();
+            gamer.CoreData.TotalOnlineTime = gamer.GetTotalOnlineTime();
+            gamer.CoreData.LastLogoutTime = DateTime.Now;
+            gamer.IsDisconnect = true;
+            gamer.DisconnectTime = DateTime.Now;
+        }
+
+        /// <summary>
+        /// A new gamer: the start level with full energy and some money, the first heroes of the table
+        /// (lowest star level first) in group 1 of the first formation open at that level, and one gacha
+        /// for each row of the gacha table.
+        /// </summary>
+        public static Gamer CreateGamer(string username, string name)
+        {
+            Gamer gamer = new Gamer { GamerID = Guid.NewGuid(), Name = name, Username = username };
+            gamer.CoreData.Level = START_LEVEL;
+            gamer.CoreData.CreatedTime = DateTime.Now;
+            gamer.PvEData.Energy = Calculation.Instance().GetMaxEnergy(START_LEVEL);
+            gamer.ValueList.Change(GameValueType.Money, START_MONEY);
+
+            List<HeroSource> heroSources = SourceCache<HeroSource>.GetSourceList()
+                .Where(h => !h.IsHidden)
+                .OrderBy(h => h.StarLevel)
+                .ThenBy(h => h.HeroID)
+                .Take(START_HERO_NUMBER)
+                .ToList();
+            foreach (HeroSource source in heroSources)
+            {
+                Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = source.HeroID, Level = 1, Rank = 1 };
+                MobSource mob = SourceCache<MobSource>.GetSource(source.MobID);
+                if (mob != null)
+                {
+                    hero.SkillList = mob.SkillList.Select(s => s.DeepClone()).ToList();
+                }
+                gamer.PvEData.HeroList.Add(hero);
+            }
+            gamer.PvEData.WikiList.RenewWiki(heroSources.Select(h => h.HeroID).ToList(), WikiStatus.Normal);
+
+            FormationSource formation = SourceCache<FormationSource>.GetSourceList()
+                .Where(f => f.RequireLevel <= START_LEVEL)
+                .OrderBy(f => f.FormationID)
+                .FirstOrDefault();
+            if (formation != null)
+            {
+                FormationGroup group = new FormationGroup { Group = 1, FormationID = formation.FormationID };
+                for (int i = 0; i < gamer.PvEData.HeroList.Count && i < formation.SlotList.Count; i++)
+                {
+                    group.HeroList.Add(new FormationHero(formation.SlotList[i])
+                    {
+                        HeroUniqueID = gamer.PvEData.HeroList[i].UniqueID,
+                        IsLeader = i == 0
+                    });
+                }
+                gamer.PvEData.FormationGroupList.Add(group);
+                gamer.PvEData.GroupID = group.Group;
+            }
+
+            foreach (GachaSource source in SourceCache<GachaSource>.GetSourceList())
+            {
+                SpecialActivity activity = Server.SpecialActivityList.Find(a => a.SpecialActivityID == source.RelatedSpecialActivityID);
+                gamer.ExtraData.GachaList.Add(new Gacha
+                {
+                    GachaID = source.GachaID,
+                    // A gacha with a free interval has its first free draw ready (GachaHelper.GetCost).
+                    NextFreeTime = source.FreeGachaInterval > 0 ? DateTime.Now : DateTime.MaxValue,
+                    RelatedSpecialActivityUniqueID = activity != null ? activity.UniqueID : Guid.Empty,
+                    Vars = source.Vars
+                });
+            }
+
+            gamerTable.Add(username, gamer);
+            return gamer;
+        }
+    }
+}
