@@ -43,6 +43,11 @@ namespace GameServer
                 case MessageCode.Create:
                     Create(request, replies);
                     break;
+                case MessageCode.Login_Fast_New:
+                case MessageCode.WriteLog:
+                    // Sent before any login, without the gamer id and the passport.
+                    NotAnswered(request);
+                    return replies;
                 default:
                     // Signed-in requests: the gamer id and the passport its login gave.
                     Gamer gamer = World.FindGamer(request.VarTable.GetGuid(0));
@@ -54,13 +59,18 @@ namespace GameServer
                     }
                     else if (!AnswerGamer(gamer, request, replies))
                     {
-                        Console.WriteLine("GameServer: not answered yet: " + codeNames.Get(request.Type, request.Type.ToString()));
+                        NotAnswered(request);
                         return replies;
                     }
                     break;
             }
             replies.Add(new Message(GameLogType.Success, request.Ticket));
             return replies;
+        }
+
+        static void NotAnswered(RequestData request)
+        {
+            Console.WriteLine("GameServer: not answered yet: " + codeNames.Get(request.Type, request.Type.ToString()));
         }
 
         /// <summary>
