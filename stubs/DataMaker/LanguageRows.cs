@@ -78,12 +78,12 @@ namespace DataMaker
             return pack;
         }
 
-        static List<Translation> Translations<T>(List<T> rows) where T : ISource, ILanguage
+        static List<Translation> Translations<T>(List<T> rows) where T : ILanguage
         {
             List<Translation> list = new List<Translation>();
             foreach (T row in rows)
             {
-                list.Add(new Translation { SourceID = row.SourceID, Name = row.SourceName, TextList = row.TextList });
+                list.Add(new Translation { SourceID = row.SourceID, Name = row.Name, TextList = row.TextList });
             }
             return list;
         }

@@ -175,7 +175,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void Call(string methodName, params object[] args) { }
+        /// <summary>The host device's answer to a call on its Java side (stand-in only: the Player sets it).</summary>
+        public static Action<string, object[]> OnCall;
+
+        public void Call(string methodName, params object[] args) { if (OnCall != null) OnCall(methodName, args); }
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Blank<ReturnType>(); }
         public void CallStatic(string methodName, params object[] args) { }
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Blank<ReturnType>(); }

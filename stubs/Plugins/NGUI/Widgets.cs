@@ -205,7 +205,7 @@ public class UISprite : UIWidget
     }
 }
 
-public partial class UIPanel : UIRect
+public class UIPanel : UIRect
 {
     public int depth;
     /// <summary>
@@ -228,6 +228,14 @@ public partial class UIPanel : UIRect
     public float height
     {
         get { return clipRange.w; }
+    }
+
+    /// <summary>
+    /// Maps a world position into the panel's own space.
+    /// </summary>
+    public Matrix4x4 worldToLocal
+    {
+        get { return transform.worldToLocalMatrix; }
     }
 
     /// <summary>

@@ -1,0 +1,140 @@
+// Stand-in for Unity's scene files: the four scenes of the game's build (CYMEZO.Scene.SceneType), each
+// built from blank placeholders that carry the scene's real components, as the scenes place them.
+using System.Collections.Generic;
+using UnityEngine;
+using COTK.Game;
+using CYMEZO.Scene;
+using CYMEZO.Utils;
+
+namespace Player
+{
+    public static class Scenes
+    {
+        // The tags and names the code finds the scene's objects by.
+        const string MAIN_CAMERA_TAG = "MainCamera";
+        const string UIROOT_TAG = "UIROOT";
+        const string UIROOT = "UIRoot";
+        const string UICAMERA = "UICamera";
+        const string ANCHOR_CENTER = "Anchor center";
+
+        // NMainSceneIniter.points: one per slot of a formation (FormationSource.SlotList).
+        const int HERO_POINTS = 5;
+
+        // The root objects of the scene being built; they wake together once it is complete.
+        static readonly List<GameObject> roots = new List<GameObject>();
+
+        public static void Register()
+        {
+            Engine.RegisterScene((int)SceneType.PREPARE, BuildPrepare);
+            Engine.RegisterScene((int)SceneType.LOGIN, BuildLogin);
+            Engine.RegisterScene((int)SceneType.FARM, BuildFarm);
+            Engine.RegisterScene((int)SceneType.ARENA, BuildArena);
+        }
+
+        static void BuildPrepare()
+        {
+            Root("ScenePreparer").AddComponent<ScenePreparer>();
+            Wake();
+        }
+
+        static void BuildLogin()
+        {
+            Transform anchor = UI();
+            Child(anchor, "GameIniter").AddComponent<GameIniter>();
+            Child(anchor, "LoginMenuBehavior").AddComponent<LoginMenuBehavior>();
+            Root("ClientModule").AddComponent<ClientModule>();
+            Root("SigProtector").AddComponent<SigProtector>();
+            Wake();
+        }
+
+        static void BuildFarm()
+        {
+            GameObject camera = MainCamera();
+            camera.AddComponent<GlobalListener>();
+            NMainSceneIniter initer = camera.AddComponent<NMainSceneIniter>();
+            initer.points = new GameObject[HERO_POINTS];
+            for (int i = 0; i < HERO_POINTS; i++)
+            {
+                initer.points[i] = Child(camera.transform, "point" + i);
+            }
+            camera.AddComponent<PayHandler>();
+
+            Transform anchor = UI();
+            // The main city's menu: FarmUIManager with its village panel (found by name too).
+            GameObject menu = Child(anchor, "FarmMenuControl");
+            FarmUIManager farm = menu.AddComponent<FarmUIManager>();
+            farm.village.name = "villagePanel";
+            farm.village.sliders = new UISlider[UIVillage.SLIDER_WINE + 1];
+            for (int i = 0; i < farm.village.sliders.Length; i++)
+            {
+                farm.village.sliders[i] = Child(farm.village.transform, "slider" + i).AddComponent<UISlider>();
+            }
+            Wake();
+        }
+
+        static void BuildArena()
+        {
+            GameObject camera = MainCamera();
+            camera.AddComponent<BattleEnvironment>();
+            ArenaIniter initer = camera.AddComponent<ArenaIniter>();
+            initer.plane.name = model.GameConstants.PLANE_MGR;
+            UI();
+            Wake();
+        }
+
+        /// <summary>
+        /// NGUI's root, UI camera and centre anchor, as every screen of the game has them; gives the anchor.
+        /// </summary>
+        static Transform UI()
+        {
+            GameObject root = Root(UIROOT);
+            root.tag = UIROOT_TAG;
+            root.AddComponent<UIRoot>();
+            GameObject camera = Child(root.transform, UICAMERA);
+            camera.tag = TagConstants.UICAM_TAG;
+            camera.AddComponent<Camera>();
+            camera.AddComponent<UICamera>();
+            GameObject anchor = Child(camera.transform, ANCHOR_CENTER);
+            anchor.AddComponent<UIAnchor>();
+            return anchor.transform;
+        }
+
+        static GameObject MainCamera()
+        {
+            GameObject camera = Root("Main Camera");
+            camera.tag = MAIN_CAMERA_TAG;
+            camera.AddComponent<Camera>();
+            return camera;
+        }
+
+        /// <summary>
+        /// A root of the scene, asleep until Wake, so that no Awake runs before the whole scene is there.
+        /// </summary>
+        static GameObject Root(string name)
+        {
+            GameObject go = Engine.MakePlaceholder(name);
+            go.SetActive(false);
+            roots.Add(go);
+            return go;
+        }
+
+        static GameObject Child(Transform parent, string name)
+        {
+            GameObject go = Engine.MakePlaceholder(name);
+            go.transform.parent = parent;
+            return go;
+        }
+
+        /// <summary>
+        /// Wakes the scene's roots in the order they were made.
+        /// </summary>
+        static void Wake()
+        {
+            foreach (GameObject go in roots)
+            {
+                go.SetActive(true);
+            }
+            roots.Clear();
+        }
+    }
+}
