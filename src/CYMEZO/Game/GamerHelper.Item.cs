@@ -323,8 +323,8 @@ namespace CYMEZO.Game
                     HeroRank = item.HeroRank
                 };
 
-                // clone is newly built here, so this test reads the clone's own EquipData.
-                if (clone.EquipData != null)
+                // The source's equipment data is copied, not shared.
+                if (item.EquipData != null)
                 {
                     clone.EquipData = new ItemEquipData
                                       {
