@@ -146,7 +146,7 @@ public class UIActiveBattleMenuManager : NUIManager
         freeItems();
         if (popMgr != null)
         {
-            popMgr.hide(null);
+            popMgr.hide();
         }
         if (HintIcon != null)
         {
@@ -154,7 +154,7 @@ public class UIActiveBattleMenuManager : NUIManager
         }
         if (chapterList != null)
         {
-            chapterList.hide(null);
+            chapterList.hide();
         }
         if (mapList != null)
         {
@@ -177,11 +177,11 @@ public class UIActiveBattleMenuManager : NUIManager
         UIManager.getInstance().openUI(new string[] { UI_PREFAB, LIST_PREFAB }, new OnOpenComplete(onOpenCompleted), new OnInstantiateOver[] { new OnInstantiateOver(onInstantiated),  new OnInstantiateOver(onListInstantiated) }, anchor, true);
         if (chapterList != null)
         {
-            chapterList.reopen(null);
+            chapterList.reopen();
         }
         if (popMgr != null)
         {
-            popMgr.reopen(null);
+            popMgr.reopen();
         }
     }
 

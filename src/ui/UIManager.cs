@@ -75,15 +75,15 @@ namespace ui
 		public void openUI (string[] names, OnOpenComplete onOpenComplete, OnInstantiateOver[] onInstantiated, Transform anchor, bool isCache = false)
 		{
 			GameObject[] windows = new GameObject[names.Length];
-			int[] opened = new int[1];
+			int opened = 0;
 			OnOpenComplete onWindowOpened = (GameObject window) => {
-				opened [0]++;
+				opened++;
 				if (window != null) {
 					foreach (OnOpenComplete listener in openCompleteListeners.ToArray()) {
 						listener (window);
 					}
 				}
-				if (opened [0] == names.Length && onOpenComplete != null) {
+				if (opened == names.Length && onOpenComplete != null) {
 					onOpenComplete (windows [0]);
 				}
 			};

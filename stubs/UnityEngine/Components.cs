@@ -10,10 +10,6 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
     }
 
     public class Camera : Behaviour
@@ -25,7 +21,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public float pixelWidth { get { return Screen.width * rect.width; } }
@@ -62,8 +57,6 @@ namespace UnityEngine
                 return found.ToArray();
             }
         }
-
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         // Projection with Unity's conventions: the camera looks along its +z, screen (0,0) is bottom left.
         Vector3 ToView(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
@@ -104,11 +97,6 @@ namespace UnityEngine
             return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position) {
-            Rect r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-        }
-
         public Ray ViewportPointToRay(Vector3 position) {
             if (orthographic) {
                 Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -127,10 +115,8 @@ namespace UnityEngine
         [SerializeField] bool m_Enabled = true;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
         public bool castShadows { get; set; }
         public bool receiveShadows { get; set; }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         public Material sharedMaterial {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
@@ -206,8 +192,6 @@ namespace UnityEngine
             name = source.name;
         }
 
-        public Material(string contents) { name = ""; }
-
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
 
@@ -239,18 +223,8 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
         DXT1 = 10,
-        DXT5 = 12,
-        PVRTC_RGB2 = 30,
-        PVRTC_RGBA2 = 31,
-        PVRTC_RGB4 = 32,
-        PVRTC_RGBA4 = 33,
         ETC_RGB4 = 34
     }
 
@@ -275,8 +249,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 
@@ -361,7 +333,6 @@ namespace UnityEngine
     {
         [SerializeField] Mesh m_Mesh;
 
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
         public Mesh mesh {
             get {
                 if (m_Mesh == null) m_Mesh = new Mesh();
@@ -376,10 +347,8 @@ namespace UnityEngine
     {
         Once = 1,
         Loop = 2,
-        PingPong = 4,
         Default = 0,
         ClampForever = 8,
-        Clamp = 1
     }
 
     public enum PlayMode
@@ -394,9 +363,6 @@ namespace UnityEngine
 
         public string functionName { get; set; }
         public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
         public float time { get; set; }
     }
 
@@ -410,10 +376,6 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
 
         public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
-        public AnimationEvent[] events {
-            get { return m_Events.ToArray(); }
-            set { m_Events.Clear(); if (value != null) m_Events.AddRange(value); }
-        }
     }
 
     public sealed class AnimationState
@@ -432,7 +394,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; private set; }
         public string name { get; set; }
-        public bool enabled { get { return m_Playing; } set { m_Playing = value; } }
         public float speed { get; set; }
         public float weight { get; set; }
         public float time { get; set; }
@@ -446,7 +407,7 @@ namespace UnityEngine
     }
 
     /// <summary>Holds named clips; a playing state's time follows the loop's clock (Animation advances it each frame).</summary>
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         [SerializeField] AnimationClip m_Clip;
         [NonSerialized] readonly List<AnimationState> m_States = new List<AnimationState>();
@@ -486,9 +447,7 @@ namespace UnityEngine
             }
         }
 
-        public bool Play() { return m_Clip != null && Play(m_Clip.name, PlayMode.StopSameLayer); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-        public bool Play(PlayMode mode) { return m_Clip != null && Play(m_Clip.name, mode); }
         public bool Play(string animation, PlayMode mode) {
             Advance();
             AnimationState target = this[animation];
@@ -506,18 +465,12 @@ namespace UnityEngine
         }
 
         public void CrossFade(string animation) { Play(animation, PlayMode.StopSameLayer); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation, PlayMode.StopSameLayer); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
-        public void Stop() {
-            foreach (AnimationState s in m_States) { s.m_Playing = false; s.time = 0f; }
-        }
         public void Stop(string name) {
             AnimationState s = this[name];
             if (s != null) { s.m_Playing = false; s.time = 0f; }
         }
-
-        public void Sample() { }
 
         // Moves playing states on by the time passed since the last look; Once/Default clips stop at their end.
         void Advance() {
@@ -536,7 +489,6 @@ namespace UnityEngine
             }
         }
 
-        public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
     }
 
     // ---- audio
@@ -557,7 +509,6 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
     }
 
     // ---- physics (none: colliders hold their values, rays hit nothing)
@@ -578,24 +529,14 @@ namespace UnityEngine
 
     public sealed class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
     }
 
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray) { return false; }
-        public static bool Raycast(Ray ray, float distance) { return false; }
-        public static bool Raycast(Ray ray, float distance, int layerMask) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
         public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
     }
 
     // ---- particles (none are drawn; the settings are held)
@@ -606,8 +547,6 @@ namespace UnityEngine
 
         public float startSize { get; set; } = 1f;
         public float startSpeed { get; set; } = 5f;
-        public float duration { get; set; } = 5f;
-        public bool loop { get; set; } = true;
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
 
         public void Play() { Play(true); }
@@ -621,14 +560,11 @@ namespace UnityEngine
             m_Paused = true;
             if (withChildren) foreach (ParticleSystem ps in Children()) ps.Pause(false);
         }
-        public void Stop() { Stop(true); }
         public void Stop(bool withChildren) {
             m_Playing = false;
             m_Paused = false;
             if (withChildren) foreach (ParticleSystem ps in Children()) ps.Stop(false);
         }
-        public void Clear() { }
-        public void Clear(bool withChildren) { }
 
         IEnumerable<ParticleSystem> Children() {
             foreach (ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>(true)) {

@@ -31,7 +31,6 @@ namespace UnityEngine
         internal static int loadedLevel;
         internal static float time;
         internal static float deltaTime;
-        internal static float realTime;
         internal static int frameCount;
 
         class InvokeEntry
@@ -55,9 +54,6 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Marks go (and the children Find makes under it) as a placeholder.</summary>
-        public static void MarkPlaceholder(GameObject go) { go.m_Placeholder = true; }
-
         /// <summary>Makes GetKeyDown/GetKey true for key in the next frame and GetKeyUp in the one after.</summary>
         public static void PressKey(KeyCode key) { Input.PressKey(key); }
 
@@ -77,7 +73,7 @@ namespace UnityEngine
             pendingLevel = -1;
             pendingLevelOperation = null;
             loadedLevel = 0;
-            time = deltaTime = realTime = 0f;
+            time = deltaTime = 0f;
             frameCount = 0;
             QuitRequested = false;
             Input.Reset();
@@ -88,7 +84,6 @@ namespace UnityEngine
         /// destroys, then a pending level load.</summary>
         public static void Step(float deltaSeconds) {
             frameCount++;
-            realTime += deltaSeconds;
             deltaTime = deltaSeconds;
             time += deltaTime;
             Input.NextFrame();
@@ -158,9 +153,8 @@ namespace UnityEngine
             }
             if (type == typeof(Transform)) return go.transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
-                    if (t != null && go.FindComponent(t) == null && GameObject.IsMakeable(t)) AddComponent(go, t);
-                }
+                Type t = req.m_Type0;
+                if (t != null && go.FindComponent(t) == null && GameObject.IsMakeable(t)) AddComponent(go, t);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
@@ -553,7 +547,6 @@ namespace UnityEngine
     {
         public static float time { get { return Engine.time; } }
         public static float deltaTime { get { return Engine.deltaTime; } }
-        public static float realtimeSinceStartup { get { return Engine.realTime; } }
         public static int frameCount { get { return Engine.frameCount; } }
     }
 

@@ -10,29 +10,17 @@ namespace UnityEngine
     {
 
         public static void Log(object message) { Console.WriteLine(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-
 
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         OSXWebPlayer = 3,
-        OSXDashboardPlayer = 4,
         WindowsWebPlayer = 5,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13
     }
@@ -146,7 +134,6 @@ namespace UnityEngine
 
     public enum BlendWeights
     {
-        OneBone = 1,
         TwoBones = 2,
         FourBones = 4
     }
@@ -166,7 +153,7 @@ namespace UnityEngine
 
     // No Java VM here: constructing works, calls do nothing, reads give the type's default (a blank Java object
     // when a Java object is asked for).
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
 
@@ -179,15 +166,8 @@ namespace UnityEngine
         public static Action<string, object[]> OnCall;
 
         public void Call(string methodName, params object[] args) { if (OnCall != null) OnCall(methodName, args); }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Blank<ReturnType>(); }
-        public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Blank<ReturnType>(); }
-        public FieldType Get<FieldType>(string fieldName) { return Blank<FieldType>(); }
-        public void Set<FieldType>(string fieldName, FieldType val) { }
         public FieldType GetStatic<FieldType>(string fieldName) { return Blank<FieldType>(); }
-        public void SetStatic<FieldType>(string fieldName, FieldType val) { }
 
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

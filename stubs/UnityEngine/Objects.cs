@@ -22,9 +22,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-
-        public int GetInstanceID() { return m_InstanceID; }
-
         internal Object CloneShallow() {
             Object copy = (Object)MemberwiseClone();
             copy.m_InstanceID = System.Threading.Interlocked.Increment(ref lastInstanceId);
@@ -61,7 +58,6 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object target) {
             GameObject go = target as GameObject;
@@ -110,10 +106,6 @@ namespace UnityEngine
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true) { }
-
-        public GameObject(string name, params Type[] components) : this(name, true) {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool register) {
             this.name = name;
@@ -173,15 +165,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type) {
-            foreach (Component c in m_Components) {
-                if (c.GetType().Name == type) return c;
-            }
-            Type t = Engine.FindType(type);
-            if (t != null && m_Placeholder && IsMakeable(t)) return AddComponent(t);
-            return null;
-        }
-
         internal Component FindComponent(Type type) {
             foreach (Component c in m_Components) {
                 if (type.IsInstanceOfType(c)) return c;
@@ -234,7 +217,6 @@ namespace UnityEngine
             for (int i = 0; i < cs.Length; i++) result[i] = (T)(object)cs[i];
             return result;
         }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
             List<Component> found = new List<Component>();
             CollectInChildren(this, type, includeInactive, found);
@@ -270,29 +252,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, true, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { BroadcastMessage(methodName, parameter, true, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, false, options); }
-
-        void BroadcastMessage(string methodName, object parameter, bool hasParameter, SendMessageOptions options) {
-            List<GameObject> all = new List<GameObject>();
-            CollectActive(this, all);
-            bool handled = false;
-            foreach (GameObject go in all) {
-                handled |= Engine.SendMessage(go, methodName, parameter, hasParameter, SendMessageOptions.DontRequireReceiver);
-            }
-            if (!handled && options == SendMessageOptions.RequireReceiver) {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        static void CollectActive(GameObject go, List<GameObject> all) {
-            if (!go.activeInHierarchy) return;
-            all.Add(go);
-            foreach (Transform child in go.m_Transform.m_Children) CollectActive(child.gameObject, all);
-        }
-
         // ---- Unity-4 component shortcuts
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -300,7 +259,6 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         // ---- finding
         public static GameObject Find(string name) {
@@ -333,13 +291,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag) {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects()) {
-                if (go.m_Tag == tag && go.activeInHierarchy) found.Add(go);
-            }
-            return found.ToArray();
-        }
     }
 
     public class Component : Object
@@ -353,31 +304,13 @@ namespace UnityEngine
             get { return m_GameObject != null ? m_GameObject.name : base.name; }
             set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
         }
-        public string tag {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type) { return m_GameObject.GetComponentsInChildren(type); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
 
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-        public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
 
         // ---- Unity-4 component shortcuts
         public Collider collider { get { return m_GameObject.collider; } }
@@ -386,7 +319,6 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
         public ParticleEmitter particleEmitter { get { return m_GameObject.particleEmitter; } }
         public Camera camera { get { return m_GameObject.camera; } }
-        public AudioSource audio { get { return m_GameObject.audio; } }
     }
 
     public class Behaviour : Component
@@ -415,7 +347,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) {
             return Engine.StartCoroutine(this, routine, null);
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value) {
             MethodInfo m = Engine.FindMethod(GetType(), methodName, value != null ? 1 : 0);
             if (m == null) m = Engine.FindMethod(GetType(), methodName, value != null ? 0 : 1);
@@ -430,9 +361,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName, null); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine); }
-        public void StopCoroutine(Coroutine routine) {
-            if (routine != null) routine.m_Stopped = true;
-        }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
@@ -456,8 +384,6 @@ namespace UnityEngine
             get { return m_Parent; }
             set { SetParent(value, true); }
         }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays) {
             if (p == m_Parent) return;
@@ -537,10 +463,6 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
-        public Vector3 eulerAngles {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
         public Vector3 lossyScale {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
@@ -576,7 +498,6 @@ namespace UnityEngine
             if (relativeTo == Space.World) position += translation;
             else position += TransformDirection(translation);
         }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
         public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
         public void Rotate(Vector3 eulerAngles, Space relativeTo) {
             Quaternion q = Quaternion.Euler(eulerAngles);
@@ -593,8 +514,6 @@ namespace UnityEngine
         public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
         public void RotateAroundLocal(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis); }
 
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
             Vector3 dir = worldPosition - position;
@@ -616,11 +535,7 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 }

@@ -47,5 +47,11 @@ namespace Game.Tests
         [Observer(NotifyType.MailListQuery)] public void MailListQuery(GameEvent e) { Add(NotifyType.MailListQuery, e); }
         [Observer(NotifyType.MailListAdd)] public void MailListAdd(GameEvent e) { Add(NotifyType.MailListAdd, e); }
         [Observer(NotifyType.ShopUpdate)] public void ShopUpdate(GameEvent e) { Add(NotifyType.ShopUpdate, e); }
+        [Observer(NotifyType.GamerCreate)] public void GamerCreate(GameEvent e) { Add(NotifyType.GamerCreate, e); }
+        [Observer(NotifyType.GachaQuery)] public void GachaQuery(GameEvent e) { Add(NotifyType.GachaQuery, e); }
+        [Observer(NotifyType.SpecialActivityUpdate)] public void SpecialActivityUpdate(GameEvent e) { Add(NotifyType.SpecialActivityUpdate, e); }
+        [Observer(NotifyType.HeroWikiQuery)] public void HeroWikiQuery(GameEvent e) { Add(NotifyType.HeroWikiQuery, e); }
+        [Observer(NotifyType.SpecialActivityQueryDailyGacha)] public void SpecialActivityQueryDailyGacha(GameEvent e) { Add(NotifyType.SpecialActivityQueryDailyGacha, e); }
+        [Observer(NotifyType.BlackListUpdate)] public void BlackListUpdate(GameEvent e) { Add(NotifyType.BlackListUpdate, e); }
     }
 }

@@ -16,6 +16,8 @@ using view.renderer;
 using COTK.Managers;
 namespace COTK.Factory
 {
+    using HeroHelper = CYMEZO.Game.HeroHelper;
+
     /// <summary>
     /// Builds campaign units from mob data and applies stats, skills, a controller and a renderer.
     /// </summary>
@@ -73,7 +75,7 @@ namespace COTK.Factory
                     hr.Level = data.level;
                     hr.HeroID = data.ID;
                     hr.EquipList = data.equipments;
-                    var hp = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.MaxHitPoint) + data.extraHP;
+                    var hp = HeroHelper.GetAttributeValue(hr, AttributeType.MaxHitPoint) + data.extraHP;
                     character.setTotalHP(hp);
                     CharacterType type = CharacterType.NONE;
                     switch (mobSource.PrimeType)
@@ -88,23 +90,23 @@ namespace COTK.Factory
 
                     // Physical damage includes a 1.5x multiplier on top of the attribute plus
                     // extraPhyDmg, and the result is truncated to an int.
-                    character.character.physicDamage = (int)((CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.PhysicalAttack) + data.extraPhyDmg) * 1.5f);
-                    character.character.magicDamage = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.SpellAttack) + data.extraSpellDmg;
-                    character.character.armor = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.PhysicalDefense) + data.extraArmor;
-                    character.character.resist = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.SpellDefense) + data.extraResistance;
-                    character.character.Recover = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.HealingRatio);
-                    character.character.armorPunc = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.PhysicalPenetration);
-                    character.character.resisPunc = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.SpellPenetration);
-                    character.character.dodgeVal += CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.DodgeChance);
-                    character.character.critRate += CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.CriticalChance);
-		    character.character.critScale += CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.CriticalDamage);
-                    character.character.hitVal += CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.HitRating);
+                    character.character.physicDamage = (int)((HeroHelper.GetAttributeValue(hr, AttributeType.PhysicalAttack) + data.extraPhyDmg) * 1.5f);
+                    character.character.magicDamage = HeroHelper.GetAttributeValue(hr, AttributeType.SpellAttack) + data.extraSpellDmg;
+                    character.character.armor = HeroHelper.GetAttributeValue(hr, AttributeType.PhysicalDefense) + data.extraArmor;
+                    character.character.resist = HeroHelper.GetAttributeValue(hr, AttributeType.SpellDefense) + data.extraResistance;
+                    character.character.Recover = HeroHelper.GetAttributeValue(hr, AttributeType.HealingRatio);
+                    character.character.armorPunc = HeroHelper.GetAttributeValue(hr, AttributeType.PhysicalPenetration);
+                    character.character.resisPunc = HeroHelper.GetAttributeValue(hr, AttributeType.SpellPenetration);
+                    character.character.dodgeVal += HeroHelper.GetAttributeValue(hr, AttributeType.DodgeChance);
+                    character.character.critRate += HeroHelper.GetAttributeValue(hr, AttributeType.CriticalChance);
+		    character.character.critScale += HeroHelper.GetAttributeValue(hr, AttributeType.CriticalDamage);
+                    character.character.hitVal += HeroHelper.GetAttributeValue(hr, AttributeType.HitRating);
 
                     // Attributes are stored times 100. Example: AttackRange 250 gives a range of
                     // 2.5. AttackSpeed 100 gives attackTime 1.5.
-                    character.attackRange = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.AttackRange) / 100f;
-                    character.attackTime = (1.5f) * CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.AttackSpeed) / 100f;
-                    var speed = CYMEZO.Game.HeroHelper.GetAttributeValue(hr, AttributeType.MoveSpeed) / 100f;
+                    character.attackRange = HeroHelper.GetAttributeValue(hr, AttributeType.AttackRange) / 100f;
+                    character.attackTime = (1.5f) * HeroHelper.GetAttributeValue(hr, AttributeType.AttackSpeed) / 100f;
+                    var speed = HeroHelper.GetAttributeValue(hr, AttributeType.MoveSpeed) / 100f;
                     // Move speed is scaled by 0.75 and the battle scale, then divided by 30 to
                     // give a per-frame step at 30 fps.
                     character.setSpeed(speed * 0.75f  * GameManager.getInstance().battleManager.getScale() / 30f);                    	

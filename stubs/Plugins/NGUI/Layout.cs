@@ -17,14 +17,6 @@ public class UIAnchor : MonoBehaviour
 {
     public enum Side
     {
-        BottomLeft,
-        Left,
-        TopLeft,
-        Top,
-        TopRight,
-        Right,
-        BottomRight,
-        Bottom,
         Center,
     }
 

@@ -133,7 +133,6 @@ public class NGUIText
     {
         Left,
         Center,
-        Right,
     }
 }
 

@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using COTK;
+using COTK.Controllers;
+using CYMEZO.Client;
+using CYMEZO.Game;
+using DrasaNia.Framework;
+using model;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's jobs end to end: DataSender → GameClient → the server stand-in (stubs/GameServer, in this process on
+    /// a free loopback port, over the tables stubs/DataMaker writes) → the routes ClientModule registers → the
+    /// dispatchers → LocalCache and ClientNotifier.
+    /// </summary>
+    public class ServerTests
+    {
+        static int port;
+
+        /// <summary>Starts the server once, as its Program does, with the tables written into a temp folder.</summary>
+        static int Port()
+        {
+            if (port != 0) return port;
+            string data = Path.Combine(Path.GetTempPath(), "game-tests-server-" + Environment.ProcessId);
+            DataMaker.Program.Main(new[] { data });
+            // The server's SourceCache is the game's too in this process: both read the same table bytes.
+            GameServer.Tables.Load(Path.Combine(data, "StreamingAssets"));
+            GameServer.World.Initialize();
+
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int free = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            new GameServer.Server(free).Start();
+            port = free;
+            return port;
+        }
+
+        /// <summary>
+        /// Lets the current connection go fully before the next connect: its late OnDisconnect calls
+        /// GameClient.Disconnect, which would close whichever connection is current by then.
+        /// </summary>
+        static void Leave()
+        {
+            Harness.Drop();
+            GameClient client = GameClient.Instance();
+            if (client.SocketClient != null && client.SocketClient.Connection != null)
+            {
+                client.Disconnect();
+                Harness.Until(() => client.SocketClient.Connection == null);
+            }
+        }
+
+        /// <summary>
+        /// Signs username in through the SDK login (DataSender.Login). For a user id without a gamer the server asks
+        /// for one (GamerCreate), and the LOGIN scene's LoginMenuBehavior.CreateGamer sends Create back.
+        /// </summary>
+        static LocalGamer Login(string username, bool isNew)
+        {
+            Harness.Config();
+            Leave();
+            LocalCache.Gamer = null;
+            int serverPort = Port();
+
+            GameObject menu = null;
+            if (isNew)
+            {
+                menu = Engine.MakePlaceholder("LoginMenu");
+                menu.AddComponent<LoginMenuBehavior>();
+                // Its Start binds it to ClientNotifier.
+                Engine.Step(0.02f);
+            }
+            using (var rec = new Recorder())
+            {
+                DataSender.Login("127.0.0.1", serverPort, username, "token-" + username, "Chameleon");
+                if (isNew)
+                {
+                    Harness.Until(() => rec.Count(NotifyType.GamerCreate) > 0);
+                    // The login screen is gone once it has sent Create, so its GamerLogin handler (the FARM scene
+                    // load) stays out of these tests; the profile comes in a later frame.
+                    UnityEngine.Object.DestroyImmediate(menu);
+                }
+                Harness.Until(() => rec.Count(NotifyType.GamerLogin) == 1);
+                Assert.Equal(isNew ? 1 : 0, rec.Count(NotifyType.GamerCreate));
+            }
+            return LocalCache.Gamer;
+        }
+
+        static string NewUser()
+        {
+            return "user-" + Guid.NewGuid().ToString("N");
+        }
+
+        [Fact]
+        public void ANewUserIdIsCreatedAndItsProfileFillsLocalCache()
+        {
+            string user = NewUser();
+            try
+            {
+                LocalGamer gamer = Login(user, true);
+
+                Gamer made = GameServer.World.FindGamer(user);
+                Assert.Equal(made.GamerID, gamer.GamerID);
+                Assert.False(string.IsNullOrEmpty(gamer.Name));
+                Assert.Equal(made.Name, gamer.Name);
+                Assert.Equal(GameServer.World.START_LEVEL, gamer.Level);
+                Assert.Equal(Calculation.Instance().GetMaxEnergy(GameServer.World.START_LEVEL), gamer.Energy);
+                Assert.Equal(GameServer.World.START_MONEY, GameValueHelper.Get(gamer.ValueList, GameValueType.Money));
+                Assert.Equal(GameServer.World.START_HERO_NUMBER, gamer.HeroList.Count);
+                Assert.Equal(made.PvEData.HeroList.Select(h => h.UniqueID), gamer.HeroList.Select(h => h.Hero.UniqueID));
+                Assert.Equal(made.Passport.RandomID, gamer.Passport.RandomID);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void TheMainCitysQueriesAreAnsweredIntoLocalCache()
+        {
+            string user = NewUser();
+            try
+            {
+                LocalGamer gamer = Login(user, true);
+                Gamer made = GameServer.World.FindGamer(user);
+                GameClient client = GameClient.Instance();
+
+                using (var rec = new Recorder())
+                {
+                    // What FarmUIManager.initOpenData asks for on entering the main city.
+                    DataSender.QueryGachaList();
+                    DataSender.QuerySpecialActivity(-1);
+                    DataSender.QueryMailList();
+                    DataSender.QueryHeroWikiList();
+                    DataSender.QueryGacha(GamerHelper.getGachaSPActivityID());
+                    DataSender.QueryBlackList();
+                    int[] tickets = client.UnresponsedTicks.Skip(client.UnresponsedTicks.Count - 6).ToArray();
+
+                    Harness.Until(() => rec.Count(NotifyType.BlackListUpdate) == 1);
+                    Assert.Equal(1, rec.Count(NotifyType.GachaQuery));
+                    Assert.Equal(1, rec.Count(NotifyType.SpecialActivityUpdate));
+                    Assert.Equal(1, rec.Count(NotifyType.MailListQuery));
+                    Assert.Equal(1, rec.Count(NotifyType.HeroWikiQuery));
+                    Assert.Empty((System.Collections.Generic.List<DailyGachaData>)rec.Args(NotifyType.SpecialActivityQueryDailyGacha)[0]);
+                    Assert.DoesNotContain(tickets, t => client.UnprocessedMessages.ContainsKey(t));
+                }
+                Assert.NotEmpty(gamer.GachaList);
+                Assert.Equal(made.ExtraData.GachaList.Select(g => g.GachaID), gamer.GachaList.Select(g => g.GachaID));
+                Assert.NotEmpty(LocalCache.SpecialActivityList);
+                Assert.Equal(GameServer.World.Server.SpecialActivityList.Select(a => a.UniqueID), LocalCache.SpecialActivityList.Select(a => a.UniqueID));
+                Assert.True(gamer.mailInit);
+                Assert.Equal(gamer.HeroList.Select(h => h.Hero.HeroID).OrderBy(id => id), gamer.HeroWikiList.Select(w => w.HeroID).OrderBy(id => id));
+                Assert.Empty(gamer.BlackList);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void TwoUserIdsGetTwoGamersAndALaterLoginFindsTheSameGamer()
+        {
+            string first = NewUser();
+            string second = NewUser();
+            try
+            {
+                Guid firstID = Login(first, true).GamerID;
+                Guid secondID = Login(second, true).GamerID;
+                Assert.NotEqual(firstID, secondID);
+
+                LocalGamer again = Login(first, false);
+                Assert.Equal(firstID, again.GamerID);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void ATickIsAckedAndLeavesNothingWaiting()
+        {
+            Login(NewUser(), true);
+            GameClient client = GameClient.Instance();
+            try
+            {
+                // The ticket of each frame the server sends, noted once SocketClient has handed the frame to GameClient.
+                var frames = new ConcurrentQueue<int>();
+                Action<SocketToken, byte[]> process = client.SocketClient.OnProcessData;
+                client.SocketClient.OnProcessData = (token, data) =>
+                {
+                    process(token, data);
+                    frames.Enqueue(BitConverter.ToInt32(data, 4));
+                };
+
+                DataSender.Tick();
+                int ticket = client.UnresponsedTicks.Last();
+                Harness.Until(() => frames.Contains(ticket));
+                Engine.Step(0.02f);
+
+                Assert.False(client.UnprocessedMessages.ContainsKey(ticket));
+                Assert.False(client.HasTimeout);
+                Assert.False(client.IsClosed);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+    }
+}
