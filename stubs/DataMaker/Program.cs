@@ -17,12 +17,15 @@ namespace DataMaker
 
         /// <summary>
         /// The prefab bundles the start-up and the main scene open (UIAssetbundlePreloader, uiconfig, uiCacheconfig,
-        /// the hero and equipment lists, the battle scene "map2"). Art and prefabs are not written: each is an empty
+        /// the hero and equipment lists, the battle scene "map2", the hero heads, and the hero models' parts, skeletons and clips). Art and prefabs are not written: each is an empty
         /// bundle, whose assets are blank placeholders.
         /// </summary>
         static readonly string[] PREFAB_BUNDLES =
         {
             "legendMap", "RewardBagIconsPrefab", "OpenServerPrefab", "heroList", "equipList", "PopMainGetRewardMenu", "map2",
+            "heroHeadPrefab", "CharacterElementDatabase",
+            "guanyu_characterbase", "guanyu_animClips", "zhangliao_characterbase", "zhangliao_animClips",
+            "soldier_characterbase", "soldier_animClips",
         };
 
         public static int Main(string[] args)

@@ -44,11 +44,13 @@ namespace Player
             Child(anchor, "LoginMenuBehavior").AddComponent<LoginMenuBehavior>();
             Root("ClientModule").AddComponent<ClientModule>();
             Root("SigProtector").AddComponent<SigProtector>();
+            Root("MessageBoxManager").AddComponent<MessageBoxManager>();
             Wake();
         }
 
         static void BuildFarm()
         {
+            Transform anchor = UI();
             GameObject camera = MainCamera();
             camera.AddComponent<GlobalListener>();
             NMainSceneIniter initer = camera.AddComponent<NMainSceneIniter>();
@@ -59,11 +61,10 @@ namespace Player
             }
             camera.AddComponent<PayHandler>();
 
-            Transform anchor = UI();
             // The main city's menu: FarmUIManager with its village panel (found by name too).
             GameObject menu = Child(anchor, "FarmMenuControl");
             FarmUIManager farm = menu.AddComponent<FarmUIManager>();
-            farm.village.name = "villagePanel";
+            farm.village.gameObject.name = "villagePanel";
             farm.village.sliders = new UISlider[UIVillage.SLIDER_WINE + 1];
             for (int i = 0; i < farm.village.sliders.Length; i++)
             {
@@ -74,16 +75,17 @@ namespace Player
 
         static void BuildArena()
         {
+            UI();
             GameObject camera = MainCamera();
             camera.AddComponent<BattleEnvironment>();
             ArenaIniter initer = camera.AddComponent<ArenaIniter>();
             initer.plane.name = model.GameConstants.PLANE_MGR;
-            UI();
             Wake();
         }
 
         /// <summary>
         /// NGUI's root, UI camera and centre anchor, as every screen of the game has them; gives the anchor.
+        /// Made first, as the other objects find the UI camera by its tag when they wake.
         /// </summary>
         static Transform UI()
         {

@@ -119,7 +119,11 @@ namespace UnityEngine
         public bool receiveShadows { get; set; }
 
         public Material sharedMaterial {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            get {
+                // A placeholder's renderer stands for one whose art is not here: it has a blank material.
+                if (m_Materials.Length == 0 && gameObject.m_Placeholder) m_Materials = new Material[] { new Material((Shader)null) };
+                return m_Materials.Length > 0 ? m_Materials[0] : null;
+            }
             set {
                 if (m_Materials.Length == 0) m_Materials = new Material[1];
                 m_Materials[0] = value;

@@ -179,9 +179,23 @@ namespace UnityEngine
         }
 
         // Public and [SerializeField] fields of engine-object types get blank placeholder children
-        // (GameObject, Transform, any component type); arrays and lists of them stay as they are.
+        // (GameObject, Transform, any component type), and an unset array of them gets
+        // PLACEHOLDER_ARRAY_LENGTH such children, as a prefab's wired list would; lists stay as they are.
         // Components made for those fields get theirs filled too, two levels down at most.
         [ThreadStatic] static int fillDepth;
+
+        const int PLACEHOLDER_ARRAY_LENGTH = 8;
+
+        static object MakePlaceholderValue(string name, Type ft, Component c) {
+            GameObject child = GameObject.MakePlaceholderChild(name, c.transform);
+            if (ft == typeof(GameObject)) return child;
+            if (ft == typeof(Transform)) return child.transform;
+            return AddComponent(child, ft);
+        }
+
+        static bool IsPlaceholderType(Type ft) {
+            return ft == typeof(GameObject) || ft == typeof(Transform) || GameObject.IsMakeable(ft);
+        }
 
         static void FillPlaceholderFields(Component c) {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType) {
@@ -189,15 +203,19 @@ namespace UnityEngine
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), true)) continue;
                     Type ft = f.FieldType;
-                    if (ft != typeof(GameObject) && !GameObject.IsMakeable(ft) && ft != typeof(Transform)) continue;
+                    if (ft.IsArray && IsPlaceholderType(ft.GetElementType())) {
+                        if (f.GetValue(c) != null) continue;
+                        Array items = Array.CreateInstance(ft.GetElementType(), PLACEHOLDER_ARRAY_LENGTH);
+                        for (int i = 0; i < items.Length; i++) {
+                            items.SetValue(MakePlaceholderValue(f.Name + i, ft.GetElementType(), c), i);
+                        }
+                        f.SetValue(c, items);
+                        continue;
+                    }
+                    if (!IsPlaceholderType(ft)) continue;
                     object current = f.GetValue(c);
                     if (current != null && (Object)current) continue;
-                    GameObject child = GameObject.MakePlaceholderChild(f.Name, c.transform);
-                    object value;
-                    if (ft == typeof(GameObject)) value = child;
-                    else if (ft == typeof(Transform)) value = child.transform;
-                    else value = AddComponent(child, ft);
-                    f.SetValue(c, value);
+                    f.SetValue(c, MakePlaceholderValue(f.Name, ft, c));
                 }
             }
         }

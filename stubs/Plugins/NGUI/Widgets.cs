@@ -143,7 +143,8 @@ public class UIFont : MonoBehaviour
 public class UILabel : UIWidget
 {
     public string text = string.Empty;
-    public UIFont bitmapFont;
+    UIFont m_Font;
+    public UIFont bitmapFont { get { return m_Font; } set { m_Font = value; } }
     public NGUIText.Alignment alignment = NGUIText.Alignment.Left;
     public int maxLineCount;
     public int spacingX;
