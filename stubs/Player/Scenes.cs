@@ -20,6 +20,9 @@ namespace Player
         // NMainSceneIniter.points: one per slot of a formation (FormationSource.SlotList).
         const int HERO_POINTS = 5;
 
+        // Advances the effects and skills each frame; the scenes carry it, and the class is internal to the game.
+        static readonly System.Type EFFECTS_UPDATER = typeof(ClientModule).Assembly.GetType("EffetsUpdater");
+
         // The root objects of the scene being built; they wake together once it is complete.
         static readonly List<GameObject> roots = new List<GameObject>();
 
@@ -60,6 +63,7 @@ namespace Player
                 initer.points[i] = Child(camera.transform, "point" + i);
             }
             camera.AddComponent<PayHandler>();
+            camera.AddComponent(EFFECTS_UPDATER);
 
             // The main city's menu: FarmUIManager with its village panel (found by name too).
             GameObject menu = Child(anchor, "FarmMenuControl");
@@ -78,6 +82,7 @@ namespace Player
             UI();
             GameObject camera = MainCamera();
             camera.AddComponent<BattleEnvironment>();
+            camera.AddComponent(EFFECTS_UPDATER);
             ArenaIniter initer = camera.AddComponent<ArenaIniter>();
             initer.plane.name = model.GameConstants.PLANE_MGR;
             Wake();
