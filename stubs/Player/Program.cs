@@ -55,15 +55,7 @@ namespace Player
             Directory.CreateDirectory(Engine.PersistentDataPath);
             Console.WriteLine("Player: data " + Path.GetFullPath(Engine.DataPath) + ", persistent " + Path.GetFullPath(Engine.PersistentDataPath) + ", user " + ChameleonSDK.UserId);
 
-            // The activity answers the game's update check (SDK.CheckUpdate) when it is over: there is nothing
-            // to update here. Other calls (pay) get no answer.
-            AndroidJavaObject.OnCall = (method, callArgs) =>
-            {
-                if (method == "checkUpdate")
-                {
-                    pending.Enqueue(() => UnitySendMessage(SDK_CALLBACK, "OnCheckUpdateOver", string.Empty));
-                }
-            };
+            AndroidJavaObject.OnCall = AnswerDevice;
 
             // Ctrl+C closes the application as the end of stdin does.
             Console.CancelKeyPress += (sender, e) =>
@@ -82,11 +74,7 @@ namespace Player
             long last = clock.ElapsedMilliseconds;
             for (int frame = 0; frames < 0 || frame < frames; frame++)
             {
-                Action next;
-                while (pending.TryDequeue(out next))
-                {
-                    next();
-                }
+                HandlePending();
                 if (closed || Engine.QuitRequested)
                 {
                     break;
@@ -102,6 +90,30 @@ namespace Player
             }
             Quit();
             return 0;
+        }
+
+        /// <summary>
+        /// The activity answers the game's update check (SDK.CheckUpdate) when it is over: there is nothing
+        /// to update here. Other calls (pay) get no answer. The answer comes on the loop, in HandlePending.
+        /// </summary>
+        public static void AnswerDevice(string method, object[] callArgs)
+        {
+            if (method == "checkUpdate")
+            {
+                pending.Enqueue(() => UnitySendMessage(SDK_CALLBACK, "OnCheckUpdateOver", string.Empty));
+            }
+        }
+
+        /// <summary>
+        /// Handles the typed lines and the device's answers that came since the last frame.
+        /// </summary>
+        public static void HandlePending()
+        {
+            Action next;
+            while (pending.TryDequeue(out next))
+            {
+                next();
+            }
         }
 
         static void ReadInput(bool endOnClose)

@@ -31,7 +31,10 @@ namespace Game.Tests
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(path), "..", ".."));
         }
 
-        /// <summary>Starts ClientModule once (routes, observers, GameClient.Initialize), as the LOGIN scene does.</summary>
+        /// <summary>
+        /// Starts ClientModule once (routes, observers, GameClient.Initialize), as the LOGIN scene does, and again
+        /// after Engine.Reset has cleared the objects (the start test does).
+        /// </summary>
         public static void Start()
         {
             if (module != null) return;
@@ -43,6 +46,7 @@ namespace Game.Tests
             module = new GameObject("ClientModule");
             module.AddComponent<ClientModule>();
             Engine.Step(0.02f);
+            if (listener != null) return;
             listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
         }

@@ -25,7 +25,7 @@ namespace Game.Tests
         static int port;
 
         /// <summary>Starts the server once, as its Program does, with the tables written into a temp folder.</summary>
-        static int Port()
+        internal static int Port()
         {
             if (port != 0) return port;
             string data = Path.Combine(Path.GetTempPath(), "game-tests-server-" + Environment.ProcessId);

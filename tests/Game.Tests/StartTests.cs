@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using chameleon;
+using COTK;
+using COTK.Game;
+using CYMEZO.Client;
+using CYMEZO.Game;
+using CYMEZO.Scene;
+using CYMEZO.Utils;
+using model;
+using OBRONEX.IntroSystem;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The start end to end, as stubs/Player runs it: the scenes Player.Scenes registers on a cleared engine, scene 0,
+    /// the device's answer to the update check, the SDK sign-in, Enter on the LOGIN scene, the FARM scene showing the
+    /// gamer and the main city's tick, against the server stand-in ServerTests starts in this process.
+    /// </summary>
+    public class StartTests
+    {
+        /// <summary>A copy of data/ with the tables written into it, whose server list names the server's port.</summary>
+        static string Data(int port)
+        {
+            string repo = Path.Combine(Harness.Root(), "data");
+            string data = Path.Combine(Path.GetTempPath(), "game-tests-start-" + Environment.ProcessId);
+            foreach (string file in Directory.GetFiles(repo, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(data, Path.GetRelativePath(repo, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy, true);
+            }
+            DataMaker.Program.Main(new[] { data });
+
+            string list = Path.Combine(data, "StreamingAssets", "serverlist", "serverlist.xml");
+            var doc = new XmlDocument();
+            doc.Load(list);
+            foreach (XmlElement server in doc.DocumentElement.SelectNodes("server"))
+            {
+                server.SetAttribute("address", "127.0.0.1");
+                server.SetAttribute("port", port.ToString());
+            }
+            doc.Save(list);
+            return data;
+        }
+
+        /// <summary>Runs frames of frame seconds, with the device's answers between them as the Player handles them, until done() holds.</summary>
+        static void Until(Func<bool> done, float frame = 0.033f, int seconds = 20)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end)
+            {
+                Thread.Sleep(5);
+                Player.Program.HandlePending();
+                Engine.Step(frame);
+            }
+            Assert.True(done(), "timed out");
+        }
+
+        /// <summary>
+        /// Lets the client's connection go (Harness's peer or the server) and waits until it is gone. The replies still
+        /// coming in are let in first: a close while SocketClient handles a read leaves its Connection set.
+        /// </summary>
+        static void Leave()
+        {
+            Harness.Drop();
+            GameClient client = GameClient.Instance();
+            if (client.SocketClient != null && client.SocketClient.Connection != null)
+            {
+                int received = -1;
+                for (int i = 0; i < 20 && received != client.SocketClient.ReceiveCount; i++)
+                {
+                    received = client.SocketClient.ReceiveCount;
+                    Thread.Sleep(100);
+                }
+                client.Disconnect();
+                Harness.Until(() => client.SocketClient.Connection == null);
+            }
+        }
+
+        /// <summary>Unbinds the screens Engine.Reset clears (it runs no OnDestroy), and whatever else was bound since before.</summary>
+        static void Unbind(List<object> before)
+        {
+            foreach (object bound in ClientNotifier.Instance().FindAll<object>())
+            {
+                if (bound is MonoBehaviour || !before.Contains(bound))
+                {
+                    ClientNotifier.Instance().Unbind(bound);
+                }
+            }
+        }
+
+        [Fact]
+        public void EnterOnTheLoginSceneSignsInAndTheMainCityShowsTheGamerAndTicks()
+        {
+            int port = ServerTests.Port();
+            string user = "start-" + Guid.NewGuid().ToString("N");
+
+            // What the start changes that the other tests rely on.
+            string dataPath = Engine.DataPath, persistentPath = Engine.PersistentDataPath;
+            Configuration config = GameManager.getInstance().getConfig();
+            IntroductionManager intro = GameManager.getInstance().introductionManager;
+            Action<string, object[]> onCall = AndroidJavaObject.OnCall;
+            List<object> bound = ClientNotifier.Instance().FindAll<object>();
+            try
+            {
+                Leave();
+                Unbind(bound);
+                Engine.Reset();
+                Engine.DataPath = Data(port);
+                // A first start on this device: no login record, saved server or battle.
+                Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-start-persistent-" + Environment.ProcessId);
+                if (Directory.Exists(Engine.PersistentDataPath)) Directory.Delete(Engine.PersistentDataPath, true);
+                Directory.CreateDirectory(Engine.PersistentDataPath);
+                ChameleonSDK.UserId = user;
+                AndroidJavaObject.OnCall = Player.Program.AnswerDevice;
+                Player.Scenes.Register();
+                Engine.LoadScene((int)SceneType.PREPARE);
+
+                // The LOGIN scene: the server list filled from data/, the SDK signed in, the login screen free for Enter.
+                Until(() => Application.loadedLevel == (int)SceneType.LOGIN);
+                GameIniter initer = GameObject.Find("GameIniter").GetComponent<GameIniter>();
+                Until(() => initer.serverList.items.Count > 0 && VarHolder.Logined && !WaitingManager.getInstance().isWaiting());
+                string address, name;
+                int serverPort;
+                GameManager.getInstance().getConfig().GetServerList().GetServer(0, out address, out serverPort, out name);
+                Assert.Equal(new List<string> { name }, initer.serverList.items);
+                Assert.Equal(port, serverPort);
+                Assert.Equal(user, VarHolder.UserID);
+
+                // Enter: the login; a user id without a gamer gets one made, then the main city loads.
+                Engine.PressKey(KeyCode.Return);
+                Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
+                    && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name);
+                Gamer made = GameServer.World.FindGamer(user);
+                LocalGamer gamer = LocalCache.Gamer;
+                Assert.Equal(made.GamerID, gamer.GamerID);
+                Assert.Equal(made.Name, gamer.Name);
+                UIVillage village = GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village;
+                Assert.Equal(gamer.Level.ToString(), village.labelPlayerLv.text);
+                Assert.Equal(gamer.Energy + "/" + gamer.MaxEnergy, village.labelPhysicalPower.text);
+                Assert.Equal(GameValueHelper.Get(gamer.ValueList, GameValueType.Money).ToString(), village.labelSilver.text);
+
+                // The main city ticks on entering, then MainTickManager every 30 s of the clock; its queries fill LocalCache.
+                Until(() => made.LastTickTime != default(DateTime));
+                DateTime firstTick = made.LastTickTime;
+                Until(() => made.LastTickTime > firstTick, 0.5f);
+                Until(() => gamer.GachaList.Count > 0);
+                Assert.Equal(made.ExtraData.GachaList.Select(g => g.GachaID), gamer.GachaList.Select(g => g.GachaID));
+            }
+            finally
+            {
+                // The scenes go first, so that nothing sends while the connection is let go.
+                Unbind(bound);
+                Engine.Reset();
+                Engine.DataPath = dataPath;
+                Engine.PersistentDataPath = persistentPath;
+                GameManager.getInstance().initConfiguration(config);
+                GameManager.getInstance().introductionManager = intro;
+                AndroidJavaObject.OnCall = onCall;
+                // No other test sets the SDK's user id.
+                ChameleonSDK.UserId = null;
+                Leave();
+            }
+        }
+    }
+}
