@@ -69,11 +69,6 @@ namespace Player
             GameObject menu = Child(anchor, "FarmMenuControl");
             FarmUIManager farm = menu.AddComponent<FarmUIManager>();
             farm.village.gameObject.name = "villagePanel";
-            farm.village.sliders = new UISlider[UIVillage.SLIDER_WINE + 1];
-            for (int i = 0; i < farm.village.sliders.Length; i++)
-            {
-                farm.village.sliders[i] = Child(farm.village.transform, "slider" + i).AddComponent<UISlider>();
-            }
             Wake();
         }
 

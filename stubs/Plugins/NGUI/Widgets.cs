@@ -143,8 +143,7 @@ public class UIFont : MonoBehaviour
 public class UILabel : UIWidget
 {
     public string text = string.Empty;
-    UIFont m_Font;
-    public UIFont bitmapFont { get { return m_Font; } set { m_Font = value; } }
+    public UIFont bitmapFont { get; set; }
     public NGUIText.Alignment alignment = NGUIText.Alignment.Left;
     public int maxLineCount;
     public int spacingX;
