@@ -11,7 +11,7 @@ using DrasaNia.Framework;
 
 namespace GameServer
 {
-    public static class Answers
+    public static partial class Answers
     {
         /// <summary>
         /// GamerInfoQuery's Str[3], the server's version.

@@ -138,7 +138,7 @@ namespace Player
         /// An empty line is the Enter key; else the longest leading words that name a live object are its path,
         /// the next word the method and the rest the argument.
         /// </summary>
-        static void Handle(string typed)
+        public static void Handle(string typed)
         {
             if (typed.Length == 0)
             {

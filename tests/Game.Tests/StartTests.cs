@@ -19,12 +19,71 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The start end to end, as stubs/Player runs it: the scenes Player.Scenes registers on a cleared engine, scene 0,
-    /// the device's answer to the update check, the SDK sign-in, Enter on the LOGIN scene, the FARM scene showing the
-    /// gamer and the main city's tick, against the server stand-in ServerTests starts in this process.
+    /// The game as stubs/Player runs it, against the server stand-in ServerTests starts in this process: the scenes
+    /// Player.Scenes registers on a cleared engine, scene 0, the device's answer to the update check and the SDK sign-in,
+    /// up to the LOGIN scene free for Enter (a new user id each time); EnterMainCity presses Enter, Type sends a typed
+    /// line as the Player does. Dispose puts back what the start changed that the other tests rely on.
     /// </summary>
-    public class StartTests
+    public sealed class Playing : IDisposable
     {
+        public readonly int Port = ServerTests.Port();
+        public readonly string User = "start-" + Guid.NewGuid().ToString("N");
+
+        readonly string dataPath = Engine.DataPath, persistentPath = Engine.PersistentDataPath;
+        readonly Configuration config = GameManager.getInstance().getConfig();
+        readonly IntroductionManager intro = GameManager.getInstance().introductionManager;
+        readonly Action<string, object[]> onCall = AndroidJavaObject.OnCall;
+        readonly List<object> bound = ClientNotifier.Instance().FindAll<object>();
+
+        public Playing()
+        {
+            Leave();
+            Unbind(bound);
+            Engine.Reset();
+            Engine.DataPath = Data(Port);
+            // A first start on this device: no login record, saved server or battle.
+            Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-start-persistent-" + Environment.ProcessId);
+            if (Directory.Exists(Engine.PersistentDataPath)) Directory.Delete(Engine.PersistentDataPath, true);
+            Directory.CreateDirectory(Engine.PersistentDataPath);
+            ChameleonSDK.UserId = User;
+            AndroidJavaObject.OnCall = Player.Program.AnswerDevice;
+            Player.Scenes.Register();
+            Engine.LoadScene((int)SceneType.PREPARE);
+            Until(() => Application.loadedLevel == (int)SceneType.LOGIN);
+            GameIniter initer = GameObject.Find("GameIniter").GetComponent<GameIniter>();
+            Until(() => initer.serverList.items.Count > 0 && VarHolder.Logined && !WaitingManager.getInstance().isWaiting());
+        }
+
+        /// <summary>Enter: the login; a user id without a gamer gets one made, then the main city loads and shows the gamer.</summary>
+        public void EnterMainCity()
+        {
+            Engine.PressKey(KeyCode.Return);
+            Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
+                && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name);
+        }
+
+        /// <summary>A typed line, as the Player handles it: "object-path method [argument]".</summary>
+        public void Type(string line)
+        {
+            Player.Program.Handle(line);
+            Engine.Step(0.033f);
+        }
+
+        public void Dispose()
+        {
+            // The scenes go first, so that nothing sends while the connection is let go.
+            Unbind(bound);
+            Engine.Reset();
+            Engine.DataPath = dataPath;
+            Engine.PersistentDataPath = persistentPath;
+            GameManager.getInstance().initConfiguration(config);
+            GameManager.getInstance().introductionManager = intro;
+            AndroidJavaObject.OnCall = onCall;
+            // No other test sets the SDK's user id.
+            ChameleonSDK.UserId = null;
+            Leave();
+        }
+
         /// <summary>A copy of data/ with the tables written into it, whose server list names the server's port.</summary>
         static string Data(int port)
         {
@@ -51,7 +110,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames of frame seconds, with the device's answers between them as the Player handles them, until done() holds.</summary>
-        static void Until(Func<bool> done, float frame = 0.033f, int seconds = 20)
+        public static void Until(Func<bool> done, float frame = 0.033f, int seconds = 20)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!done() && DateTime.Now < end)
@@ -96,49 +155,30 @@ namespace Game.Tests
             }
         }
 
+    }
+
+    /// <summary>
+    /// The start end to end: scene 0, the sign-in, Enter on the LOGIN scene, the FARM scene showing the gamer and the
+    /// main city's tick.
+    /// </summary>
+    public class StartTests
+    {
         [Fact]
         public void EnterOnTheLoginSceneSignsInAndTheMainCityShowsTheGamerAndTicks()
         {
-            int port = ServerTests.Port();
-            string user = "start-" + Guid.NewGuid().ToString("N");
-
-            // What the start changes that the other tests rely on.
-            string dataPath = Engine.DataPath, persistentPath = Engine.PersistentDataPath;
-            Configuration config = GameManager.getInstance().getConfig();
-            IntroductionManager intro = GameManager.getInstance().introductionManager;
-            Action<string, object[]> onCall = AndroidJavaObject.OnCall;
-            List<object> bound = ClientNotifier.Instance().FindAll<object>();
-            try
+            using (Playing game = new Playing())
             {
-                Leave();
-                Unbind(bound);
-                Engine.Reset();
-                Engine.DataPath = Data(port);
-                // A first start on this device: no login record, saved server or battle.
-                Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-start-persistent-" + Environment.ProcessId);
-                if (Directory.Exists(Engine.PersistentDataPath)) Directory.Delete(Engine.PersistentDataPath, true);
-                Directory.CreateDirectory(Engine.PersistentDataPath);
-                ChameleonSDK.UserId = user;
-                AndroidJavaObject.OnCall = Player.Program.AnswerDevice;
-                Player.Scenes.Register();
-                Engine.LoadScene((int)SceneType.PREPARE);
-
                 // The LOGIN scene: the server list filled from data/, the SDK signed in, the login screen free for Enter.
-                Until(() => Application.loadedLevel == (int)SceneType.LOGIN);
                 GameIniter initer = GameObject.Find("GameIniter").GetComponent<GameIniter>();
-                Until(() => initer.serverList.items.Count > 0 && VarHolder.Logined && !WaitingManager.getInstance().isWaiting());
                 string address, name;
                 int serverPort;
                 GameManager.getInstance().getConfig().GetServerList().GetServer(0, out address, out serverPort, out name);
                 Assert.Equal(new List<string> { name }, initer.serverList.items);
-                Assert.Equal(port, serverPort);
-                Assert.Equal(user, VarHolder.UserID);
+                Assert.Equal(game.Port, serverPort);
+                Assert.Equal(game.User, VarHolder.UserID);
 
-                // Enter: the login; a user id without a gamer gets one made, then the main city loads.
-                Engine.PressKey(KeyCode.Return);
-                Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
-                    && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name);
-                Gamer made = GameServer.World.FindGamer(user);
+                game.EnterMainCity();
+                Gamer made = GameServer.World.FindGamer(game.User);
                 LocalGamer gamer = LocalCache.Gamer;
                 Assert.Equal(made.GamerID, gamer.GamerID);
                 Assert.Equal(made.Name, gamer.Name);
@@ -148,25 +188,11 @@ namespace Game.Tests
                 Assert.Equal(GameValueHelper.Get(gamer.ValueList, GameValueType.Money).ToString(), village.labelSilver.text);
 
                 // The main city ticks on entering, then MainTickManager every 30 s of the clock; its queries fill LocalCache.
-                Until(() => made.LastTickTime != default(DateTime));
+                Playing.Until(() => made.LastTickTime != default(DateTime));
                 DateTime firstTick = made.LastTickTime;
-                Until(() => made.LastTickTime > firstTick, 0.5f);
-                Until(() => gamer.GachaList.Count > 0);
+                Playing.Until(() => made.LastTickTime > firstTick, 0.5f);
+                Playing.Until(() => gamer.GachaList.Count > 0);
                 Assert.Equal(made.ExtraData.GachaList.Select(g => g.GachaID), gamer.GachaList.Select(g => g.GachaID));
-            }
-            finally
-            {
-                // The scenes go first, so that nothing sends while the connection is let go.
-                Unbind(bound);
-                Engine.Reset();
-                Engine.DataPath = dataPath;
-                Engine.PersistentDataPath = persistentPath;
-                GameManager.getInstance().initConfiguration(config);
-                GameManager.getInstance().introductionManager = intro;
-                AndroidJavaObject.OnCall = onCall;
-                // No other test sets the SDK's user id.
-                ChameleonSDK.UserId = null;
-                Leave();
             }
         }
     }
