@@ -20,6 +20,11 @@ namespace Player
         // NMainSceneIniter.points: one per slot of a formation (FormationSource.SlotList).
         const int HERO_POINTS = 5;
 
+        static readonly Dictionary<string, string> LOCKED_BUTTONS = new Dictionary<string, string>
+        {
+            { "btn1Arena", "onArenaClick" }, { "btn4Legend", "onLegendClick" }, { "btn4Tower", "onTowerClick" },
+        };
+
         // Advances the effects and skills each frame; the scenes carry it, and the class is internal to the game.
         static readonly System.Type EFFECTS_UPDATER = typeof(ClientModule).Assembly.GetType("EffetsUpdater");
 
@@ -69,6 +74,17 @@ namespace Player
             GameObject menu = Child(anchor, "FarmMenuControl");
             FarmUIManager farm = menu.AddComponent<FarmUIManager>();
             farm.village.gameObject.name = "villagePanel";
+            // The village's buttons that data/'s buttonunlock names: each sends its UIVillage click, and its
+            // ButtonUnlocker turns a tap into the lock message while the gamer's level is short.
+            foreach (KeyValuePair<string, string> button in LOCKED_BUTTONS)
+            {
+                GameObject go = Child(farm.village.transform, button.Key);
+                UIButtonMessage message = go.AddComponent<UIButtonMessage>();
+                message.target = farm.village.gameObject;
+                message.functionName = button.Value;
+                go.AddComponent<UISprite>();
+                go.AddComponent<Utils.Unlocker.ButtonUnlocker>();
+            }
             Wake();
         }
 
