@@ -136,9 +136,14 @@ namespace CYMEZO.Client
                     afterConnect();
                 }
             };
+            SocketClient client = SocketClient;
             SocketClient.OnDisconnect = delegate()
             {
-                Disconnect();
+                // A replaced connection's late close leaves the current one open.
+                if (SocketClient == client)
+                {
+                    Disconnect();
+                }
             };
 
             SocketClient.Start();

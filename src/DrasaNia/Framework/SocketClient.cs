@@ -99,6 +99,8 @@ namespace DrasaNia.Framework
             catch (System.Exception ex)
             {
                 if (OnError != null) OnError(e, ex);
+                // A read on a socket closed meanwhile ends the connection, as a closed read does.
+                if (_socket != null) Dispose();
             }
 
         }
