@@ -16,14 +16,14 @@ namespace DataMaker
         public const string LANGUAGE = "zh-CN";
 
         /// <summary>
-        /// The prefab bundles the start-up and the main scene open (UIAssetbundlePreloader, uiconfig, uiCacheconfig,
-        /// the hero and equipment lists, the battle scene "map2", the hero heads, and the hero models' parts, skeletons and clips). Art and prefabs are not written: each is an empty
-        /// bundle, whose assets are blank placeholders.
+        /// The prefab bundles the start-up and the main scene open that have no prefab file in data/StreamingAssets/&lt;name&gt;/
+        /// (UIAssetbundlePreloader's legend maps and open-server menu, the battle scene "map2", and the hero models' parts,
+        /// skeletons and clips). Art is not written: each is an empty bundle, whose assets are blank placeholders.
         /// </summary>
         static readonly string[] PREFAB_BUNDLES =
         {
-            "legendMap", "RewardBagIconsPrefab", "OpenServerPrefab", "heroList", "equipList", "PopMainGetRewardMenu", "map2",
-            "heroHeadPrefab", "CharacterElementDatabase",
+            "legendMap", "OpenServerPrefab", "map2",
+            "CharacterElementDatabase",
             "guanyu_characterbase", "guanyu_animClips", "zhangliao_characterbase", "zhangliao_animClips",
             "soldier_characterbase", "soldier_animClips",
         };
