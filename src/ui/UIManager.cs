@@ -87,33 +87,48 @@ namespace ui
 					onOpenComplete (windows [0]);
 				}
 			};
+			// The windows are made and handed over in the order of names once every bundle has loaded, so an
+			// opener's later window finds the earlier ones.
+			Object[] prefabs = new Object[names.Length];
+			int loaded = 0;
 			for (int i = 0; i < names.Length; i++) {
 				int idx = i;
 				loadWindow (names [idx], isCache, (Object prefab) => {
-					GameObject window = takeCachedWindow (names [idx]);
-					if (window == null && prefab != null) {
-						window = Instantiate (prefab) as GameObject;
+					prefabs [idx] = prefab;
+					if (++loaded < names.Length) {
+						return;
 					}
-					windows [idx] = window;
-					if (window == null) {
-						Debug.LogWarning ("openUI failed: " + names [idx]);
-					} else {
-						window.transform.parent = anchor;
-						window.transform.localPosition = Vector3.zero;
-						window.transform.localScale = Vector3.one;
-						window.SetActive (true);
-					}
-					if (onInstantiated != null && idx < onInstantiated.Length && onInstantiated [idx] != null) {
-						onInstantiated [idx] (window);
-					}
-					UIComponent component = window != null ? window.GetComponent<UIComponent> () : null;
-					if (component != null) {
-						component.setOpenComplete (onWindowOpened);
-						component.open ();
-					} else {
-						onWindowOpened (window);
+					for (int j = 0; j < names.Length; j++) {
+						openWindow (names [j], prefabs [j], j, windows, onInstantiated, anchor, onWindowOpened);
 					}
 				});
+			}
+		}
+
+		private void openWindow (string name, Object prefab, int idx, GameObject[] windows, OnInstantiateOver[] onInstantiated, Transform anchor, OnOpenComplete onWindowOpened)
+		{
+			GameObject window = takeCachedWindow (name);
+			if (window == null && prefab != null) {
+				window = Instantiate (prefab) as GameObject;
+			}
+			windows [idx] = window;
+			if (window == null) {
+				Debug.LogWarning ("openUI failed: " + name);
+			} else {
+				window.transform.parent = anchor;
+				window.transform.localPosition = Vector3.zero;
+				window.transform.localScale = Vector3.one;
+				window.SetActive (true);
+			}
+			if (onInstantiated != null && idx < onInstantiated.Length && onInstantiated [idx] != null) {
+				onInstantiated [idx] (window);
+			}
+			UIComponent component = window != null ? window.GetComponent<UIComponent> () : null;
+			if (component != null) {
+				component.setOpenComplete (onWindowOpened);
+				component.open ();
+			} else {
+				onWindowOpened (window);
 			}
 		}
 
