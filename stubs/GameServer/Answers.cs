@@ -44,6 +44,8 @@ namespace GameServer
                     Create(request, replies);
                     break;
                 case MessageCode.Login_Fast_New:
+                    Register(request, replies);
+                    break;
                 case MessageCode.WriteLog:
                     // Sent before any login, without the gamer id and the passport.
                     NotAnswered(request);
@@ -147,6 +149,7 @@ namespace GameServer
                     return true;
                 case MessageCode.Tick:
                     gamer.LastTickTime = DateTime.Now;
+                    RestoreEnergy(gamer, ticket, replies);
                     return true;
                 case MessageCode.QueryGachaList:
                     {
@@ -214,6 +217,7 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerAccount(gamer, request, replies)) return true;
             return false;
         }
 

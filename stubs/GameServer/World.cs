@@ -51,6 +51,11 @@ namespace GameServer
             return gamerTable.Values.FirstOrDefault(g => g.GamerID == gamerID);
         }
 
+        public static Gamer FindGamerByName(string name)
+        {
+            return gamerTable.Values.FirstOrDefault(g => g.Name == name);
+        }
+
         public static Gamer FindGamerBySocket(Guid tokenID)
         {
             return gamerTable.Values.FirstOrDefault(g => g.SocketToken != null && g.SocketToken.UniqueID == tokenID);

@@ -1,9 +1,9 @@
 // Stand-in for the Unity player on the phone: reads its settings, registers the scenes, loads scene 0 and runs
 // the frame loop (about 30 frames a second, with the real elapsed time) until it is closed.
-//   dotnet run --project stubs/Player -- [--data <folder>] [--persistent <folder>] [--user <id>] [--frames <n>]
+//   dotnet run --project stubs/Player -- [--data <folder>] [--persistent <folder>] [--user <id>] [--switch-user <id>] [--frames <n>]
 // --data: the data folder (default the repo's data/); --persistent: Application.persistentDataPath and the
 // PlayerPrefs (default a folder under the system temp folder); --user: the signed-in user id the sign-in SDK
-// hands out; --frames: stop after that many frames (then the end of stdin does not stop the loop).
+// hands out; --switch-user: the account picked on the SDK's switch-account screen; --frames: stop after that many frames (then the end of stdin does not stop the loop).
 // Each line typed on stdin is handled on the loop: "object-path method [argument]" sends that message to that
 // object, as a tap on a button sends it through the prefab's wiring; an empty line is the Enter key; "quit"
 // (or the end of stdin) stops.
@@ -46,6 +46,7 @@ namespace Player
                     case "--data": Engine.DataPath = args[i + 1]; break;
                     case "--persistent": Engine.PersistentDataPath = args[i + 1]; break;
                     case "--user": ChameleonSDK.UserId = args[i + 1]; break;
+                    case "--switch-user": ChameleonSDK.SwitchUserId = args[i + 1]; break;
                     case "--frames": frames = int.Parse(args[i + 1]); break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);

@@ -76,6 +76,11 @@ namespace chameleon
         }
 
         /// <summary>
+        /// The account the player picks on the SDK's switch-account screen; none keeps the signed-in one.
+        /// </summary>
+        public static string SwitchUserId { get; set; }
+
+        /// <summary>
         /// The channel the game was published in: what was set, else "local".
         /// </summary>
         public static string ChannelName
@@ -119,10 +124,15 @@ namespace chameleon
         }
 
         /// <summary>
-        /// Switches to the configured user, who may have been changed since the last sign-in.
+        /// Switches to the account picked on the switch-account screen (SwitchUserId), else to the configured
+        /// user again.
         /// </summary>
         public static void switchAccount()
         {
+            if (!string.IsNullOrEmpty(SwitchUserId))
+            {
+                UserId = SwitchUserId;
+            }
             Debug.Log("[ChameleonSDK] switch account to " + UserId);
             sendToGame("SetUserID", UserId);
             if (listener != null)

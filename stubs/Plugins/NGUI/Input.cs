@@ -117,6 +117,14 @@ public class UIInput : MonoBehaviour
     {
         EventDelegate.Execute(onSubmit);
     }
+
+    /// <summary>
+    /// The player's typing: a phone's on-screen keyboard hands back the field's whole text.
+    /// </summary>
+    public void OnInput(string text)
+    {
+        value = text;
+    }
 }
 
 /// <summary>

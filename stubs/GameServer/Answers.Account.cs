@@ -1,0 +1,159 @@
+// Stand-in for the game's server: the account answers. The passport accounts that Login_Fast_New registers
+// (kept in memory, a name once), the gamer's new nickname (ChangeName: a free first change, then
+// GlobalVar.CostGamerChangeName gems), the exp that raises the level (GainGamerExp, for any answer that pays exp)
+// and the energy that comes back over time (at each Tick). Refusals are Fail with the GameExceptionType that
+// CoreDispatcher.Error names.
+using System;
+using System.Collections.Generic;
+using CYMEZO.Game;
+using DrasaNia.Framework;
+
+namespace GameServer
+{
+    public static partial class Answers
+    {
+        /// <summary>
+        /// The registered passport accounts: name and password.
+        /// </summary>
+        static Dictionary<string, string> accountTable = new Dictionary<string, string>();
+
+        static bool AnswerAccount(Gamer gamer, RequestData request, List<Message> replies)
+        {
+            int ticket = request.Ticket;
+            switch (request.Type)
+            {
+                case MessageCode.ChangeName:
+                    ChangeName(gamer, request.VarTable.Get(1), ticket, replies);
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Login_Fast_New(userName, password[, oldUserName]), sent before any login: a name not yet registered is
+        /// kept with its password (a guest's old name is let go). The answer comes on the error channel as
+        /// GamerDispatcher.RegistSuccess and CoreDispatcher.Error read it: Fail with PassportRegisterSuccess, or
+        /// PassportRegisterError for a name already taken.
+        /// </summary>
+        static void Register(RequestData request, List<Message> replies)
+        {
+            string userName = request.VarTable.Get(0);
+            string password = request.VarTable.Get(1);
+            string oldUserName = request.VarTable.Get(2);
+            if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password) || accountTable.ContainsKey(userName))
+            {
+                replies.Add(AccountFail(GameExceptionType.PassportRegisterError, request.Ticket));
+                return;
+            }
+            if (!string.IsNullOrEmpty(oldUserName))
+            {
+                accountTable.Remove(oldUserName);
+            }
+            accountTable.Add(userName, password);
+            Console.WriteLine("GameServer: registered " + userName);
+            replies.Add(AccountFail(GameExceptionType.PassportRegisterSuccess, request.Ticket));
+        }
+
+        /// <summary>
+        /// ChangeName(newName): a name of MenuData's length (TextUtil.getStringLength) that no other gamer has; the
+        /// first change is free, a later one costs GlobalVar.CostGamerChangeName gems (DepositPay). GamerChangeName
+        /// as GamerDispatcher.ChangeName reads it: Str[0] the name, Int[0] the changes made.
+        /// </summary>
+        static void ChangeName(Gamer gamer, string name, int ticket, List<Message> replies)
+        {
+            int length = string.IsNullOrEmpty(name) ? 0 : utils.TextUtil.getStringLength(name);
+            if (length < MenuData.MAIN_MINNICKNAME || length > MenuData.MAIN_MAXNICKNAME)
+            {
+                replies.Add(AccountFail(GameExceptionType.CreateGamerInvalidGamerNameLength, ticket));
+                return;
+            }
+            Gamer named = World.FindGamerByName(name);
+            if (named != null && named != gamer)
+            {
+                replies.Add(AccountFail(GameExceptionType.CreateGamerGamerNameExists, ticket));
+                return;
+            }
+            int cost = gamer.ExtraData.ModifyNameTimes > 0 ? GlobalVar.CostGamerChangeName : 0;
+            if (gamer.ValueList.Get(GameValueType.RMB) < cost)
+            {
+                replies.Add(AccountFail(GameExceptionType.GamerRMBNotEnough, ticket));
+                return;
+            }
+
+            if (cost > 0)
+            {
+                gamer.ValueList.Change(GameValueType.RMB, -cost);
+                Message pay = new Message(GameLogType.DepositPay, ticket);
+                pay.AddInt(cost);
+                pay.AddInt(0);
+                pay.AddInt((int)GameValueType.None);
+                pay.AddInt(0);
+                pay.AddObj(new List<Item>());
+                replies.Add(pay);
+            }
+            gamer.Name = name;
+            gamer.ExtraData.ModifyNameTimes++;
+            Message msg = new Message(GameLogType.GamerChangeName, ticket);
+            msg.AddString(gamer.Name);
+            msg.AddInt(gamer.ExtraData.ModifyNameTimes);
+            replies.Add(msg);
+        }
+
+        /// <summary>
+        /// The gamer gains exp (CoreData.GainExp raises the level by the exp table); each level gained restores
+        /// energy (Calculation.GetGamerLevelUpRestoreEnergy). GamerGainExp as GamerDispatcher.GainExp and
+        /// FarmUIManager.onGamerGainExp read it: Int[0] the level, Int[1] the levels gained, Int[2] the exp gained,
+        /// Dbl[0] the exp. Any answer that pays exp (a battle's result) adds this message.
+        /// </summary>
+        public static Message GainGamerExp(Gamer gamer, int exp, int ticket)
+        {
+            int fromLevel = gamer.CoreData.Level;
+            int upped = gamer.CoreData.GainExp(exp, ExpType.Gamer);
+            gamer.PvEData.Energy += Calculation.Instance().GetGamerLevelUpRestoreEnergy(fromLevel, gamer.CoreData.Level);
+            Message msg = new Message(GameLogType.GamerGainExp, ticket);
+            msg.AddInt(gamer.CoreData.Level);
+            msg.AddInt(upped);
+            msg.AddInt(exp);
+            msg.AddDouble(gamer.CoreData.Exp);
+            return msg;
+        }
+
+        /// <summary>
+        /// Energy below the level's most (Calculation.GetMaxEnergy) comes back one point each
+        /// GlobalVar.EnergyRestoreDuration seconds from NextEnergyRestoreTime; while it is full the clock waits.
+        /// GamerEnergyRestore as GamerDispatcher.RestoreEnergy reads it (Int[0] the energy, Dat[0] the next
+        /// restore) when some came back.
+        /// </summary>
+        static void RestoreEnergy(Gamer gamer, int ticket, List<Message> replies)
+        {
+            int maxEnergy = Calculation.Instance().GetMaxEnergy(gamer.Level);
+            DateTime now = DateTime.Now;
+            if (gamer.PvEData.Energy >= maxEnergy)
+            {
+                gamer.PvEData.NextEnergyRestoreTime = now.AddSeconds(GlobalVar.EnergyRestoreDuration);
+                return;
+            }
+            if (now < gamer.PvEData.NextEnergyRestoreTime)
+            {
+                return;
+            }
+            int points = 1 + (int)((now - gamer.PvEData.NextEnergyRestoreTime).TotalSeconds / GlobalVar.EnergyRestoreDuration);
+            gamer.PvEData.Energy = Math.Min(maxEnergy, gamer.PvEData.Energy + points);
+            gamer.PvEData.NextEnergyRestoreTime = gamer.PvEData.NextEnergyRestoreTime.AddSeconds(points * GlobalVar.EnergyRestoreDuration);
+            Message msg = new Message(GameLogType.GamerEnergyRestore, ticket);
+            msg.AddInt(gamer.PvEData.Energy);
+            msg.AddDateTime(gamer.PvEData.NextEnergyRestoreTime);
+            replies.Add(msg);
+        }
+
+        /// <summary>
+        /// Fail as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
+        /// </summary>
+        static Message AccountFail(GameExceptionType type, int ticket)
+        {
+            Message msg = new Message(GameLogType.Fail, ticket);
+            msg.AddInt(type);
+            return msg;
+        }
+    }
+}
