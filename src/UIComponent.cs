@@ -16,9 +16,15 @@ public class UIComponent : MonoBehaviour
     private List<OnCloseComplete> closeCompleteList = new List<OnCloseComplete>();
     private OnOpenComplete openComplete;
 
-    protected virtual void Start()
+    // A window's parts are made as it is made (the formation screen asks for its hero-head cache in its
+    // opener's onInstantiated, before any Start).
+    protected virtual void Awake()
     {
         Init();
+    }
+
+    protected virtual void Start()
+    {
     }
 
     protected virtual void Update()

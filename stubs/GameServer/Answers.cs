@@ -214,6 +214,7 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerCampaign(gamer, request, replies)) return true;
             return false;
         }
 

@@ -180,11 +180,12 @@ namespace UnityEngine
 
         // Public and [SerializeField] fields of engine-object types get blank placeholder children
         // (GameObject, Transform, any component type), and an unset array of them gets
-        // PLACEHOLDER_ARRAY_LENGTH such children, as a prefab's wired list would; lists stay as they are.
-        // Components made for those fields get theirs filled too, two levels down at most.
+        // PLACEHOLDER_ARRAY_LENGTH such children, as a prefab's wired list would (as long as the longest
+        // list a screen indexes: a stage of the chapter list, PopBattleChapterList's CHAPTERITEM_*, has 24
+        // parts); lists stay as they are. Components made for those fields get theirs filled too, two levels down at most.
         [ThreadStatic] static int fillDepth;
 
-        const int PLACEHOLDER_ARRAY_LENGTH = 8;
+        const int PLACEHOLDER_ARRAY_LENGTH = 24;
 
         static object MakePlaceholderValue(string name, Type ft, Component c) {
             GameObject child = GameObject.MakePlaceholderChild(name, c.transform);

@@ -1,0 +1,319 @@
+// Stand-in for the game's server: the campaign answers. Entering a stage (EnterCampaign_New) hands out the
+// BattleInfo of the fight that the game runs in its ARENA scene, and keeps it as the gamer's CurrentBattleInfo;
+// InformResult takes the BattleResult of that fight and pays it out; BattleRush_New sweeps a stage won with
+// three stars; ResetCampaign renews an elite stage's daily count; GetReward hands out a chapter's star reward.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYMEZO.Game;
+using DrasaNia.Framework;
+
+namespace GameServer
+{
+    public static partial class Answers
+    {
+        /// <summary>
+        /// The group of the gamer's heroes in a BattleInfo: an odd group is the attacking side.
+        /// </summary>
+        const int ATTACKER_GROUP = 1;
+
+        /// <summary>
+        /// ItemDrop.Chance is out of this.
+        /// </summary>
+        const int DROP_CHANCE_TOTAL = 10000;
+
+        /// <summary>
+        /// The sweep coupon (ItemHelper.getRushCoupon).
+        /// </summary>
+        const int RUSH_COUPON_ITEM_ID = 551;
+
+        /// <summary>
+        /// The sweep's cost in gems a run without a coupon (PopBattleChapterListManager.onRushPanelRushClick).
+        /// </summary>
+        const int RUSH_COST = 10;
+
+        /// <summary>
+        /// The sweeps each gamer made today; Gamer keeps no such count.
+        /// </summary>
+        static Dictionary<Guid, int> dailyAutoCampaignTimes = new Dictionary<Guid, int>();
+
+        static Random random = new Random();
+
+        static bool AnswerCampaign(Gamer gamer, RequestData request, List<Message> replies)
+        {
+            int ticket = request.Ticket;
+            switch (request.Type)
+            {
+                case MessageCode.EnterCampaign_New:
+                    EnterCampaign(gamer, Convert.ToInt32(request.VarTable.Get(1)), Convert.ToInt32(request.VarTable.Get(2)), ticket, replies);
+                    return true;
+                case MessageCode.InformResult:
+                    InformResult(gamer, request.ObjectTable.Get(1).Deserialize<BattleResult>(), ticket, replies);
+                    return true;
+                case MessageCode.BattleRush_New:
+                    BattleRush(gamer, Convert.ToInt32(request.VarTable.Get(1)), Convert.ToInt32(request.VarTable.Get(2)), ticket, replies);
+                    return true;
+                case MessageCode.ResetCampaign:
+                    ResetCampaign(gamer, Convert.ToInt32(request.VarTable.Get(1)), ticket, replies);
+                    return true;
+                case MessageCode.GetReward:
+                    GetReward(gamer, Convert.ToInt32(request.VarTable.Get(1)), ticket, replies);
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// EnterCampaign_New(campaignID, formationGroup): a stage open to the gamer, within its daily count, with the
+        /// energy it costs. The energy is taken, the attempt counted, and the BattleInfo (the group's heroes against
+        /// the stage's battle, its money and its drops) kept until the result comes. Replies GamerChangeEnergy, then
+        /// CampaignEnter (Obj[0] the CampaignHistory, Obj[1] the BattleInfo).
+        /// </summary>
+        static void EnterCampaign(Gamer gamer, int campaignID, int group, int ticket, List<Message> replies)
+        {
+            CampaignSource source = SourceCache<CampaignSource>.GetSource(campaignID);
+            FormationGroup formation = gamer.PvEData.FormationGroupList.Find(f => f.Group == group);
+            CampaignHistory history = gamer.PvEData.CampaignHistoryList.Find(h => h.CampaignID == campaignID);
+            if (source == null || !IsOpen(gamer, source))
+            {
+                replies.Add(Fail(GameExceptionType.CampaignEntryNotOpen, ticket));
+                return;
+            }
+            if (source.DailyMaxNumber > 0 && history != null && history.DailyTimes >= source.DailyMaxNumber)
+            {
+                replies.Add(Fail(GameExceptionType.CampaignDailyNumberIsMax, ticket));
+                return;
+            }
+            if (gamer.PvEData.Energy < source.CostEnergy)
+            {
+                replies.Add(Fail(GameExceptionType.GamerEnergyNotEnough, ticket));
+                return;
+            }
+            if (formation == null || formation.HeroList.Count == 0)
+            {
+                replies.Add(Fail(GameExceptionType.CampaignRuleInvalid, ticket));
+                return;
+            }
+
+            replies.Add(ChangeEnergy(gamer, -source.CostEnergy, ticket));
+            if (history == null)
+            {
+                history = new CampaignHistory { CampaignID = campaignID };
+                gamer.PvEData.CampaignHistoryList.Add(history);
+            }
+            history.DailyTimes++;
+            history.TotalTimes++;
+
+            BattleInfo info = NewBattleInfo(gamer, source);
+            BattleGroupInfo heroes = new BattleGroupInfo { Group = ATTACKER_GROUP, GamerName = gamer.Name, UsingFormationID = formation.FormationID };
+            foreach (FormationHero fhero in formation.HeroList)
+            {
+                Hero hero = gamer.PvEData.HeroList.Find(h => h.UniqueID == fhero.HeroUniqueID);
+                if (hero == null)
+                {
+                    continue;
+                }
+                heroes.HeroInfoList.Add(new BattleHeroInfo
+                {
+                    LineIndex = fhero.LineIndex,
+                    Column = fhero.Column,
+                    MobID = SourceCache<HeroSource>.GetSource(hero.HeroID).MobID,
+                    Level = hero.Level,
+                    Rank = hero.Rank,
+                    EquipList = hero.EquipList,
+                    SkillList = hero.SkillList,
+                    IsLeader = fhero.IsLeader,
+                    // A hero with HP 0 counts as dead (BattleUnitGroupHelper.GetWaveList); -1 is a hero at full HP.
+                    HP = -1,
+                });
+            }
+            info.GroupList.Add(heroes);
+            info.Var.DailyReviveTimes = Math.Max(0, Calculation.Instance().GetBattleReviveTimes(gamer.VIPData.Level) - gamer.PvEData.DailyReviveTimes);
+            info.Var.Energy = gamer.PvEData.Energy;
+            gamer.CurrentBattleInfo = info;
+
+            Message msg = new Message(GameLogType.CampaignEnter, ticket);
+            msg.AddObj(history);
+            msg.AddObj(info);
+            replies.Add(msg);
+        }
+
+        /// <summary>
+        /// A stage is open at its required level once every stage it requires has been won.
+        /// </summary>
+        static bool IsOpen(Gamer gamer, CampaignSource source)
+        {
+            return gamer.Level >= source.RequireLevel
+                && source.RequireCampaignList.TrueForAll(id => gamer.PvEData.CampaignHistoryList.Has(h => h.CampaignID == id && h.WinTimes > 0));
+        }
+
+        /// <summary>
+        /// A run of the stage's battle: its money and other values (the exp is Calculation.GetCampaignRewardExp,
+        /// which the game adds itself) and the drops that came out of the stage's drop lists.
+        /// </summary>
+        static BattleInfo NewBattleInfo(Gamer gamer, CampaignSource source)
+        {
+            BattleInfo info = new BattleInfo { UniqueID = Guid.NewGuid(), BattleID = source.BattleID, Type = BattleType.Campaign };
+            info.Var.CampaignID = source.CampaignID;
+            info.ValueList = source.RewardList.Where(v => v.Type != GameValueType.Exp).Select(v => new GameValue { Type = v.Type, Value = v.Value }).ToList();
+            foreach (ItemDrop drop in source.HeroDropList.Concat(source.ItemDropList))
+            {
+                if (random.Next(DROP_CHANCE_TOTAL) < drop.Chance)
+                {
+                    info.DropList.Add(new Item { ItemID = drop.ItemID, Number = random.Next(drop.MinNumber, drop.MaxNumber + 1) });
+                }
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// InformResult(BattleResult) of the battle the gamer entered. A win counts in the stage's history with its
+        /// stars (the best kept) and pays the battle's exp, values and drops; a loss counts as played. Gems pay the
+        /// revives. Replies GamerGainExp, DepositGain, DepositPay, CampaignRenewHistory, then BattleResult (Obj[0] the
+        /// heroes the wiki met for the first time).
+        /// </summary>
+        static void InformResult(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
+        {
+            BattleInfo info = gamer.CurrentBattleInfo;
+            if (info == null || result == null || info.UniqueID != result.BattleID)
+            {
+                replies.Add(Fail(GameExceptionType.BattleGamerNotExist, ticket));
+                return;
+            }
+            gamer.CurrentBattleInfo = null;
+            CampaignSource source = SourceCache<CampaignSource>.GetSource(info.Var.CampaignID);
+            CampaignHistory history = gamer.PvEData.CampaignHistoryList.Find(h => h.CampaignID == info.Var.CampaignID);
+
+            int reviveCost = 0;
+            for (int i = 1; i <= result.RMBReviveTimes; i++)
+            {
+                reviveCost += COTK.Models.BattleConstants.REVIVE_COST * i;
+            }
+            if (reviveCost > 0)
+            {
+                gamer.ValueList.Change(GameValueType.RMB, -Math.Min(reviveCost, gamer.ValueList.Get(GameValueType.RMB)));
+                replies.Add(Deposit(GameLogType.DepositPay, reviveCost, 0, new List<Item>(), ticket));
+            }
+            gamer.PvEData.DailyReviveTimes += result.ReviveTimes - result.RMBReviveTimes;
+
+            if (result.HasWin)
+            {
+                history.WinTimes++;
+                history.StarLevel = Math.Max(history.StarLevel, Math.Min(3, Math.Max(1, result.StarLevel)));
+                replies.Add(GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source), ticket));
+                replies.Add(Gain(gamer, info, history, ticket));
+            }
+
+            Message renew = new Message(GameLogType.CampaignRenewHistory, ticket);
+            renew.AddObj(history);
+            replies.Add(renew);
+
+            List<int> newWikiList = result.HeroWikiList.Distinct()
+                .Where(id => SourceCache<HeroSource>.GetSource(id) != null && !gamer.PvEData.WikiList.Has(w => w.HeroID == id))
+                .ToList();
+            gamer.PvEData.WikiList.RenewWiki(newWikiList, WikiStatus.Grey);
+            Message wiki = new Message(GameLogType.BattleResult, ticket);
+            wiki.AddObj(newWikiList);
+            replies.Add(wiki);
+        }
+
+        /// <summary>
+        /// Pays a battle's values and drops into the gamer (the drops recorded in the stage's drop history):
+        /// DepositGain with the money, one other value and the item slots as they now stand.
+        /// </summary>
+        static Message Gain(Gamer gamer, BattleInfo info, CampaignHistory history, int ticket)
+        {
+            int rmb = 0, money = 0;
+            foreach (GameValue value in info.ValueList)
+            {
+                gamer.ValueList.Change(value.Type, value.Value);
+                if (value.Type == GameValueType.RMB) rmb += value.Value;
+                if (value.Type == GameValueType.Money) money += value.Value;
+            }
+            List<Item> trackList = new List<Item>();
+            foreach (Item drop in info.DropList)
+            {
+                gamer.ItemData.ItemList.AddItem(new Item { ItemID = drop.ItemID, Number = drop.Number }, trackList);
+                if (!history.DropHistoryList.Contains(drop.ItemID))
+                {
+                    history.DropHistoryList.Add(drop.ItemID);
+                }
+            }
+            return Deposit(GameLogType.DepositGain, rmb, money, trackList.Distinct().ToList(), ticket);
+        }
+
+        /// <summary>
+        /// DepositGain/DepositPay as GamerDispatcher.DepositChange reads it: Int[0] gems, Int[1] money, Int[2] no
+        /// other value, Obj[0] the items.
+        /// </summary>
+        static Message Deposit(GameLogType type, int rmb, int money, List<Item> itemList, int ticket)
+        {
+            Message msg = new Message(type, ticket);
+            msg.AddInt(rmb);
+            msg.AddInt(money);
+            msg.AddInt(GameValueType.None);
+            msg.AddInt(0);
+            msg.AddObj(itemList);
+            return msg;
+        }
+
+        /// <summary>
+        /// GamerGainExp as GamerDispatcher.GainExp reads it: Int[0] the level, Int[1] the levels gained, Int[2] the
+        /// exp gained, Dbl[0] the exp. A level gained restores energy (Calculation.GetGamerLevelUpRestoreEnergy).
+        /// </summary>
+        static Message GainExp(Gamer gamer, int exp, int ticket)
+        {
+            int fromLevel = gamer.CoreData.Level;
+            int upped = gamer.CoreData.GainExp(exp, ExpType.Gamer);
+            gamer.PvEData.Energy += Calculation.Instance().GetGamerLevelUpRestoreEnergy(fromLevel, gamer.CoreData.Level);
+            Message msg = new Message(GameLogType.GamerGainExp, ticket);
+            msg.AddInt(gamer.CoreData.Level);
+            msg.AddInt(upped);
+            msg.AddInt(exp);
+            msg.AddDouble(gamer.CoreData.Exp);
+            return msg;
+        }
+
+        /// <summary>
+        /// GamerChangeEnergy as GamerDispatcher.ChangeEnergy reads it: Int[0] the energy, Int[1] the change.
+        /// </summary>
+        static Message ChangeEnergy(Gamer gamer, int change, int ticket)
+        {
+            gamer.PvEData.Energy += change;
+            Message msg = new Message(GameLogType.GamerChangeEnergy, ticket);
+            msg.AddInt(gamer.PvEData.Energy);
+            msg.AddInt(change);
+            return msg;
+        }
+
+        /// <summary>
+        /// Fail as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
+        /// </summary>
+        static Message Fail(GameExceptionType type, int ticket)
+        {
+            Message msg = new Message(GameLogType.Fail, ticket);
+            msg.AddInt(type);
+            return msg;
+        }
+
+        static void BattleRush(Gamer gamer, int campaignID, int times, int ticket, List<Message> replies)
+        {
+            NotAnsweredYet(ticket, replies);
+        }
+
+        static void ResetCampaign(Gamer gamer, int campaignID, int ticket, List<Message> replies)
+        {
+            NotAnsweredYet(ticket, replies);
+        }
+
+        static void GetReward(Gamer gamer, int rewardID, int ticket, List<Message> replies)
+        {
+            NotAnsweredYet(ticket, replies);
+        }
+
+        static void NotAnsweredYet(int ticket, List<Message> replies)
+        {
+            replies.Add(Fail(GameExceptionType.NONE, ticket));
+        }
+    }
+}
