@@ -13,7 +13,8 @@ namespace DataMaker
     public static class CampaignRows
     {
         // A spawn of the wave's group is placed at column X from the right, lane LaneIndex (0..2); spawns of group -1
-        // are the pool a wave's RandomNumber draws from. The boss (BossHPNumber > 0) is in the last wave's group.
+        // are the pool a wave's RandomNumber draws from. Each wave's group has a boss (BossHPNumber > 0), which the
+        // heroes march on (PVEReadyState); the last wave's is the battle's.
         public static List<BattleSource> Battles()
         {
             return new List<BattleSource>
@@ -24,7 +25,9 @@ namespace DataMaker
                     SpawnList = new List<BattleSpawn>
                     {
                         Spawn(1, 301, 0, 2, 1), Spawn(1, 301, 2, 2, 1),
+                        new BattleSpawn { Group = 1, MobID = 301, LaneIndex = 1, X = 4, Level = 1, BossHPNumber = 1, DisplayName = "黄巾头目" },
                         Spawn(2, 301, 0, 2, 2), Spawn(2, 301, 1, 3, 2), Spawn(2, 301, 2, 2, 2),
+                        new BattleSpawn { Group = 2, MobID = 301, LaneIndex = 1, X = 5, Level = 2, BossHPNumber = 1, DisplayName = "黄巾头目" },
                         Spawn(-1, 301, 0, 0, 1),
                     },
                     WaveList = new List<BattleWave>
@@ -39,6 +42,7 @@ namespace DataMaker
                     SpawnList = new List<BattleSpawn>
                     {
                         Spawn(1, 301, 0, 2, 3), Spawn(1, 301, 1, 2, 3), Spawn(1, 301, 2, 2, 3),
+                        new BattleSpawn { Group = 1, MobID = 301, LaneIndex = 1, X = 4, Level = 3, BossHPNumber = 1, DisplayName = "黄巾头目" },
                         Spawn(2, 301, 0, 2, 4), Spawn(2, 301, 2, 2, 4),
                         new BattleSpawn { Group = 2, MobID = 302, LaneIndex = 1, X = 4, Level = 5, BossHPNumber = 3, DisplayName = "张角" },
                     },

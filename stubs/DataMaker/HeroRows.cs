@@ -232,19 +232,21 @@ namespace DataMaker
             };
         }
 
+        // A bullet flies (Behaviour 1, LineBattleBulletFactory.BEHAVIOR_FLY); with no Prefix it has no sprite sheet
+        // (GeneralDirectionalBulletRenderer keeps it unseen), as no art is here.
         public static List<BulletSource> Bullets()
         {
             return new List<BulletSource>
             {
                 new BulletSource
                 {
-                    BullletID = 1, Name = "箭矢", Speed = 12, Slope = 0.2f, Size = 1, Width = 20, Height = 4, Count = 1, Behaviour = 0, Range = 0,
-                    ShootSound = "shoot", OnHitSound = "hit", Prefix = "arrow", Particle = "arrowTrail:1", OnHitParticle = "hitSpark:1", ExtraArg = "0",
+                    BullletID = 1, Name = "箭矢", Speed = 12, Slope = 0.2f, Size = 1, Width = 20, Height = 4, Count = 1, Behaviour = 1, Range = 0,
+                    ShootSound = "shoot", OnHitSound = "hit", Prefix = "", Particle = "arrowTrail:1", OnHitParticle = "hitSpark:1", ExtraArg = "0",
                 },
                 new BulletSource
                 {
-                    BullletID = 2, Name = "火球", Speed = 8, Slope = 0, Size = 1.5f, Width = 30, Height = 30, Count = 1, Behaviour = 0, Range = 150,
-                    ShootSound = "fire", OnHitSound = "burn", Prefix = "fireball", Particle = "fireTrail:1", OnHitParticle = "burn:1.5", ExtraArg = "0",
+                    BullletID = 2, Name = "火球", Speed = 8, Slope = 0, Size = 1.5f, Width = 30, Height = 30, Count = 1, Behaviour = 1, Range = 150,
+                    ShootSound = "fire", OnHitSound = "burn", Prefix = "", Particle = "fireTrail:1", OnHitParticle = "burn:1.5", ExtraArg = "0",
                 },
             };
         }

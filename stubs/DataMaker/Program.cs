@@ -1,11 +1,12 @@
 // Stand-in for the asset bundles' build: writes each table the game loads (ClientHelper.LoadSource) as the
 // protobuf List<T> bytes of a one-file bundle data/StreamingAssets/<Type>.assetbundle, the language pack as
-// data/StreamingAssets/zh-CN.assetbundle, the empty prefab bundles, and the update check's address
+// data/StreamingAssets/zh-CN.assetbundle, the empty prefab bundles, the hero models' blank clips, and the update check's address
 // (data/Resources/config/updateurl.txt: the file:// address of data/update/ in the folder written to).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Xml;
 using CYMEZO.Game;
 using DrasaNia.Framework;
 
@@ -27,6 +28,34 @@ namespace DataMaker
             "guanyu_characterbase", "guanyu_animClips", "zhangliao_characterbase", "zhangliao_animClips",
             "soldier_characterbase", "soldier_animClips",
         };
+
+        /// <summary>
+        /// The hero models' clips: each animation a model names in heroModelConfig1 is the asset "&lt;animName&gt;S" of the
+        /// bundle "&lt;modelName&gt;_animClips", an AnimClipHolder (CharacterAnimClipsManager), written as a ScriptableObject
+        /// file whose clip is blank.
+        /// </summary>
+        static void WriteAnimClips(string bundles)
+        {
+            string config = Path.Combine(bundles, "heroModelConfig1", "heroModelConfig1.xml");
+            if (!File.Exists(config))
+            {
+                return;
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.Load(config);
+            foreach (XmlElement model in doc.SelectNodes("//heroModel"))
+            {
+                string bundle = Path.Combine(bundles, model.GetAttribute("modelName") + "_animClips.assetbundle");
+                Directory.CreateDirectory(bundle);
+                foreach (XmlElement resource in model.SelectNodes("resource"))
+                {
+                    foreach (string anim in resource.GetAttribute("animName").Split(';'))
+                    {
+                        File.WriteAllText(Path.Combine(bundle, anim + "S.asset"), "modelFactory.AnimClipHolder");
+                    }
+                }
+            }
+        }
 
         public static int Main(string[] args)
         {
@@ -63,6 +92,7 @@ namespace DataMaker
             {
                 Directory.CreateDirectory(Path.Combine(bundles, name + ".assetbundle"));
             }
+            WriteAnimClips(bundles);
 
             // GameIniter reads the update check's address through Resources.Load("config/updateurl").
             string config = Path.Combine(data, "Resources", "config");

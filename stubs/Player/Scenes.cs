@@ -17,6 +17,12 @@ namespace Player
         const string UICAMERA = "UICamera";
         const string ANCHOR_CENTER = "Anchor center";
 
+        // The size of Unity's plane, the ARENA scene's ground.
+        const float PLANE_SIZE = 10f;
+
+        // How long a battle result dialog takes to open.
+        const float DIALOG_OPEN_SECONDS = 0.2f;
+
         // NMainSceneIniter.points: one per slot of a formation (FormationSource.SlotList).
         const int HERO_POINTS = 5;
 
@@ -80,6 +86,18 @@ namespace Player
             camera.AddComponent(EFFECTS_UPDATER);
             ArenaIniter initer = camera.AddComponent<ArenaIniter>();
             initer.plane.name = model.GameConstants.PLANE_MGR;
+            // The battle field's ground, whose collider's bounds BattleManager lays its grid over: Unity's plane.
+            initer.plane.AddComponent<BoxCollider>().size = new Vector3(PLANE_SIZE, 0f, PLANE_SIZE);
+            // The win dialog of UIPrefabs: its opening tween ends in OnOpenComplete, which starts its stars, and its
+            // rewards slide in (waitSlide) before its OK is taken.
+            UIBattleWin win = initer.uiprefabs.winDialog;
+            TweenScale open = win.gameObject.AddComponent<TweenScale>();
+            open.from = Vector3.zero;
+            open.to = Vector3.one;
+            open.duration = DIALOG_OPEN_SECONDS;
+            open.onFinished.Add(new EventDelegate(win, "OnOpenComplete"));
+            win.rewardsList = Child(win.transform, "rewardsList").AddComponent<UIRewardsList>();
+            win.rewardsList.waitSlide = true;
             Wake();
         }
 

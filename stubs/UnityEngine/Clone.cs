@@ -27,6 +27,11 @@ namespace UnityEngine
                 Component from = pair.Key as Component;
                 if (from != null) CopyFields(from, (Component)pair.Value, map);
             }
+            // A placeholder's copy is a placeholder: what its components left unset gets blanks, as when they were added.
+            foreach (Object copy in new List<Object>(map.Values)) {
+                Component c = copy as Component;
+                if (c != null && !(c is Transform) && c.m_GameObject.m_Placeholder) Engine.FillPlaceholder(c);
+            }
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             Register(root);

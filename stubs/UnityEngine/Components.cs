@@ -184,6 +184,9 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
 
+        // A blank material, as Resources and bundles hand one out for a material the data does not hold.
+        Material() : this((Shader)null) { }
+
         public Material(Shader shader) {
             this.shader = shader;
             name = shader != null ? shader.name : "";
@@ -454,6 +457,7 @@ namespace UnityEngine
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode) {
             Advance();
+            s_Animated.Add(this);
             AnimationState target = this[animation];
             if (target == null && m_Clip != null && m_Clip.name == animation) {
                 AddClip(m_Clip, animation);
@@ -476,19 +480,60 @@ namespace UnityEngine
             if (s != null) { s.m_Playing = false; s.time = 0f; }
         }
 
-        // Moves playing states on by the time passed since the last look; Once/Default clips stop at their end.
+        // The animations that played, which the loop samples each frame (after Update, as the engine does).
+        static readonly HashSet<Animation> s_Animated = new HashSet<Animation>();
+
+        internal static void SampleAll() {
+            foreach (Animation a in new List<Animation>(s_Animated)) {
+                if (!a) { s_Animated.Remove(a); continue; }
+                if (a.enabled && a.gameObject.activeInHierarchy) a.Advance();
+            }
+        }
+
+        internal static void Forget() { s_Animated.Clear(); }
+
+        // Moves playing states on by the time passed since the last look, firing the clip's events passed on the
+        // way (its functionName sent to this object with its stringParameter); Once/Default clips stop at their
+        // end, Loop ones start over, ClampForever ones hold.
         void Advance() {
             float now = Time.time;
             float dt = now - m_LastTime;
             m_LastTime = now;
             if (dt <= 0f) return;
-            foreach (AnimationState s in m_States) {
+            foreach (AnimationState s in m_States.ToArray()) {
                 if (!s.m_Playing) continue;
+                float from = s.time;
                 s.time += dt * s.speed;
+                if (s.speed < 0f) continue;
                 WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
-                if ((mode == WrapMode.Once || mode == WrapMode.Default) && s.speed >= 0f && s.time >= s.length) {
-                    s.m_Playing = false;
-                    s.time = 0f;
+                if (mode == WrapMode.Once || mode == WrapMode.Default) {
+                    if (s.time >= s.length) {
+                        s.m_Playing = false;
+                        s.time = 0f;
+                        Fire(s, from, s.length, true);
+                    } else {
+                        Fire(s, from, s.time, false);
+                    }
+                } else if (mode == WrapMode.Loop && s.length > 0f) {
+                    float to = s.time;
+                    while (to >= s.length && s.m_Playing) {
+                        Fire(s, from, s.length, false);
+                        from = 0f;
+                        to -= s.length;
+                    }
+                    s.time = to;
+                    Fire(s, from, to, false);
+                } else if (from < s.length) {
+                    Fire(s, from, Mathf.Min(s.time, s.length), s.time >= s.length);
+                }
+            }
+        }
+
+        // The events of the state's clip from time from (on) up to to (on when atEnd, else before).
+        void Fire(AnimationState s, float from, float to, bool atEnd) {
+            foreach (AnimationEvent e in s.clip.m_Events.ToArray()) {
+                if (e.time >= from && (e.time < to || (atEnd && e.time <= to))) {
+                    gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
                 }
             }
         }

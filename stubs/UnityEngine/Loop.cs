@@ -31,6 +31,10 @@ namespace UnityEngine
         internal static int loadedLevel;
         internal static float time;
         internal static float deltaTime;
+        // Unity's default Time.fixedDeltaTime.
+        internal const float FIXED_DELTA_TIME = 0.02f;
+        internal static float fixedTime;
+        internal static bool inFixedStep;
         internal static int frameCount;
 
         class InvokeEntry
@@ -73,14 +77,15 @@ namespace UnityEngine
             pendingLevel = -1;
             pendingLevelOperation = null;
             loadedLevel = 0;
-            time = deltaTime = 0f;
+            time = deltaTime = fixedTime = 0f;
             frameCount = 0;
             QuitRequested = false;
             Input.Reset();
+            Animation.Forget();
             PlayerPrefs.Forget();
         }
 
-        /// <summary>Runs one frame of deltaSeconds: input, Start, Update, invokes, coroutines, LateUpdate,
+        /// <summary>Runs one frame of deltaSeconds: input, Start, FixedUpdate, Update, invokes, coroutines, animations, LateUpdate,
         /// destroys, then a pending level load.</summary>
         public static void Step(float deltaSeconds) {
             frameCount++;
@@ -94,11 +99,25 @@ namespace UnityEngine
                     Call(mb, "Start");
                 }
             }
+            // The fixed steps the frame passed, each a FixedUpdate with the fixed clock (Time.time and
+            // Time.deltaTime read it meanwhile).
+            while (fixedTime + FIXED_DELTA_TIME <= time) {
+                fixedTime += FIXED_DELTA_TIME;
+                inFixedStep = true;
+                try {
+                    foreach (MonoBehaviour mb in behaviours.ToArray()) {
+                        if (mb.m_Started && Runs(mb)) Call(mb, "FixedUpdate");
+                    }
+                } finally {
+                    inFixedStep = false;
+                }
+            }
             foreach (MonoBehaviour mb in behaviours.ToArray()) {
                 if (mb.m_Started && Runs(mb)) Call(mb, "Update");
             }
             RunInvokes();
             RunCoroutines();
+            Animation.SampleAll();
             foreach (MonoBehaviour mb in behaviours.ToArray()) {
                 if (mb.m_Started && Runs(mb)) Call(mb, "LateUpdate");
             }
@@ -179,8 +198,8 @@ namespace UnityEngine
         }
 
         // Public and [SerializeField] fields of engine-object types get blank placeholder children
-        // (GameObject, Transform, any component type), and an unset array of them gets
-        // PLACEHOLDER_ARRAY_LENGTH such children, as a prefab's wired list would (as long as the longest
+        // (GameObject, Transform, any component type), an array of them that the code sizes gets one in each
+        // empty slot, and an unset array gets PLACEHOLDER_ARRAY_LENGTH such children, as a prefab's wired list would (as long as the longest
         // list a screen indexes: a stage of the chapter list, PopBattleChapterList's CHAPTERITEM_*, has 24
         // parts); lists stay as they are. Components made for those fields get theirs filled too, two levels down at most.
         [ThreadStatic] static int fillDepth;
@@ -198,6 +217,16 @@ namespace UnityEngine
             return ft == typeof(GameObject) || ft == typeof(Transform) || GameObject.IsMakeable(ft);
         }
 
+        internal static void FillPlaceholder(Component c) {
+            if (fillDepth >= 2) return;
+            fillDepth++;
+            try {
+                FillPlaceholderFields(c);
+            } finally {
+                fillDepth--;
+            }
+        }
+
         static void FillPlaceholderFields(Component c) {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType) {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
@@ -205,10 +234,9 @@ namespace UnityEngine
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), true)) continue;
                     Type ft = f.FieldType;
                     if (ft.IsArray && IsPlaceholderType(ft.GetElementType())) {
-                        if (f.GetValue(c) != null) continue;
-                        Array items = Array.CreateInstance(ft.GetElementType(), PLACEHOLDER_ARRAY_LENGTH);
+                        Array items = (Array)f.GetValue(c) ?? Array.CreateInstance(ft.GetElementType(), PLACEHOLDER_ARRAY_LENGTH);
                         for (int i = 0; i < items.Length; i++) {
-                            items.SetValue(MakePlaceholderValue(f.Name + i, ft.GetElementType(), c), i);
+                            if (items.GetValue(i) == null) items.SetValue(MakePlaceholderValue(f.Name + i, ft.GetElementType(), c), i);
                         }
                         f.SetValue(c, items);
                         continue;
@@ -564,8 +592,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get { return Engine.time; } }
-        public static float deltaTime { get { return Engine.deltaTime; } }
+        public static float time { get { return Engine.inFixedStep ? Engine.fixedTime : Engine.time; } }
+        public static float deltaTime { get { return Engine.inFixedStep ? Engine.FIXED_DELTA_TIME : Engine.deltaTime; } }
         public static int frameCount { get { return Engine.frameCount; } }
     }
 
