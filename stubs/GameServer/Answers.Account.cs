@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the account answers. The passport accounts that Login_Fast_New registers
 // (kept in memory, a name once), the gamer's new nickname (ChangeName: a free first change, then
-// GlobalVar.CostGamerChangeName gems), the exp that raises the level (GainGamerExp, for any answer that pays exp)
-// and the energy that comes back over time (at each Tick). Refusals are Fail with the GameExceptionType that
+// GlobalVar.CostGamerChangeName gems) and the energy that comes back over time (at each Tick); the exp that raises
+// the level is Answers.Campaign's GainExp. Refusals are Fail with the GameExceptionType that
 // CoreDispatcher.Error names.
 using System;
 using System.Collections.Generic;
@@ -97,25 +97,6 @@ namespace GameServer
             msg.AddString(gamer.Name);
             msg.AddInt(gamer.ExtraData.ModifyNameTimes);
             replies.Add(msg);
-        }
-
-        /// <summary>
-        /// The gamer gains exp (CoreData.GainExp raises the level by the exp table); each level gained restores
-        /// energy (Calculation.GetGamerLevelUpRestoreEnergy). GamerGainExp as GamerDispatcher.GainExp and
-        /// FarmUIManager.onGamerGainExp read it: Int[0] the level, Int[1] the levels gained, Int[2] the exp gained,
-        /// Dbl[0] the exp. Any answer that pays exp (a battle's result) adds this message.
-        /// </summary>
-        public static Message GainGamerExp(Gamer gamer, int exp, int ticket)
-        {
-            int fromLevel = gamer.CoreData.Level;
-            int upped = gamer.CoreData.GainExp(exp, ExpType.Gamer);
-            gamer.PvEData.Energy += Calculation.Instance().GetGamerLevelUpRestoreEnergy(fromLevel, gamer.CoreData.Level);
-            Message msg = new Message(GameLogType.GamerGainExp, ticket);
-            msg.AddInt(gamer.CoreData.Level);
-            msg.AddInt(upped);
-            msg.AddInt(exp);
-            msg.AddDouble(gamer.CoreData.Exp);
-            return msg;
         }
 
         /// <summary>

@@ -218,6 +218,7 @@ namespace GameServer
                     return true;
             }
             if (AnswerAccount(gamer, request, replies)) return true;
+            if (AnswerCampaign(gamer, request, replies)) return true;
             return false;
         }
 
