@@ -18,6 +18,7 @@ namespace Game.Tests
         const string INFO = "PopMainPlayerInfoMenu(Clone)";
         const string NICKNAME = "PopMainNickNameMenu(Clone)";
         const string MSGBOX = "UIGeneralMsgBox(Clone)";
+        const string SETTING = "PopMainSettingMenu(Clone)";
 
         static T Window<T>(string name) where T : Component
         {
@@ -98,6 +99,56 @@ namespace Game.Tests
                 Assert.Equal(LanguageCache.Get(GameValueType.RMB.ToString()) + TxtConstants.TXT_NOT_ENGOUGH_RESOURCE, Message(game));
                 Assert.Equal(renamed, made.Name);
                 Assert.Equal(1, made.ExtraData.ModifyNameTimes);
+            }
+        }
+        [Fact]
+        public void ThePlayerInfoShowsTheGamersNameIdLevelAndExp()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                Gamer made = GameServer.World.FindGamer(game.User);
+                game.Type(VILLAGE + " onPlayerInfoClick");
+                PopMainPlayerInfoMenu info = Window<PopMainPlayerInfoMenu>(INFO);
+                Assert.Equal(made.Name, info.LabelNickName.text);
+                Assert.Equal(game.User, info.LabelID.text);
+                Assert.Equal(made.Level.ToString(), info.LabelLv.text);
+                int levelExp = Calculation.Instance().GetLevelExp(made.Level, ExpType.Gamer, null, 100);
+                int nextExp = Calculation.Instance().GetLevelExp(made.Level + 1, ExpType.Gamer, null, 100);
+                Assert.Equal((made.CoreData.Exp - levelExp) + "/" + (nextExp - levelExp), info.LabelExp.text);
+            }
+        }
+
+        [Fact]
+        public void SoundAndMusicTurnedOffStayOffOverARestartAndAboutAndFAQOpen()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                game.Type(VILLAGE + " onConfigClick");
+                Window<PopMainSettingMenu>(SETTING);
+                game.Type(SETTING + " onSoundOffClick");
+                game.Type(SETTING + " onMusicOffClick");
+                Assert.True(AudioManager.getInstance().isMute(true));
+                Assert.True(AudioManager.getInstance().isMute(false));
+                game.Type(SETTING + " onAboutClick");
+                Window<PopMainSettingMenu>("PopMainAboutMenu(Clone)");
+                game.Type("PopMainAboutMenu(Clone) onCloseClick");
+                Playing.Until(() => GameObject.Find("PopMainAboutMenu(Clone)") == null);
+                game.Type(SETTING + " onFAQClick");
+                PopMainReportMenu faq = Window<PopMainReportMenu>("PopMainFaqMenu(Clone)");
+                Playing.Until(() => faq.listRoot.transform.childCount == 1);
+
+                game.Restart();
+                Assert.True(AudioManager.getInstance().isMute(true));
+                Assert.True(AudioManager.getInstance().isMute(false));
+                game.EnterMainCity();
+                game.Type(VILLAGE + " onConfigClick");
+                Window<PopMainSettingMenu>(SETTING);
+                game.Type(SETTING + " onSoundOnClick");
+                Assert.False(AudioManager.getInstance().isMute(true));
+                Assert.Equal("true", utils.PersistFileUtils.loadFile(MenuData.SOUNDON));
+                Assert.Equal("off", utils.PersistFileUtils.loadFile(MenuData.MUSICON));
             }
         }
     }

@@ -66,6 +66,19 @@ namespace Game.Tests
                 && GameObject.Find("SceneSwitcher(Clone)") == null);
         }
 
+        /// <summary>The game closed and started again on this device, up to the LOGIN scene free for Enter: its persistent data and player prefs stay.</summary>
+        public void Restart()
+        {
+            Leave();
+            Unbind(bound);
+            Engine.Reset();
+            Player.Scenes.Register();
+            Engine.LoadScene((int)SceneType.PREPARE);
+            Until(() => Application.loadedLevel == (int)SceneType.LOGIN);
+            GameIniter initer = GameObject.Find("GameIniter").GetComponent<GameIniter>();
+            Until(() => initer.serverList.items.Count > 0 && VarHolder.Logined && !WaitingManager.getInstance().isWaiting());
+        }
+
         /// <summary>A typed line, as the Player handles it: "object-path method [argument]".</summary>
         public void Type(string line)
         {
