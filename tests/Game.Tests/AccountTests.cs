@@ -1,6 +1,9 @@
 using System;
+using chameleon;
 using COTK;
+using COTK.Game;
 using CYMEZO.Game;
+using CYMEZO.Scene;
 using model;
 using UnityEngine;
 using Xunit;
@@ -149,6 +152,35 @@ namespace Game.Tests
                 Assert.False(AudioManager.getInstance().isMute(true));
                 Assert.Equal("true", utils.PersistFileUtils.loadFile(MenuData.SOUNDON));
                 Assert.Equal("off", utils.PersistFileUtils.loadFile(MenuData.MUSICON));
+            }
+        }
+        [Fact]
+        public void LogoutSwitchesToAnotherAccountThatThenPlaysInTheSameRun()
+        {
+            string other = "switch-" + Guid.NewGuid().ToString("N");
+            using (Playing game = new Playing())
+            {
+                try
+                {
+                    game.EnterMainCity();
+                    Gamer first = GameServer.World.FindGamer(game.User);
+                    // The account the player picks on the SDK's switch-account screen.
+                    ChameleonSDK.SwitchUserId = other;
+                    game.Type(VILLAGE + " onConfigClick");
+                    Window<PopMainSettingMenu>(SETTING);
+                    game.Type(SETTING + " onLogoutClick");
+                    Playing.Until(() => Application.loadedLevel == (int)SceneType.LOGIN && LocalCache.Gamer == null);
+                    Playing.Until(() => VarHolder.UserID == other && VarHolder.Logined && !WaitingManager.getInstance().isWaiting());
+                    Assert.True(first.IsDisconnect);
+
+                    game.EnterMainCity();
+                    Assert.Equal(GameServer.World.FindGamer(other).GamerID, LocalCache.Gamer.GamerID);
+                    Assert.NotEqual(first.GamerID, LocalCache.Gamer.GamerID);
+                }
+                finally
+                {
+                    ChameleonSDK.SwitchUserId = null;
+                }
             }
         }
     }
