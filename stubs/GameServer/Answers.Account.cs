@@ -128,6 +128,15 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A closed server's answer to any request: Fail ServerOffline, which CoreDispatcher.Error shows as the server
+        /// under maintenance.
+        /// </summary>
+        public static List<Message> Offline(RequestData request)
+        {
+            return new List<Message> { AccountFail(GameExceptionType.ServerOffline, request.Ticket), new Message(GameLogType.Success, request.Ticket) };
+        }
+
+        /// <summary>
         /// Fail as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
         /// </summary>
         static Message AccountFail(GameExceptionType type, int ticket)

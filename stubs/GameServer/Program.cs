@@ -1,9 +1,10 @@
 // Stand-in for the game's server: the start. It reads its settings, loads the tables from the data folder and
 // listens for the game on a port.
-//   dotnet run --project stubs/GameServer [port] [data folder]
+//   dotnet run --project stubs/GameServer [port] [data folder] [closed]
 // The port is the first argument, else the environment variable GAME_SERVER_PORT, else 47000 (data/'s server
 // list points the game at 127.0.0.1:47000). The data folder is the second argument, else GAME_DATA_PATH, else
-// the repo's data/.
+// the repo's data/. "closed" as the third argument starts a server under maintenance, which refuses every request
+// (Fail ServerOffline).
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -29,6 +30,7 @@ namespace GameServer
             World.Initialize();
 
             Server server = new Server(port);
+            server.Closed = args.Length > 2 && args[2] == "closed";
             server.Start();
             Console.WriteLine("GameServer: listening on port " + port + ", tables from " + Path.GetFullPath(data));
             Thread.Sleep(Timeout.Infinite);

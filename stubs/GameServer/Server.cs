@@ -16,6 +16,11 @@ namespace GameServer
         public const int RECEIVE_BUFFER_SIZE = 64 * 1024;
         public const int SEND_BUFFER_SIZE = 256 * 1024;
 
+        /// <summary>
+        /// A server under maintenance: every request is answered with Fail ServerOffline.
+        /// </summary>
+        public bool Closed;
+
         private SocketListener listener;
         private object _lock = new object();
 
@@ -50,7 +55,7 @@ namespace GameServer
                     request.Ticket = BitConverter.ToInt32(buffer, 4);
                     request.SocketToken = token;
 
-                    List<Message> replies = Answers.Answer(request);
+                    List<Message> replies = Closed ? Answers.Offline(request) : Answers.Answer(request);
                     if (replies.Count > 0)
                     {
                         Send(token, request.Ticket, replies);

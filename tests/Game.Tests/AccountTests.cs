@@ -2,10 +2,13 @@ using System;
 using chameleon;
 using COTK;
 using COTK.Game;
+using CYMEZO.Client;
 using CYMEZO.Game;
 using CYMEZO.Scene;
+using CYMEZO.Utils;
 using model;
 using UnityEngine;
+using utils;
 using Xunit;
 
 namespace Game.Tests
@@ -22,6 +25,7 @@ namespace Game.Tests
         const string NICKNAME = "PopMainNickNameMenu(Clone)";
         const string MSGBOX = "UIGeneralMsgBox(Clone)";
         const string SETTING = "PopMainSettingMenu(Clone)";
+        const string INITER = "UIRoot/UICamera/Anchor center/GameIniter";
 
         static T Window<T>(string name) where T : Component
         {
@@ -180,6 +184,66 @@ namespace Game.Tests
                 finally
                 {
                     ChameleonSDK.SwitchUserId = null;
+                }
+            }
+        }
+        /// <summary>The LOGIN scene's server button, then a server of its list.</summary>
+        static void ChooseServer(Playing game, int index)
+        {
+            PopLoginServerMenu menu = GameObject.Find("GameIniter").GetComponent<GameIniter>().loginServerMenu;
+            game.Type(INITER + " OnLoginServerClick");
+            Playing.Until(() => menu.gameObject.activeSelf && menu.listRoot.transform.childCount == 2);
+            game.Type(INITER + "/loginServerMenu onServerItemClick " + index);
+            Playing.Until(() => !menu.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheChosenServerIsKeptOverARestartAndTheLoginGoesToIt()
+        {
+            using (Playing game = new Playing())
+            {
+                try
+                {
+                    int secondPort;
+                    ServerTests.Second(out secondPort);
+                    ChooseServer(game, 1);
+                    Assert.Equal("1", PersistFileUtils.loadFile("bin002.dat"));
+
+                    game.Restart();
+                    GameIniter initer = GameObject.Find("GameIniter").GetComponent<GameIniter>();
+                    Assert.Equal(initer.serverList.items[1], initer.serverLastName.text);
+                    game.EnterMainCity();
+                    Assert.Equal(secondPort, GameClient.Instance().ServerPort);
+                    Assert.Equal(GameServer.World.FindGamer(game.User).GamerID, LocalCache.Gamer.GamerID);
+                }
+                finally
+                {
+                    LocalCache.serverID = 0;
+                }
+            }
+        }
+
+        [Fact]
+        public void ALoginToAClosedServerShowsTheStopServerHint()
+        {
+            int secondPort;
+            GameServer.Server second = ServerTests.Second(out secondPort);
+            using (Playing game = new Playing())
+            {
+                try
+                {
+                    second.Closed = true;
+                    ChooseServer(game, 1);
+                    Engine.PressKey(KeyCode.Return);
+                    // CoreDispatcher.Error's maintenance box, then its error-code box over it.
+                    Assert.Equal(TxtConstants.TXT_ERRORCODE + "100\n" + LanguageCache.Get("Exception_ServerOffline"), Window<UIGeneralMsgBox>(MSGBOX).stringDesc.GetComponent<UILabel>().text);
+                    Assert.Equal(TxtConstants.TXT_SERVERINVALID, LanguageCache.Get("Exception_ServerOffline"));
+                    Assert.Null(GameServer.World.FindGamer(game.User));
+                }
+                finally
+                {
+                    second.Closed = false;
+                    LocalCache.serverID = 0;
                 }
             }
         }

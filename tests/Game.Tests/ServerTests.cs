@@ -23,6 +23,8 @@ namespace Game.Tests
     public class ServerTests
     {
         static int port;
+        static GameServer.Server second;
+        static int secondPort;
 
         /// <summary>Starts the server once, as its Program does, with the tables written into a temp folder.</summary>
         internal static int Port()
@@ -41,6 +43,23 @@ namespace Game.Tests
             new GameServer.Server(free).Start();
             port = free;
             return port;
+        }
+
+        /// <summary>A second server on another free port, the second of data/'s server list; it serves the same gamers.</summary>
+        internal static GameServer.Server Second(out int secondServerPort)
+        {
+            if (second == null)
+            {
+                Port();
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                secondPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                second = new GameServer.Server(secondPort);
+                second.Start();
+            }
+            secondServerPort = secondPort;
+            return second;
         }
 
         /// <summary>

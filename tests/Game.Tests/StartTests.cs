@@ -119,10 +119,13 @@ namespace Game.Tests
             string list = Path.Combine(data, "StreamingAssets", "serverlist", "serverlist.xml");
             var doc = new XmlDocument();
             doc.Load(list);
+            // The second server of the list is ServerTests' second server.
+            int secondPort, index = 0;
+            ServerTests.Second(out secondPort);
             foreach (XmlElement server in doc.DocumentElement.SelectNodes("server"))
             {
                 server.SetAttribute("address", "127.0.0.1");
-                server.SetAttribute("port", port.ToString());
+                server.SetAttribute("port", (index++ == 0 ? port : secondPort).ToString());
             }
             doc.Save(list);
             return data;
@@ -192,7 +195,7 @@ namespace Game.Tests
                 string address, name;
                 int serverPort;
                 GameManager.getInstance().getConfig().GetServerList().GetServer(0, out address, out serverPort, out name);
-                Assert.Equal(new List<string> { name }, initer.serverList.items);
+                Assert.Equal(name, initer.serverList.items[0]);
                 Assert.Equal(game.Port, serverPort);
                 Assert.Equal(game.User, VarHolder.UserID);
 
