@@ -6,6 +6,7 @@ using CYMEZO.Client;
 using CYMEZO.Game;
 using CYMEZO.Scene;
 using CYMEZO.Utils;
+using DrasaNia.Framework;
 using model;
 using UnityEngine;
 using utils;
@@ -26,6 +27,7 @@ namespace Game.Tests
         const string MSGBOX = "UIGeneralMsgBox(Clone)";
         const string SETTING = "PopMainSettingMenu(Clone)";
         const string INITER = "UIRoot/UICamera/Anchor center/GameIniter";
+        const string LOGIN = "UIRoot/UICamera/Anchor center/LoginMenuBehavior";
 
         static T Window<T>(string name) where T : Component
         {
@@ -245,6 +247,63 @@ namespace Game.Tests
                     second.Closed = false;
                     LocalCache.serverID = 0;
                 }
+            }
+        }
+        /// <summary>The register pop-up's three fields as the player types them, then its confirm.</summary>
+        static void FillRegister(Playing game, string name, string password)
+        {
+            game.Type(LOGIN + "/registerMenu/InputName OnInput " + name);
+            game.Type(LOGIN + "/registerMenu/InputPsw OnInput " + password);
+            game.Type(LOGIN + "/registerMenu/InputPswRe OnInput " + password);
+            game.Type(LOGIN + "/registerMenu onConfirmClick");
+        }
+
+        static void OpenRegister(Playing game)
+        {
+            game.Type(LOGIN + " GuiRegisterButtonClick");
+            PopLoginRegisterMenu menu = GameObject.Find(LOGIN).GetComponent<LoginMenuBehavior>().registerMenu;
+            Playing.Until(() => menu.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TwoAccountsRegisteredAreKeptInTheUserList()
+        {
+            using (Playing game = new Playing())
+            {
+                string first = "u" + Guid.NewGuid().ToString("N").Substring(0, 10), second = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+                OpenRegister(game);
+                FillRegister(game, first, "password1");
+                Assert.Equal(TxtConstants.TXT_REG_SUCCESS, Message(game));
+                Assert.False(GameObject.Find(LOGIN).GetComponent<LoginMenuBehavior>().registerMenu.gameObject.activeSelf);
+                OpenRegister(game);
+                FillRegister(game, second, "password2");
+                Assert.Equal(TxtConstants.TXT_REG_SUCCESS, Message(game));
+                Assert.Equal(first + "|" + EncryptHelper.MD5Text("password1", true) + "," + second + "|" + EncryptHelper.MD5Text("password2", true),
+                    PersistFileUtils.loadFile("userList"));
+
+                // The login goes on as before.
+                game.EnterMainCity();
+            }
+        }
+
+        [Fact]
+        public void AShortNameOrPasswordOrATakenNameIsNotRegistered()
+        {
+            using (Playing game = new Playing())
+            {
+                string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+                OpenRegister(game);
+                FillRegister(game, name, "password1");
+                Message(game);
+
+                OpenRegister(game);
+                FillRegister(game, "", "password1");
+                Assert.Equal(TxtConstants.TXT_REG_LENGTHUSERNAME, Message(game));
+                FillRegister(game, "abc" + name, "short");
+                Assert.Equal(TxtConstants.TXT_REG_LENGTHPSW, Message(game));
+                FillRegister(game, name, "password2");
+                Assert.Equal(TxtConstants.TXT_REG_DUPLICATEUSERNAME, Message(game));
+                Assert.Equal(name + "|" + EncryptHelper.MD5Text("password1", true), PersistFileUtils.loadFile("userList"));
             }
         }
     }
