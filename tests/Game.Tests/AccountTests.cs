@@ -306,5 +306,28 @@ namespace Game.Tests
                 Assert.Equal(name + "|" + EncryptHelper.MD5Text("password1", true), PersistFileUtils.loadFile("userList"));
             }
         }
+        [Fact]
+        public void ARequestAfterTheConnectionDroppedReconnectsAndIsSentAgain()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                Gamer made = GameServer.World.FindGamer(game.User);
+                game.Type(VILLAGE + " onPlayerInfoClick");
+                Window<PopMainPlayerInfoMenu>(INFO);
+                SocketToken dropped = made.SocketToken;
+                // The network drops the connection.
+                dropped.Connection.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+                Playing.Until(() => GameClient.Instance().IsClosed && made.IsDisconnect);
+
+                string name = NewName();
+                Rename(game, name);
+                Playing.Until(() => LocalCache.Gamer.Name == name && !WaitingManager.getInstance().isWaiting());
+                Assert.Equal(name, made.Name);
+                Assert.NotSame(dropped, made.SocketToken);
+                Assert.False(made.IsDisconnect);
+                Assert.Equal(0, GameClient.Instance().ReconnectTimes);
+            }
+        }
     }
 }
