@@ -83,7 +83,7 @@ namespace DataMaker
                 Reward(6, "连续登录1天", RewardType.ContinuousLogin, 1, 0, Values(GameValueType.Energy, 20)),
                 Reward(7, "第一章星级奖励", RewardType.NormalCampaignStarReward, 101, 6, Values(GameValueType.Money, 1000), new ItemReward { ItemID = 4001, Number = 1 }),
                 Reward(8, "精英第一章星级奖励", RewardType.EliteCampaignStarReward, 1, 3, Values(GameValueType.RMB, 20)),
-                Reward(9, "首次充值", RewardType.ChargeRMB, 60, 0, Values(GameValueType.RMB, 60), new ItemReward { ItemID = 5101, Number = 1 }),
+                Reward(9, "首次充值", RewardType.ChargeRMB, 0, 0, Values(GameValueType.RMB, 60), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(10, "竞技场第1名", RewardType.ArenaRank, 1, 0, Values(GameValueType.PvPToken, 100)),
                 Reward(11, "冲级达人", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),

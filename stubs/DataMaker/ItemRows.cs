@@ -4,7 +4,8 @@
 // Ids: items 1001 sword and 1002 armour (equipment), 2001 iron ore (material), 3001 recruit ticket, 4001 chest
 // (drop group 2), 4002 bag of money (token), 5101/5102/5201 hero cards of heroes 101/102/201, 6101/6102 hero
 // fragments; drop groups 1 recruit, 2 chest, 3 first clear, 4 legend, 5 tower, 6 first recruit; shops 1 grocery,
-// 2 mystery (refreshes), 3 arena tokens; gachas 1 (money, free every 10 minutes) and 2 (diamonds, ticket 3001).
+// 2 mystery, 3 black market, 4 arena tokens, 5 tower tokens; gachas 1 (money, free every 10 minutes) and 2
+// (diamonds, ticket 3001).
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -19,7 +20,7 @@ namespace DataMaker
             {
                 new ItemSource
                 {
-                    ItemID = 1001, Name = "青铜剑", Icon = "1001", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Weapon, Type = ItemType.Equip,
+                    ItemID = 1001, Name = "青铜剑", Icon = "501", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Weapon, Type = ItemType.Equip,
                     TextList = Texts("D", "普通的青铜长剑。"), MaxStackNumber = 1, Price = 50, RequireLevel = 1,
                     AttributeTable = new List<AttributeValue> { new AttributeValue(AttributeType.PhysicalAttack, 20) },
                     ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 2001, Number = 2 } }, ForgeCost = 100,
@@ -27,7 +28,7 @@ namespace DataMaker
                 },
                 new ItemSource
                 {
-                    ItemID = 1002, Name = "皮甲", Icon = "1002", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Chest, Type = ItemType.Equip,
+                    ItemID = 1002, Name = "皮甲", Icon = "502", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Chest, Type = ItemType.Equip,
                     TextList = Texts("D", "轻便的皮制护甲。"), MaxStackNumber = 1, Price = 50, RequireLevel = 1,
                     AttributeTable = new List<AttributeValue> { new AttributeValue(AttributeType.PhysicalDefense, 15) },
                     ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 2001, Number = 3 } }, ForgeCost = 120,
@@ -35,23 +36,23 @@ namespace DataMaker
                 },
                 new ItemSource
                 {
-                    ItemID = 2001, Name = "铁矿", Icon = "2001", Rarity = Rarity.Common, Type = ItemType.Reagent,
+                    ItemID = 2001, Name = "铁矿", Icon = "601", Rarity = Rarity.Common, Type = ItemType.Reagent,
                     TextList = Texts("D", "打造装备的材料。"), MaxStackNumber = 99, Price = 10,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-1" } },
                 },
                 new ItemSource
                 {
-                    ItemID = 3001, Name = "招募令", Icon = "3001", Rarity = Rarity.Uncommon, Type = ItemType.None,
+                    ItemID = 3001, Name = "招募令", Icon = "602", Rarity = Rarity.Uncommon, Type = ItemType.None,
                     TextList = Texts("D", "可在酒馆免费招募一次。"), MaxStackNumber = 99, Price = 0,
                 },
                 new ItemSource
                 {
-                    ItemID = 4001, Name = "小宝箱", Icon = "4001", Rarity = Rarity.Uncommon, Type = ItemType.None,
+                    ItemID = 4001, Name = "小宝箱", Icon = "701", Rarity = Rarity.Uncommon, Type = ItemType.None,
                     TextList = Texts("D", "打开可获得材料或装备。"), MaxStackNumber = 99, Price = 0, ItemDropGroupID = 2, IsConsumable = true,
                 },
                 new ItemSource
                 {
-                    ItemID = 4002, Name = "钱袋", Icon = "4002", Rarity = Rarity.Common, Type = ItemType.Token,
+                    ItemID = 4002, Name = "钱袋", Icon = "702", Rarity = Rarity.Common, Type = ItemType.Token,
                     TextList = Texts("D", "使用后获得1000金币。"), MaxStackNumber = 99, Price = 0, IsConsumable = true,
                     TokenValue = new GameValue { Type = GameValueType.Money, Value = 1000 },
                 },
@@ -141,7 +142,9 @@ namespace DataMaker
             };
         }
 
-        // Shop ids are the shop screen's tab index + 1; StartTime and EndTime are minutes past midnight.
+        // Shop ids are the shop screen's tab index + 1; StartTime and EndTime are minutes past midnight. A shop sells one
+        // good for each RefreshIndex of its SaleList, drawn by Chance; RefreshRMB is the price of each refresh of the day
+        // in RefreshCostType, and a shop with no RefreshInterval does not refresh.
         public static List<ShopSource> Shops()
         {
             return new List<ShopSource>
@@ -149,13 +152,14 @@ namespace DataMaker
                 new ShopSource
                 {
                     ShopID = 1, Name = "杂货铺", DisplayType = ShopDisplayType.Always, StartTime = 0, EndTime = 1440,
-                    RefreshInterval = 0, RefreshRMB = "0", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
+                    RefreshInterval = 180, RefreshRMB = "500,1000,2000", RefreshCostType = GameValueType.Money, RefreshFactor = 1,
                     SaleList = new List<ShopItem>
                     {
-                        new ShopItem { ItemID = 1001, CostType = GameValueType.Money, CostValue = 1000, Number = 1, Chance = 10000 },
-                        new ShopItem { ItemID = 1002, CostType = GameValueType.Money, CostValue = 1000, Number = 1, Chance = 10000 },
-                        new ShopItem { ItemID = 2001, CostType = GameValueType.Money, CostValue = 200, Number = 5, Chance = 10000 },
-                        new ShopItem { ItemID = 3001, CostType = GameValueType.RMB, CostValue = 50, Number = 1, Chance = 10000 },
+                        new ShopItem { ItemID = 1001, CostType = GameValueType.Money, CostValue = 1000, Number = 1, Chance = 10000, RefreshIndex = 0 },
+                        new ShopItem { ItemID = 1002, CostType = GameValueType.Money, CostValue = 1000, Number = 1, Chance = 10000, RefreshIndex = 1 },
+                        new ShopItem { ItemID = 2001, CostType = GameValueType.Money, CostValue = 200, Number = 5, Chance = 6000, RefreshIndex = 2 },
+                        new ShopItem { ItemID = 2001, CostType = GameValueType.Money, CostValue = 380, Number = 10, Chance = 4000, RefreshIndex = 2 },
+                        new ShopItem { ItemID = 3001, CostType = GameValueType.RMB, CostValue = 50, Number = 1, Chance = 10000, RefreshIndex = 3 },
                     },
                 },
                 new ShopSource
@@ -171,12 +175,32 @@ namespace DataMaker
                 },
                 new ShopSource
                 {
-                    ShopID = 3, Name = "军功商店", DisplayType = ShopDisplayType.Always, StartTime = 0, EndTime = 1440, VIPLevel = 0,
-                    RefreshInterval = 0, RefreshRMB = "0", RefreshCostType = GameValueType.PvPToken, RefreshFactor = 1,
+                    ShopID = 3, Name = "黑市", DisplayType = ShopDisplayType.Server, StartTime = 0, EndTime = 1440, VIPLevel = 0,
+                    RefreshInterval = 0, RefreshRMB = "0", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
                     SaleList = new List<ShopItem>
                     {
-                        new ShopItem { ItemID = 6101, CostType = GameValueType.PvPToken, CostValue = 100, Number = 1, Chance = 10000 },
-                        new ShopItem { ItemID = 4002, CostType = GameValueType.TowerToken, CostValue = 50, Number = 1, Chance = 10000 },
+                        new ShopItem { ItemID = 4001, CostType = GameValueType.Money, CostValue = 3000, Number = 1, Chance = 10000, RefreshIndex = 0 },
+                        new ShopItem { ItemID = 6102, CostType = GameValueType.RMB, CostValue = 30, Number = 2, Chance = 10000, RefreshIndex = 1 },
+                    },
+                },
+                new ShopSource
+                {
+                    ShopID = 4, Name = "军功商店", DisplayType = ShopDisplayType.Always, StartTime = 0, EndTime = 1440,
+                    RefreshInterval = 1440, RefreshRMB = "20,50", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
+                    SaleList = new List<ShopItem>
+                    {
+                        new ShopItem { ItemID = 6101, CostType = GameValueType.PvPToken, CostValue = 100, Number = 1, Chance = 10000, RefreshIndex = 0 },
+                        new ShopItem { ItemID = 4002, CostType = GameValueType.PvPToken, CostValue = 50, Number = 1, Chance = 10000, RefreshIndex = 1 },
+                    },
+                },
+                new ShopSource
+                {
+                    ShopID = 5, Name = "塔币商店", DisplayType = ShopDisplayType.Always, StartTime = 0, EndTime = 1440,
+                    RefreshInterval = 1440, RefreshRMB = "20,50", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
+                    SaleList = new List<ShopItem>
+                    {
+                        new ShopItem { ItemID = 1002, CostType = GameValueType.TowerToken, CostValue = 80, Number = 1, Chance = 10000, RefreshIndex = 0 },
+                        new ShopItem { ItemID = 2001, CostType = GameValueType.TowerToken, CostValue = 30, Number = 5, Chance = 10000, RefreshIndex = 1 },
                     },
                 },
             };

@@ -58,6 +58,9 @@ namespace DataMaker
                 "TXT_SAMESTARDESP", "融合出同星级的武将", "TXT_HIGHSTARDESP", "融合出更高星级的武将",
                 "TXT_TOWER_difficulty_1_desc", "简单：适合新手", "TXT_TOWER_difficulty_2_desc", "普通：需要一定实力",
                 "Exception_ShopRefreshTimeIsMax", "今日刷新次数已用完",
+                "Exception_ShopNotFound", "商店不存在", "Exception_ShopCannotRefresh", "该商店无法刷新", "Exception_ShopItemNotFound", "商品已售出",
+                "Exception_GamerEnergyBuyTimesIsMax", "今日购买体力次数已用完", "Exception_GamerMoneyBuyTimesIsMax", "今日购买金币次数已用完",
+                "Exception_PaymentInvalidRMBIndex", "无效的充值",
                 // local notifications
                 "NOTI12", "午间体力已恢复，快来领取吧！", "NOTI18", "晚间体力已恢复，快来领取吧！",
                 // help

@@ -1,0 +1,202 @@
+using System.Linq;
+using CYMEZO.Game;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The shops, energy and money from the main city, by the typed lines of the README's console table, against the
+    /// server stand-in: the shop screen lists the gamer's goods, a good is bought for its price once until the shop is
+    /// refreshed, and energy and money are bought with gems within the day's count.
+    /// </summary>
+    public class ShopTests
+    {
+        const string Anchor = "UIRoot/UICamera/Anchor center/";
+        const string VillagePanel = Anchor + "FarmMenuControl/villagePanel";
+
+        [Fact]
+        public void AGoodBoughtInTheShopCostsItsPriceGoesToTheBagAndIsSoldOut()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                Shop shop = OpenShop(game);
+                ShopSale sale = shop.SaleList[0];
+                int money = Money();
+
+                Buy(game, sale.Index);
+                Playing.Until(() => Money() == money - sale.CostValue && LocalCache.Gamer.ItemList.Any(i => i.ItemID == sale.ItemID));
+
+                Gamer made = World.FindGamer(game.User);
+                Assert.Equal(Money(), made.ValueList.Get(GameValueType.Money));
+                Assert.Equal(sale.Number, made.ItemData.ItemList.Where(i => i.ItemID == sale.ItemID).Sum(i => i.Number));
+                Assert.True(LocalCache.Gamer.ShopList.Single(s => s.ShopID == 1).SaleList[0].HasBought);
+                Assert.Equal(Money().ToString(), Menu().LabelMoney.text);
+                Playing.Until(() => Village().labelSilver.text == Money().ToString());
+                // The sold-out row takes no more taps.
+                Assert.False(Row(sale.Index).collider.enabled);
+            }
+        }
+
+        [Fact]
+        public void ABoughtGoodIsRefusedUntilTheShopIsRefreshed()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                ShopSale sale = OpenShop(game).SaleList[0];
+                Buy(game, sale.Index);
+                Playing.Until(() => LocalCache.Gamer.ShopList.Single(s => s.ShopID == 1).SaleList[0].HasBought);
+                int money = Money();
+
+                Buy(game, sale.Index);
+                Playing.Until(() => MessageBox().Contains(LanguageCache.Get("Exception_ShopItemNotFound")));
+                Assert.Equal(money, World.FindGamer(game.User).ValueList.Get(GameValueType.Money));
+                Assert.Equal(money, Money());
+            }
+        }
+
+        [Fact]
+        public void ARefreshCostsTodaysPriceAndRestocksTheShop()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                Shop shop = OpenShop(game);
+                Buy(game, 0);
+                Playing.Until(() => shop.SaleList[0].HasBought);
+                int money = Money();
+                int price = Calculation.Instance().GetShopRefreshPrice(shop);
+
+                game.Type(Anchor + "PopShopMenu(Clone) onRefreshClick");
+                game.Type(Anchor + "PopMainResourceBuy(Clone) onUseClick");
+                Playing.Until(() => shop.DailyRefreshTimes == 1);
+
+                Assert.Equal(money - price, Money());
+                Assert.All(shop.SaleList, s => Assert.False(s.HasBought));
+                Shop kept = World.FindGamer(game.User).ExtraData.ShopList.Single(s => s.ShopID == 1);
+                Assert.Equal(1, kept.DailyRefreshTimes);
+                Assert.Equal(kept.SaleList.Select(s => s.ItemID), shop.SaleList.Select(s => s.ItemID));
+                Assert.True(Row(0).collider.enabled);
+            }
+        }
+
+        [Fact]
+        public void AGoodDearerThanTheGamersGemsIsRefusedByThePromptAndNothingIsSent()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                ShopSale sale = OpenShop(game).SaleList.Single(s => s.CostType == GameValueType.RMB);
+
+                Buy(game, sale.Index);
+                Playing.Until(() => MessageBox() == LanguageCache.Get("RMB") + model.TxtConstants.TXT_NOT_ENGOUGH_RESOURCE);
+                for (int i = 0; i < 30; i++) Engine.Step(0.033f);
+                Assert.False(sale.HasBought);
+                Assert.DoesNotContain(World.FindGamer(game.User).ItemData.ItemList, i => i.ItemID == sale.ItemID);
+            }
+        }
+
+        [Fact]
+        public void EnergyIsBoughtWithGemsOnceADayAtVIPZero()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer made = World.CreateGamer(game.User, "Buyer");
+                made.ValueList.Change(GameValueType.RMB, 100);
+                game.EnterMainCity();
+                int energy = LocalCache.Gamer.Energy;
+                int cost = Calculation.Instance().GetDailyBuyEnergyCost(0);
+
+                game.Type(VillagePanel + " onEnergyPlus");
+                game.Type(Anchor + "PopMainBuyEnergy(Clone) onUseClick");
+                Playing.Until(() => LocalCache.Gamer.DailyBuyEnergyTimes == 1);
+
+                Assert.Equal(energy + GlobalVar.BuyRestoreEnergy, LocalCache.Gamer.Energy);
+                Assert.Equal(100 - cost, LocalCache.Gamer.RMB);
+                Assert.Equal(made.PvEData.Energy, LocalCache.Gamer.Energy);
+                Assert.Equal(100 - cost, made.ValueList.Get(GameValueType.RMB));
+                Playing.Until(() => Village().labelPhysicalPower.text.Contains(LocalCache.Gamer.Energy.ToString()) && Village().labelGem.text == LocalCache.Gamer.RMB.ToString());
+
+                // The day's one buy is used: the game refuses the next before sending it.
+                game.Type(VillagePanel + " onEnergyPlus");
+                game.Type(Anchor + "PopMainBuyEnergy(Clone) onUseClick");
+                Playing.Until(() => MessageBox() == LanguageCache.Get("TXT_FULLTIMES"));
+                for (int i = 0; i < 30; i++) Engine.Step(0.033f);
+                Assert.Equal(1, made.PvEData.DailyBuyEnergyTimes);
+                Assert.Equal(100 - cost, made.ValueList.Get(GameValueType.RMB));
+            }
+        }
+
+        [Fact]
+        public void MoneyIsBoughtWithGemsForTheDaysGain()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer made = World.CreateGamer(game.User, "Buyer");
+                made.ValueList.Change(GameValueType.RMB, 100);
+                game.EnterMainCity();
+                int money = Money();
+                int cost = Calculation.Instance().GetDailyBuyMoneyCost(0);
+                int gain = Calculation.Instance().GetDailyBuyMoneyValue(LocalCache.Gamer.Level, 0);
+
+                game.Type(VillagePanel + " onBuyMoneyClick");
+                game.Type(Anchor + "PopMainBuyMoney(Clone) onUseClick");
+                Playing.Until(() => LocalCache.Gamer.DailyBuyMoneyTimes == 1);
+
+                Assert.Equal(money + gain, Money());
+                Assert.Equal(100 - cost, LocalCache.Gamer.RMB);
+                Assert.Equal(money + gain, made.ValueList.Get(GameValueType.Money));
+                Playing.Until(() => Village().labelSilver.text == Money().ToString() && Village().labelGem.text == LocalCache.Gamer.RMB.ToString());
+            }
+        }
+
+        /// <summary>The village's shop button; the shop opens on its first tab, the grocery (shop 1).</summary>
+        static Shop OpenShop(Playing game)
+        {
+            game.Type(VillagePanel + " onShopClick");
+            Playing.Until(() => LocalCache.Gamer.ShopList.Any(s => s.ShopID == 1) && Menu().shopGrid[0].transform.childCount > 0);
+            return LocalCache.Gamer.ShopList.Single(s => s.ShopID == 1);
+        }
+
+        /// <summary>A good's row, then the buy screen's confirm (a chest buys at the tap).</summary>
+        static void Buy(Playing game, int index)
+        {
+            game.Type(Anchor + "PopShopMenu(Clone) onItemClick " + index);
+            if (GameObject.Find(Anchor + "PopShopBuyMenu(Clone)") != null)
+            {
+                game.Type(Anchor + "PopShopBuyMenu(Clone) onConfirmClick");
+            }
+        }
+
+        static PopShopMenu Menu()
+        {
+            return GameObject.Find(Anchor + "PopShopMenu(Clone)").GetComponent<PopShopMenu>();
+        }
+
+        static GameObject Row(int index)
+        {
+            return Menu().shopGrid[0].GetComponentsInChildren<UIButtonMessageWithArg>(true)
+                .First(b => b.args == index.ToString()).gameObject;
+        }
+
+        static UIVillage Village()
+        {
+            return GameObject.Find(VillagePanel).GetComponent<UIVillage>();
+        }
+
+        static int Money()
+        {
+            return LocalCache.Gamer.ValueList.Get(GameValueType.Money);
+        }
+
+        /// <summary>The text of the message box open last, or empty.</summary>
+        static string MessageBox()
+        {
+            GameObject box = GameObject.Find(Anchor + "UIGeneralMsgBox(Clone)");
+            return box != null ? box.GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text : string.Empty;
+        }
+    }
+}
