@@ -144,7 +144,8 @@ namespace DataMaker
 
         // Shop ids are the shop screen's tab index + 1; StartTime and EndTime are minutes past midnight. A shop sells one
         // good for each RefreshIndex of its SaleList, drawn by Chance; RefreshRMB is the price of each refresh of the day
-        // in RefreshCostType, and a shop with no RefreshInterval does not refresh.
+        // in RefreshCostType, and a shop with no RefreshInterval does not refresh. No shop sells a chest: the chest's
+        // opening (PopShopRewardManager) plays the effects its view's prefab names (PopArenaRewardMenu.EfxStep).
         public static List<ShopSource> Shops()
         {
             return new List<ShopSource>
@@ -170,7 +171,7 @@ namespace DataMaker
                     {
                         new ShopItem { ItemID = 6101, CostType = GameValueType.RMB, CostValue = 20, Number = 1, Chance = 5000, RefreshIndex = 0 },
                         new ShopItem { ItemID = 6102, CostType = GameValueType.RMB, CostValue = 15, Number = 1, Chance = 5000, RefreshIndex = 0 },
-                        new ShopItem { ItemID = 4001, CostType = GameValueType.Money, CostValue = 5000, Number = 1, Chance = 10000, RefreshIndex = 1 },
+                        new ShopItem { ItemID = 3001, CostType = GameValueType.Money, CostValue = 5000, Number = 1, Chance = 10000, RefreshIndex = 1 },
                     },
                 },
                 new ShopSource
@@ -179,7 +180,7 @@ namespace DataMaker
                     RefreshInterval = 0, RefreshRMB = "0", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
                     SaleList = new List<ShopItem>
                     {
-                        new ShopItem { ItemID = 4001, CostType = GameValueType.Money, CostValue = 3000, Number = 1, Chance = 10000, RefreshIndex = 0 },
+                        new ShopItem { ItemID = 2001, CostType = GameValueType.Money, CostValue = 300, Number = 10, Chance = 10000, RefreshIndex = 0 },
                         new ShopItem { ItemID = 6102, CostType = GameValueType.RMB, CostValue = 30, Number = 2, Chance = 10000, RefreshIndex = 1 },
                     },
                 },

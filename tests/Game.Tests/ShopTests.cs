@@ -37,6 +37,12 @@ namespace Game.Tests
                 Playing.Until(() => Village().labelSilver.text == Money().ToString());
                 // The sold-out row takes no more taps.
                 Assert.False(Row(sale.Index).collider.enabled);
+
+                // Opened again before refreshConfig's next "shop1" time, the shop is the one cached: no query is sent.
+                game.Type(Anchor + "PopShopMenu(Clone) onCloseClick");
+                Playing.Until(() => GameObject.Find(Anchor + "PopShopMenu(Clone)") == null);
+                Assert.Same(shop, OpenShop(game));
+                Assert.False(Row(sale.Index).collider.enabled);
             }
         }
 
