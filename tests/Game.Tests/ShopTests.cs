@@ -90,18 +90,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGoodDearerThanTheGamersGemsIsRefusedByThePromptAndNothingIsSent()
+        public void AGoodDearerThanTheGamersMoneyIsRefusedByThePromptWhichOffersToBuyMoney()
         {
             using (Playing game = new Playing())
             {
+                Gamer made = World.CreateGamer(game.User, "Buyer");
+                made.ValueList.Change(GameValueType.Money, 500, true);
                 game.EnterMainCity();
-                ShopSale sale = OpenShop(game).SaleList.Single(s => s.CostType == GameValueType.RMB);
+                ShopSale sale = OpenShop(game).SaleList[0];
 
                 Buy(game, sale.Index);
-                Playing.Until(() => MessageBox() == LanguageCache.Get("RMB") + model.TxtConstants.TXT_NOT_ENGOUGH_RESOURCE);
+                Playing.Until(() => MessageBox() == LanguageCache.Get("Money") + model.TxtConstants.TXT_NOT_ENGOUGH_RESOURCE);
                 for (int i = 0; i < 30; i++) Engine.Step(0.033f);
                 Assert.False(sale.HasBought);
-                Assert.DoesNotContain(World.FindGamer(game.User).ItemData.ItemList, i => i.ItemID == sale.ItemID);
+                Assert.Equal(500, made.ValueList.Get(GameValueType.Money));
+                Assert.Empty(made.ItemData.ItemList);
+
+                game.Type(Anchor + "UIGeneralMsgBox(Clone) onCenterButtonClick");
+                Playing.Until(() => GameObject.Find(Anchor + "PopMainBuyMoney(Clone)") != null);
             }
         }
 
