@@ -47,7 +47,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABoughtGoodIsRefusedUntilTheShopIsRefreshed()
+        public void AGoodBoughtOnceIsRefusedByTheServerAgain()
         {
             using (Playing game = new Playing())
             {
@@ -57,6 +57,7 @@ namespace Game.Tests
                 Playing.Until(() => LocalCache.Gamer.ShopList.Single(s => s.ShopID == 1).SaleList[0].HasBought);
                 int money = Money();
 
+                // The sold-out row's collider is off; its message sent all the same reaches the server, which refuses it.
                 Buy(game, sale.Index);
                 Playing.Until(() => MessageBox().Contains(LanguageCache.Get("Exception_ShopItemNotFound")));
                 Assert.Equal(money, World.FindGamer(game.User).ValueList.Get(GameValueType.Money));
