@@ -144,8 +144,9 @@ namespace DataMaker
 
         // Shop ids are the shop screen's tab index + 1; StartTime and EndTime are minutes past midnight. A shop sells one
         // good for each RefreshIndex of its SaleList, drawn by Chance; RefreshRMB is the price of each refresh of the day
-        // in RefreshCostType, and a shop with no RefreshInterval does not refresh. No shop sells a chest: the chest's
-        // opening (PopShopRewardManager) plays the effects its view's prefab names (PopArenaRewardMenu.EfxStep).
+        // in RefreshCostType (GlobalVar.MaxShopDailyRefreshTimes of them), and a shop with no RefreshInterval does not
+        // refresh. No shop sells a chest: the chest's opening (PopShopRewardManager) plays the effects its view's prefab
+        // names (PopArenaRewardMenu.EfxStep).
         public static List<ShopSource> Shops()
         {
             return new List<ShopSource>
@@ -153,7 +154,7 @@ namespace DataMaker
                 new ShopSource
                 {
                     ShopID = 1, Name = "杂货铺", DisplayType = ShopDisplayType.Always, StartTime = 0, EndTime = 1440,
-                    RefreshInterval = 180, RefreshRMB = "500,1000,2000", RefreshCostType = GameValueType.Money, RefreshFactor = 1,
+                    RefreshInterval = 180, RefreshRMB = "500,500,1000,1000,2000,2000,5000,5000,10000,10000", RefreshCostType = GameValueType.Money, RefreshFactor = 1,
                     SaleList = new List<ShopItem>
                     {
                         new ShopItem { ItemID = 1001, CostType = GameValueType.Money, CostValue = 1000, Number = 1, Chance = 10000, RefreshIndex = 0 },
@@ -166,7 +167,7 @@ namespace DataMaker
                 new ShopSource
                 {
                     ShopID = 2, Name = "神秘商店", DisplayType = ShopDisplayType.GamerRandom, StartTime = 0, EndTime = 1440, VIPLevel = 0,
-                    RefreshInterval = 120, RefreshRMB = "10,20,50", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
+                    RefreshInterval = 120, RefreshRMB = "10,20,20,50,50,100,100,200,200,500", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
                     SaleList = new List<ShopItem>
                     {
                         new ShopItem { ItemID = 6101, CostType = GameValueType.RMB, CostValue = 20, Number = 1, Chance = 5000, RefreshIndex = 0 },
@@ -187,7 +188,7 @@ namespace DataMaker
                 new ShopSource
                 {
                     ShopID = 4, Name = "军功商店", DisplayType = ShopDisplayType.Always, StartTime = 0, EndTime = 1440,
-                    RefreshInterval = 1440, RefreshRMB = "20,50", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
+                    RefreshInterval = 1440, RefreshRMB = "20,20,50,50,100,100,200,200,500,500", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
                     SaleList = new List<ShopItem>
                     {
                         new ShopItem { ItemID = 6101, CostType = GameValueType.PvPToken, CostValue = 100, Number = 1, Chance = 10000, RefreshIndex = 0 },
@@ -197,7 +198,7 @@ namespace DataMaker
                 new ShopSource
                 {
                     ShopID = 5, Name = "塔币商店", DisplayType = ShopDisplayType.Always, StartTime = 0, EndTime = 1440,
-                    RefreshInterval = 1440, RefreshRMB = "20,50", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
+                    RefreshInterval = 1440, RefreshRMB = "20,20,50,50,100,100,200,200,500,500", RefreshCostType = GameValueType.RMB, RefreshFactor = 1,
                     SaleList = new List<ShopItem>
                     {
                         new ShopItem { ItemID = 1002, CostType = GameValueType.TowerToken, CostValue = 80, Number = 1, Chance = 10000, RefreshIndex = 0 },
