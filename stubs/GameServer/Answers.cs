@@ -215,6 +215,7 @@ namespace GameServer
                     return true;
             }
             if (AnswerCampaign(gamer, request, replies)) return true;
+            if (AnswerShop(gamer, request, replies)) return true;
             return false;
         }
 
