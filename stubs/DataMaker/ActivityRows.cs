@@ -3,8 +3,9 @@
 //
 // Ids: quests 1 and 2 (main, one after the other) and 101, 102 (daily); rewards 1-2 sign-in days, 3-4 online,
 // 5 level 5, 6 login streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first
-// charge, 10 arena rank 1, 11-12 the special activities' groups; special activities 1 (reach level 10) and 2
-// (login streak); unlocks 1 arena, 2 legend, 3 tower.
+// charge, 10 arena rank 1, 11-12 the special activities' groups, 271 the limited gacha's chest
+// (GamerHelper.getLimitGachaRewardID); special activities 1 (reach level 10), 2 (login streak) and 21 (the limited
+// gacha, GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -87,6 +88,7 @@ namespace DataMaker
                 Reward(10, "竞技场第1名", RewardType.ArenaRank, 1, 0, Values(GameValueType.PvPToken, 100)),
                 Reward(11, "冲级达人", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),
+                Reward(271, "限时招募宝箱", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000), new ItemReward { ItemID = 563, Number = 1 }),
             };
         }
 
@@ -138,6 +140,16 @@ namespace DataMaker
                     {
                         new SpecialActivityGroup { Group = 1, RewardID = 6, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 12, RankSize = 0 },
                     },
+                },
+                new SpecialActivitySource
+                {
+                    SpecialActivityID = 21, Name = "限时招募", Type = SpecialActivityType.Normal, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
+                    TextList = Texts("B", "限时招募积分达到10即可开启宝箱", "D", "活动期间在限时招募中招募，每次获得积分，按积分排名。"),
+                    ObjectiveList = new List<Objective>
+                    {
+                        new Objective { Group = 1, TriggerType = ObjectiveTriggerType.GachaRewardPoint, TriggerValue = 0, MaxStatus = 10, Text = "限时招募积分10" },
+                    },
+                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 271, RankSize = 10 } },
                 },
             };
         }

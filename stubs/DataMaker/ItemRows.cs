@@ -4,7 +4,11 @@
 // Ids: items 1001 sword and 1002 armour (equipment), 2001 iron ore (material), 3001 recruit ticket, 4001 chest
 // (drop group 2), 4002 bag of money (token), 5101/5102/5201 hero cards of heroes 101/102/201, 6101/6102 hero
 // fragments; drop groups 1 recruit, 2 chest, 3 first clear, 4 legend, 5 tower, 6 first recruit; shops 1 grocery,
-// 2 mystery (refreshes), 3 arena tokens; gachas 1 (money, free every 10 minutes) and 2 (diamonds, ticket 3001).
+// 2 mystery (refreshes), 3 arena tokens; gachas as the tavern's cards find them (GachaUIManager).
+// Gachas: 1 money once, 4 money ten, 2 diamonds once (free every 2 days, or one recruit coupon 563, the item
+// ItemHelper.getGachaCoupon looks for), 3 diamonds ten (or ten coupons), 5 the VIP card, 8 the chest of 100 gacha
+// points; 9 and 10 the limited gacha's once (free every day) and ten (UIActivityGachaManager), whose points go to
+// special activity 21 (GamerHelper.getSPLimitGachaID).
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -43,6 +47,11 @@ namespace DataMaker
                 {
                     ItemID = 3001, Name = "招募令", Icon = "3001", Rarity = Rarity.Uncommon, Type = ItemType.None,
                     TextList = Texts("D", "可在酒馆免费招募一次。"), MaxStackNumber = 99, Price = 0,
+                },
+                new ItemSource
+                {
+                    ItemID = 563, Name = "招募券", Icon = "563", Rarity = Rarity.Uncommon, Type = ItemType.None,
+                    TextList = Texts("D", "可在酒馆代替钻石招募一次。"), MaxStackNumber = 99, Price = 0,
                 },
                 new ItemSource
                 {
@@ -188,15 +197,53 @@ namespace DataMaker
             {
                 new GachaSource
                 {
-                    GachaID = 1, Name = "良将招募", CostType = GameValueType.Money, CostValue = 10000, MaxDailyNumber = 5,
-                    ItemDropGroupID = 1, DropLoopNumber = 1, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 10,
+                    GachaID = 1, Name = "良将招募", CostType = GameValueType.Money, CostValue = 1000, MaxDailyNumber = 5,
+                    ItemDropGroupID = 1, DropLoopNumber = 1, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 0,
                     FirstGachaItemDropGroupID = 6, TicketItemID = 0, RewardValue = 0, RewardValueType = GameValueType.Unknown, Vars = "",
                 },
                 new GachaSource
                 {
                     GachaID = 2, Name = "名将招募", CostType = GameValueType.RMB, CostValue = 280, MaxDailyNumber = 0,
                     ItemDropGroupID = 1, DropLoopNumber = 1, MinGachaNumber = 1, MaxGachaNumber = 10, FreeGachaInterval = 2880,
-                    FirstGachaItemDropGroupID = 6, TicketItemID = 3001, RewardValue = 10, RewardValueType = GameValueType.GachaPoint, Vars = "",
+                    FirstGachaItemDropGroupID = 6, TicketItemID = 563, RewardValue = 10, RewardValueType = GameValueType.GachaPoint, Vars = "",
+                },
+                new GachaSource
+                {
+                    GachaID = 3, Name = "名将十连", CostType = GameValueType.RMB, CostValue = 2520, MaxDailyNumber = 0,
+                    ItemDropGroupID = 1, DropLoopNumber = 10, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 0,
+                    FirstGachaItemDropGroupID = 6, TicketItemID = 563, RewardValue = 100, RewardValueType = GameValueType.GachaPoint, Vars = "",
+                },
+                new GachaSource
+                {
+                    GachaID = 4, Name = "良将十连", CostType = GameValueType.Money, CostValue = 9000, MaxDailyNumber = 0,
+                    ItemDropGroupID = 1, DropLoopNumber = 10, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 0,
+                    FirstGachaItemDropGroupID = 0, TicketItemID = 0, RewardValue = 0, RewardValueType = GameValueType.Unknown, Vars = "",
+                },
+                new GachaSource
+                {
+                    GachaID = 5, Name = "至尊招募", CostType = GameValueType.RMB, CostValue = 3000, MaxDailyNumber = 0, RequireVIPLevel = 1,
+                    ItemDropGroupID = 6, DropLoopNumber = 1, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 0,
+                    FirstGachaItemDropGroupID = 0, TicketItemID = 0, RewardValue = 0, RewardValueType = GameValueType.Unknown, Vars = "",
+                },
+                new GachaSource
+                {
+                    GachaID = 8, Name = "招募宝箱", CostType = GameValueType.GachaPoint, CostValue = 100, MaxDailyNumber = 0,
+                    ItemDropGroupID = 6, DropLoopNumber = 1, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 0,
+                    FirstGachaItemDropGroupID = 0, TicketItemID = 0, RewardValue = 0, RewardValueType = GameValueType.Unknown, Vars = "",
+                },
+                new GachaSource
+                {
+                    GachaID = 9, Name = "限时招募", CostType = GameValueType.RMB, CostValue = 280, MaxDailyNumber = 0,
+                    ItemDropGroupID = 1, DropLoopNumber = 1, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 1440,
+                    FirstGachaItemDropGroupID = 0, TicketItemID = 0, RewardValue = 10, RewardValueType = GameValueType.GachaPoint_SA,
+                    RelatedSpecialActivityID = 21, Vars = "",
+                },
+                new GachaSource
+                {
+                    GachaID = 10, Name = "限时十连", CostType = GameValueType.RMB, CostValue = 2520, MaxDailyNumber = 0,
+                    ItemDropGroupID = 1, DropLoopNumber = 10, MinGachaNumber = 1, MaxGachaNumber = 1, FreeGachaInterval = 0,
+                    FirstGachaItemDropGroupID = 0, TicketItemID = 0, RewardValue = 100, RewardValueType = GameValueType.GachaPoint_SA,
+                    RelatedSpecialActivityID = 21, Vars = "",
                 },
             };
         }

@@ -39,6 +39,18 @@ namespace GameServer
                     EnableGetReward = true
                 });
             }
+            // A limited gacha's activity shows a featured hero, VarTable[0] (UIActivityGachaManager.initMenu): the hero
+            // of the first drop of its gacha.
+            foreach (GachaSource source in SourceCache<GachaSource>.GetSourceList())
+            {
+                SpecialActivity activity = Server.SpecialActivityList.Find(a => a.SpecialActivityID == source.RelatedSpecialActivityID);
+                ItemDropGroupSource group = SourceCache<ItemDropGroupSource>.GetSource(source.ItemDropGroupID);
+                ItemSource first = group != null && group.DropList.Count > 0 ? SourceCache<ItemSource>.GetSource(group.DropList[0].ItemID) : null;
+                if (activity != null && activity.VarTable.Count == 0 && first != null && first.IsHero)
+                {
+                    activity.VarTable.Add(first.HeroID.ToString());
+                }
+            }
         }
 
         public static Gamer FindGamer(string username)
@@ -87,7 +99,7 @@ namespace GameServer
         /// <summary>
         /// A new gamer: the start level with full energy and some money, the first heroes of the table
         /// (lowest star level first) in group 1 of the first formation open at that level, and one gacha
-        /// for each row of the gacha table.
+        /// for each row of the gacha table (with the progress of the special activity it is related to).
         /// </summary>
         public static Gamer CreateGamer(string username, string name)
         {
@@ -145,6 +157,17 @@ namespace GameServer
                     RelatedSpecialActivityUniqueID = activity != null ? activity.UniqueID : Guid.Empty,
                     Vars = source.Vars
                 });
+                // The related activity's progress, one a group of its objectives, from 0 (the game renews it by
+                // ObjectiveRenew and reads the limited gacha's points from it).
+                if (activity != null && !gamer.SpecialActivityData.ProgressList.Has(p => p.SourceID == activity.SpecialActivityID))
+                {
+                    foreach (Objective objective in activity.Data.ObjectiveList)
+                    {
+                        SpecialActivityProgress progress = new SpecialActivityProgress { SourceID = activity.SpecialActivityID, UniqueID = activity.UniqueID, Group = objective.Group };
+                        progress.ObjectiveList.Add(new ProgressObjective { Code = objective.Code, MaxStatus = objective.MaxStatus });
+                        gamer.SpecialActivityData.ProgressList.Add(progress);
+                    }
+                }
             }
 
             gamerTable.Add(username, gamer);

@@ -184,7 +184,7 @@ namespace UnityEngine
         // Components made for those fields get theirs filled too, two levels down at most.
         [ThreadStatic] static int fillDepth;
 
-        const int PLACEHOLDER_ARRAY_LENGTH = 8;
+        const int PLACEHOLDER_ARRAY_LENGTH = 24;
 
         static object MakePlaceholderValue(string name, Type ft, Component c) {
             GameObject child = GameObject.MakePlaceholderChild(name, c.transform);

@@ -74,6 +74,8 @@ namespace Game.Tests
             // The scenes go first, so that nothing sends while the connection is let go.
             Unbind(bound);
             Engine.Reset();
+            // The menus and pop-ups the session left open go with its scene (MainUIManager keeps them across scenes).
+            typeof(MainUIManager).GetField("instence", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Engine.DataPath = dataPath;
             Engine.PersistentDataPath = persistentPath;
             GameManager.getInstance().initConfiguration(config);

@@ -1,0 +1,350 @@
+// Stand-in for the game's server: the gacha answers. A draw (Gacha: gachaID) of the tavern or of the limited gacha
+// takes its cost (a free draw when its time has come, else its coupons, else its currency, as GachaHelper.GetCost and
+// GetGachaTimes count them), rolls its drop group by the table's weights, gives the heroes and items drawn and
+// answers as GachaDispatcher.BuyGacha reads it. A limited gacha's points go to its special activity's progress and
+// ranking; the activity's group reward, once earned, is taken with GetSecialActivityReward.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYMEZO.Game;
+using DrasaNia.Framework;
+
+namespace GameServer
+{
+    public static partial class Answers
+    {
+        static Random gachaRandom = new Random();
+
+        static bool AnswerGacha(Gamer gamer, RequestData request, List<Message> replies)
+        {
+            switch (request.Type)
+            {
+                case MessageCode.Gacha:
+                    DrawGacha(gamer, Convert.ToInt32(request.VarTable.Get(1)), request.Ticket, replies);
+                    return true;
+                case MessageCode.GetSecialActivityReward:
+                    GetSpecialActivityReward(gamer, Convert.ToInt32(request.VarTable.Get(1)), Convert.ToInt32(request.VarTable.Get(2)), request.Ticket, replies);
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Gacha(gachaID): DepositPay (0x151) of the cost, HeroAdd (0x301) for each hero drawn, DepositGain (0x150) of
+        /// the other items and the gacha's points, for a limited gacha ObjectiveRenew (0x152) of its activity's
+        /// progress and RewardAdd (0x1400) when a group is reached, then GachaBuy (0x1001): Obj[0] the Gacha with its
+        /// new counts and next free time, Obj[1] the List&lt;Item&gt; drawn.
+        /// </summary>
+        static void DrawGacha(Gamer gamer, int gachaID, int ticket, List<Message> replies)
+        {
+            Gacha gacha = gamer.ExtraData.GachaList.Find(g => g.GachaID == gachaID);
+            GachaSource source = gacha != null ? gacha.Data : null;
+            if (source == null)
+            {
+                replies.Add(GachaFail(GameExceptionType.GachaNotFound, ticket));
+                return;
+            }
+            if (gamer.VIPData.Level < source.RequireVIPLevel)
+            {
+                replies.Add(GachaFail(GameExceptionType.GamerVIPLevelNotEnough, ticket));
+                return;
+            }
+            SpecialActivity activity = null;
+            if (source.RelatedSpecialActivityID > 0)
+            {
+                activity = World.Server.SpecialActivityList.Find(a => a.SpecialActivityID == source.RelatedSpecialActivityID);
+                if (activity == null || activity.RenewStatus() != ActivityStatus.Ongoing)
+                {
+                    replies.Add(GachaFail(GameExceptionType.SpecialActivityClosed, ticket));
+                    return;
+                }
+            }
+            if (source.MaxDailyNumber > 0 && gacha.DailyTimes >= source.MaxDailyNumber)
+            {
+                replies.Add(GachaFail(GameExceptionType.GachaDailyNumberIsMax, ticket));
+                return;
+            }
+            // The hero room, as FarmUIManager.checkHaveEnoughHeroRoom counts it.
+            if (gamer.PvEData.HeroList.Count + 1 > gamer.PvEData.MaxHeroSlotNumber)
+            {
+                replies.Add(GachaFail(GameExceptionType.HeroIsFull, ticket));
+                return;
+            }
+
+            // A free draw while its time has come (GetCost is 0), else one coupon a drop (GachaUIManager sends the
+            // draw for a coupon holder), else the currency.
+            int cost = gacha.GetCost(1);
+            List<Item> paidItems = new List<Item>();
+            int tickets = Math.Max(source.DropLoopNumber, 1);
+            if (source.FreeGachaInterval > 0 && cost == 0)
+            {
+                gacha.NextFreeTime = DateTime.Now.AddMinutes(source.FreeGachaInterval);
+            }
+            else if (source.EnableTicket && gamer.ItemData.ItemList.Count(source.TicketItemID) >= tickets)
+            {
+                gamer.ItemData.ItemList.RemoveItem(source.TicketItemID, tickets, ref paidItems);
+                cost = 0;
+            }
+            else if (gamer.GetGachaTimes(source, false) < 1)
+            {
+                replies.Add(GachaFail(GachaNotEnough(source.CostType), ticket));
+                return;
+            }
+            else
+            {
+                gamer.ValueList.Change(source.CostType, -cost);
+            }
+            if (cost > 0 || paidItems.Count > 0)
+            {
+                replies.Add(GachaDeposit(GameLogType.DepositPay, ticket, source.CostType, cost, paidItems));
+            }
+
+            // The first draw of a gacha rolls its first drop group once, then its drop group.
+            List<Item> drawn = new List<Item>();
+            for (int i = 0; i < tickets; i++)
+            {
+                int groupID = gacha.TotalTimes == 0 && i == 0 && source.FirstGachaItemDropGroupID > 0
+                    ? source.FirstGachaItemDropGroupID : source.ItemDropGroupID;
+                Item item = GachaRoll(SourceCache<ItemDropGroupSource>.GetSource(groupID));
+                if (item != null)
+                {
+                    drawn.Add(item);
+                }
+            }
+            gacha.DailyTimes++;
+            gacha.TotalTimes++;
+
+            List<Item> gainedItems = new List<Item>();
+            foreach (Item item in drawn)
+            {
+                GachaGive(gamer, item, ticket, replies, gainedItems);
+            }
+            GameValueType pointType = GameValueType.None;
+            if (source.RewardValue > 0 && source.RewardValueType != GameValueType.None)
+            {
+                pointType = source.RewardValueType;
+                gamer.ValueList.Change(pointType, source.RewardValue);
+            }
+            if (gainedItems.Count > 0 || pointType != GameValueType.None)
+            {
+                replies.Add(GachaDeposit(GameLogType.DepositGain, ticket, pointType, source.RewardValue, gainedItems));
+            }
+            if (activity != null)
+            {
+                AddActivityPoints(gamer, activity, source.RewardValue, ticket, replies);
+            }
+
+            Message msg = new Message(GameLogType.GachaBuy, ticket);
+            msg.AddObj(gacha);
+            msg.AddObj(drawn);
+            replies.Add(msg);
+        }
+
+        /// <summary>
+        /// One drop of the group, picked by the drops' Chance as weights, with a number between its MinNumber and
+        /// MaxNumber.
+        /// </summary>
+        static Item GachaRoll(ItemDropGroupSource group)
+        {
+            if (group == null || group.DropList.Count == 0)
+            {
+                return null;
+            }
+            int roll = gachaRandom.Next(group.DropList.Sum(d => d.Chance));
+            foreach (ItemDrop drop in group.DropList)
+            {
+                roll -= drop.Chance;
+                if (roll < 0)
+                {
+                    return new Item(drop.ItemID, gachaRandom.Next(drop.MinNumber, Math.Max(drop.MinNumber, drop.MaxNumber) + 1));
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A hero card joins the hero list (HeroAdd, and the wiki) as the gamer's first heroes do; any other item
+        /// goes into the bag, and the slots it changed into gainedItems for a DepositGain.
+        /// </summary>
+        static void GachaGive(Gamer gamer, Item item, int ticket, List<Message> replies, List<Item> gainedItems)
+        {
+            if (item.Data == null)
+            {
+                return;
+            }
+            HeroSource heroSource = item.Data.Type == ItemType.Hero ? SourceCache<HeroSource>.GetSource(item.Data.HeroID) : null;
+            if (heroSource == null)
+            {
+                gamer.ItemData.ItemList.AddItem(item.Clone(), gainedItems);
+                return;
+            }
+            for (int i = 0; i < item.Number; i++)
+            {
+                Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = heroSource.HeroID, Level = item.HeroLevel, Rank = item.HeroRank };
+                MobSource mob = SourceCache<MobSource>.GetSource(heroSource.MobID);
+                if (mob != null)
+                {
+                    hero.SkillList = mob.SkillList.Select(s => s.DeepClone()).ToList();
+                }
+                gamer.PvEData.HeroList.Add(hero);
+                gamer.PvEData.WikiList.RenewWiki(hero.HeroID, WikiStatus.Normal);
+
+                Message msg = new Message(GameLogType.HeroAdd, ticket);
+                msg.AddObj(hero);
+                replies.Add(msg);
+            }
+        }
+
+        /// <summary>
+        /// The points go to the gamer's progress (made with the gamer, World.CreateGamer) of each objective of the
+        /// activity that counts gacha points (GachaRewardPoint); the gamer's
+        /// ranking is the first group's status, as GamerHelper.getLimitGachaSPActivityScore reads it. A group whose
+        /// objective is complete adds its reward once (RewardAdd, Obj[0] the Reward; the game counts its history).
+        /// </summary>
+        static void AddActivityPoints(Gamer gamer, SpecialActivity activity, int points, int ticket, List<Message> replies)
+        {
+            foreach (Objective objective in activity.Data.ObjectiveList.Where(o => o.TriggerType == ObjectiveTriggerType.GachaRewardPoint))
+            {
+                SpecialActivityProgress progress = gamer.SpecialActivityData.ProgressList.Find(p => p.SourceID == activity.SpecialActivityID && p.Group == objective.Group);
+                if (progress == null || progress.ObjectiveList.Count == 0)
+                {
+                    continue;
+                }
+                ProgressObjective status = progress.ObjectiveList[0];
+                status.Status += points;
+
+                Message renew = new Message(GameLogType.ObjectiveRenew, ticket);
+                renew.AddInt(ProgressType.SpecialActivity);
+                renew.AddString(status.Code);
+                renew.AddObj(progress);
+                replies.Add(renew);
+
+                SpecialActivityGroup group = activity.Data.GetGroup(objective.Group);
+                RewardSource reward = group != null ? SourceCache<RewardSource>.GetSource(group.RewardID) : null;
+                RewardHistory history = reward != null ? gamer.ActivityData.RewardHistoryList.Find(h => h.RewardID == reward.RewardID) : null;
+                if (reward != null && status.IsComplete && !gamer.ActivityData.RewardList.Has(r => r.RewardID == reward.RewardID)
+                    && (history == null || reward.MaxTotalNumber <= 0 || history.TotalNumber < reward.MaxTotalNumber))
+                {
+                    Reward earned = reward.ToReward(false);
+                    gamer.ActivityData.RewardList.Add(earned);
+                    if (history == null)
+                    {
+                        history = new RewardHistory { RewardID = reward.RewardID };
+                        gamer.ActivityData.RewardHistoryList.Add(history);
+                    }
+                    history.DailyNumber++;
+                    history.TotalNumber++;
+
+                    Message add = new Message(GameLogType.RewardAdd, ticket);
+                    add.AddObj(earned);
+                    replies.Add(add);
+                }
+            }
+
+            SpecialActivityProgress first = gamer.SpecialActivityData.ProgressList.Find(p => p.SourceID == activity.SpecialActivityID && p.Group == 1);
+            if (first != null && first.ObjectiveList.Count > 0)
+            {
+                SpecialActivityRanking ranking = activity.RankingList.Find(r => r.UniqueID == gamer.GamerID);
+                if (ranking == null)
+                {
+                    ranking = new SpecialActivityRanking { Group = 1, UniqueID = gamer.GamerID };
+                    activity.RankingList.Add(ranking);
+                }
+                ranking.Name = gamer.Name;
+                ranking.CompareValue = first.ObjectiveList[0].Status;
+            }
+        }
+
+        /// <summary>
+        /// GetSecialActivityReward(specialActivityID, group): the group's reward the gamer has earned (in its reward
+        /// list) is taken: its values and items are given (DepositGain, HeroAdd), then RewardRemove (0x1401, Int[0]
+        /// the reward id) as GamerDispatcher.RewardRemoveDone reads it.
+        /// </summary>
+        static void GetSpecialActivityReward(Gamer gamer, int specialActivityID, int groupNumber, int ticket, List<Message> replies)
+        {
+            SpecialActivity activity = World.Server.SpecialActivityList.Find(a => a.SpecialActivityID == specialActivityID);
+            if (activity == null || activity.RenewStatus() != ActivityStatus.Ongoing || !activity.EnableGetReward)
+            {
+                replies.Add(GachaFail(GameExceptionType.SpecialActivityClosed, ticket));
+                return;
+            }
+            SpecialActivityGroup group = activity.Data.GetGroup(groupNumber);
+            Reward reward = group != null ? gamer.ActivityData.RewardList.Find(r => r.RewardID == group.RewardID) : null;
+            if (reward == null)
+            {
+                replies.Add(GachaFail(GameExceptionType.RewardNotExist, ticket));
+                return;
+            }
+            gamer.ActivityData.RewardList.Remove(reward);
+
+            List<Item> gainedItems = new List<Item>();
+            foreach (Item item in reward.RewardItemList)
+            {
+                GachaGive(gamer, item, ticket, replies, gainedItems);
+            }
+            // DepositGain carries the diamonds, the money and one other value a message.
+            int rmb = reward.RewardValueList.Where(v => v.Type == GameValueType.RMB).Sum(v => v.Value);
+            int money = reward.RewardValueList.Where(v => v.Type == GameValueType.Money).Sum(v => v.Value);
+            gamer.ValueList.Change(GameValueType.RMB, rmb);
+            gamer.ValueList.Change(GameValueType.Money, money);
+            List<GameValue> others = reward.RewardValueList.Where(v => v.Type != GameValueType.RMB && v.Type != GameValueType.Money).ToList();
+            for (int i = 0; i == 0 || i < others.Count; i++)
+            {
+                GameValueType type = i < others.Count ? others[i].Type : GameValueType.None;
+                int value = i < others.Count ? others[i].Value : 0;
+                if (type != GameValueType.None)
+                {
+                    gamer.ValueList.Change(type, value);
+                }
+                Message gain = new Message(GameLogType.DepositGain, ticket);
+                gain.AddInt(i == 0 ? rmb : 0);
+                gain.AddInt(i == 0 ? money : 0);
+                gain.AddInt(type);
+                gain.AddInt(value);
+                gain.AddObj(i == 0 ? gainedItems : new List<Item>());
+                replies.Add(gain);
+            }
+
+            Message msg = new Message(GameLogType.RewardRemove, ticket);
+            msg.AddInt(reward.RewardID);
+            replies.Add(msg);
+        }
+
+        /// <summary>
+        /// DepositGain or DepositPay, as GamerDispatcher.DepositChange reads it: Int[0] diamonds, Int[1] money,
+        /// Int[2] another value's type and Int[3] its amount, Obj[0] the items (a pay: the amounts taken from their
+        /// slots; a gain: the slots' new counts).
+        /// </summary>
+        static Message GachaDeposit(GameLogType type, int ticket, GameValueType valueType, int value, List<Item> items)
+        {
+            Message msg = new Message(type, ticket);
+            msg.AddInt(valueType == GameValueType.RMB ? value : 0);
+            msg.AddInt(valueType == GameValueType.Money ? value : 0);
+            bool other = valueType != GameValueType.RMB && valueType != GameValueType.Money && valueType != GameValueType.None;
+            msg.AddInt(other ? valueType : GameValueType.None);
+            msg.AddInt(other ? value : 0);
+            msg.AddObj(items);
+            return msg;
+        }
+
+        static GameExceptionType GachaNotEnough(GameValueType type)
+        {
+            switch (type)
+            {
+                case GameValueType.Money: return GameExceptionType.GamerMoneyNotEnough;
+                case GameValueType.RMB: return GameExceptionType.GamerRMBNotEnough;
+                default: return GameExceptionType.GamerGameValueNotEnough;
+            }
+        }
+
+        /// <summary>
+        /// A refusal, as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
+        /// </summary>
+        static Message GachaFail(GameExceptionType exception, int ticket)
+        {
+            Message msg = new Message(GameLogType.Fail, ticket);
+            msg.AddInt(exception);
+            return msg;
+        }
+    }
+}
