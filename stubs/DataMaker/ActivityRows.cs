@@ -3,7 +3,8 @@
 //
 // Ids: quests 1 and 2 (main, one after the other) and 101, 102 (daily); rewards 1-2 sign-in days, 3-4 online,
 // 5 level 5, 6 login streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first
-// charge, 10 arena rank 1, 11-12 the special activities' groups, 271 the limited gacha's chest
+// charge, 10 arena rank 1, 11-12 the special activities' groups, 240 what the tavern's chest (gacha 8) shows it
+// gives (GachaUIManager.onGachaBoxClick), 271 the limited gacha's chest
 // (GamerHelper.getLimitGachaRewardID); special activities 1 (reach level 10), 2 (login streak) and 21 (the limited
 // gacha, GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
 using System.Collections.Generic;
@@ -88,6 +89,7 @@ namespace DataMaker
                 Reward(10, "竞技场第1名", RewardType.ArenaRank, 1, 0, Values(GameValueType.PvPToken, 100)),
                 Reward(11, "冲级达人", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),
+                Reward(240, "十次寻访必得", RewardType.Unknown, 0, 0, Values(), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(271, "限时招募宝箱", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000), new ItemReward { ItemID = 563, Number = 1 }),
             };
         }
