@@ -71,18 +71,18 @@ namespace GameServer
                 return;
             }
 
-            // A free draw while its time has come (GetCost is 0), else one coupon a drop (GachaUIManager sends the
-            // draw for a coupon holder), else the currency.
+            // A free draw while its time has come (GetCost is 0), else one coupon (the gacha's ticket item) a drop
+            // (GachaUIManager sends the draw for a coupon holder), else the currency; a draw is DropLoopNumber drops.
             int cost = gacha.GetCost(1);
             List<Item> paidItems = new List<Item>();
-            int tickets = Math.Max(source.DropLoopNumber, 1);
+            int coupons = Math.Max(source.DropLoopNumber, 1);
             if (source.FreeGachaInterval > 0 && cost == 0)
             {
                 gacha.NextFreeTime = DateTime.Now.AddMinutes(source.FreeGachaInterval);
             }
-            else if (source.EnableTicket && gamer.ItemData.ItemList.Count(source.TicketItemID) >= tickets)
+            else if (source.EnableTicket && gamer.ItemData.ItemList.Count(source.TicketItemID) >= coupons)
             {
-                gamer.ItemData.ItemList.RemoveItem(source.TicketItemID, tickets, ref paidItems);
+                gamer.ItemData.ItemList.RemoveItem(source.TicketItemID, coupons, ref paidItems);
                 cost = 0;
             }
             else if (gamer.GetGachaTimes(source, false) < 1)
@@ -101,7 +101,7 @@ namespace GameServer
 
             // The first draw of a gacha rolls its first drop group once, then its drop group.
             List<Item> drawn = new List<Item>();
-            for (int i = 0; i < tickets; i++)
+            for (int i = 0; i < coupons; i++)
             {
                 int groupID = gacha.TotalTimes == 0 && i == 0 && source.FirstGachaItemDropGroupID > 0
                     ? source.FirstGachaItemDropGroupID : source.ItemDropGroupID;
