@@ -216,6 +216,7 @@ namespace GameServer
             }
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
+            if (AnswerGacha(gamer, request, replies)) return true;
             return false;
         }
 
