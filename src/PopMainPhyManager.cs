@@ -99,8 +99,8 @@ public class PopMainPhyManager : PopManager
 		
 		
 		
-		// Refreshes the shown server time about once a second, once the view is there.
-		if( menu != null && Time.time - lastTime > 1.0f )
+		// Refreshes the shown server time about once a second.
+		if( Time.time - lastTime > 1.0f )
 		{
 			
 			lastTime = Time.time;
