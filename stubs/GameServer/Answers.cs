@@ -219,6 +219,8 @@ namespace GameServer
             }
             if (AnswerAccount(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
+            if (AnswerShop(gamer, request, replies)) return true;
+            if (AnswerGacha(gamer, request, replies)) return true;
             return false;
         }
 
