@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the account answers. The passport accounts that Login_Fast_New registers
 // (kept in memory, a name once), the gamer's new nickname (ChangeName: a free first change, then
-// GlobalVar.CostGamerChangeName gems) and the energy that comes back over time (at each Tick); the exp that raises
-// the level is Answers.Campaign's GainExp. Refusals are Fail with the GameExceptionType that
+// GlobalVar.CostGamerChangeName gems), the exp that raises the level (GainExp, for every answer that pays exp) and
+// the energy that comes back over time (at each Tick). Refusals are Fail with the GameExceptionType that
 // CoreDispatcher.Error names.
 using System;
 using System.Collections.Generic;
@@ -96,6 +96,30 @@ namespace GameServer
             Message msg = new Message(GameLogType.GamerChangeName, ticket);
             msg.AddString(gamer.Name);
             msg.AddInt(gamer.ExtraData.ModifyNameTimes);
+            replies.Add(msg);
+        }
+
+        /// <summary>
+        /// The gamer gains exp: CoreData.GainExp raises the level by the exp table, and each level gained restores
+        /// energy (Calculation.GetGamerLevelUpRestoreEnergy). GamerChangeEnergy first (Int[0] the energy, Int[1] the
+        /// change), as FarmUIManager.onGamerGainExp and InBattleState show the energy as already restored; then
+        /// GamerGainExp as GamerDispatcher.GainExp reads it: Int[0] the level, Int[1] the levels gained, Int[2] the
+        /// exp gained, Dbl[0] the exp.
+        /// </summary>
+        public static void GainExp(Gamer gamer, int exp, int ticket, List<Message> replies)
+        {
+            int fromLevel = gamer.CoreData.Level;
+            int upped = gamer.CoreData.GainExp(exp, ExpType.Gamer);
+            int restored = Calculation.Instance().GetGamerLevelUpRestoreEnergy(fromLevel, gamer.CoreData.Level);
+            if (restored > 0)
+            {
+                replies.Add(ChangeEnergy(gamer, restored, ticket));
+            }
+            Message msg = new Message(GameLogType.GamerGainExp, ticket);
+            msg.AddInt(gamer.CoreData.Level);
+            msg.AddInt(upped);
+            msg.AddInt(exp);
+            msg.AddDouble(gamer.CoreData.Exp);
             replies.Add(msg);
         }
 

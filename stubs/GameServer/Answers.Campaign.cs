@@ -169,7 +169,7 @@ namespace GameServer
         /// <summary>
         /// InformResult(BattleResult) of the battle the gamer entered. A win counts in the stage's history with its
         /// stars (the best kept) and pays the battle's exp, values and drops; a loss counts as played. Gems pay the
-        /// revives. Replies GamerGainExp, DepositGain, DepositPay, CampaignRenewHistory, then BattleResult (Obj[0] the
+        /// revives. Replies GamerGainExp (GainExp, after GamerChangeEnergy for a level gained), DepositGain, DepositPay, CampaignRenewHistory, then BattleResult (Obj[0] the
         /// heroes the wiki met for the first time).
         /// </summary>
         static void InformResult(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
@@ -200,7 +200,7 @@ namespace GameServer
             {
                 history.WinTimes++;
                 history.StarLevel = Math.Max(history.StarLevel, Math.Min(3, Math.Max(1, result.StarLevel)));
-                replies.Add(GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source), ticket));
+                GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source), ticket, replies);
                 replies.Add(Gain(gamer, info, history, ticket));
             }
 
@@ -254,23 +254,6 @@ namespace GameServer
             msg.AddInt(GameValueType.None);
             msg.AddInt(0);
             msg.AddObj(itemList);
-            return msg;
-        }
-
-        /// <summary>
-        /// GamerGainExp as GamerDispatcher.GainExp reads it: Int[0] the level, Int[1] the levels gained, Int[2] the
-        /// exp gained, Dbl[0] the exp. A level gained restores energy (Calculation.GetGamerLevelUpRestoreEnergy).
-        /// </summary>
-        static Message GainExp(Gamer gamer, int exp, int ticket)
-        {
-            int fromLevel = gamer.CoreData.Level;
-            int upped = gamer.CoreData.GainExp(exp, ExpType.Gamer);
-            gamer.PvEData.Energy += Calculation.Instance().GetGamerLevelUpRestoreEnergy(fromLevel, gamer.CoreData.Level);
-            Message msg = new Message(GameLogType.GamerGainExp, ticket);
-            msg.AddInt(gamer.CoreData.Level);
-            msg.AddInt(upped);
-            msg.AddInt(exp);
-            msg.AddDouble(gamer.CoreData.Exp);
             return msg;
         }
 

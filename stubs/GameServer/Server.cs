@@ -68,6 +68,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// Messages to a gamer online on this server outside the answer to a request, with ticket 0 (which the game
+        /// never sends, so GameClient handles them as they come).
+        /// </summary>
+        public void Push(Gamer gamer, params Message[] messages)
+        {
+            lock (_lock)
+            {
+                if (!gamer.IsDisconnect && gamer.SocketToken != null)
+                {
+                    Send(gamer.SocketToken, 0, messages.ToList());
+                }
+            }
+        }
+
         void Send(SocketToken token, int ticket, List<Message> messages)
         {
             byte[] body = SerializationHelper.Serialize<List<byte[]>>(messages.Select(m => m.GetData()).ToList());

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using chameleon;
 using COTK;
 using COTK.Game;
@@ -327,6 +328,59 @@ namespace Game.Tests
                 Assert.NotSame(dropped, made.SocketToken);
                 Assert.False(made.IsDisconnect);
                 Assert.Equal(0, GameClient.Instance().ReconnectTimes);
+            }
+        }
+        [Fact]
+        public void ExpThatRaisesTheLevelShowsTheLevelUpThenWhatTheLevelUnlocks()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                Gamer made = GameServer.World.FindGamer(game.User);
+                int energy = made.PvEData.Energy;
+                // Level 15 opens the arena (DeblockSource 1). The exp comes as a job's answer pays it (a battle's result).
+                int exp = Calculation.Instance().GetLevelExp(15, ExpType.Gamer, null, 100) - made.CoreData.Exp;
+                List<DrasaNia.Framework.Message> replies = new List<DrasaNia.Framework.Message>();
+                GameServer.Answers.GainExp(made, exp, 0, replies);
+                ServerTests.First.Push(made, replies.ToArray());
+
+                PopMainLevelUpMenu levelUp = Window<PopMainLevelUpMenu>("PopMainLevelUpMenu(Clone)");
+                int restored = Calculation.Instance().GetGamerLevelUpRestoreEnergy(1, 15);
+                Assert.Equal("1->[00ff00]15[-]", levelUp.LabelLv.text);
+                Assert.Equal(energy + "->[00ff00]" + (energy + restored) + "[-]", levelUp.LabelEnergy.text);
+                Assert.Equal(15, made.Level);
+                UIVillage village = GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village;
+                Playing.Until(() => village.labelPlayerLv.text == "15");
+                // Its close is taken once its text shows.
+                Playing.Until(() =>
+                {
+                    game.Type("PopMainLevelUpMenu(Clone) onCloseClick");
+                    return GameObject.Find("PopMainLevelUpMenu(Clone)") == null;
+                });
+
+                PopMainLevelUpMenu unlock = Window<PopMainLevelUpMenu>("PopMainLevelUpUnlockMenu(Clone)");
+                Assert.Equal(SourceCache<DeblockSource>.GetSource(1).Name, unlock.labelDesc.text);
+            }
+        }
+
+        [Fact]
+        public void EnergyComesBackOverTimeWithTheTick()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                Gamer made = GameServer.World.FindGamer(game.User);
+                int maxEnergy = Calculation.Instance().GetMaxEnergy(made.Level);
+                // Energy spent, and three restore durations and a half gone since the next restore was due.
+                made.PvEData.Energy = maxEnergy - 10;
+                made.PvEData.NextEnergyRestoreTime = DateTime.Now.AddSeconds(-3.5 * GlobalVar.EnergyRestoreDuration);
+
+                // The main city's tick, every 30 seconds.
+                UIVillage village = GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village;
+                Playing.Until(() => village.labelPhysicalPower.text == (maxEnergy - 6) + "/" + maxEnergy, 0.5f);
+                Assert.Equal(maxEnergy - 6, LocalCache.Gamer.Energy);
+                Assert.Equal(made.PvEData.NextEnergyRestoreTime, LocalCache.Gamer.NextEnergyRestoreTime);
+                Assert.True(LocalCache.Gamer.NextEnergyRestoreTime > DateTime.Now);
             }
         }
     }

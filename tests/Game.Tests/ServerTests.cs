@@ -23,6 +23,7 @@ namespace Game.Tests
     public class ServerTests
     {
         static int port;
+        internal static GameServer.Server First;
         static GameServer.Server second;
         static int secondPort;
 
@@ -40,7 +41,8 @@ namespace Game.Tests
             probe.Start();
             int free = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            new GameServer.Server(free).Start();
+            First = new GameServer.Server(free);
+            First.Start();
             port = free;
             return port;
         }
