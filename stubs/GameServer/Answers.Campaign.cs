@@ -169,8 +169,8 @@ namespace GameServer
         /// <summary>
         /// InformResult(BattleResult) of the battle the gamer entered. A win counts in the stage's history with its
         /// stars (the best kept) and pays the battle's exp, values and drops; a loss counts as played. Gems pay the
-        /// revives. Replies GamerGainExp (GainExp, after GamerChangeEnergy for a level gained), DepositGain, DepositPay, CampaignRenewHistory, then BattleResult (Obj[0] the
-        /// heroes the wiki met for the first time).
+        /// revives. Replies GamerGainExp (GainExp, after GamerChangeEnergy for a level gained), DepositGain, DepositPay,
+        /// CampaignRenewHistory, then BattleResult (Obj[0] the heroes the wiki met for the first time).
         /// </summary>
         static void InformResult(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
         {
