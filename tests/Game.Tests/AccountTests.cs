@@ -383,5 +383,45 @@ namespace Game.Tests
                 Assert.True(LocalCache.Gamer.NextEnergyRestoreTime > DateTime.Now);
             }
         }
+        [Fact]
+        public void FromTheFifthFailedReconnectTheGameAsksForANewLogin()
+        {
+            using (Playing game = new Playing())
+            {
+                GameClient client = GameClient.Instance();
+                try
+                {
+                    game.EnterMainCity();
+                    Gamer made = GameServer.World.FindGamer(game.User);
+                    game.Type(VILLAGE + " onPlayerInfoClick");
+                    Window<PopMainPlayerInfoMenu>(INFO);
+                    // The server is gone: the connection drops and its address answers no more.
+                    var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                    probe.Start();
+                    client.ServerPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+                    probe.Stop();
+                    made.SocketToken.Connection.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+                    Playing.Until(() => client.IsClosed);
+
+                    // The rename finds the connection gone: the first try. Each try's reply times out, and the dialog's
+                    // yes is the next try; the fifth asks for a new login, whose yes goes back to the LOGIN scene.
+                    Rename(game, NewName());
+                    for (int times = 1; times <= 5; times++)
+                    {
+                        Playing.Until(() => client.ReconnectTimes == times);
+                        string text = Window<UIGeneralMsgBox>(MSGBOX).stringDesc.GetComponent<UILabel>().text;
+                        Assert.Equal(times < 5 ? TxtConstants.TXT_CONNECTTIMEOUT : TxtConstants.TXT_RELOGIN, text);
+                        game.Type(MSGBOX + " onLeftButtonClick");
+                        Playing.Until(() => GameObject.Find(MSGBOX) == null || GameObject.Find(MSGBOX).GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text != text);
+                    }
+                    Playing.Until(() => Application.loadedLevel == (int)SceneType.LOGIN && LocalCache.Gamer == null);
+                }
+                finally
+                {
+                    // Only a reconnect that succeeds counts the tries from 0 again.
+                    client.ReconnectTimes = 0;
+                }
+            }
+        }
     }
 }
