@@ -36,11 +36,11 @@ namespace Game.Tests
             return GameObject.Find(name).GetComponent<T>();
         }
 
-        /// <summary>The message box's text, then its button that closes it.</summary>
-        static string Message(Playing game)
+        /// <summary>The message box's text, then its button that closes it: its one button, or the yes of a yes/no box.</summary>
+        static string Message(Playing game, string button = "onCenterButtonClick")
         {
             string text = Window<UIGeneralMsgBox>(MSGBOX).stringDesc.GetComponent<UILabel>().text;
-            game.Type(MSGBOX + " onCenterButtonClick");
+            game.Type(MSGBOX + " " + button);
             Playing.Until(() => GameObject.Find(MSGBOX) == null);
             return text;
         }
@@ -96,7 +96,7 @@ namespace Game.Tests
                 Assert.Equal(LanguageCache.Get("TXT_ERROR_NAMELENGTH"), Message(game));
                 // The server's: another gamer's name.
                 Rename(game, taken);
-                Assert.Equal(LanguageCache.Get("TXT_ERROR_NAMESAME"), Message(game));
+                Assert.Equal(LanguageCache.Get("TXT_ERROR_NAMESAME"), Message(game, "onLeftButtonClick"));
                 Assert.Equal(name, made.Name);
 
                 // The free change, then one that costs gems the gamer does not have.
@@ -303,7 +303,7 @@ namespace Game.Tests
                 FillRegister(game, "abc" + name, "short");
                 Assert.Equal(TxtConstants.TXT_REG_LENGTHPSW, Message(game));
                 FillRegister(game, name, "password2");
-                Assert.Equal(TxtConstants.TXT_REG_DUPLICATEUSERNAME, Message(game));
+                Assert.Equal(TxtConstants.TXT_REG_DUPLICATEUSERNAME, Message(game, "onLeftButtonClick"));
                 Assert.Equal(name + "|" + EncryptHelper.MD5Text("password1", true), PersistFileUtils.loadFile("userList"));
             }
         }
@@ -414,12 +414,18 @@ namespace Game.Tests
                         game.Type(MSGBOX + " onLeftButtonClick");
                         Playing.Until(() => GameObject.Find(MSGBOX) == null || GameObject.Find(MSGBOX).GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text != text);
                     }
-                    Playing.Until(() => Application.loadedLevel == (int)SceneType.LOGIN && LocalCache.Gamer == null);
+                    Playing.Until(() => Application.loadedLevel == (int)SceneType.LOGIN && LocalCache.Gamer == null
+                        && GameObject.Find("SceneSwitcher(Clone)") == null);
                 }
                 finally
                 {
-                    // Only a reconnect that succeeds counts the tries from 0 again.
+                    // What a new start has (the box asks the player to quit the game and log in again): the requests held
+                    // for a reconnect are gone; only a reconnect that succeeds counts the tries from 0 again and ends the
+                    // reconnecting, and only a reply ends the wait for one.
+                    client.RequestQueue.Clear();
                     client.ReconnectTimes = 0;
+                    client.IsReconnecting = false;
+                    client.TimeoutTime = DateTime.MaxValue;
                 }
             }
         }
