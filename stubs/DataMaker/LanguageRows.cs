@@ -58,6 +58,7 @@ namespace DataMaker
                 "TXT_SAMESTARDESP", "融合出同星级的武将", "TXT_HIGHSTARDESP", "融合出更高星级的武将",
                 "TXT_TOWER_difficulty_1_desc", "简单：适合新手", "TXT_TOWER_difficulty_2_desc", "普通：需要一定实力",
                 "Exception_ShopRefreshTimeIsMax", "今日刷新次数已用完",
+                "Exception_RewardNotExist", "奖励不存在", "Exception_GamerCDKeyIsInvalid", "兑换码无效", "Exception_GamerCDKeyIsNull", "请输入兑换码",
                 // local notifications
                 "NOTI12", "午间体力已恢复，快来领取吧！", "NOTI18", "晚间体力已恢复，快来领取吧！",
                 // help

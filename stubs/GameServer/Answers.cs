@@ -125,6 +125,7 @@ namespace GameServer
         {
             World.SetOnline(gamer, request.SocketToken);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
+            RenewRewards(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
         }
@@ -143,6 +144,7 @@ namespace GameServer
                     replies.Add(new Message(GameLogType.Logout, ticket));
                     return true;
                 case MessageCode.LoginSuccessInfo:
+                    RenewRewards(gamer);
                     replies.Add(GamerInfo(gamer, ticket));
                     return true;
                 case MessageCode.Tick:
@@ -214,6 +216,7 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerReward(gamer, request, replies)) return true;
             return false;
         }
 

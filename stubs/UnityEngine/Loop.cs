@@ -184,7 +184,8 @@ namespace UnityEngine
         // Components made for those fields get theirs filled too, two levels down at most.
         [ThreadStatic] static int fillDepth;
 
-        const int PLACEHOLDER_ARRAY_LENGTH = 8;
+        // The highest index the code reads of such a list is 8 (UISigninManager's ONLINE_GRID of a UIRefrence's objs).
+        const int PLACEHOLDER_ARRAY_LENGTH = 9;
 
         static object MakePlaceholderValue(string name, Type ft, Component c) {
             GameObject child = GameObject.MakePlaceholderChild(name, c.transform);
