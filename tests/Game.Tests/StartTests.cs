@@ -54,16 +54,14 @@ namespace Game.Tests
             Until(() => initer.serverList.items.Count > 0 && VarHolder.Logined && !WaitingManager.getInstance().isWaiting());
         }
 
-        /// <summary>
-        /// Enter: the login; a user id without a gamer gets one made, then the main city loads and shows the gamer, and
-        /// the scene switch is over (SceneManager takes no other switch until its switcher is gone, the next start's too).
-        /// </summary>
+        /// <summary>Enter: the login; a user id without a gamer gets one made, then the main city loads and shows the gamer.</summary>
         public void EnterMainCity()
         {
             Engine.PressKey(KeyCode.Return);
             Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
-                && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name
-                && GameObject.Find("SceneSwitcher(Clone)") == null);
+                && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name);
+            // The scene switcher done (SceneManager takes no other switch until it is).
+            Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
         }
 
         /// <summary>A typed line, as the Player handles it: "object-path method [argument]".</summary>
