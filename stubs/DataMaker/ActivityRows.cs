@@ -1,11 +1,10 @@
 // Stand-in for the asset bundles' build: the rows of the quest and reward tables (QuestSource, RewardSource,
 // SpecialActivitySource, DeblockSource).
 //
-// Ids: quests 1 and 2 (main, one after the other) and 101, 102 (daily); rewards 3-4 online, 5 level 5, 6 login
-// streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first charge, 10 arena rank 1,
-// 11-12 the special activities' groups, 13 the CD-keys' gift, 14 level 1, 1101-2231 the sign-in days (1000 + their
-// CompareValue, month * 100 + day); special activities 1 (reach level 10) and 2 (login streak); unlocks 1 arena,
-// 2 legend, 3 tower.
+// Ids: quests 1 and 2 (main, one after the other) and 101, 102 (daily); rewards 1-2 sign-in days, 3-4 online,
+// 5 level 5, 6 login streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first
+// charge, 10 arena rank 1, 11-12 the special activities' groups; special activities 1 (reach level 10) and 2
+// (login streak); unlocks 1 arena, 2 legend, 3 tower.
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -72,10 +71,13 @@ namespace DataMaker
             };
         }
 
+        // The sign-in days are SignDays' rows (ids 1101-2231), not 1-2; 13 is the CD-keys' gift, 14 level 1's reward.
         public static List<RewardSource> Rewards()
         {
             List<RewardSource> rewards = new List<RewardSource>
             {
+                Reward(13, "兑换码礼包", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000), new ItemReward { ItemID = 2001, Number = 2 }),
+                Reward(14, "1级奖励", RewardType.LevelUpReward, 1, 0, Values(GameValueType.Money, 2000)),
                 Reward(3, "在线5分钟", RewardType.OnlineReward, 1, 5, Values(GameValueType.Money, 500)),
                 Reward(4, "在线10分钟", RewardType.OnlineReward, 2, 10, Values(GameValueType.RMB, 10)),
                 Reward(5, "5级奖励", RewardType.LevelUpReward, 5, 0, Values(GameValueType.RMB, 50), new ItemReward { ItemID = 3001, Number = 1 }),
@@ -86,8 +88,6 @@ namespace DataMaker
                 Reward(10, "竞技场第1名", RewardType.ArenaRank, 1, 0, Values(GameValueType.PvPToken, 100)),
                 Reward(11, "冲级达人", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),
-                Reward(13, "兑换码礼包", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000), new ItemReward { ItemID = 2001, Number = 2 }),
-                Reward(14, "1级奖励", RewardType.LevelUpReward, 1, 0, Values(GameValueType.Money, 2000)),
             };
             rewards.AddRange(SignDays());
             return rewards;
