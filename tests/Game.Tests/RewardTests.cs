@@ -120,6 +120,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheVillagesRewardNoticeShowsItsValue()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                game.Type(VILLAGE + " onGetRewardClick");
+                Playing.Until(() => GameObject.Find("PopMainGetRewardMenu(Clone)") != null);
+                Assert.Equal("112", GameObject.Find("PopMainGetRewardMenu(Clone)").GetComponent<PopMainGetRewardMenu>().LabelRewardGet.text);
+                Close(game, "PopMainGetRewardMenu(Clone)", "onCloseClick");
+            }
+        }
+
+        [Fact]
         public void ALevelRewardIsGivenWhenTheGamerHasTheLevel()
         {
             using (Playing game = new Playing())
