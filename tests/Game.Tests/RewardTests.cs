@@ -105,8 +105,9 @@ namespace Game.Tests
                 game.Type(MENU + " onTabClick 3");
                 int money = Money();
 
-                // The key as the player types it into the exchange field.
-                menu.LabelExchange.text = "GIFT-0001";
+                // The key typed into the exchange field.
+                game.Type(MENU + "/LabelExchange set_text GIFT-0001");
+                Assert.Equal("GIFT-0001", menu.LabelExchange.text);
                 game.Type(MENU + " onExchangeClick");
                 Playing.Until(() => Money() == money + 5000);
                 Close(game, "UIRewardBox(Clone)", "onCenterButtonClick");
