@@ -76,7 +76,7 @@ namespace DataMaker
         {
             List<RewardSource> rewards = new List<RewardSource>
             {
-                Reward(13, "兑换码礼包", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000), new ItemReward { ItemID = 2001, Number = 2 }),
+                Reward(13, "兑换码礼包", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000), new ItemReward { ItemID = 6101, Number = 5 }),
                 Reward(14, "1级奖励", RewardType.LevelUpReward, 1, 0, Values(GameValueType.Money, 2000)),
                 Reward(3, "在线5分钟", RewardType.OnlineReward, 1, 5, Values(GameValueType.Money, 500)),
                 Reward(4, "在线10分钟", RewardType.OnlineReward, 2, 10, Values(GameValueType.RMB, 10)),

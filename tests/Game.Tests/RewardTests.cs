@@ -111,7 +111,7 @@ namespace Game.Tests
                 game.Type(MENU + " onExchangeClick");
                 Playing.Until(() => Money() == money + 5000);
                 Close(game, "UIRewardBox(Clone)", "onCenterButtonClick");
-                Assert.Equal(2, LocalCache.Gamer.ItemList.Count(2001));
+                Assert.Equal(5, LocalCache.Gamer.ItemList.Count(6101));
 
                 game.Type(MENU + " onExchangeClick");
                 Playing.Until(() => GameObject.Find("UIGeneralMsgBox(Clone)") != null);
