@@ -216,6 +216,9 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerCampaign(gamer, request, replies)) return true;
+            if (AnswerShop(gamer, request, replies)) return true;
+            if (AnswerGacha(gamer, request, replies)) return true;
             if (AnswerReward(gamer, request, replies)) return true;
             return false;
         }
