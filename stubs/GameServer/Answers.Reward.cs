@@ -47,19 +47,27 @@ namespace GameServer
         }
 
         /// <summary>
-        /// What the gamer comes to by signing in: the sign-in count starts again in a new month (ContinueSignDay is
-        /// month * 100 + the days signed in that month, as the sign rewards' CompareValue and TimeUtil.getNextSignDay
-        /// read it), the next online reward's mark, and the level-up rewards of the gamer's level.
+        /// What the gamer comes to by signing in (the profile that follows carries it): the sign-in month, the next
+        /// online reward's mark, and the level-up rewards of the gamer's level.
         /// </summary>
         static void RenewRewards(Gamer gamer)
+        {
+            RenewSignMonth(gamer);
+            gamer.ActivityData.NextOnlineRewardTime = OnlineRewardTime(gamer.ActivityData.DailyOnlineRewardTimes);
+            GrantLevelRewards(gamer, 0, null);
+        }
+
+        /// <summary>
+        /// A new month starts the sign-in count again: ContinueSignDay is month * 100 + the days signed in that month,
+        /// as the sign rewards' CompareValue and TimeUtil.getNextSignDay read it.
+        /// </summary>
+        static void RenewSignMonth(Gamer gamer)
         {
             int month = RenewDay().Month;
             if (gamer.ExtraData.ContinueSignDay / 100 != month)
             {
                 gamer.ExtraData.ContinueSignDay = month * 100;
             }
-            gamer.ActivityData.NextOnlineRewardTime = OnlineRewardTime(gamer.ActivityData.DailyOnlineRewardTimes);
-            GrantLevelRewards(gamer, 0, null);
         }
 
         /// <summary>
@@ -99,7 +107,7 @@ namespace GameServer
         {
             GamerExtraData extra = gamer.ExtraData;
             DateTime renewDay = RenewDay();
-            RenewRewards(gamer);
+            RenewSignMonth(gamer);
             RewardSource source;
             if (extra.LastSignDay == renewDay.DayOfYear)
             {
