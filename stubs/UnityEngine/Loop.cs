@@ -159,7 +159,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (go.m_Placeholder && fillDepth < 2) {
+            if (go.m_Placeholder && fillDepth < 3) {
                 fillDepth++;
                 try {
                     FillPlaceholderFields(c);
@@ -181,7 +181,8 @@ namespace UnityEngine
         // Public and [SerializeField] fields of engine-object types get blank placeholder children
         // (GameObject, Transform, any component type), and an unset array of them gets
         // PLACEHOLDER_ARRAY_LENGTH such children, as a prefab's wired list would; lists stay as they are.
-        // Components made for those fields get theirs filled too, two levels down at most.
+        // Components made for those fields get theirs filled too, three levels down at most (a menu's detail view's
+        // reward list's grid).
         [ThreadStatic] static int fillDepth;
 
         const int PLACEHOLDER_ARRAY_LENGTH = 8;
