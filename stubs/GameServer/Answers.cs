@@ -116,6 +116,7 @@ namespace GameServer
 
             Gamer gamer = World.FindGamer(username) ?? World.CreateGamer(username, name);
             SignIn(gamer, request, password, replies);
+            SendWelcomeMails(gamer, request.Ticket, replies);
         }
 
         /// <summary>
@@ -127,6 +128,7 @@ namespace GameServer
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
+            replies.Add(AnnouncementList(request.Ticket));
         }
 
         static bool AnswerGamer(Gamer gamer, RequestData request, List<Message> replies)
@@ -175,17 +177,6 @@ namespace GameServer
                         }
                     }
                     return true;
-                case MessageCode.FetchMailList:
-                    {
-                        // (the ids of the mails the game holds, joined with ';'): the gamer's other mails.
-                        string[] heldIDs = (request.VarTable.Get(1) ?? string.Empty).Split(';');
-                        Message msg = new Message(GameLogType.MailListQuery, ticket);
-                        msg.AddObj(World.MailList.FindAll(m =>
-                            gamer.ExtraData.MailList.Has(r => r.MailID == m.MailID && !r.HasDeleted)
-                            && !heldIDs.Contains(m.MailID.ToString())));
-                        replies.Add(msg);
-                    }
-                    return true;
                 case MessageCode.QueryHeroWikiList:
                     {
                         Message msg = new Message(GameLogType.HeroWikiQuery, ticket);
@@ -214,6 +205,8 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerMail(gamer, request, replies)) return true;
+            if (AnswerChat(gamer, request, replies)) return true;
             return false;
         }
 

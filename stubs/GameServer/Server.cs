@@ -27,6 +27,7 @@ namespace GameServer
             listener.OnConnect = (l, token) => { Console.WriteLine("GameServer: connected " + token.Connection.RemoteEndPoint); };
             listener.OnProcessData = ProcessData;
             listener.OnDisconnect = Disconnect;
+            World.Send = (token, messages) => Send(token, 0, messages);
         }
 
         public void Start()

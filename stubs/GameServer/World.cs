@@ -57,6 +57,33 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Sends messages on a connection outside the answer to its request (the Server sets it as it starts).
+        /// </summary>
+        public static Action<SocketToken, List<Message>> Send;
+
+        public static bool IsOnline(Gamer gamer)
+        {
+            return !gamer.IsDisconnect && gamer.SocketToken != null;
+        }
+
+        public static List<Gamer> OnlineGamers()
+        {
+            return gamerTable.Values.Where(IsOnline).ToList();
+        }
+
+        /// <summary>
+        /// Messages to a gamer that is online, without a ticket (0, which the game never sends, so GameClient
+        /// handles them as they come).
+        /// </summary>
+        public static void Push(Gamer gamer, params Message[] messages)
+        {
+            if (IsOnline(gamer) && Send != null)
+            {
+                Send(gamer.SocketToken, messages.ToList());
+            }
+        }
+
+        /// <summary>
         /// The gamer is online on this connection from now; a session still open is closed first.
         /// </summary>
         public static void SetOnline(Gamer gamer, SocketToken token)
