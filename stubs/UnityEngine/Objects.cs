@@ -276,22 +276,8 @@ namespace UnityEngine
             string rest = slash < 0 ? null : path.Substring(slash + 1);
             foreach (GameObject go in Engine.LiveObjects()) {
                 if (go.name != first || (rootOnly && go.m_Transform.m_Parent != null)) continue;
-                Transform found = rest == null ? go.m_Transform : FindActive(go.m_Transform, rest.Split('/'), 0);
+                Transform found = rest == null ? go.m_Transform : go.m_Transform.FindPath(rest, false);
                 if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-            }
-            return null;
-        }
-
-        // Along a path, of the children that share a name an active one (a list's shown cell rather than its pooled
-        // copies), as Find takes active objects only.
-        static Transform FindActive(Transform t, string[] parts, int i) {
-            if (i == parts.Length) return t;
-            if (parts[i].Length == 0) return FindActive(t, parts, i + 1);
-            if (parts[i] == "..") return t.m_Parent == null ? null : FindActive(t.m_Parent, parts, i + 1);
-            foreach (Transform child in t.m_Children) {
-                if (child.name != parts[i] || !child.gameObject.m_Active) continue;
-                Transform found = FindActive(child, parts, i + 1);
-                if (found != null) return found;
             }
             return null;
         }
