@@ -60,6 +60,8 @@ namespace Game.Tests
             Engine.PressKey(KeyCode.Return);
             Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
                 && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name);
+            // The scene switcher done (SceneManager takes no other switch until it is).
+            Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
         }
 
         /// <summary>A typed line, as the Player handles it: "object-path method [argument]".</summary>
