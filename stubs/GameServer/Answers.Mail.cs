@@ -13,7 +13,7 @@ namespace GameServer
     public static partial class Answers
     {
         /// <summary>
-        /// The welcome mails, one with an attachment (the money and an item of the tables).
+        /// The welcome mails, one with an attachment (money and gems).
         /// </summary>
         static readonly SystemMail[] WELCOME_MAILS =
         {
@@ -29,8 +29,11 @@ namespace GameServer
                 Reward = new Reward
                 {
                     RewardName = "新手礼包",
-                    RewardValueList = new List<GameValue> { new GameValue { Type = GameValueType.Money, Value = 500 } },
-                    RewardItemList = new List<Item> { new Item(6102, 5) }
+                    RewardValueList = new List<GameValue>
+                    {
+                        new GameValue { Type = GameValueType.Money, Value = 500 },
+                        new GameValue { Type = GameValueType.RMB, Value = 20 }
+                    }
                 }
             },
             new SystemMail
