@@ -142,7 +142,16 @@ public class UIFont : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-    public string text = string.Empty;
+    [SerializeField] string mText = string.Empty;
+
+    /// <summary>
+    /// A property, as in NGUI (null is empty): what the keyboard types into an input lands here.
+    /// </summary>
+    public string text
+    {
+        get { return mText; }
+        set { mText = value ?? string.Empty; }
+    }
     public UIFont bitmapFont { get; set; }
     public NGUIText.Alignment alignment = NGUIText.Alignment.Left;
     public int maxLineCount;
