@@ -91,7 +91,7 @@ namespace Game.Tests
                 Assert.Equal(rmb + 20, gamer.ValueList.Get(GameValueType.RMB));
                 Assert.Equal(money + 500, made.ValueList.Get(GameValueType.Money));
                 Assert.True(Record(made, "新手礼包").HasRewarded);
-                Playing.Until(() => GameObject.Find("UIRoot/UICamera/Anchor center/UIGeneralMsgBox(Clone)") != null);
+                Playing.Until(() => ChatTests.Box() != null && ChatTests.Box().Contains("1402"));
             }
         }
 
