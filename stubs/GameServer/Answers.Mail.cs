@@ -13,7 +13,7 @@ namespace GameServer
     public static partial class Answers
     {
         /// <summary>
-        /// The welcome mails, one with an attachment (money and gems).
+        /// The welcome mails, one with an attachment (money, gems and hero fragments of the tables).
         /// </summary>
         static readonly SystemMail[] WELCOME_MAILS =
         {
@@ -33,7 +33,8 @@ namespace GameServer
                     {
                         new GameValue { Type = GameValueType.Money, Value = 500 },
                         new GameValue { Type = GameValueType.RMB, Value = 20 }
-                    }
+                    },
+                    RewardItemList = new List<Item> { new Item(6102, 5) }
                 }
             },
             new SystemMail

@@ -89,7 +89,9 @@ namespace Game.Tests
                 Playing.Until(() => Rows().SequenceEqual(new[] { "欢迎", "服务器维护" }));
                 Assert.Equal(money + 500, gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(rmb + 20, gamer.ValueList.Get(GameValueType.RMB));
+                Assert.Equal(5, gamer.ItemList.Count(6102));
                 Assert.Equal(money + 500, made.ValueList.Get(GameValueType.Money));
+                Assert.Equal(5, made.ItemData.ItemList.Count(6102));
                 Assert.True(Record(made, "新手礼包").HasRewarded);
                 Playing.Until(() => ChatTests.Box() != null && ChatTests.Box().Contains("1402"));
             }
