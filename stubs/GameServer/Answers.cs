@@ -207,6 +207,8 @@ namespace GameServer
             }
             if (AnswerMail(gamer, request, replies)) return true;
             if (AnswerChat(gamer, request, replies)) return true;
+            if (AnswerCampaign(gamer, request, replies)) return true;
+            if (AnswerShop(gamer, request, replies)) return true;
             return false;
         }
 
