@@ -184,7 +184,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (go.m_Placeholder && fillDepth < 3) {
+            if (go.m_Placeholder && fillDepth < 2) {
                 fillDepth++;
                 try {
                     FillPlaceholderFields(c);
@@ -207,8 +207,7 @@ namespace UnityEngine
         // (GameObject, Transform, any component type), an array of them that the code sizes gets one in each
         // empty slot, and an unset array gets PLACEHOLDER_ARRAY_LENGTH such children, as a prefab's wired list would (as long as the longest
         // list a screen indexes: a stage of the chapter list, PopBattleChapterList's CHAPTERITEM_*, has 24
-        // parts); lists stay as they are. Components made for those fields get theirs filled too, three levels down at most
-        // (the mail menu's detail view's reward list's grid).
+        // parts); lists stay as they are. Components made for those fields get theirs filled too, two levels down at most.
         [ThreadStatic] static int fillDepth;
 
         const int PLACEHOLDER_ARRAY_LENGTH = 24;
