@@ -209,6 +209,7 @@ namespace GameServer
             if (AnswerChat(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
+            if (AnswerGacha(gamer, request, replies)) return true;
             return false;
         }
 
