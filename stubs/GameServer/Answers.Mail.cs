@@ -89,7 +89,7 @@ namespace GameServer
                         record.HasRewarded = true;
                         record.HasDeleted = true;
                         record.LastUpdateTime = DateTime.Now;
-                        replies.Add(Gain(gamer, record.Reward, ticket));
+                        replies.Add(GainAttachment(gamer, record.Reward, ticket));
                         Message msg = new Message(GameLogType.MailGetReward, ticket);
                         msg.AddString(record.MailID.ToString());
                         replies.Add(msg);
@@ -157,7 +157,7 @@ namespace GameServer
         /// Int[0] the gems, Int[1] the money, Int[2] another value's type and Int[3] its amount, Obj[0] the bag's
         /// changed items with their new numbers.
         /// </summary>
-        static Message Gain(Gamer gamer, Reward reward, int ticket)
+        static Message GainAttachment(Gamer gamer, Reward reward, int ticket)
         {
             int rmb = 0, money = 0, value = 0;
             GameValueType valueType = GameValueType.None;
