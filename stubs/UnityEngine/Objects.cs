@@ -175,8 +175,7 @@ namespace UnityEngine
         }
 
         internal static bool IsMakeable(Type type) {
-            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform)
-                && !Engine.AddedByTheGame.Contains(type);
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
         }
 
         public T[] GetComponents<T>() {
