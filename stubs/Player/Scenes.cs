@@ -104,6 +104,8 @@ namespace Player
             initer.plane.name = model.GameConstants.PLANE_MGR;
             // The battle field's ground, whose collider's bounds BattleManager lays its grid over: Unity's plane.
             initer.plane.AddComponent<BoxCollider>().size = new Vector3(PLANE_SIZE, 0f, PLANE_SIZE);
+            // The arena's "next wave" trigger shows once a wave is won (UIArena.SetNextTriVisible).
+            initer.arenaUI.nextObj.SetActive(false);
             // The win dialog of UIPrefabs: its opening tween ends in OnOpenComplete, which starts its stars, and its
             // rewards slide in (waitSlide) before its OK is taken.
             UIBattleWin win = initer.uiprefabs.winDialog;
