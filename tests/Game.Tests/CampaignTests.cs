@@ -55,11 +55,18 @@ namespace Game.Tests
                 Assert.Equal(Calculation.Instance().GetCampaignRewardExp(stage), gamer.CoreData.Exp);
 
                 game.Type("winDialog(Clone) MakeSure");
-                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null);
+                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
+                    && GameObject.Find("SceneSwitcher(Clone)") == null);
                 UIVillage village = GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village;
                 Playing.Until(() => village.labelSilver.text == gamer.ValueList.Get(GameValueType.Money).ToString());
                 Assert.Equal(gamer.PvEData.Energy + "/" + LocalCache.Gamer.MaxEnergy, village.labelPhysicalPower.text);
                 Assert.Equal(3, LocalCache.Gamer.CampaignHistoryList.Single(h => h.CampaignID == stage.CampaignID).StarLevel);
+
+                // The main city opens the chapter list where the player left it; closing it and the map shows the city again.
+                Playing.Until(() => Opened("popBattleChapterList(Clone)"));
+                game.Type("popBattleChapterList(Clone) onCloseClick");
+                game.Type("UIBattleMenuPanel(Clone) onCloseClick");
+                Playing.Until(() => GameObject.Find("battleMenuControl(Clone)") == null);
             }
         }
     }
