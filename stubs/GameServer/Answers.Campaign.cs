@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the campaign answers. Entering a stage (EnterCampaign_New) hands out the
 // BattleInfo of the fight that the game runs in its ARENA scene, and keeps it as the gamer's CurrentBattleInfo;
 // InformResult takes the BattleResult of that fight and pays it out; BattleRush_New sweeps a stage won with
-// three stars; ResetCampaign renews an elite stage's daily count; GetReward hands out a chapter's star reward.
+// three stars; ResetCampaign renews an elite stage's daily count. A win that stars a whole chapter grants the chapter's
+// star reward, which GetReward (the rewards' answers) hands out.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,11 +29,6 @@ namespace GameServer
         const int RUSH_COUPON_ITEM_ID = 551;
 
         /// <summary>
-        /// The sweep's cost in gems a run without a coupon (PopBattleChapterListManager.onRushPanelRushClick).
-        /// </summary>
-        const int RUSH_COST = 10;
-
-        /// <summary>
         /// The sweeps each gamer made today; Gamer keeps no such count.
         /// </summary>
         static Dictionary<Guid, int> dailyAutoCampaignTimes = new Dictionary<Guid, int>();
@@ -55,9 +51,6 @@ namespace GameServer
                     return true;
                 case MessageCode.ResetCampaign:
                     ResetCampaign(gamer, Convert.ToInt32(request.VarTable.Get(1)), ticket, replies);
-                    return true;
-                case MessageCode.GetReward:
-                    GetReward(gamer, Convert.ToInt32(request.VarTable.Get(1)), ticket, replies);
                     return true;
             }
             return false;
@@ -202,6 +195,7 @@ namespace GameServer
                 history.StarLevel = Math.Max(history.StarLevel, Math.Min(3, Math.Max(1, result.StarLevel)));
                 replies.Add(GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source), ticket));
                 replies.Add(Gain(gamer, info, history, ticket));
+                GrantChapterReward(gamer, source, ticket, replies);
             }
 
             Message renew = new Message(GameLogType.CampaignRenewHistory, ticket);
@@ -296,24 +290,128 @@ namespace GameServer
             return msg;
         }
 
+        /// <summary>
+        /// BattleRush_New(campaignID, times): a sweep of a stage the gamer won with three stars (not a time-limited
+        /// one), within the stage's and the day's sweep counts (Calculation.GetDailyMaxAutoCampaignTimes), with the
+        /// energy of every run, paid with a sweep coupon a run or else GlobalVar.AutoCampaignRMBCost gems a run. Each
+        /// run is a BattleInfo of the stage's money and drops, paid out with its exp. Replies GamerChangeEnergy,
+        /// DepositPay, GamerGainExp, DepositGain, then CampaignAuto (Int[0] the stage, Int[1] the runs, Obj[0] the
+        /// BattleInfos), which counts the runs in the game's history.
+        /// </summary>
         static void BattleRush(Gamer gamer, int campaignID, int times, int ticket, List<Message> replies)
         {
-            NotAnsweredYet(ticket, replies);
+            CampaignSource source = SourceCache<CampaignSource>.GetSource(campaignID);
+            CampaignHistory history = gamer.PvEData.CampaignHistoryList.Find(h => h.CampaignID == campaignID);
+            int autoTimes = dailyAutoCampaignTimes.Get(gamer.GamerID, 0);
+            int couponNumber = gamer.ItemData.ItemList.Count(RUSH_COUPON_ITEM_ID);
+            GameExceptionType refusal = GameExceptionType.NONE;
+            if (source == null || history == null || history.WinTimes <= 0)
+                refusal = GameExceptionType.CampaignHasNoWinHistory;
+            else if (source.Type == CampaignType.TimeLimit || times <= 0)
+                refusal = GameExceptionType.CampaignCannotAuto;
+            else if (history.StarLevel < 3)
+                refusal = GameExceptionType.CampaignAutoRequireStarLevel;
+            else if (source.DailyMaxNumber > 0 && history.DailyTimes + times > source.DailyMaxNumber)
+                refusal = GameExceptionType.CampaignDailyNumberIsMax;
+            else if (autoTimes + times > Calculation.Instance().GetDailyMaxAutoCampaignTimes(gamer.VIPData.Level))
+                refusal = GameExceptionType.CampaignDailyAutoNumberIsMax;
+            else if (gamer.PvEData.Energy < source.CostEnergy * times)
+                refusal = GameExceptionType.GamerEnergyNotEnough;
+            else if (couponNumber < times && gamer.ValueList.Get(GameValueType.RMB) < GlobalVar.AutoCampaignRMBCost * times)
+                refusal = GameExceptionType.GamerRMBNotEnough;
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(Fail(refusal, ticket));
+                return;
+            }
+
+            replies.Add(ChangeEnergy(gamer, -source.CostEnergy * times, ticket));
+            if (couponNumber >= times)
+            {
+                List<Item> used = new List<Item>();
+                gamer.ItemData.ItemList.RemoveItem(RUSH_COUPON_ITEM_ID, times, ref used);
+                replies.Add(Deposit(GameLogType.DepositPay, 0, 0, used, ticket));
+            }
+            else
+            {
+                gamer.ValueList.Change(GameValueType.RMB, -GlobalVar.AutoCampaignRMBCost * times);
+                replies.Add(Deposit(GameLogType.DepositPay, GlobalVar.AutoCampaignRMBCost * times, 0, new List<Item>(), ticket));
+            }
+            history.DailyTimes += times;
+            history.TotalTimes += times;
+            dailyAutoCampaignTimes[gamer.GamerID] = autoTimes + times;
+
+            List<BattleInfo> runs = new List<BattleInfo>();
+            BattleInfo all = new BattleInfo();
+            for (int i = 0; i < times; i++)
+            {
+                BattleInfo run = NewBattleInfo(gamer, source);
+                runs.Add(run);
+                all.ValueList.AddRange(run.ValueList);
+                all.DropList.AddRange(run.DropList);
+            }
+            replies.Add(GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source) * times, ticket));
+            replies.Add(Gain(gamer, all, history, ticket));
+
+            Message msg = new Message(GameLogType.CampaignAuto, ticket);
+            msg.AddInt(campaignID);
+            msg.AddInt(times);
+            msg.AddObj(runs);
+            replies.Add(msg);
         }
 
+        /// <summary>
+        /// ResetCampaign(campaignID): an elite stage's daily count starts again, within the VIP level's resets a day
+        /// (Calculation.GetEliteCampaignResetTimes), for Calculation.GetEliteCampaignResetCost gems. Replies
+        /// DepositPay and CampaignRenewHistory.
+        /// </summary>
         static void ResetCampaign(Gamer gamer, int campaignID, int ticket, List<Message> replies)
         {
-            NotAnsweredYet(ticket, replies);
+            CampaignSource source = SourceCache<CampaignSource>.GetSource(campaignID);
+            CampaignHistory history = gamer.PvEData.CampaignHistoryList.Find(h => h.CampaignID == campaignID);
+            if (source == null || history == null || source.Type != CampaignType.Elite)
+            {
+                replies.Add(Fail(GameExceptionType.CampaignHistoryIsNotExist, ticket));
+                return;
+            }
+            if (history.DailyResetTimes >= Calculation.Instance().GetEliteCampaignResetTimes(gamer.VIPData.Level))
+            {
+                replies.Add(Fail(GameExceptionType.CampaignDailyResetTimesIsMax, ticket));
+                return;
+            }
+            int cost = Calculation.Instance().GetEliteCampaignResetCost(history.DailyResetTimes);
+            if (gamer.ValueList.Get(GameValueType.RMB) < cost)
+            {
+                replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
+                return;
+            }
+            gamer.ValueList.Change(GameValueType.RMB, -cost);
+            replies.Add(Deposit(GameLogType.DepositPay, cost, 0, new List<Item>(), ticket));
+            history.DailyResetTimes++;
+            history.DailyTimes = 0;
+
+            Message msg = new Message(GameLogType.CampaignRenewHistory, ticket);
+            msg.AddObj(history);
+            replies.Add(msg);
         }
 
-        static void GetReward(Gamer gamer, int rewardID, int ticket, List<Message> replies)
+        /// <summary>
+        /// The star reward of the stage's chapter once every stage of it has three stars
+        /// (CampaignHelper.GetCampaignChapterReward), granted once: RewardAdd, as GamerDispatcher.AddReward reads it.
+        /// </summary>
+        static void GrantChapterReward(Gamer gamer, CampaignSource source, int ticket, List<Message> replies)
         {
-            NotAnsweredYet(ticket, replies);
-        }
-
-        static void NotAnsweredYet(int ticket, List<Message> replies)
-        {
-            replies.Add(Fail(GameExceptionType.NONE, ticket));
+            RewardSource chapterReward = gamer.PvEData.CampaignHistoryList.GetCampaignChapterReward(source);
+            if (chapterReward == null || gamer.ActivityData.RewardHistoryList.Has(h => h.RewardID == chapterReward.RewardID))
+            {
+                return;
+            }
+            Reward reward = chapterReward.ToReward(chapterReward.IsDirectReward);
+            gamer.ActivityData.RewardList.Add(reward);
+            gamer.ActivityData.RewardHistoryList.Add(new RewardHistory { RewardID = chapterReward.RewardID, DailyNumber = 1, TotalNumber = 1 });
+            Message msg = new Message(GameLogType.RewardAdd, ticket);
+            msg.AddObj(reward);
+            replies.Add(msg);
         }
     }
 }

@@ -14,10 +14,29 @@ namespace Game.Tests
         // Battle frames: the fight's own clock, stepped as fast as the machine goes.
         const float BATTLE_FRAME = 0.1f;
 
+        const string ANCHOR = "UIRoot/UICamera/Anchor center/";
+
         static bool Opened(string window)
         {
             GameObject found = GameObject.Find(window);
             return found != null && found.GetComponent<UIComponent>().isOpenedUI();
+        }
+
+        /// <summary>The main city, its loading screen gone, then the battle map's first chapter and its stage list.</summary>
+        static void OpenChapter(Playing game)
+        {
+            game.EnterMainCity();
+            Playing.Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
+            game.Type(ANCHOR + "FarmMenuControl/villagePanel onBattleClick");
+            Playing.Until(() => Opened("UIBattleMenuMap(Clone)"));
+            game.Type("UIBattleMenuMap(Clone) onBattleClick 1-1");
+            Playing.Until(() => Opened("popBattleChapterList(Clone)"));
+        }
+
+        static string MessageBox()
+        {
+            GameObject box = GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)");
+            return box != null ? box.GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text : string.Empty;
         }
 
         [Fact]
@@ -25,18 +44,12 @@ namespace Game.Tests
         {
             using (Playing game = new Playing())
             {
-                game.EnterMainCity();
-                // The loading screen has gone: the main city's windows and pools are made.
-                Playing.Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
+                OpenChapter(game);
                 Gamer gamer = GameServer.World.FindGamer(game.User);
                 int energy = gamer.PvEData.Energy;
                 int money = gamer.ValueList.Get(GameValueType.Money);
                 CampaignSource stage = DrasaNia.Framework.SourceCache<CampaignSource>.GetSource(1);
 
-                game.Type("UIRoot/UICamera/Anchor center/FarmMenuControl/villagePanel onBattleClick");
-                Playing.Until(() => Opened("UIBattleMenuMap(Clone)"));
-                game.Type("UIBattleMenuMap(Clone) onBattleClick 1-1");
-                Playing.Until(() => Opened("popBattleChapterList(Clone)"));
                 game.Type("popBattleChapterList(Clone) onEnterClick 0");
                 Playing.Until(() => Opened("UIFormationMenu(Clone)"));
                 game.Type("UIFormationMenu(Clone) onGoClick");
@@ -67,6 +80,45 @@ namespace Game.Tests
                 game.Type("popBattleChapterList(Clone) onCloseClick");
                 game.Type("UIBattleMenuPanel(Clone) onCloseClick");
                 Playing.Until(() => GameObject.Find("battleMenuControl(Clone)") == null);
+            }
+        }
+
+        [Fact]
+        public void EnteringWithTooLittleEnergyShowsTheEnergyPromptAndNoBattle()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = GameServer.World.CreateGamer(game.User, "Tired");
+                gamer.PvEData.Energy = DrasaNia.Framework.SourceCache<CampaignSource>.GetSource(1).CostEnergy - 1;
+                OpenChapter(game);
+
+                game.Type("popBattleChapterList(Clone) onEnterClick 0");
+                Playing.Until(() => Opened("UIFormationMenu(Clone)"));
+                game.Type("UIFormationMenu(Clone) onGoClick");
+                Playing.Until(() => MessageBox() == model.TxtConstants.TXT_NOT_ENOUGH_ENERGY);
+                for (int i = 0; i < 30; i++) Engine.Step(0.033f);
+                Assert.Equal((int)SceneType.FARM, Application.loadedLevel);
+                Assert.Null(gamer.CurrentBattleInfo);
+                Assert.Empty(gamer.PvEData.CampaignHistoryList);
+            }
+        }
+
+        [Fact]
+        public void ASweepOfAStageWonWithFewerThanThreeStarsIsRefused()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = GameServer.World.CreateGamer(game.User, "Sweeper");
+                gamer.PvEData.CampaignHistoryList.Add(new CampaignHistory { CampaignID = 1, DailyTimes = 1, TotalTimes = 1, WinTimes = 1, StarLevel = 2 });
+                int energy = gamer.PvEData.Energy;
+                OpenChapter(game);
+
+                // The rows list the open stages last first: stage 2, then stage 1.
+                game.Type("popBattleChapterList(Clone) onDestoryClick 1");
+                Playing.Until(() => MessageBox() == LanguageCache.Get("TXT_RUSHNOTENOUGHSTAR"));
+                Assert.Null(GameObject.Find("battleRushMenuControl(Clone)"));
+                Assert.Equal(energy, gamer.PvEData.Energy);
+                Assert.Equal(1, gamer.PvEData.CampaignHistoryList.Single().TotalTimes);
             }
         }
     }
