@@ -39,6 +39,8 @@ namespace Player
 
         public static void Register()
         {
+            // ComponentCache tags each icon it makes with the key of its pool when the icon has no CacheKeyHolder.
+            Engine.AddedByTheGame.Add(typeof(ui.CacheKeyHolder));
             Engine.RegisterScene((int)SceneType.PREPARE, BuildPrepare);
             Engine.RegisterScene((int)SceneType.LOGIN, BuildLogin);
             Engine.RegisterScene((int)SceneType.FARM, BuildFarm);

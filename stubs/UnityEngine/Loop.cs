@@ -19,6 +19,12 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit; the Player ends its loop when it sees it.</summary>
         public static bool QuitRequested;
 
+        /// <summary>
+        /// Component classes that a placeholder does not make blank when asked for: the game adds them itself to an
+        /// object that has none (the Player names them).
+        /// </summary>
+        public static readonly HashSet<Type> AddedByTheGame = new HashSet<Type>();
+
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();

@@ -175,7 +175,8 @@ namespace UnityEngine
         }
 
         internal static bool IsMakeable(Type type) {
-            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform)
+                && !Engine.AddedByTheGame.Contains(type);
         }
 
         public T[] GetComponents<T>() {
