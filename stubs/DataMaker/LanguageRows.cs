@@ -61,6 +61,7 @@ namespace DataMaker
                 "Exception_ShopNotFound", "商店不存在", "Exception_ShopCannotRefresh", "该商店无法刷新", "Exception_ShopItemNotFound", "商品已售出",
                 "Exception_GamerEnergyBuyTimesIsMax", "今日购买体力次数已用完", "Exception_GamerMoneyBuyTimesIsMax", "今日购买金币次数已用完",
                 "Exception_PaymentInvalidRMBIndex", "无效的充值",
+                "Exception_RewardNotExist", "奖励不存在", "Exception_GamerCDKeyIsInvalid", "兑换码无效", "Exception_GamerCDKeyIsNull", "请输入兑换码",
                 "Exception_ServerOffline", "服务器维护中，暂时无法连接",
                 // local notifications
                 "NOTI12", "午间体力已恢复，快来领取吧！", "NOTI18", "晚间体力已恢复，快来领取吧！",

@@ -104,7 +104,7 @@ namespace GameServer
         /// energy (Calculation.GetGamerLevelUpRestoreEnergy). GamerChangeEnergy first (Int[0] the energy, Int[1] the
         /// change), as FarmUIManager.onGamerGainExp and InBattleState show the energy as already restored; then
         /// GamerGainExp as GamerDispatcher.GainExp reads it: Int[0] the level, Int[1] the levels gained, Int[2] the
-        /// exp gained, Dbl[0] the exp.
+        /// exp gained, Dbl[0] the exp; then the level-up rewards the level brings (GrantLevelRewards).
         /// </summary>
         public static void GainExp(Gamer gamer, int exp, int ticket, List<Message> replies)
         {
@@ -121,6 +121,7 @@ namespace GameServer
             msg.AddInt(exp);
             msg.AddDouble(gamer.CoreData.Exp);
             replies.Add(msg);
+            GrantLevelRewards(gamer, ticket, replies);
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ namespace GameServer
         public bool Closed;
 
         private SocketListener listener;
+        private HashSet<Guid> connections = new HashSet<Guid>();
         private object _lock = new object();
 
         public Server(int port)
@@ -29,9 +30,20 @@ namespace GameServer
             listener = new SocketListener(port, MAX_CONNECTIONS, RECEIVE_BUFFER_SIZE, SEND_BUFFER_SIZE);
             // The game sends no greeting chunk, so its first chunk is already data.
             listener.InitializeToken = true;
-            listener.OnConnect = (l, token) => { Console.WriteLine("GameServer: connected " + token.Connection.RemoteEndPoint); };
+            listener.OnConnect = (l, token) =>
+            {
+                Console.WriteLine("GameServer: connected " + token.Connection.RemoteEndPoint);
+                lock (_lock) { connections.Add(token.UniqueID); }
+            };
             listener.OnProcessData = ProcessData;
             listener.OnDisconnect = Disconnect;
+            // With more servers in one process (the tests' second one), each sends on its own connections.
+            Action<SocketToken, List<Message>> other = World.Send;
+            World.Send = (token, messages) =>
+            {
+                if (connections.Contains(token.UniqueID)) Send(token, 0, messages);
+                else if (other != null) other(token, messages);
+            };
         }
 
         public void Start()
@@ -68,21 +80,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>
-        /// Messages to a gamer online on this server outside the answer to a request, with ticket 0 (which the game
-        /// never sends, so GameClient handles them as they come).
-        /// </summary>
-        public void Push(Gamer gamer, params Message[] messages)
-        {
-            lock (_lock)
-            {
-                if (!gamer.IsDisconnect && gamer.SocketToken != null)
-                {
-                    Send(gamer.SocketToken, 0, messages.ToList());
-                }
-            }
-        }
-
         void Send(SocketToken token, int ticket, List<Message> messages)
         {
             byte[] body = SerializationHelper.Serialize<List<byte[]>>(messages.Select(m => m.GetData()).ToList());
@@ -109,6 +106,7 @@ namespace GameServer
             lock (_lock)
             {
                 Console.WriteLine("GameServer: disconnected");
+                connections.Remove(tokenID);
                 Gamer gamer = World.FindGamerBySocket(tokenID);
                 if (gamer != null)
                 {

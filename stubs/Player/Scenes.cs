@@ -39,6 +39,8 @@ namespace Player
 
         public static void Register()
         {
+            // ComponentCache tags each icon it makes with the key of its pool when the icon has no CacheKeyHolder.
+            Engine.AddedByTheGame.Add(typeof(ui.CacheKeyHolder));
             Engine.RegisterScene((int)SceneType.PREPARE, BuildPrepare);
             Engine.RegisterScene((int)SceneType.LOGIN, BuildLogin);
             Engine.RegisterScene((int)SceneType.FARM, BuildFarm);
@@ -104,6 +106,8 @@ namespace Player
             initer.plane.name = model.GameConstants.PLANE_MGR;
             // The battle field's ground, whose collider's bounds BattleManager lays its grid over: Unity's plane.
             initer.plane.AddComponent<BoxCollider>().size = new Vector3(PLANE_SIZE, 0f, PLANE_SIZE);
+            // The arena's "next wave" trigger shows once a wave is won (UIArena.SetNextTriVisible).
+            initer.arenaUI.nextObj.SetActive(false);
             // The win dialog of UIPrefabs: its opening tween ends in OnOpenComplete, which starts its stars, and its
             // rewards slide in (waitSlide) before its OK is taken.
             UIBattleWin win = initer.uiprefabs.winDialog;

@@ -342,7 +342,7 @@ namespace Game.Tests
                 int exp = Calculation.Instance().GetLevelExp(15, ExpType.Gamer, null, 100) - made.CoreData.Exp;
                 List<DrasaNia.Framework.Message> replies = new List<DrasaNia.Framework.Message>();
                 GameServer.Answers.GainExp(made, exp, 0, replies);
-                ServerTests.First.Push(made, replies.ToArray());
+                GameServer.World.Push(made, replies.ToArray());
 
                 PopMainLevelUpMenu levelUp = Window<PopMainLevelUpMenu>("PopMainLevelUpMenu(Clone)");
                 int restored = Calculation.Instance().GetGamerLevelUpRestoreEnergy(1, 15);

@@ -23,7 +23,6 @@ namespace Game.Tests
     public class ServerTests
     {
         static int port;
-        internal static GameServer.Server First;
         static GameServer.Server second;
         static int secondPort;
 
@@ -41,8 +40,7 @@ namespace Game.Tests
             probe.Start();
             int free = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            First = new GameServer.Server(free);
-            First.Start();
+            new GameServer.Server(free).Start();
             port = free;
             return port;
         }
