@@ -45,7 +45,6 @@ namespace UnityEngine
             dst.m_Tag = src.m_Tag;
             dst.m_Layer = src.m_Layer;
             dst.m_Placeholder = src.m_Placeholder;
-            dst.m_PrefabRoot = src.m_PrefabRoot;
             map[src] = dst;
             map[src.transform] = dst.transform;
             Transform t = dst.transform;

@@ -98,8 +98,6 @@ namespace UnityEngine
         [NonSerialized] internal string m_Tag = "Untagged";
         [NonSerialized] internal int m_Layer;
         [NonSerialized] internal bool m_Placeholder;
-        // the root of a prefab file: it carries the behaviours the file names, and makes no other on demand
-        [NonSerialized] internal bool m_PrefabRoot;
         [NonSerialized] internal bool m_KeepOnLoad;
         // an asset (a prefab Resources or a bundle handed out): out of the scene, its behaviours do not run
         [NonSerialized] internal bool m_IsAsset;
@@ -163,7 +161,7 @@ namespace UnityEngine
             foreach (Component c in m_Components) {
                 if (type.IsInstanceOfType(c)) return c;
             }
-            if (m_Placeholder && IsMakeable(type) && !(m_PrefabRoot && typeof(MonoBehaviour).IsAssignableFrom(type))) return AddComponent(type);
+            if (m_Placeholder && IsMakeable(type)) return AddComponent(type);
             return null;
         }
 
