@@ -5,8 +5,11 @@
 // 5 level 5, 6 login streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first
 // charge, 10 arena rank 1, 11-12 the special activities' groups, 240 what the tavern's chest (gacha 8) shows it
 // gives (GachaUIManager.onGachaBoxClick), 271 the limited gacha's chest
-// (GamerHelper.getLimitGachaRewardID); special activities 1 (reach level 10), 2 (login streak) and 21 (the limited
-// gacha, GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
+// (GamerHelper.getLimitGachaRewardID), 701 the login streak's first day, 801 the daily gacha's pool, 1001 the charge
+// rebate, 1601-1603 the server-open login days; special activities 1 (reach level 10), 7 (login streak,
+// GamerHelper.getLoginSPActivityID), 8 (daily gacha, getGachaSPActivityID), 10 (charge rebate,
+// getChargeSPActivityID), 16 (server-open login days, getOpenLoginSPActivityID) and 21 (the limited gacha,
+// GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -91,6 +94,13 @@ namespace DataMaker
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),
                 Reward(240, "十次寻访必得", RewardType.Unknown, 0, 0, Values(), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(271, "限时招募宝箱", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000), new ItemReward { ItemID = 563, Number = 1 }),
+                Reward(701, "连续登录第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 1000), new ItemReward { ItemID = 2001, Number = 2 }),
+                Reward(801, "每日扭蛋", RewardType.Unknown, 0, 0, Values(),
+                    new ItemReward { ItemID = 2001, Number = 3 }, new ItemReward { ItemID = 3001, Number = 1 }, new ItemReward { ItemID = 4001, Number = 1 }),
+                Reward(1001, "累计充值60钻石", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000)),
+                Reward(1601, "开服第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 3000), new ItemReward { ItemID = 3001, Number = 1 }),
+                Reward(1602, "开服第2天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 50)),
+                Reward(1603, "开服第3天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
             };
         }
 
@@ -131,7 +141,7 @@ namespace DataMaker
                 },
                 new SpecialActivitySource
                 {
-                    SpecialActivityID = 2, Name = "连续登录", Type = SpecialActivityType.ContinuousLogin, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
+                    SpecialActivityID = 7, Name = "连续登录", Type = SpecialActivityType.ContinuousLogin, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
                     TextList = Texts("B", "连续登录领好礼", "D", "每天登录游戏即可领取奖励。"),
                     ObjectiveList = new List<Objective>
                     {
@@ -140,7 +150,41 @@ namespace DataMaker
                     },
                     GroupList = new List<SpecialActivityGroup>
                     {
-                        new SpecialActivityGroup { Group = 1, RewardID = 6, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 12, RankSize = 0 },
+                        new SpecialActivityGroup { Group = 1, RewardID = 701, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 12, RankSize = 0 },
+                    },
+                },
+                // The daily gacha draws one of its first group's reward's items (UIActiveSPMenuManager.initGacha shows them).
+                new SpecialActivitySource
+                {
+                    SpecialActivityID = 8, Name = "每日扭蛋", Type = SpecialActivityType.DailyGacha, IsDisplay = true, IsRepeatable = true, MaxRewardNumber = 0,
+                    TextList = Texts("B", "每天扭蛋一次", "D", "每天可扭蛋一次，领取扭到的奖励。"),
+                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 801, RankSize = 0 } },
+                },
+                new SpecialActivitySource
+                {
+                    SpecialActivityID = 10, Name = "累计充值", Type = SpecialActivityType.Normal, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
+                    TextList = Texts("B", "累计充值60钻石领取奖励", "D", "活动期间累计充值60钻石，领取5000银两。"),
+                    ObjectiveList = new List<Objective>
+                    {
+                        new Objective { Group = 1, TriggerType = ObjectiveTriggerType.TotalChargedRMB, TriggerValue = 0, MaxStatus = 60, Text = "累计充值60钻石" },
+                    },
+                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 1001, RankSize = 0 } },
+                },
+                // A group's objective counts the days the gamer has logged in since the server opened.
+                new SpecialActivitySource
+                {
+                    SpecialActivityID = 16, Name = "开服登录", Type = SpecialActivityType.Normal, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
+                    TextList = Texts("B", "开服期间累计登录领取奖励", "D", "开服期间每登录一天，领取一天的奖励。"),
+                    ObjectiveList = new List<Objective>
+                    {
+                        new Objective { Group = 1, TriggerType = ObjectiveTriggerType.ServerDailyLogin, TriggerValue = 0, MaxStatus = 1, Text = "登录1天" },
+                        new Objective { Group = 2, TriggerType = ObjectiveTriggerType.ServerDailyLogin, TriggerValue = 0, MaxStatus = 2, Text = "登录2天" },
+                        new Objective { Group = 3, TriggerType = ObjectiveTriggerType.ServerDailyLogin, TriggerValue = 0, MaxStatus = 3, Text = "登录3天" },
+                    },
+                    GroupList = new List<SpecialActivityGroup>
+                    {
+                        new SpecialActivityGroup { Group = 1, RewardID = 1601, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 1602, RankSize = 0 },
+                        new SpecialActivityGroup { Group = 3, RewardID = 1603, RankSize = 0 },
                     },
                 },
                 new SpecialActivitySource

@@ -219,22 +219,9 @@ namespace GameServer
                 renew.AddObj(progress);
                 replies.Add(renew);
 
-                SpecialActivityGroup group = activity.Data.GetGroup(objective.Group);
-                RewardSource reward = group != null ? SourceCache<RewardSource>.GetSource(group.RewardID) : null;
-                RewardHistory history = reward != null ? gamer.ActivityData.RewardHistoryList.Find(h => h.RewardID == reward.RewardID) : null;
-                if (reward != null && status.IsComplete && !gamer.ActivityData.RewardList.Has(r => r.RewardID == reward.RewardID)
-                    && (history == null || reward.MaxTotalNumber <= 0 || history.TotalNumber < reward.MaxTotalNumber))
+                Reward earned = status.IsComplete ? EarnActivityReward(gamer, activity, objective.Group) : null;
+                if (earned != null)
                 {
-                    Reward earned = reward.ToReward(false);
-                    gamer.ActivityData.RewardList.Add(earned);
-                    if (history == null)
-                    {
-                        history = new RewardHistory { RewardID = reward.RewardID };
-                        gamer.ActivityData.RewardHistoryList.Add(history);
-                    }
-                    history.DailyNumber++;
-                    history.TotalNumber++;
-
                     Message add = new Message(GameLogType.RewardAdd, ticket);
                     add.AddObj(earned);
                     replies.Add(add);
@@ -276,34 +263,7 @@ namespace GameServer
                 return;
             }
             gamer.ActivityData.RewardList.Remove(reward);
-
-            List<Item> gainedItems = new List<Item>();
-            foreach (Item item in reward.RewardItemList)
-            {
-                GachaGive(gamer, item, ticket, replies, gainedItems);
-            }
-            // DepositGain carries the diamonds, the money and one other value a message.
-            int rmb = reward.RewardValueList.Where(v => v.Type == GameValueType.RMB).Sum(v => v.Value);
-            int money = reward.RewardValueList.Where(v => v.Type == GameValueType.Money).Sum(v => v.Value);
-            gamer.ValueList.Change(GameValueType.RMB, rmb);
-            gamer.ValueList.Change(GameValueType.Money, money);
-            List<GameValue> others = reward.RewardValueList.Where(v => v.Type != GameValueType.RMB && v.Type != GameValueType.Money).ToList();
-            for (int i = 0; i == 0 || i < others.Count; i++)
-            {
-                GameValueType type = i < others.Count ? others[i].Type : GameValueType.None;
-                int value = i < others.Count ? others[i].Value : 0;
-                if (type != GameValueType.None)
-                {
-                    gamer.ValueList.Change(type, value);
-                }
-                Message gain = new Message(GameLogType.DepositGain, ticket);
-                gain.AddInt(i == 0 ? rmb : 0);
-                gain.AddInt(i == 0 ? money : 0);
-                gain.AddInt(type);
-                gain.AddInt(value);
-                gain.AddObj(i == 0 ? gainedItems : new List<Item>());
-                replies.Add(gain);
-            }
+            PayReward(gamer, reward, ticket, replies);
 
             Message msg = new Message(GameLogType.RewardRemove, ticket);
             msg.AddInt(reward.RewardID);

@@ -124,6 +124,7 @@ namespace GameServer
         static void SignIn(Gamer gamer, RequestData request, string password, List<Message> replies)
         {
             World.SetOnline(gamer, request.SocketToken);
+            RenewActivityProgress(gamer, true, request.Ticket, replies);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
@@ -157,6 +158,7 @@ namespace GameServer
                     return true;
                 case MessageCode.QuerySpecialActivitiyList:
                     {
+                        RenewActivityProgress(gamer, false, ticket, replies);
                         Message msg = new Message(GameLogType.SpecialActivityListQuery, ticket);
                         msg.AddObj(World.Server.SpecialActivityList);
                         replies.Add(msg);
@@ -217,6 +219,7 @@ namespace GameServer
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
+            if (AnswerActivity(gamer, request, replies)) return true;
             return false;
         }
 
