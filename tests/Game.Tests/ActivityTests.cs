@@ -32,7 +32,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { "连续登录", "每日扭蛋", "累计充值", null }, Enumerable.Range(0, 4).Select(i => Tab(menu, i)));
                 game.Type(SP + " onCloseClick");
 
-                // The server-open login days: the first day, logged in, is the gamer's progress and its reward's to take.
+                // The server-open login days: the main city shows their button (FarmUIManager.updateSpReward); the first
+                // day, logged in, is the gamer's progress and its reward's to take.
+                Assert.True(GameObject.Find(VILLAGE).GetComponent<UIVillage>().MenuOpenServer.activeSelf);
                 UIActiveSPMenu open = Open(game, VILLAGE + " onActiveSPOpenClick", OPEN);
                 Playing.Until(() => open.LabelLoginGet.text == "开服第1天" && open.btnLoginGet.collider.enabled);
                 Assert.Equal(1, gamer.SpecialActivityData.ProgressList.Find(p => p.SourceID == 16 && p.Group == 1).ObjectiveList[0].Status);
