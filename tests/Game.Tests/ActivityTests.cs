@@ -83,12 +83,13 @@ namespace Game.Tests
                 game.Type(SP + " onTabClick 1");
                 Playing.Until(() => menu.btnGacha.GetComponent<UIButtonMessageWithArg>().args == "8" && menu.btnGacha.collider.enabled);
 
+                // The draw shows on the page to take it; taken, it comes into the bag and the day's draw is spent.
                 game.Type(SP + " onGachaClick 8");
-                DailyGachaData draw = null;
-                Playing.Until(() => (draw = World.Server.DailyGachaList.Find(d => d.GamerID == made.GamerID)) != null);
-                Item drawn = draw.RewardList[0].Clone();
+                Playing.Until(() => menu.btnGachaGet.GetComponent<UIButtonMessageWithArg>().args == "8" && menu.btnGachaGet.collider.enabled);
+                Item drawn = World.Server.DailyGachaList.Find(d => d.GamerID == made.GamerID).RewardList[0].Clone();
+                Assert.Equal(1, menu.LuckyGetGrid.transform.childCount);
                 game.Type(SP + " onGachaGetClick 8");
-                Playing.Until(() => gamer.ItemList.Count(drawn.ItemID) == drawn.Number);
+                Playing.Until(() => gamer.ItemList.Count(drawn.ItemID) == drawn.Number && !menu.btnGacha.collider.enabled);
 
                 Refused(game, SP + " onGachaClick 8", GameExceptionType.GachaDailyNumberIsMax);
                 Assert.Single(World.Server.DailyGachaList.FindAll(d => d.GamerID == made.GamerID));
