@@ -1,9 +1,9 @@
 // Stand-in for the game's server: the special activities' answers. A sign-in renews the gamer's login streak
 // (CoreData.ContinuousLoginDay, from 0) and the days logged in, and the gamer's progress of each activity is counted
-// from what the gamer has done (the login streak, the days logged in, the level); a group whose objective is complete
-// earns its reward into the gamer's reward list, taken with GetSecialActivityReward (Answers.Gacha.cs). The login
-// streak's day is taken with GetSpecialActivityItem, the daily gacha is drawn with DailyGacha and its draw taken with
-// GetDailyGachaReward.
+// from what the gamer has done (the login streak, the days logged in, the level, the diamonds charged); a group whose
+// objective is complete earns its reward into the gamer's reward list, taken with GetSecialActivityReward
+// (Answers.Gacha.cs). The login streak's day is taken with GetSpecialActivityItem, the daily gacha is drawn with
+// DailyGacha and its draw taken with GetDailyGachaReward.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +79,9 @@ namespace GameServer
                             break;
                         case ObjectiveTriggerType.GamerLevelUp_Level:
                             status.Status = gamer.CoreData.Level >= objective.TriggerValue ? status.MaxStatus : 0;
+                            break;
+                        case ObjectiveTriggerType.TotalChargedRMB:
+                            status.Status = gamer.VIPData.ChargedRMB;
                             break;
                     }
                     if (status.Status != before && !signIn)
