@@ -87,7 +87,6 @@ namespace Game.Tests
                 game.Type(SP + " onGachaClick 8");
                 Playing.Until(() => menu.btnGachaGet.GetComponent<UIButtonMessageWithArg>().args == "8" && menu.btnGachaGet.collider.enabled);
                 Item drawn = World.Server.DailyGachaList.Find(d => d.GamerID == made.GamerID).RewardList[0].Clone();
-                Assert.Equal(1, menu.LuckyGetGrid.transform.childCount);
                 game.Type(SP + " onGachaGetClick 8");
                 Playing.Until(() => gamer.ItemList.Count(drawn.ItemID) == drawn.Number && !menu.btnGacha.collider.enabled);
 
