@@ -5,11 +5,11 @@
 // 5 level 5, 6 login streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first
 // charge, 10 arena rank 1, 11-12 the special activities' groups, 240 what the tavern's chest (gacha 8) shows it
 // gives (GachaUIManager.onGachaBoxClick), 271 the limited gacha's chest
-// (GamerHelper.getLimitGachaRewardID), 701 the login streak's first day, 801 the daily gacha's pool, 1001 the charge
-// rebate, 1601-1603 the server-open login days; special activities 1 (reach level 10), 7 (login streak,
-// GamerHelper.getLoginSPActivityID), 8 (daily gacha, getGachaSPActivityID), 10 (charge rebate,
-// getChargeSPActivityID), 16 (server-open login days, getOpenLoginSPActivityID) and 21 (the limited gacha,
-// GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
+// (GamerHelper.getLimitGachaRewardID), 71 the login streak's first day, 81 the daily gacha's pool, 101 the charge
+// rebate, 161-163 the server-open login days (an activity's group's: activity * 10 + group); special activities 1
+// (reach level 10), 7 (login streak, GamerHelper.getLoginSPActivityID), 8 (daily gacha, getGachaSPActivityID), 10
+// (charge rebate, getChargeSPActivityID), 16 (server-open login days, getOpenLoginSPActivityID) and 21 (the limited
+// gacha, GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -76,12 +76,13 @@ namespace DataMaker
             };
         }
 
+        // The sign-in days are SignDays' rows (ids 1101-2231), not 1-2; 13 is the CD-keys' gift, 14 level 1's reward.
         public static List<RewardSource> Rewards()
         {
-            return new List<RewardSource>
+            List<RewardSource> rewards = new List<RewardSource>
             {
-                Reward(1, "签到第1天", RewardType.Sign, 1, 0, Values(GameValueType.Money, 1000)),
-                Reward(2, "签到第2天", RewardType.Sign, 2, 0, Values(), new ItemReward { ItemID = 4001, Number = 1 }),
+                Reward(13, "兑换码礼包", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000), new ItemReward { ItemID = 6101, Number = 5 }),
+                Reward(14, "1级奖励", RewardType.LevelUpReward, 1, 0, Values(GameValueType.Money, 2000)),
                 Reward(3, "在线5分钟", RewardType.OnlineReward, 1, 5, Values(GameValueType.Money, 500)),
                 Reward(4, "在线10分钟", RewardType.OnlineReward, 2, 10, Values(GameValueType.RMB, 10)),
                 Reward(5, "5级奖励", RewardType.LevelUpReward, 5, 0, Values(GameValueType.RMB, 50), new ItemReward { ItemID = 3001, Number = 1 }),
@@ -94,14 +95,36 @@ namespace DataMaker
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),
                 Reward(240, "十次寻访必得", RewardType.Unknown, 0, 0, Values(), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(271, "限时招募宝箱", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000), new ItemReward { ItemID = 563, Number = 1 }),
-                Reward(701, "连续登录第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 1000), new ItemReward { ItemID = 2001, Number = 2 }),
-                Reward(801, "每日扭蛋", RewardType.Unknown, 0, 0, Values(),
+                Reward(71, "连续登录第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 1000), new ItemReward { ItemID = 2001, Number = 2 }),
+                Reward(81, "每日扭蛋", RewardType.Unknown, 0, 0, Values(),
                     new ItemReward { ItemID = 2001, Number = 3 }, new ItemReward { ItemID = 3001, Number = 1 }, new ItemReward { ItemID = 4001, Number = 1 }),
-                Reward(1001, "累计充值60钻石", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000)),
-                Reward(1601, "开服第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 3000), new ItemReward { ItemID = 3001, Number = 1 }),
-                Reward(1602, "开服第2天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 50)),
-                Reward(1603, "开服第3天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
+                Reward(101, "累计充值60钻石", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000)),
+                Reward(161, "开服第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 3000), new ItemReward { ItemID = 3001, Number = 1 }),
+                Reward(162, "开服第2天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 50)),
+                Reward(163, "开服第3天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
             };
+            rewards.AddRange(SignDays());
+            return rewards;
+        }
+
+        /// <summary>
+        /// A sign-in reward for each day of each month (the sign-in menu shows the days of the server's month,
+        /// CompareValue month * 100 + day): money on odd days, a small chest on even days.
+        /// </summary>
+        static List<RewardSource> SignDays()
+        {
+            List<RewardSource> days = new List<RewardSource>();
+            for (int month = 1; month <= 12; month++)
+            {
+                for (int day = 1; day <= System.DateTime.DaysInMonth(2016, month); day++)
+                {
+                    int signDay = month * 100 + day;
+                    days.Add(day % 2 == 1
+                        ? Reward(1000 + signDay, "签到第" + day + "天", RewardType.Sign, signDay, 0, Values(GameValueType.Money, 1000))
+                        : Reward(1000 + signDay, "签到第" + day + "天", RewardType.Sign, signDay, 0, Values(), new ItemReward { ItemID = 4001, Number = 1 }));
+                }
+            }
+            return days;
         }
 
         static RewardSource Reward(int id, string name, RewardType type, int compareValue, int relatedValue, List<GameValue> values, params ItemReward[] items)
@@ -150,7 +173,7 @@ namespace DataMaker
                     },
                     GroupList = new List<SpecialActivityGroup>
                     {
-                        new SpecialActivityGroup { Group = 1, RewardID = 701, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 12, RankSize = 0 },
+                        new SpecialActivityGroup { Group = 1, RewardID = 71, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 12, RankSize = 0 },
                     },
                 },
                 // The daily gacha draws one of its first group's reward's items (UIActiveSPMenuManager.initGacha shows them).
@@ -158,7 +181,7 @@ namespace DataMaker
                 {
                     SpecialActivityID = 8, Name = "每日扭蛋", Type = SpecialActivityType.DailyGacha, IsDisplay = true, IsRepeatable = true, MaxRewardNumber = 0,
                     TextList = Texts("B", "每天扭蛋一次", "D", "每天可扭蛋一次，领取扭到的奖励。"),
-                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 801, RankSize = 0 } },
+                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 81, RankSize = 0 } },
                 },
                 new SpecialActivitySource
                 {
@@ -168,7 +191,7 @@ namespace DataMaker
                     {
                         new Objective { Group = 1, TriggerType = ObjectiveTriggerType.TotalChargedRMB, TriggerValue = 0, MaxStatus = 60, Text = "累计充值60钻石" },
                     },
-                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 1001, RankSize = 0 } },
+                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 101, RankSize = 0 } },
                 },
                 // A group's objective counts the days the gamer has logged in since the server opened.
                 new SpecialActivitySource
@@ -183,8 +206,8 @@ namespace DataMaker
                     },
                     GroupList = new List<SpecialActivityGroup>
                     {
-                        new SpecialActivityGroup { Group = 1, RewardID = 1601, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 1602, RankSize = 0 },
-                        new SpecialActivityGroup { Group = 3, RewardID = 1603, RankSize = 0 },
+                        new SpecialActivityGroup { Group = 1, RewardID = 161, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 162, RankSize = 0 },
+                        new SpecialActivityGroup { Group = 3, RewardID = 163, RankSize = 0 },
                     },
                 },
                 new SpecialActivitySource

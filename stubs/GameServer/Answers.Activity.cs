@@ -44,12 +44,14 @@ namespace GameServer
         /// </summary>
         static void RenewActivityProgress(Gamer gamer, bool signIn, int ticket, List<Message> replies)
         {
-            bool newDay = signIn && gamer.CoreData.LastRenewTime_Zero.Date < DateTime.Today;
+            // The day the game counts in (Answers.Reward's RenewDay).
+            DateTime today = RenewDay().Date;
+            bool newDay = signIn && gamer.CoreData.LastRenewTime_Zero.Date < today;
             if (newDay)
             {
-                gamer.CoreData.ContinuousLoginDay = gamer.CoreData.LastRenewTime_Zero.Date == DateTime.Today.AddDays(-1)
+                gamer.CoreData.ContinuousLoginDay = gamer.CoreData.LastRenewTime_Zero.Date == today.AddDays(-1)
                     ? gamer.CoreData.ContinuousLoginDay + 1 : 0;
-                gamer.CoreData.LastRenewTime_Zero = DateTime.Today;
+                gamer.CoreData.LastRenewTime_Zero = today;
             }
 
             foreach (SpecialActivity activity in World.Server.SpecialActivityList.Where(a => a.RenewStatus() == ActivityStatus.Ongoing))
@@ -254,7 +256,7 @@ namespace GameServer
                 replies.Add(GachaFail(GameExceptionType.SpecialActivityDailyGachaNotGetReward, ticket));
                 return;
             }
-            if (draws.Has(d => d.CreateTime.Date == DateTime.Today))
+            if (draws.Has(d => d.CreateTime.IsToday()))
             {
                 replies.Add(GachaFail(GameExceptionType.GachaDailyNumberIsMax, ticket));
                 return;
