@@ -127,6 +127,7 @@ namespace GameServer
         static void SignIn(Gamer gamer, RequestData request, string password, List<Message> replies)
         {
             World.SetOnline(gamer, request.SocketToken);
+            RenewActivityProgress(gamer, true, request.Ticket, replies);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
             RenewRewards(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
@@ -164,6 +165,7 @@ namespace GameServer
                     return true;
                 case MessageCode.QuerySpecialActivitiyList:
                     {
+                        RenewActivityProgress(gamer, false, ticket, replies);
                         Message msg = new Message(GameLogType.SpecialActivityListQuery, ticket);
                         msg.AddObj(World.Server.SpecialActivityList);
                         replies.Add(msg);
@@ -217,6 +219,7 @@ namespace GameServer
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
             if (AnswerReward(gamer, request, replies)) return true;
+            if (AnswerActivity(gamer, request, replies)) return true;
             return false;
         }
 
