@@ -129,8 +129,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new gamer: the start level with full energy and some money, the first heroes of the table
-        /// (lowest star level first) in group 1 of the first formation open at that level, and one gacha
+        /// A new gamer: the start level with full energy (its restore clock a duration on) and some money, the first
+        /// heroes of the table (lowest star level first) in group 1 of the first formation open at that level, and one gacha
         /// for each row of the gacha table (with the progress of the special activity it is related to).
         /// </summary>
         public static Gamer CreateGamer(string username, string name)
@@ -139,6 +139,7 @@ namespace GameServer
             gamer.CoreData.Level = START_LEVEL;
             gamer.CoreData.CreatedTime = DateTime.Now;
             gamer.PvEData.Energy = Calculation.Instance().GetMaxEnergy(START_LEVEL);
+            gamer.PvEData.NextEnergyRestoreTime = DateTime.Now.AddSeconds(GlobalVar.EnergyRestoreDuration);
             gamer.ValueList.Change(GameValueType.Money, START_MONEY);
 
             List<HeroSource> heroSources = SourceCache<HeroSource>.GetSourceList()
