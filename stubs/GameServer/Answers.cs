@@ -214,6 +214,8 @@ namespace GameServer
                     }
                     return true;
             }
+            // Before the campaign's answers: an arena battle's InformResult is the arena's.
+            if (AnswerArena(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;

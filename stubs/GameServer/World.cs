@@ -63,6 +63,11 @@ namespace GameServer
             return gamerTable.Values.FirstOrDefault(g => g.GamerID == gamerID);
         }
 
+        public static List<Gamer> Gamers()
+        {
+            return gamerTable.Values.ToList();
+        }
+
         public static Gamer FindGamerBySocket(Guid tokenID)
         {
             return gamerTable.Values.FirstOrDefault(g => g.SocketToken != null && g.SocketToken.UniqueID == tokenID);
