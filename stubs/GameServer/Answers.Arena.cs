@@ -45,7 +45,7 @@ namespace GameServer
         const int ARENA_LOSE_PVPTOKEN = 5;
 
         /// <summary>
-        /// The rivals of a run are drawn from this many places above the gamer.
+        /// A refresh draws the rivals from this many places above the gamer (a run starts with the nearest).
         /// </summary>
         const int ARENA_RIVAL_REACH = 10;
 
@@ -221,13 +221,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// GlobalVar.MaxArenaOpponentNumber rivals drawn from the places just above the gamer (those just below when
-        /// too few are above), best first.
+        /// GlobalVar.MaxArenaOpponentNumber rivals drawn from the reach places just above the gamer (those just below
+        /// when too few are above), best first.
         /// </summary>
-        static void DrawRivals(Gamer gamer, ArenaGamerData own)
+        static void DrawRivals(Gamer gamer, ArenaGamerData own, int reach)
         {
             int index = arena.IndexOf(own);
-            List<ArenaGamerData> above = arena.Take(index).Reverse().Take(ARENA_RIVAL_REACH).OrderBy(a => random.Next()).ToList();
+            List<ArenaGamerData> above = arena.Take(index).Reverse().Take(reach).OrderBy(a => random.Next()).ToList();
             List<ArenaGamerData> rivals = above.Concat(arena.Skip(index + 1)).Take(GlobalVar.MaxArenaOpponentNumber).OrderBy(a => a.Rank).ToList();
             gamer.ArenaData.OpponentList = rivals.Select((a, i) => new ArenaOpponent { Index = i, TargetID = a.GamerID }).ToList();
         }
@@ -264,7 +264,7 @@ namespace GameServer
             }
             data.Win = 0;
             data.Lose = 0;
-            DrawRivals(gamer, own);
+            DrawRivals(gamer, own, GlobalVar.MaxArenaOpponentNumber);
             replies.Add(new Message(GameLogType.ArenaNew, ticket));
             replies.Add(ArenaQuery(gamer, own, ticket));
         }
@@ -297,7 +297,7 @@ namespace GameServer
                 return;
             }
             replies.Add(PayRMB(gamer, ARENA_REFRESH_COST, ticket));
-            DrawRivals(gamer, own);
+            DrawRivals(gamer, own, ARENA_RIVAL_REACH);
             Message msg = new Message(GameLogType.ArenaRefreshOpponent, ticket);
             msg.AddObj(Rivals(gamer));
             replies.Add(msg);
@@ -408,7 +408,7 @@ namespace GameServer
             bool rankChanged = own.Rank != own.PreviousRank;
             if (rankChanged)
             {
-                DrawRivals(gamer, own);
+                DrawRivals(gamer, own, GlobalVar.MaxArenaOpponentNumber);
             }
             Message msg = new Message(GameLogType.ArenaFinishChallenge, ticket);
             msg.AddInt(own.Rank);

@@ -26,6 +26,9 @@ namespace Player
         // NMainSceneIniter.points: one per slot of a formation (FormationSource.SlotList).
         const int HERO_POINTS = 5;
 
+        // The lanes of the line battle (FlagManager keeps a side's flag for each of three).
+        const int FLAG_SLOTS = 3;
+
         static readonly Dictionary<string, string> LOCKED_BUTTONS = new Dictionary<string, string>
         {
             { "btn1Arena", "onArenaClick" }, { "btn4Legend", "onLegendClick" }, { "btn4Tower", "onTowerClick" },
@@ -114,6 +117,12 @@ namespace Player
             open.onFinished.Add(new EventDelegate(win, "OnOpenComplete"));
             win.rewardsList = Child(win.transform, "rewardsList").AddComponent<UIRewardsList>();
             win.rewardsList.waitSlide = true;
+            // The PVP battle's flag slots, one a lane: a side wins with more than half of them (InPVPState).
+            initer.flagManager.flagSlots = new GameObject[FLAG_SLOTS];
+            for (int i = 0; i < FLAG_SLOTS; i++)
+            {
+                initer.flagManager.flagSlots[i] = Child(initer.flagManager.transform, "flagSlot" + i);
+            }
             Wake();
         }
 

@@ -27,7 +27,7 @@ namespace Game.Tests
     public sealed class Playing : IDisposable
     {
         public readonly int Port = ServerTests.Port();
-        public readonly string User = "start-" + Guid.NewGuid().ToString("N");
+        public readonly string User;
 
         readonly string dataPath = Engine.DataPath, persistentPath = Engine.PersistentDataPath;
         readonly Configuration config = GameManager.getInstance().getConfig();
@@ -35,8 +35,10 @@ namespace Game.Tests
         readonly Action<string, object[]> onCall = AndroidJavaObject.OnCall;
         readonly List<object> bound = ClientNotifier.Instance().FindAll<object>();
 
-        public Playing()
+        /// <param name="user">The user id the SDK signs in (a new one if none).</param>
+        public Playing(string user = null)
         {
+            User = user ?? "start-" + Guid.NewGuid().ToString("N");
             Leave();
             Unbind(bound);
             Engine.Reset();
