@@ -4,8 +4,9 @@
 // near the gamer; each challenge (Challenge) hands out the BattleInfo of the gamer's formation against the rival's,
 // which the game fights in its ARENA scene; InformResult takes its result: a win over a better-ranked rival swaps
 // the two ranks, a loss holds the next challenge back for a while (CleanCooldown ends the wait), and both get a
-// record. The run ends at GlobalVar.MaxArenaWinTimes wins or MaxArenaLoseTimes losses and pays its reward
-// (GetArenaReward). QueryArenaRank and QueryLadder rank the gamers the stand-in keeps.
+// record (a rival gamer online is told at once). The run ends at GlobalVar.MaxArenaWinTimes wins or
+// MaxArenaLoseTimes losses and pays its reward (GetArenaReward). QueryArenaRank and QueryLadder rank the gamers the
+// stand-in keeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -392,11 +393,21 @@ namespace GameServer
                 IsChallenge = true, Rank = own.Rank, HasWin = win, Date = DateTime.Now
             };
             own.HistoryList.Record(record, GlobalVar.MaxArenaHistoryRecordNumber);
-            rival.HistoryList.Record(new ArenaChallengeHistory
+            ArenaChallengeHistory rivalRecord = new ArenaChallengeHistory
             {
                 TargetID = own.GamerID, Name = own.BattleGamer.Name, Avatar = own.BattleGamer.Avatar,
                 IsChallenge = false, Rank = rival.Rank, HasWin = !win, Date = record.Date
-            }, GlobalVar.MaxArenaHistoryRecordNumber);
+            };
+            rival.HistoryList.Record(rivalRecord, GlobalVar.MaxArenaHistoryRecordNumber);
+            Gamer rivalGamer = World.FindGamer(rival.GamerID);
+            if (rivalGamer != null)
+            {
+                // ArenaBeChallenged as ArenaDispatcher.BeChallenged reads it: Int[0] the new rank, Obj[0] the record.
+                Message challenged = new Message(GameLogType.ArenaBeChallenged, 0);
+                challenged.AddInt(rival.Rank);
+                challenged.AddObj(rivalRecord);
+                World.Push(rivalGamer, challenged);
+            }
 
             int tokens = win ? ARENA_WIN_PVPTOKEN : ARENA_LOSE_PVPTOKEN;
             gamer.ValueList.Change(GameValueType.PvPToken, tokens);
