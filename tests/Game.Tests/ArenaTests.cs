@@ -33,6 +33,37 @@ namespace Game.Tests
             return gamer;
         }
 
+        /// <summary>
+        /// Three strong heroes in formation group 1, one a lane (formation 1's slots 1, 3 and 7): a new gamer's lone
+        /// fighting hero holds one lane at most, so these win the lanes' flags.
+        /// </summary>
+        static void Strong(Gamer gamer)
+        {
+            FormationGroup group = gamer.PvEData.FormationGroupList.Single();
+            group.HeroList.Clear();
+            foreach (int slot in new[] { 1, 3, 7 })
+            {
+                Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = 102, Level = 30, Rank = 1 };
+                gamer.PvEData.HeroList.Add(hero);
+                group.HeroList.Add(new FormationHero(slot) { HeroUniqueID = hero.UniqueID, IsLeader = slot == 1 });
+            }
+        }
+
+        /// <summary>The text of the message box open last, or empty.</summary>
+        static string MessageBox()
+        {
+            GameObject box = GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)");
+            return box != null ? box.GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text : string.Empty;
+        }
+
+        /// <summary>The main city, then the arena open at its start pop-up (no run going).</summary>
+        static void OpenArena(Playing game)
+        {
+            game.EnterMainCity();
+            game.Type(VILLAGE + " onArenaClick");
+            Playing.Until(() => Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
+        }
+
         [Fact]
         public void AChallengeOfAnotherGamerIsFoughtInTheArenaAndSwapsTheirRanks()
         {
@@ -44,19 +75,8 @@ namespace Game.Tests
             {
                 Gamer gamer = ArenaGamer(game.User, "Challenger");
                 challenger = gamer.GamerID;
-                // Three strong heroes, one a lane (formation 1's slots 1, 3 and 7): the rival's lone hero holds one lane at most.
-                FormationGroup group = gamer.PvEData.FormationGroupList.Single();
-                group.HeroList.Clear();
-                foreach (int slot in new[] { 1, 3, 7 })
-                {
-                    Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = 102, Level = 30, Rank = 1 };
-                    gamer.PvEData.HeroList.Add(hero);
-                    group.HeroList.Add(new FormationHero(slot) { HeroUniqueID = hero.UniqueID, IsLeader = slot == 1 });
-                }
-                game.EnterMainCity();
-
-                game.Type(VILLAGE + " onArenaClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
+                Strong(gamer);
+                OpenArena(game);
                 rank = LocalCache.Gamer.ArenaRank;
                 Assert.True(rank > 0);
                 game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
@@ -89,12 +109,162 @@ namespace Game.Tests
             // The rival signs in next: it holds the challenger's old rank and the lost fight in its records.
             using (Playing game = new Playing(rivalUser))
             {
-                game.EnterMainCity();
-                game.Type(VILLAGE + " onArenaClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
+                OpenArena(game);
                 Assert.Equal(rank, LocalCache.Gamer.ArenaRank);
                 ArenaChallengeHistory fought = LocalCache.Gamer.ArenaChallengeHistoryList.Single();
                 Assert.True(!fought.HasWin && !fought.IsChallenge && fought.TargetID == challenger);
+                game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onRecordClick");
+                Playing.Until(() => Opened(ANCHOR + "PopArenaRecordkList(Clone)"));
+                PopArenaRecordMenu records = GameObject.Find(ANCHOR + "PopArenaRecordkList(Clone)").GetComponent<PopArenaRecordMenu>();
+                Assert.Equal("Challenger", records.listRoot.transform.GetChild(0).GetComponent<UIRefrence>().objs[1].GetComponent<UILabel>().text);
+            }
+        }
+
+        [Fact]
+        public void WithTheDaysFreeStartUsedAStartIsBoughtWithGems()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = ArenaGamer(game.User, "Buyer");
+                gamer.ArenaData.DailyChallengeTimes = Calculation.Instance().GetArenaFreeChallengeTimes(0);
+                gamer.ValueList.Change(GameValueType.RMB, 100);
+                int cost = Calculation.Instance().GetArenaBuyCost(0);
+                OpenArena(game);
+
+                game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
+                Playing.Until(() => Opened(ANCHOR + "PopArenaBuyTimes(Clone)"));
+                game.Type(ANCHOR + "PopArenaBuyTimes(Clone) onUseClick");
+                Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
+                Assert.Equal(100 - cost, gamer.ValueList.Get(GameValueType.RMB));
+                Assert.Equal(100 - cost, LocalCache.Gamer.RMB);
+                Assert.Equal(1, LocalCache.Gamer.ArenaDailyBuyTime);
+            }
+        }
+
+        [Fact]
+        public void NoStartIsLeftOnceTheDaysFreeAndBoughtStartsAreUsed()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = ArenaGamer(game.User, "Spent");
+                gamer.ArenaData.DailyChallengeTimes = Calculation.Instance().GetArenaFreeChallengeTimes(0);
+                gamer.ArenaData.DailyBuyTimes = Calculation.Instance().GetArenaDailyBuyTimes(0);
+                gamer.ValueList.Change(GameValueType.RMB, 1000);
+                OpenArena(game);
+
+                game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
+                Playing.Until(() => Opened(ANCHOR + "PopArenaBuyTimes(Clone)"));
+                game.Type(ANCHOR + "PopArenaBuyTimes(Clone) onUseClick");
+                Playing.Until(() => MessageBox() == LanguageCache.Get("TXT_FULLTIMES"));
+                Assert.Empty(gamer.ArenaData.OpponentList);
+                Assert.Equal(1000, gamer.ValueList.Get(GameValueType.RMB));
+            }
+        }
+
+        [Fact]
+        public void TheRivalsAreDrawnAgainForGems()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = ArenaGamer(game.User, "Refresher");
+                gamer.ValueList.Change(GameValueType.RMB, 100);
+                OpenArena(game);
+                game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
+                Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
+                var drawn = LocalCache.Gamer.ArenaOpponentList;
+
+                game.Type(ANCHOR + "UIArenaMenu(Clone) onRefreshClick");
+                Playing.Until(() => LocalCache.Gamer.ArenaOpponentList != drawn);
+                Assert.Equal(50, gamer.ValueList.Get(GameValueType.RMB));
+                Assert.Equal(50, LocalCache.Gamer.RMB);
+                Assert.Equal(gamer.ArenaData.OpponentList.Select(o => o.TargetID), LocalCache.Gamer.ArenaOpponentList.Select(o => o.GamerID));
+            }
+        }
+
+        [Fact]
+        public void AChallengeLostHoldsTheNextBackTillItsCooldownIsCleanedForGems()
+        {
+            string rivalUser = "arena-strong-" + Guid.NewGuid().ToString("N");
+            Gamer rival = ArenaGamer(rivalUser, "Strong");
+            Strong(rival);
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = ArenaGamer(game.User, "Weak");
+                gamer.ValueList.Change(GameValueType.RMB, 100);
+                OpenArena(game);
+                game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
+                Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
+                game.Type(ANCHOR + "UIArenaMenu(Clone) onRivalClick " + rival.GamerID);
+                Playing.Until(() => Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
+                game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onChallengeClick");
+                Playing.Until(() => Opened(ANCHOR + "UIFormationMenu(Clone)"));
+                game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
+                Playing.Until(() => GameObject.Find("jjcLoseDialog(Clone)") != null, BATTLE_FRAME, 60);
+                Assert.Equal(1, LocalCache.Gamer.ArenaLose);
+                Assert.True(LocalCache.Gamer.ArenaNextChallengeTime > LocalCache.Server.ServerTime);
+                game.Type("jjcLoseDialog(Clone) MakeSure");
+                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("SceneSwitcher(Clone)") == null
+                    && Opened(ANCHOR + "UIArenaMenu(Clone)"));
+
+                // In the cooldown a challenge is refused.
+                game.Type(ANCHOR + "UIArenaMenu(Clone) onRivalClick " + rival.GamerID);
+                Playing.Until(() => Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
+                game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onChallengeClick");
+                Playing.Until(() => MessageBox() == LanguageCache.Get("TXT_ARENACDNOTENTER"));
+                Assert.Null(gamer.CurrentBattleInfo);
+
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onCenterButtonClick");
+                game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onCloseClick");
+                game.Type(ANCHOR + "UIArenaMenu(Clone) onCDClick");
+                Playing.Until(() => LocalCache.Gamer.ArenaNextChallengeTime == DateTime.MinValue);
+                Assert.True(gamer.ArenaData.NextChallengeTime <= DateTime.Now);
+                Assert.Equal(50, gamer.ValueList.Get(GameValueType.RMB));
+            }
+        }
+
+        [Fact]
+        public void AFinishedRunPaysTheRewardOfItsWinsAndTheNextMayStart()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = ArenaGamer(game.User, "Winner");
+                gamer.ArenaData.Win = GlobalVar.MaxArenaWinTimes;
+                RewardSource reward = DrasaNia.Framework.SourceCache<RewardSource>.GetSourceList()
+                    .Single(r => r.Type == RewardType.Arena && r.CompareValue == GlobalVar.MaxArenaWinTimes);
+                int money = gamer.ValueList.Get(GameValueType.Money) + reward.RewardValueList.Single(v => v.Type == GameValueType.Money).Value;
+                game.EnterMainCity();
+                game.Type(VILLAGE + " onArenaClick");
+                Playing.Until(() => Opened(ANCHOR + "PopArenaRewardMenu(Clone)"));
+
+                // The chest opens, then the reward box shows what it paid; its OK asks for the arena again.
+                game.Type(ANCHOR + "PopArenaRewardMenu(Clone) onRewardClick");
+                Playing.Until(() => Opened(ANCHOR + "UIRewardBox(Clone)"), 0.1f);
+                Assert.Equal(money, gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(money, LocalCache.Gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(0, gamer.ArenaData.Win);
+                game.Type(ANCHOR + "UIRewardBox(Clone) onCenterButtonClick");
+                Playing.Until(() => Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
+                Assert.Equal(0, LocalCache.Gamer.ArenaWin);
+            }
+        }
+
+        [Fact]
+        public void TheArenaRankAndTheLevelLadderListTheGamers()
+        {
+            Gamer other = ArenaGamer("arena-ladder-" + Guid.NewGuid().ToString("N"), "Higher");
+            other.CoreData.Level = GlobalVar.MinArenaLevel + 5;
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = ArenaGamer(game.User, "Lower");
+                game.EnterMainCity();
+                game.Type(VILLAGE + " onArenaRankClick");
+                Playing.Until(() => Opened(ANCHOR + "PopArenaRankList(Clone)"));
+                ArenaGamerDisplay own = LocalCache.ArenaRankList.Single(r => r.GamerID == gamer.GamerID);
+                Assert.True(LocalCache.ArenaRankList.Single(r => r.GamerID == other.GamerID).Rank < own.Rank);
+
+                game.Type(ANCHOR + "PopArenaRankList(Clone) onTabClick 0");
+                Playing.Until(() => LocalCache.LevelLadderList != null && LocalCache.LevelLadderList.Any(l => l.Key == gamer.GamerID));
+                Assert.True(LocalCache.LevelLadderList.Single(l => l.Key == other.GamerID).Rank < LocalCache.LevelLadderList.Single(l => l.Key == gamer.GamerID).Rank);
             }
         }
     }
