@@ -56,14 +56,15 @@ namespace GameServer
         const int ARENA_RANK_LIST_NUMBER = 50;
 
         /// <summary>
-        /// The rivals the stand-in holds: not gamers, made from the tables' heroes (name, level, heroes; the first
-        /// leads). They rank above the gamers until beaten.
+        /// The rivals the stand-in holds: not gamers, made from the tables' heroes (id, name, level, heroes; the first
+        /// leads). Their ids are plain numbers, so a rival card's tap can be typed. They rank above the gamers until
+        /// beaten.
         /// </summary>
         static readonly object[][] STAND_IN_RIVALS =
         {
-            new object[] { "守擂·关羽", 12, new[] { 101, 102 } },
-            new object[] { "守擂·张辽", 8, new[] { 102, 101 } },
-            new object[] { "守擂·新兵", 3, new[] { 102 } },
+            new object[] { "00000000-0000-0000-0000-000000000001", "守擂·关羽", 12, new[] { 101, 102 } },
+            new object[] { "00000000-0000-0000-0000-000000000002", "守擂·张辽", 8, new[] { 102, 101 } },
+            new object[] { "00000000-0000-0000-0000-000000000003", "守擂·新兵", 3, new[] { 102 } },
         };
 
         /// <summary>
@@ -125,7 +126,7 @@ namespace GameServer
         {
             if (arena == null)
             {
-                arena = STAND_IN_RIVALS.Select(r => new ArenaGamerData { BattleGamer = StandInRival((string)r[0], (int)r[1], (int[])r[2]) }).ToList();
+                arena = STAND_IN_RIVALS.Select(r => new ArenaGamerData { BattleGamer = StandInRival(Guid.Parse((string)r[0]), (string)r[1], (int)r[2], (int[])r[3]) }).ToList();
                 arena.ForEach(a => a.GamerID = a.BattleGamer.GamerID);
             }
             foreach (Gamer other in World.Gamers().OrderBy(g => g.CoreData.CreatedTime))
@@ -150,10 +151,10 @@ namespace GameServer
         /// <summary>
         /// A rival of the stand-in: the heroes at the level, in the slots of the first formation.
         /// </summary>
-        static BattleGamer StandInRival(string name, int level, int[] heroIDs)
+        static BattleGamer StandInRival(Guid id, string name, int level, int[] heroIDs)
         {
             FormationSource formation = SourceCache<FormationSource>.GetSourceList().OrderBy(f => f.FormationID).First();
-            BattleGamer rival = new BattleGamer { GamerID = Guid.NewGuid(), Name = name, Level = level, FormationID = formation.FormationID };
+            BattleGamer rival = new BattleGamer { GamerID = id, Name = name, Level = level, FormationID = formation.FormationID };
             for (int i = 0; i < heroIDs.Length && i < formation.SlotList.Count; i++)
             {
                 HeroSource hero = SourceCache<HeroSource>.GetSource(heroIDs[i]);
