@@ -3,7 +3,7 @@
 //
 // Ids: quests 1 and 2 (main, one after the other) and 101, 102 (daily); rewards 1-2 sign-in days, 3-4 online,
 // 5 level 5, 6 login streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first
-// charge, 10 arena rank 1, 80-85 an arena run's reward for 0-5 wins (HeroArenaPanel.arenaFinish), 11-12 the special activities' groups, 240 what the tavern's chest (gacha 8) shows it
+// charge, 10 arena rank 1, 11-12 the special activities' groups, 240 what the tavern's chest (gacha 8) shows it
 // gives (GachaUIManager.onGachaBoxClick), 271 the limited gacha's chest
 // (GamerHelper.getLimitGachaRewardID); special activities 1 (reach level 10), 2 (login streak) and 21 (the limited
 // gacha, GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
@@ -87,6 +87,7 @@ namespace DataMaker
                 Reward(8, "精英第一章星级奖励", RewardType.EliteCampaignStarReward, 1, 3, Values(GameValueType.RMB, 20)),
                 Reward(9, "首次充值", RewardType.ChargeRMB, 0, 0, Values(GameValueType.RMB, 60), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(10, "竞技场第1名", RewardType.ArenaRank, 1, 0, Values(GameValueType.PvPToken, 100)),
+                // 80-85: an arena run's reward for 0-5 wins (HeroArenaPanel.arenaFinish).
                 Reward(80, "竞技场0胜", RewardType.Arena, 0, 0, Values(GameValueType.Money, 500)),
                 Reward(81, "竞技场1胜", RewardType.Arena, 1, 0, Values(GameValueType.Money, 1000, GameValueType.PvPToken, 10)),
                 Reward(82, "竞技场2胜", RewardType.Arena, 2, 0, Values(GameValueType.Money, 1500, GameValueType.PvPToken, 20)),

@@ -1,7 +1,7 @@
 // Stand-in for the asset bundles' build: the rows of the battle tables (BattleSource, CampaignSource, LegendSource,
 // LegendCampaignSource, TowerSource).
 //
-// Ids: battles 1 and 2 (campaigns), 11 (legend campaigns), 21 (tower), 31 (arena), each in scene "map2"; campaigns 1 "1-1-1" and
+// Ids: battles 1 and 2 (campaigns), 11 (legend campaigns), 21 (tower), each in scene "map2"; campaigns 1 "1-1-1" and
 // 2 "1-1-2" (chapter 1, normal) and 101 "1-1-1" (elite), with first-clear drop group 3; legend 1 (hero 101) with
 // legend campaigns 1 and 2; tower 1 with an easy and a normal floor (drop group 5, buff 1).
 using System.Collections.Generic;
@@ -62,7 +62,7 @@ namespace DataMaker
                     },
                     WaveList = new List<BattleWave> { new BattleWave { Group = 1, Wave = 1, Time = 0, RandomNumber = 0, RandomLevel = 10 } },
                 },
-                // The arena's fight (its map): the sides are the BattleInfo's groups.
+                // Battle 31, the arena's fight (its map, also "map2"): the sides are the BattleInfo's groups.
                 new BattleSource
                 {
                     BattleID = 31, Name = "竞技场", SceneName = "2", Width = 16, Height = 9,
