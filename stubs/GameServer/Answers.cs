@@ -126,6 +126,7 @@ namespace GameServer
         {
             World.SetOnline(gamer, request.SocketToken);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
+            RenewRewards(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
             replies.Add(AnnouncementList(request.Ticket));
@@ -145,6 +146,7 @@ namespace GameServer
                     replies.Add(new Message(GameLogType.Logout, ticket));
                     return true;
                 case MessageCode.LoginSuccessInfo:
+                    RenewRewards(gamer);
                     replies.Add(GamerInfo(gamer, ticket));
                     return true;
                 case MessageCode.Tick:
@@ -212,6 +214,7 @@ namespace GameServer
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
+            if (AnswerReward(gamer, request, replies)) return true;
             return false;
         }
 
