@@ -91,6 +91,13 @@ namespace DataMaker
                 Reward(8, "精英第一章星级奖励", RewardType.EliteCampaignStarReward, 1, 3, Values(GameValueType.RMB, 20)),
                 Reward(9, "首次充值", RewardType.ChargeRMB, 0, 0, Values(GameValueType.RMB, 60), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(10, "竞技场第1名", RewardType.ArenaRank, 1, 0, Values(GameValueType.PvPToken, 100)),
+                // 90-95: an arena run's reward for 0-5 wins (HeroArenaPanel.arenaFinish).
+                Reward(90, "竞技场0胜", RewardType.Arena, 0, 0, Values(GameValueType.Money, 500)),
+                Reward(91, "竞技场1胜", RewardType.Arena, 1, 0, Values(GameValueType.Money, 1000, GameValueType.PvPToken, 10)),
+                Reward(92, "竞技场2胜", RewardType.Arena, 2, 0, Values(GameValueType.Money, 1500, GameValueType.PvPToken, 20)),
+                Reward(93, "竞技场3胜", RewardType.Arena, 3, 0, Values(GameValueType.Money, 2000, GameValueType.PvPToken, 30)),
+                Reward(94, "竞技场4胜", RewardType.Arena, 4, 0, Values(GameValueType.Money, 2500, GameValueType.PvPToken, 40)),
+                Reward(95, "竞技场5胜", RewardType.Arena, 5, 0, Values(GameValueType.Money, 3000, GameValueType.PvPToken, 50)),
                 Reward(11, "冲级达人", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),
                 Reward(240, "十次寻访必得", RewardType.Unknown, 0, 0, Values(), new ItemReward { ItemID = 5101, Number = 1 }),

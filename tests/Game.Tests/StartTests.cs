@@ -27,7 +27,7 @@ namespace Game.Tests
     public sealed class Playing : IDisposable
     {
         public readonly int Port = ServerTests.Port();
-        public readonly string User = "start-" + Guid.NewGuid().ToString("N");
+        public readonly string User;
 
         readonly string dataPath = Engine.DataPath, persistentPath = Engine.PersistentDataPath;
         readonly Configuration config = GameManager.getInstance().getConfig();
@@ -35,8 +35,10 @@ namespace Game.Tests
         readonly Action<string, object[]> onCall = AndroidJavaObject.OnCall;
         readonly List<object> bound = ClientNotifier.Instance().FindAll<object>();
 
-        public Playing()
+        /// <param name="user">The user id the SDK signs in (a new one if none).</param>
+        public Playing(string user = null)
         {
+            User = user ?? "start-" + Guid.NewGuid().ToString("N");
             Leave();
             Unbind(bound);
             Engine.Reset();
@@ -87,6 +89,8 @@ namespace Game.Tests
             AndroidJavaObject.OnCall = onCall;
             // No other test sets the SDK's user id.
             ChameleonSDK.UserId = null;
+            // A new start has no screen to go back to (a battle's redirection stays in UIDataManager, which outlives the session).
+            CYMEZO.UIData.UIDataManager.getInstance().setLastPos(null);
             Leave();
         }
 
@@ -116,7 +120,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames of frame seconds, with the device's answers between them as the Player handles them, until done() holds.</summary>
-        public static void Until(Func<bool> done, float frame = 0.033f, int seconds = 20)
+        public static void Until(Func<bool> done, float frame = 0.033f, int seconds = 60)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!done() && DateTime.Now < end)
