@@ -67,7 +67,8 @@ public class EquipItemListManager : NUIManager {
             RecycleList equipList = window.GetComponentInChildren<RecycleList>();
             listEquipBtn = new List<GameObject>();
             this.equipList = equipList;
-            refresh();
+            // The list comes before its panel (openMain's order), and the list's first refresh needs the panel.
+            if (panelMenu != null) refresh();
         }
     }
      
@@ -85,6 +86,7 @@ public class EquipItemListManager : NUIManager {
             panelMenu.registerItemChipsClick(onItemChipsClick);
             panelMenu.registerItemConsumerClick(onItemConsumerClick);
             panelMenu.registerMenuClick(onMenuClick);
+            if (equipList != null) refresh();
         }
 
     }

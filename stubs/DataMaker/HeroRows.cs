@@ -25,7 +25,7 @@ namespace DataMaker
                     ExpCurve = new CurveValue { BaseValue = 100, MaxValue = 20000, CurveRatio = 1.5 },
                     FeedExp = 500, Price = 1000, SkillExp = 100, Icon = "101", DexIndex = 1, NormalMaxLevel = 60,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-1" } },
-                    RankEquipList = new List<RankEquip> { new RankEquip { Rank = 0, ItemID = 1001 }, new RankEquip { Rank = 0, ItemID = 1002 } },
+                    RankEquipList = new List<RankEquip> { new RankEquip { Rank = 1, ItemID = 1001 }, new RankEquip { Rank = 1, ItemID = 1002 }, new RankEquip { Rank = 1, ItemID = 1003 } },
                     PowerUpMaterialList = new List<PowerUpMaterial> { new PowerUpMaterial { RequireLevel = 60, HeroID = 201, Number = 2 } },
                 },
                 new HeroSource
@@ -35,7 +35,7 @@ namespace DataMaker
                     ExpCurve = new CurveValue { BaseValue = 100, MaxValue = 18000, CurveRatio = 1.5 },
                     FeedExp = 400, Price = 800, SkillExp = 80, Icon = "102", DexIndex = 2, NormalMaxLevel = 60,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
-                    RankEquipList = new List<RankEquip> { new RankEquip { Rank = 0, ItemID = 1001 }, new RankEquip { Rank = 0, ItemID = 1002 } },
+                    RankEquipList = new List<RankEquip> { new RankEquip { Rank = 1, ItemID = 1001 }, new RankEquip { Rank = 1, ItemID = 1002 }, new RankEquip { Rank = 1, ItemID = 1003 } },
                     PowerUpMaterialList = new List<PowerUpMaterial> { new PowerUpMaterial { RequireLevel = 60, HeroID = 201, Number = 2 } },
                 },
                 new HeroSource

@@ -19,7 +19,7 @@ namespace DataMaker
             {
                 new ItemSource
                 {
-                    ItemID = 1001, Name = "青铜剑", Icon = "1001", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Weapon, Type = ItemType.Equip,
+                    ItemID = 1001, Name = "青铜剑", Icon = "501", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Weapon, Type = ItemType.Equip,
                     TextList = Texts("D", "普通的青铜长剑。"), MaxStackNumber = 1, Price = 50, RequireLevel = 1,
                     AttributeTable = new List<AttributeValue> { new AttributeValue(AttributeType.PhysicalAttack, 20) },
                     ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 2001, Number = 2 } }, ForgeCost = 100,
@@ -27,7 +27,7 @@ namespace DataMaker
                 },
                 new ItemSource
                 {
-                    ItemID = 1002, Name = "皮甲", Icon = "1002", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Chest, Type = ItemType.Equip,
+                    ItemID = 1002, Name = "皮甲", Icon = "502", Rarity = Rarity.Common, SlotType = ItemEquipSlotType.Chest, Type = ItemType.Equip,
                     TextList = Texts("D", "轻便的皮制护甲。"), MaxStackNumber = 1, Price = 50, RequireLevel = 1,
                     AttributeTable = new List<AttributeValue> { new AttributeValue(AttributeType.PhysicalDefense, 15) },
                     ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 2001, Number = 3 } }, ForgeCost = 120,
@@ -35,7 +35,7 @@ namespace DataMaker
                 },
                 new ItemSource
                 {
-                    ItemID = 2001, Name = "铁矿", Icon = "2001", Rarity = Rarity.Common, Type = ItemType.Reagent,
+                    ItemID = 2001, Name = "铁矿", Icon = "601", Rarity = Rarity.Common, Type = ItemType.Reagent,
                     TextList = Texts("D", "打造装备的材料。"), MaxStackNumber = 99, Price = 10,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-1" } },
                 },
@@ -83,6 +83,25 @@ namespace DataMaker
                     TextList = Texts("D", "集齐20个可合成张辽。"), MaxStackNumber = 999,
                     ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 6102, Number = 20 } }, ForgeCost = 800,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
+                },
+                new ItemSource
+                {
+                    ItemID = 1003, Name = "铁盔", Icon = "503", Rarity = Rarity.Uncommon, SlotType = ItemEquipSlotType.Head, Type = ItemType.Equip,
+                    TextList = Texts("D", "结实的铁头盔。"), MaxStackNumber = 1, Price = 80, RequireLevel = 10,
+                    AttributeTable = new List<AttributeValue> { new AttributeValue(AttributeType.MaxHitPoint, 50) },
+                    ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 2001, Number = 4 } }, ForgeCost = 200,
+                    FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
+                },
+                new ItemSource
+                {
+                    ItemID = 562, Name = "扩充券", Icon = "562", Rarity = Rarity.Uncommon, Type = ItemType.Reagent,
+                    TextList = Texts("D", "使用后武将栏位增加5个。"), MaxStackNumber = 99, Price = 0, IsConsumable = true,
+                },
+                new ItemSource
+                {
+                    ItemID = 4003, Name = "礼包", Icon = "703", Rarity = Rarity.Uncommon, Type = ItemType.Reagent,
+                    TextList = Texts("D", "打开可获得500金币、铁矿和皮甲。"), MaxStackNumber = 99, Price = 0, ItemDropGroupID = 7, IsConsumable = true,
+                    TokenValue = new GameValue { Type = GameValueType.Money, Value = 500 },
                 },
             };
         }
@@ -136,6 +155,14 @@ namespace DataMaker
                     ItemDropGroupID = 6, Name = "首次招募", DropList = new List<ItemDrop>
                     {
                         new ItemDrop { ItemID = 5101, MinNumber = 1, MaxNumber = 1, Chance = 10000 },
+                    },
+                },
+                new ItemDropGroupSource
+                {
+                    ItemDropGroupID = 7, Name = "礼包", DropList = new List<ItemDrop>
+                    {
+                        new ItemDrop { ItemID = 2001, MinNumber = 3, MaxNumber = 3, Chance = 10000 },
+                        new ItemDrop { ItemID = 1002, MinNumber = 1, MaxNumber = 1, Chance = 10000 },
                     },
                 },
             };

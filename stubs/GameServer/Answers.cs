@@ -214,6 +214,7 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerItem(gamer, request, replies)) return true;
             return false;
         }
 
