@@ -154,5 +154,44 @@ namespace Game.Tests
                 Assert.Equal(money - sword.ForgeCost, gamer.ValueList.Get(GameValueType.Money));
             }
         }
+        [Fact]
+        public void EquippingFromAHerosInfoPutsTheItemOnTheHeroAndAnItemAboveTheGamersLevelHasNoEquipButton()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = GameServer.World.CreateGamer(game.User, CYMEZO.Game.GamerHelper.RandomName());
+                gamer.ItemData.ItemList.AddItem(new Item(1001, 1));
+                gamer.ItemData.ItemList.AddItem(new Item(1003, 1));
+                game.EnterMainCity();
+                game.Type(ANCHOR + "FarmMenuControl/villagePanel onHeroClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "heroList(Clone)/cell0") != null);
+                // The list puts the fighting hero first (the exp hero wears nothing).
+                game.Type(ANCHOR + "heroList(Clone)/cell0 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                Hero hero = gamer.PvEData.HeroList.Single(h => h.Data.Type == HeroType.Hero);
+                int attack = hero.GetAttributeValue(AttributeType.PhysicalAttack);
+
+                // Slot 1, the head: the helmet asks for level 10, so the pop-up offers no equip button.
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onEquipItemClick 1");
+                Playing.Until(() => GameObject.Find(MERGE) != null);
+                PopEquipMergeMenu menu = GameObject.Find(MERGE).GetComponent<PopEquipMergeMenu>();
+                Assert.False(utils.NGUItools.isGameObjectShow(menu.buttonEquip));
+                Assert.True(utils.NGUItools.isGameObjectShow(menu.buttonConfirm));
+                game.Type(MERGE + " onCloseClick");
+                Playing.Until(() => GameObject.Find(MERGE) == null);
+
+                // Slot 0, the weapon: the sword.
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onEquipItemClick 0");
+                Playing.Until(() => GameObject.Find(MERGE) != null && GameObject.Find(MERGE).GetComponent<PopEquipMergeMenu>().isOpenedUI());
+                game.Type(MERGE + " onEquipClick");
+                Playing.Until(() => LocalCache.Gamer.GetHero(hero.UniqueID).Hero.EquipList.Count == 1);
+                Assert.Equal(1001, hero.EquipList.Single().ItemID);
+                Assert.Equal(attack + 20, hero.GetAttributeValue(AttributeType.PhysicalAttack));
+                Assert.Equal(attack + 20, LocalCache.Gamer.GetHero(hero.UniqueID).Hero.GetAttributeValue(AttributeType.PhysicalAttack));
+                Assert.Equal(0, gamer.ItemData.ItemList.Count(1001));
+                Playing.Until(() => LocalCache.Gamer.ItemList.Count(1001) == 0);
+                Assert.Equal(1, LocalCache.Gamer.ItemList.Count(1003));
+            }
+        }
     }
 }
