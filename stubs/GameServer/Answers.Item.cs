@@ -161,8 +161,9 @@ namespace GameServer
         /// <summary>
         /// UseItem(slotKey, number, target): a consumable item is used up that many times and gives what its row
         /// says: the capacity coupon hero slots (HeroBuyCapacity: Int[0] the coupon, Int[1] the slots), a token its
-        /// TokenValue (energy, money or another game value), a chest the drops of its ItemDropGroupID (hero cards as heroes, HeroAdd). ItemUse is not
-        /// routed in the game, so the effects come as DepositPay, DepositGain, HeroBuyCapacity and HeroAdd.
+        /// TokenValue (energy, money or another game value), a chest the drops of its ItemDropGroupID (hero cards as
+        /// heroes, HeroAdd). ItemUse is not routed in the game, so the effects come as DepositPay, DepositGain,
+        /// GamerChangeEnergy, HeroBuyCapacity and HeroAdd.
         /// </summary>
         static void UseItem(Gamer gamer, int slotKey, int number, int ticket, List<Message> replies)
         {

@@ -206,14 +206,14 @@ namespace UnityEngine
 
         const int PLACEHOLDER_ARRAY_LENGTH = 24;
 
-        static object MakePlaceholderValue(string name, Type ft, Component c) {
+        internal static object MakePlaceholderValue(string name, Type ft, Component c) {
             GameObject child = GameObject.MakePlaceholderChild(name, c.transform);
             if (ft == typeof(GameObject)) return child;
             if (ft == typeof(Transform)) return child.transform;
             return AddComponent(child, ft);
         }
 
-        static bool IsPlaceholderType(Type ft) {
+        internal static bool IsPlaceholderType(Type ft) {
             return ft == typeof(GameObject) || ft == typeof(Transform) || GameObject.IsMakeable(ft);
         }
 

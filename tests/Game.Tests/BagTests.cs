@@ -144,6 +144,8 @@ namespace Game.Tests
                 Assert.Equal(1, LocalCache.Gamer.ItemList.Count(2001));
                 Assert.Equal(money - sword.ForgeCost, Money());
                 Assert.Equal(money - sword.ForgeCost, gamer.ValueList.Get(GameValueType.Money));
+                // The pop-up shows the sword now held.
+                Playing.Until(() => Label(MERGE + "/labelEquipNum") == "1");
 
                 // One ore left of the two: a tip, and nothing is sent.
                 game.Type(MERGE + " onMergeClick");
