@@ -172,6 +172,7 @@ namespace Game.Tests
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
                 Hero hero = gamer.PvEData.HeroList.Single(h => h.Data.Type == HeroType.Hero);
                 int attack = hero.GetAttributeValue(AttributeType.PhysicalAttack);
+                string power = Label(ANCHOR + "UIHeroInfoPanel(Clone)/labelHeroPower");
 
                 // Slot 1, the head: the helmet asks for level 10, so the pop-up offers no equip button.
                 game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onEquipItemClick 1");
@@ -193,6 +194,9 @@ namespace Game.Tests
                 Assert.Equal(0, gamer.ItemData.ItemList.Count(1001));
                 Playing.Until(() => LocalCache.Gamer.ItemList.Count(1001) == 0);
                 Assert.Equal(1, LocalCache.Gamer.ItemList.Count(1003));
+                // The hero's screen shows its new power.
+                Playing.Until(() => Label(ANCHOR + "UIHeroInfoPanel(Clone)/labelHeroPower") == Calculation.Instance().CalculateHeroPower(hero).ToString());
+                Assert.NotEqual(power, Label(ANCHOR + "UIHeroInfoPanel(Clone)/labelHeroPower"));
             }
         }
     }
