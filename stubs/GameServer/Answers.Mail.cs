@@ -13,7 +13,8 @@ namespace GameServer
     public static partial class Answers
     {
         /// <summary>
-        /// The welcome mails, one with an attachment (money, gems and hero fragments of the tables).
+        /// The welcome mails, one with an attachment (money, gems, hero fragments, a gift box and a capacity coupon of
+        /// the tables).
         /// </summary>
         static readonly SystemMail[] WELCOME_MAILS =
         {
@@ -34,7 +35,7 @@ namespace GameServer
                         new GameValue { Type = GameValueType.Money, Value = 500 },
                         new GameValue { Type = GameValueType.RMB, Value = 20 }
                     },
-                    RewardItemList = new List<Item> { new Item(6102, 5) }
+                    RewardItemList = new List<Item> { new Item(6102, 5), new Item(4003, 1), new Item(562, 1) }
                 }
             },
             new SystemMail
