@@ -218,6 +218,7 @@ namespace GameServer
             if (AnswerGacha(gamer, request, replies)) return true;
             if (AnswerReward(gamer, request, replies)) return true;
             if (AnswerActivity(gamer, request, replies)) return true;
+            if (AnswerItem(gamer, request, replies)) return true;
             return false;
         }
 
