@@ -80,6 +80,8 @@ namespace Game.Tests
             Engine.Reset();
             // The menus and pop-ups the session left open go with its scene (MainUIManager keeps them across scenes).
             typeof(MainUIManager).GetField("instence", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // So does the place a battle was entered from, which the next main city would open again.
+            CYMEZO.UIData.UIDataManager.getInstance().setLastPos(null);
             Engine.DataPath = dataPath;
             Engine.PersistentDataPath = persistentPath;
             GameManager.getInstance().initConfiguration(config);
