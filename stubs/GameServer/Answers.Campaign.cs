@@ -2,7 +2,8 @@
 // BattleInfo of the fight that the game runs in its ARENA scene, and keeps it as the gamer's CurrentBattleInfo;
 // InformResult takes the BattleResult of that fight and pays it out; BattleRush_New sweeps a stage won with
 // three stars; ResetCampaign renews an elite stage's daily count. A win that stars a whole chapter grants the chapter's
-// star reward, which GetReward (the rewards' answers) hands out.
+// star reward; GetReward (a reward the gamer holds) and the level-up rewards a level gained brings are the reward
+// answers'.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -194,6 +195,7 @@ namespace GameServer
                 history.WinTimes++;
                 history.StarLevel = Math.Max(history.StarLevel, Math.Min(3, Math.Max(1, result.StarLevel)));
                 replies.Add(GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source), ticket));
+                GrantLevelRewards(gamer, ticket, replies);
                 replies.Add(Gain(gamer, info, history, ticket));
                 GrantChapterReward(gamer, source, ticket, replies);
             }

@@ -116,6 +116,7 @@ namespace GameServer
 
             Gamer gamer = World.FindGamer(username) ?? World.CreateGamer(username, name);
             SignIn(gamer, request, password, replies);
+            SendWelcomeMails(gamer, request.Ticket, replies);
         }
 
         /// <summary>
@@ -124,9 +125,12 @@ namespace GameServer
         static void SignIn(Gamer gamer, RequestData request, string password, List<Message> replies)
         {
             World.SetOnline(gamer, request.SocketToken);
+            RenewActivityProgress(gamer, true, request.Ticket, replies);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
+            RenewRewards(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
+            replies.Add(AnnouncementList(request.Ticket));
         }
 
         static bool AnswerGamer(Gamer gamer, RequestData request, List<Message> replies)
@@ -143,6 +147,7 @@ namespace GameServer
                     replies.Add(new Message(GameLogType.Logout, ticket));
                     return true;
                 case MessageCode.LoginSuccessInfo:
+                    RenewRewards(gamer);
                     replies.Add(GamerInfo(gamer, ticket));
                     return true;
                 case MessageCode.Tick:
@@ -157,6 +162,7 @@ namespace GameServer
                     return true;
                 case MessageCode.QuerySpecialActivitiyList:
                     {
+                        RenewActivityProgress(gamer, false, ticket, replies);
                         Message msg = new Message(GameLogType.SpecialActivityListQuery, ticket);
                         msg.AddObj(World.Server.SpecialActivityList);
                         replies.Add(msg);
@@ -173,17 +179,6 @@ namespace GameServer
                             msg.AddObj(activity);
                             replies.Add(msg);
                         }
-                    }
-                    return true;
-                case MessageCode.FetchMailList:
-                    {
-                        // (the ids of the mails the game holds, joined with ';'): the gamer's other mails.
-                        string[] heldIDs = (request.VarTable.Get(1) ?? string.Empty).Split(';');
-                        Message msg = new Message(GameLogType.MailListQuery, ticket);
-                        msg.AddObj(World.MailList.FindAll(m =>
-                            gamer.ExtraData.MailList.Has(r => r.MailID == m.MailID && !r.HasDeleted)
-                            && !heldIDs.Contains(m.MailID.ToString())));
-                        replies.Add(msg);
                     }
                     return true;
                 case MessageCode.QueryHeroWikiList:
@@ -214,9 +209,13 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerMail(gamer, request, replies)) return true;
+            if (AnswerChat(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
+            if (AnswerReward(gamer, request, replies)) return true;
+            if (AnswerActivity(gamer, request, replies)) return true;
             return false;
         }
 
