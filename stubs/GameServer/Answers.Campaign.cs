@@ -353,6 +353,7 @@ namespace GameServer
                 all.DropList.AddRange(run.DropList);
             }
             replies.Add(GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source) * times, ticket));
+            GrantLevelRewards(gamer, ticket, replies);
             replies.Add(Gain(gamer, all, history, ticket));
 
             Message msg = new Message(GameLogType.CampaignAuto, ticket);
