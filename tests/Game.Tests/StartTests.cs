@@ -82,6 +82,8 @@ namespace Game.Tests
             Engine.Reset();
             // The menus and pop-ups the session left open go with its scene (MainUIManager keeps them across scenes).
             typeof(MainUIManager).GetField("instence", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // So does the place a battle was entered from, which the next main city would open again.
+            CYMEZO.UIData.UIDataManager.getInstance().setLastPos(null);
             Engine.DataPath = dataPath;
             Engine.PersistentDataPath = persistentPath;
             GameManager.getInstance().initConfiguration(config);
@@ -89,8 +91,6 @@ namespace Game.Tests
             AndroidJavaObject.OnCall = onCall;
             // No other test sets the SDK's user id.
             ChameleonSDK.UserId = null;
-            // A new start has no screen to go back to (a battle's redirection stays in UIDataManager, which outlives the session).
-            CYMEZO.UIData.UIDataManager.getInstance().setLastPos(null);
             Leave();
         }
 
