@@ -76,12 +76,6 @@ namespace OBRONEX.BundleManager
       {
         bundle = AssetBundle.CreateFromFile(Application.persistentDataPath + BundleFileUtils.FILE_SEPERATOR + name + SUFFIX);
       }
-      else
-      {
-        // The game's own copy on this machine opens at once too, as a downloaded one does (a view asks for its
-        // pools' objects as it is made: PopEquipSellMenu.getEquipItem in its opener's onInstantiated).
-        bundle = AssetBundle.CreateFromFile(Application.streamingAssetsPath + BundleFileUtils.FILE_SEPERATOR + name + SUFFIX);
-      }
       if (bundle == null)
       {
         using (WWW www = new WWW("file://" + Application.streamingAssetsPath + BundleFileUtils.FILE_SEPERATOR + name + SUFFIX))
