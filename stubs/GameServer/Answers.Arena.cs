@@ -119,8 +119,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The arena as it stands now: the stand-in's rivals first, then every gamer in the order they were made (a
-        /// new one at the bottom); the gamers' formations as they are now. Returns the gamer's entry.
+        /// The arena as it stands now: the stand-in's rivals first, then every gamer of the arena's level
+        /// (GlobalVar.MinArenaLevel) in the order they were made (a new one at the bottom); the gamers' formations as
+        /// they are now. Returns the gamer's entry.
         /// </summary>
         static ArenaGamerData JoinArena(Gamer gamer)
         {
@@ -129,7 +130,7 @@ namespace GameServer
                 arena = STAND_IN_RIVALS.Select(r => new ArenaGamerData { BattleGamer = StandInRival(Guid.Parse((string)r[0]), (string)r[1], (int)r[2], (int[])r[3]) }).ToList();
                 arena.ForEach(a => a.GamerID = a.BattleGamer.GamerID);
             }
-            foreach (Gamer other in World.Gamers().OrderBy(g => g.CoreData.CreatedTime))
+            foreach (Gamer other in World.Gamers().Where(g => g.Level >= GlobalVar.MinArenaLevel).OrderBy(g => g.CoreData.CreatedTime))
             {
                 if (!arena.Has(a => a.GamerID == other.GamerID))
                 {
