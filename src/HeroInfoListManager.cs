@@ -1,4 +1,4 @@
-using UnityEngine;
+﻿using UnityEngine;
 using System.Collections.Generic;
 using System;
 using model;
@@ -111,7 +111,8 @@ public class HeroInfoListManager : HeroListManager
             // A fixed local offset for the list window within its parent.
             this.window.transform.localPosition = new Vector3(-51, -55, 0);
             menu = this.window.GetComponent<HeroList>();         
-            refreshHeroList();
+            // The panel may come after the list; initData then refreshes the list once both are in.
+            if (panelMenu != null) refreshHeroList(); else needRefreshList = true;
             ListLoaded = true;
             needRefresh = true;
         }

@@ -134,6 +134,8 @@ public class RecycleList : MonoBehaviour
                 continue;
             }
             cell.transform.parent = transform;
+            // Named by its item's place in the list, so a tap names the cell it means.
+            cell.name = "cell" + i;
             cell.transform.localPosition = new Vector3((i % lineCount) * cellWidth, -(i / lineCount) * cellHeight, 0f);
             cell.SetActive(true);
             shownCells.Add(cell);

@@ -214,6 +214,7 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerHero(gamer, request, replies)) return true;
             return false;
         }
 

@@ -1,0 +1,572 @@
+// Stand-in for the game's server: the heroes' answers. The formation (SetFormation), selling, feeding, evolving,
+// fusing, breaking through, ranking up and skilling up heroes, buying hero slots and forging a hero from its
+// fragments: each checks what the game's rules check and answers with the replies HeroDispatcher,
+// FormationDispatcher, ItemDispatcher and GamerDispatcher.DepositChange read, or Fail with the GameExceptionType
+// CoreDispatcher.Error reads. Costs, exp and levels come from Calculation, ExpHelper and the hero tables.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYMEZO.Game;
+using DrasaNia.Framework;
+using static CYMEZO.Game.HeroHelper;
+
+namespace GameServer
+{
+    public static partial class Answers
+    {
+        /// <summary>
+        /// Slots one BuyHeroSlot adds, for the gems FarmUIManager.onBuyHeroRoomClick shows and checks.
+        /// </summary>
+        public const int HERO_SLOT_STEP = 5;
+        public const int HERO_SLOT_COST = 50;
+
+        static bool AnswerHero(Gamer gamer, RequestData request, List<Message> replies)
+        {
+            int ticket = request.Ticket;
+            switch (request.Type)
+            {
+                case MessageCode.SetFormation:
+                    SetFormation(gamer, request.ObjectTable.Get(1).Deserialize<FormationGroup>(), ticket, replies);
+                    return true;
+                case MessageCode.SellHero:
+                    SellHero(gamer, HeroIDs(request.VarTable.Get(1)), ticket, replies);
+                    return true;
+                case MessageCode.FeedHero:
+                    FeedHero(gamer, request.VarTable.GetGuid(1), HeroIDs(request.VarTable.Get(2)), ticket, replies);
+                    return true;
+                case MessageCode.EvoHero:
+                    EvolveHero(gamer, request.VarTable.GetGuid(1), Convert.ToBoolean(request.VarTable.Get(2)), ticket, replies);
+                    return true;
+                case MessageCode.FusionHero:
+                    FuseHeroes(gamer, HeroIDs(request.VarTable.Get(1)), Convert.ToInt32(request.VarTable.Get(2)),
+                        Convert.ToBoolean(request.VarTable.Get(3)), ticket, replies);
+                    return true;
+                case MessageCode.BrkHero:
+                    BreakThrough(gamer, request.VarTable.GetGuid(1), HeroIDs(request.VarTable.Get(2)), ticket, replies);
+                    return true;
+                case MessageCode.RankHero:
+                    RankUp(gamer, request.VarTable.GetGuid(1), ticket, replies);
+                    return true;
+                case MessageCode.UpgradeSkill:
+                    UpgradeSkill(gamer, request.VarTable.GetGuid(1), Convert.ToInt32(request.VarTable.Get(2)),
+                        HeroIDs(request.VarTable.Get(3)), ticket, replies);
+                    return true;
+                case MessageCode.BuyHeroSlot:
+                    BuyHeroSlot(gamer, ticket, replies);
+                    return true;
+                case MessageCode.ForgeItem:
+                    {
+                        // Only a hero's fragments are forged here (into the hero); other items are not this area's.
+                        ItemSource fragment = SourceCache<ItemSource>.GetSource(Convert.ToInt32(request.VarTable.Get(1)));
+                        if (fragment == null || fragment.Type != ItemType.HeroFragment)
+                        {
+                            return false;
+                        }
+                        ForgeFragments(gamer, fragment, ticket, replies);
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// SetFormation(FormationGroup): the group's heroes stand in the formation's open slots, one leader at most;
+        /// the group replaces the gamer's group of that number. FormationRenew answers.
+        /// </summary>
+        static void SetFormation(Gamer gamer, FormationGroup group, int ticket, List<Message> replies)
+        {
+            FormationSource formation = SourceCache<FormationSource>.GetSource(group.FormationID);
+            GameExceptionType refusal = GameExceptionType.NONE;
+            if (formation == null || formation.RequireLevel > gamer.CoreData.Level)
+                refusal = GameExceptionType.FormationNotFound;
+            else if (group.Group < 1 || group.Group > Calculation.Instance().GetFormationGroupMaxNumber(gamer.CoreData.Level, gamer.VIPData.Level))
+                refusal = GameExceptionType.FormationGroupNumberInvalid;
+            else if (group.HeroList.Count == 0)
+                refusal = GameExceptionType.FormationRequireHero;
+            else if (group.HeroList.Count > Calculation.Instance().GetFormationHeroMaxNumber(gamer.CoreData.Level))
+                refusal = GameExceptionType.FormationTooManyHeroes;
+            else if (group.HeroList.Any(f => gamer.GetHero(f.HeroUniqueID) == null)
+                || group.HeroList.Select(f => f.HeroUniqueID).Distinct().Count() < group.HeroList.Count)
+                refusal = GameExceptionType.FormationHeroNotFound;
+            else if (group.HeroList.Any(f => !formation.SlotList.Contains(GetFormationSlot(f.LineIndex, f.Column)))
+                || group.HeroList.Select(f => GetFormationSlot(f.LineIndex, f.Column)).Distinct().Count() < group.HeroList.Count)
+                refusal = GameExceptionType.FormationInvalidSlot;
+            else if (group.HeroList.Count(f => f.IsLeader) > 1)
+                refusal = GameExceptionType.FormationLeaderInvalidNumber;
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            gamer.PvEData.FormationGroupList.RemoveAll(g => g.Group == group.Group);
+            gamer.PvEData.FormationGroupList.Add(group);
+            gamer.PvEData.GroupID = group.Group;
+            replies.Add(new Message(GameLogType.FormationRenew, ticket));
+        }
+
+        /// <summary>
+        /// SellHero("id;id…"): the heroes go for their price (HeroHelper.GetSellPrice); none in a formation.
+        /// </summary>
+        static void SellHero(Gamer gamer, List<Guid> heroIDs, int ticket, List<Message> replies)
+        {
+            GameExceptionType refusal = CheckMaterials(gamer, Guid.Empty, heroIDs, GameExceptionType.HeroSellCannotBeFormationHero);
+            if (heroIDs.Count == 0)
+                refusal = GameExceptionType.HeroSellNothing;
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            int price = gamer.GetHeroList(heroIDs).Sum(h => global::HeroHelper.GetSellPrice(h));
+            RemoveHeroes(gamer, heroIDs);
+            gamer.ValueList.Change(GameValueType.Money, price);
+
+            Message sell = new Message(GameLogType.HeroSell, ticket);
+            sell.AddObj(heroIDs);
+            replies.Add(sell);
+            replies.Add(HeroDeposit(GameLogType.DepositGain, 0, price, ticket));
+        }
+
+        /// <summary>
+        /// FeedHero(hero, "id;id…"): the eaten heroes go, the hero gains their exp (Calculation.GetHeroMergeExp) and
+        /// money is paid (GetHeroMergeCost).
+        /// </summary>
+        static void FeedHero(Gamer gamer, Guid heroID, List<Guid> materialIDs, int ticket, List<Message> replies)
+        {
+            Hero hero = gamer.GetHero(heroID);
+            GameExceptionType refusal = CheckMaterials(gamer, heroID, materialIDs, GameExceptionType.HeroMergeCannotUseFormationHero);
+            if (hero == null)
+                refusal = GameExceptionType.HeroNotFound;
+            else if (materialIDs.Count == 0)
+                refusal = GameExceptionType.HeroMergeMaterialNumberInvalid;
+            else if (hero.Level >= hero.MaxLevel)
+                refusal = GameExceptionType.HeroLevelIsMax;
+            int cost = 0, exp = 0;
+            if (refusal == GameExceptionType.NONE)
+            {
+                List<Hero> materials = gamer.GetHeroList(materialIDs);
+                cost = Calculation.Instance().GetHeroMergeCost(hero, materials);
+                exp = Calculation.Instance().GetHeroMergeExp(materials);
+                if (gamer.ValueList.Get(GameValueType.Money) < cost)
+                    refusal = GameExceptionType.GamerMoneyNotEnough;
+            }
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            RemoveHeroes(gamer, materialIDs);
+            gamer.ValueList.Change(GameValueType.Money, -cost);
+            hero.GainExp(exp, ExpType.Curve, hero.Data.ExpCurve);
+
+            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, cost, ticket));
+            Message merge = new Message(GameLogType.HeroMerge, ticket);
+            merge.AddInt(0);
+            merge.AddObj(materialIDs);
+            merge.AddObj(hero);
+            merge.AddDouble((double)exp);
+            replies.Add(merge);
+        }
+
+        /// <summary>
+        /// EvoHero(hero, useRMB): a hero at its top level with the evolve materials of its row (heroes of those ids,
+        /// none in a formation; or gems instead, as far as the VIP level allows) becomes its EvolveID hero.
+        /// </summary>
+        static void EvolveHero(Gamer gamer, Guid heroID, bool useRMB, int ticket, List<Message> replies)
+        {
+            Hero hero = gamer.GetHero(heroID);
+            List<Guid> materialIDs = new List<Guid>();
+            GameExceptionType refusal = GameExceptionType.NONE;
+            if (hero == null)
+                refusal = GameExceptionType.HeroNotFound;
+            else if (!hero.CanEvolve || SourceCache<HeroSource>.GetSource(hero.Data.EvolveID) == null)
+                refusal = GameExceptionType.HeroEvolveInvalid;
+            else if (hero.Level < hero.MaxLevel && !useRMB)
+                refusal = GameExceptionType.HeroLevelNotEnough;
+            List<HeroSource> materialSources = refusal == GameExceptionType.NONE
+                ? hero.Data.EvolveMaterialList.Select(id => SourceCache<HeroSource>.GetSource(id)).ToList()
+                : new List<HeroSource>();
+            int money = 0, rmb = 0;
+            if (refusal == GameExceptionType.NONE)
+            {
+                if (useRMB)
+                {
+                    if (hero.Data.StarLevel > Calculation.Instance().GetMaxEvolveRMBHeroStarLevel(gamer.VIPData.Level))
+                        refusal = GameExceptionType.HeroCannotEvolveUsingRMB;
+                    rmb = Calculation.Instance().GetHeroEvolveRMBCost(hero, materialSources);
+                }
+                else
+                {
+                    foreach (int materialID in hero.Data.EvolveMaterialList)
+                    {
+                        Hero material = gamer.PvEData.HeroList.FirstOrDefault(h => h.HeroID == materialID && h.UniqueID != heroID
+                            && !materialIDs.Contains(h.UniqueID) && !IsInFormation(gamer, h.UniqueID));
+                        if (material == null)
+                        {
+                            refusal = GameExceptionType.HeroEvolveMaterialNotEnough;
+                            break;
+                        }
+                        materialIDs.Add(material.UniqueID);
+                    }
+                }
+                money = Calculation.Instance().GetHeroEvolveCost(hero, materialSources);
+            }
+            if (refusal == GameExceptionType.NONE && gamer.ValueList.Get(GameValueType.Money) < money)
+                refusal = GameExceptionType.GamerMoneyNotEnough;
+            if (refusal == GameExceptionType.NONE && gamer.ValueList.Get(GameValueType.RMB) < rmb)
+                refusal = GameExceptionType.GamerRMBNotEnough;
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            RemoveHeroes(gamer, materialIDs);
+            gamer.ValueList.Change(GameValueType.Money, -money);
+            gamer.ValueList.Change(GameValueType.RMB, -rmb);
+            // The evolved hero keeps its place: the same unique id, its rank and equipment, from level 1.
+            Hero evolved = NewHero(hero.Data.EvolveID, heroID);
+            evolved.Rank = hero.Rank;
+            evolved.EquipList = hero.EquipList;
+            gamer.PvEData.HeroList[gamer.PvEData.HeroList.IndexOf(hero)] = evolved;
+            gamer.PvEData.WikiList.RenewWiki(evolved.HeroID, WikiStatus.Normal);
+
+            replies.Add(HeroDeposit(GameLogType.DepositPay, rmb, money, ticket));
+            Message evolve = new Message(GameLogType.HeroEvolve, ticket);
+            evolve.AddString(heroID.ToString());
+            evolve.AddObj(materialIDs);
+            evolve.AddObj(evolved);
+            replies.Add(evolve);
+        }
+
+        /// <summary>
+        /// FusionHero("id;id…", starLevel, isAdvance): 3 heroes (5 for the advanced fusion) of that star level, none
+        /// in a formation, make a hero of their HeroForgeGroupSource's drops, for its cost.
+        /// </summary>
+        static void FuseHeroes(Gamer gamer, List<Guid> materialIDs, int starLevel, bool isAdvance, int ticket, List<Message> replies)
+        {
+            HeroForgeGroupSource group = SourceCache<HeroForgeGroupSource>.GetSourceList()
+                .FirstOrDefault(g => g.StarLevel == starLevel && g.IsAdvance == isAdvance);
+            GameExceptionType refusal = CheckMaterials(gamer, Guid.Empty, materialIDs, GameExceptionType.HeroForgeCannotUseFormationHero);
+            if (refusal == GameExceptionType.NONE)
+            {
+                if (group == null)
+                    refusal = GameExceptionType.HeroForgeMaxStarLevel;
+                else if (materialIDs.Count != (isAdvance ? 5 : 3))
+                    refusal = GameExceptionType.HeroForgeMaterialInvalidCount;
+                else if (gamer.GetHeroList(materialIDs).Any(h => h.Data.StarLevel != starLevel))
+                    refusal = GameExceptionType.HeroForgeRequireSameStarLevel;
+                else if (gamer.ValueList.Get(GameValueType.Money) < group.Cost)
+                    refusal = GameExceptionType.GamerMoneyNotEnough;
+            }
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            ItemSource drop = SourceCache<ItemSource>.GetSource(PickDrop(group.DropList));
+            RemoveHeroes(gamer, materialIDs);
+            gamer.ValueList.Change(GameValueType.Money, -group.Cost);
+            Hero made = NewHero(drop.HeroID, Guid.NewGuid());
+            AddHero(gamer, made);
+
+            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, group.Cost, ticket));
+            Message forge = new Message(GameLogType.HeroForge, ticket);
+            forge.AddBool(true);
+            forge.AddInt(made.HeroID);
+            forge.AddInt(group.Cost);
+            forge.AddObj(materialIDs);
+            replies.Add(forge);
+            replies.Add(HeroAdded(made, ticket));
+        }
+
+        /// <summary>
+        /// BrkHero(hero, "id;id…"): a 4 or 5 star hero at its top level eats the PowerUpMaterial heroes of that level
+        /// and can go PowerLevel + 1 (ten levels more), for Calculation.GetHeroPowerUpCost.
+        /// </summary>
+        static void BreakThrough(Gamer gamer, Guid heroID, List<Guid> materialIDs, int ticket, List<Message> replies)
+        {
+            Hero hero = gamer.GetHero(heroID);
+            GameExceptionType refusal = CheckMaterials(gamer, heroID, materialIDs, GameExceptionType.HeroCannotUseFormationHero);
+            int cost = 0;
+            if (refusal == GameExceptionType.NONE)
+            {
+                PowerUpMaterial material = hero == null ? null
+                    : hero.Data.PowerUpMaterialList.FirstOrDefault(m => m.RequireLevel == hero.MaxLevel);
+                if (hero == null)
+                    refusal = GameExceptionType.HeroNotFound;
+                else if (hero.Data.StarLevel < 4)
+                    refusal = GameExceptionType.HeroPowerUpStarLevelInvalid;
+                else if (hero.PowerLevel >= Calculation.Instance().GetHeroMaxPowerLevel(hero) || material == null)
+                    refusal = GameExceptionType.HeroPowerUpLevelMax;
+                else if (hero.Level < hero.MaxLevel)
+                    refusal = GameExceptionType.HeroLevelNotEnough;
+                else if (materialIDs.Count != material.Number || gamer.GetHeroList(materialIDs).Any(h => h.HeroID != material.HeroID))
+                    refusal = GameExceptionType.HeroPowerUpMaterialNumberInvalid;
+                else if (gamer.ValueList.Get(GameValueType.Money) < (cost = Calculation.Instance().GetHeroPowerUpCost(hero)))
+                    refusal = GameExceptionType.GamerMoneyNotEnough;
+            }
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            RemoveHeroes(gamer, materialIDs);
+            gamer.ValueList.Change(GameValueType.Money, -cost);
+            hero.PowerLevel++;
+
+            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, cost, ticket));
+            Message powerUp = new Message(GameLogType.HeroPowerUp, ticket);
+            powerUp.AddInt(cost);
+            powerUp.AddObj(materialIDs);
+            powerUp.AddObj(hero);
+            replies.Add(powerUp);
+        }
+
+        /// <summary>
+        /// RankHero(hero): a hero wearing every rank equipment of its rank goes rank + 1, up to
+        /// Calculation.GetHeroMaxRank; the equipment is used up.
+        /// </summary>
+        static void RankUp(Gamer gamer, Guid heroID, int ticket, List<Message> replies)
+        {
+            Hero hero = gamer.GetHero(heroID);
+            GameExceptionType refusal = GameExceptionType.NONE;
+            if (hero == null)
+                refusal = GameExceptionType.HeroNotFound;
+            else if (hero.Rank >= Calculation.Instance().GetHeroMaxRank(hero.Data.StarLevel, gamer.CoreData.Level))
+                refusal = GameExceptionType.HeroRankIsMax;
+            else if (hero.Data.RankEquipList.Where(r => r.Rank == hero.Rank).Any(r => !hero.EquipList.Any(e => e.ItemID == r.ItemID)))
+                refusal = GameExceptionType.HeroEquipRankNotComplete;
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            hero.EquipList = new List<Item>();
+            hero.Rank++;
+            Message rank = new Message(GameLogType.HeroUpgradeRank, ticket);
+            rank.AddString(heroID.ToString());
+            replies.Add(rank);
+        }
+
+        /// <summary>
+        /// UpgradeSkill(hero, skillID, "id;id…"): the eaten heroes give the skill exp (GetHeroUpgradeSkillExp) for
+        /// GetHeroUpgradeSkillCost.
+        /// </summary>
+        static void UpgradeSkill(Gamer gamer, Guid heroID, int skillID, List<Guid> materialIDs, int ticket, List<Message> replies)
+        {
+            Hero hero = gamer.GetHero(heroID);
+            MobSkill skill = hero != null ? hero.SkillList.Find(s => s.SkillID == skillID) : null;
+            GameExceptionType refusal = CheckMaterials(gamer, heroID, materialIDs, GameExceptionType.HeroCannotUseFormationHero);
+            int cost = 0, exp = 0;
+            if (refusal == GameExceptionType.NONE)
+            {
+                if (hero == null)
+                    refusal = GameExceptionType.HeroNotFound;
+                else if (skill == null)
+                    refusal = GameExceptionType.HeroHasNoSuchSkill;
+                else if (materialIDs.Count == 0)
+                    refusal = GameExceptionType.HeroMergeMaterialNumberInvalid;
+                else if (skill.Level >= skill.MaxLevel)
+                    refusal = GameExceptionType.HeroSkillIsMaxLevel;
+                else if (gamer.ValueList.Get(GameValueType.Money) < (cost = Calculation.Instance().GetHeroUpgradeSkillCost(skill, materialIDs.Count)))
+                    refusal = GameExceptionType.GamerMoneyNotEnough;
+            }
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            exp = Calculation.Instance().GetHeroUpgradeSkillExp(gamer.GetHeroList(materialIDs), skillID);
+            RemoveHeroes(gamer, materialIDs);
+            gamer.ValueList.Change(GameValueType.Money, -cost);
+            skill.GainExp(exp, ExpType.Skill, skill.Data.ExpCurve);
+
+            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, cost, ticket));
+            Message upgrade = new Message(GameLogType.HeroUpgradeSkill, ticket);
+            upgrade.AddString(heroID.ToString());
+            upgrade.AddInt(skillID);
+            upgrade.AddInt(exp);
+            upgrade.AddInt(cost);
+            upgrade.AddObj(materialIDs);
+            replies.Add(upgrade);
+        }
+
+        /// <summary>
+        /// BuyHeroSlot: five more hero slots for fifty gems, up to Calculation.GetMaxHeroSlotNumber of the VIP level.
+        /// </summary>
+        static void BuyHeroSlot(Gamer gamer, int ticket, List<Message> replies)
+        {
+            GameExceptionType refusal = GameExceptionType.NONE;
+            if (gamer.PvEData.MaxHeroSlotNumber + HERO_SLOT_STEP > Calculation.Instance().GetMaxHeroSlotNumber(gamer.VIPData.Level))
+                refusal = GameExceptionType.HeroIsFull;
+            else if (gamer.ValueList.Get(GameValueType.RMB) < HERO_SLOT_COST)
+                refusal = GameExceptionType.GamerRMBNotEnough;
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            gamer.ValueList.Change(GameValueType.RMB, -HERO_SLOT_COST);
+            gamer.PvEData.MaxHeroSlotNumber += HERO_SLOT_STEP;
+            replies.Add(HeroDeposit(GameLogType.DepositPay, HERO_SLOT_COST, 0, ticket));
+            Message slot = new Message(GameLogType.HeroBuyCapacity, ticket);
+            slot.AddInt(0);
+            slot.AddInt(gamer.PvEData.MaxHeroSlotNumber);
+            replies.Add(slot);
+        }
+
+        /// <summary>
+        /// ForgeItem(fragment): the fragments the hero's card asks for (its ForgeReagentList) and its ForgeCost make
+        /// the hero, if the hero room has a slot.
+        /// </summary>
+        static void ForgeFragments(Gamer gamer, ItemSource fragment, int ticket, List<Message> replies)
+        {
+            List<Item> reagents = CYMEZO.Game.ItemHelper.GetItemList(fragment.ForgeReagentList);
+            GameExceptionType refusal = GameExceptionType.NONE;
+            if (reagents.Count == 0 || SourceCache<HeroSource>.GetSource(fragment.HeroID) == null)
+                refusal = GameExceptionType.ItemCannotUse;
+            else if (gamer.ItemData.GetMissItemList(reagents).Count > 0)
+                refusal = GameExceptionType.ItemIsNotEnough;
+            else if (gamer.PvEData.HeroList.Count >= gamer.PvEData.MaxHeroSlotNumber)
+                refusal = GameExceptionType.HeroIsFull;
+            else if (gamer.ValueList.Get(GameValueType.Money) < fragment.ForgeCost)
+                refusal = GameExceptionType.GamerMoneyNotEnough;
+            if (refusal != GameExceptionType.NONE)
+            {
+                replies.Add(HeroFail(refusal, ticket));
+                return;
+            }
+
+            List<Item> used = new List<Item>();
+            foreach (Item reagent in reagents)
+            {
+                gamer.ItemData.ItemList.RemoveItem(reagent.ItemID, reagent.Number, ref used);
+            }
+            gamer.ValueList.Change(GameValueType.Money, -fragment.ForgeCost);
+            Hero made = NewHero(fragment.HeroID, Guid.NewGuid());
+            AddHero(gamer, made);
+
+            Message pay = HeroDeposit(GameLogType.DepositPay, 0, fragment.ForgeCost, ticket, used);
+            replies.Add(pay);
+            Message forge = new Message(GameLogType.ItemForge, ticket);
+            forge.AddInt(fragment.ItemID);
+            replies.Add(forge);
+            replies.Add(HeroAdded(made, ticket));
+        }
+
+        /// <summary>
+        /// The material heroes: each the gamer's, none twice, none the target hero and none in a formation.
+        /// </summary>
+        static GameExceptionType CheckMaterials(Gamer gamer, Guid heroID, List<Guid> materialIDs, GameExceptionType inFormation)
+        {
+            if (materialIDs.Distinct().Count() < materialIDs.Count || materialIDs.Any(id => gamer.GetHero(id) == null))
+                return GameExceptionType.HeroNotFound;
+            if (materialIDs.Contains(heroID))
+                return GameExceptionType.HeroMergeCannotUseMaterial;
+            if (materialIDs.Any(id => IsInFormation(gamer, id)))
+                return inFormation;
+            return GameExceptionType.NONE;
+        }
+
+        static bool IsInFormation(Gamer gamer, Guid heroID)
+        {
+            return gamer.PvEData.FormationGroupList.Any(g => g.HeroList.Any(f => f.HeroUniqueID == heroID));
+        }
+
+        /// <summary>
+        /// "id;id…" as the hero screens join the heroes' unique ids; empty gives none.
+        /// </summary>
+        static List<Guid> HeroIDs(string joined)
+        {
+            return (joined ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(Guid.Parse).ToList();
+        }
+
+        static void RemoveHeroes(Gamer gamer, List<Guid> heroIDs)
+        {
+            gamer.PvEData.HeroList.RemoveAll(h => heroIDs.Contains(h.UniqueID));
+        }
+
+        /// <summary>
+        /// A hero of that id at level 1 and rank 1, with its mob's skills (as World.CreateGamer makes them).
+        /// </summary>
+        static Hero NewHero(int heroID, Guid uniqueID)
+        {
+            Hero hero = new Hero { UniqueID = uniqueID, HeroID = heroID, Level = 1, Rank = 1 };
+            MobSource mob = SourceCache<MobSource>.GetSource(hero.Data.MobID);
+            if (mob != null)
+            {
+                hero.SkillList = mob.SkillList.Select(s => s.DeepClone()).ToList();
+            }
+            return hero;
+        }
+
+        static void AddHero(Gamer gamer, Hero hero)
+        {
+            gamer.PvEData.HeroList.Add(hero);
+            gamer.PvEData.WikiList.RenewWiki(hero.HeroID, WikiStatus.Normal);
+        }
+
+        /// <summary>
+        /// One drop of the list, by its chance out of the list's total.
+        /// </summary>
+        static int PickDrop(List<ItemDrop> dropList)
+        {
+            int roll = random.Next(dropList.Sum(d => d.Chance));
+            foreach (ItemDrop drop in dropList)
+            {
+                roll -= drop.Chance;
+                if (roll < 0)
+                {
+                    return drop.ItemID;
+                }
+            }
+            return dropList.Last().ItemID;
+        }
+
+        static readonly Random random = new Random();
+
+        /// <summary>
+        /// HeroAdd, as HeroDispatcher.AddHero reads it: Obj[0] the hero.
+        /// </summary>
+        static Message HeroAdded(Hero hero, int ticket)
+        {
+            Message msg = new Message(GameLogType.HeroAdd, ticket);
+            msg.AddObj(hero);
+            return msg;
+        }
+
+        /// <summary>
+        /// DepositGain/DepositPay, as GamerDispatcher.DepositChange reads it: Int[0] gems, Int[1] money, Int[2] a
+        /// game value type (none), Int[3] its amount, Obj[0] the items (on a payment, the numbers taken).
+        /// </summary>
+        static Message HeroDeposit(GameLogType type, int rmb, int money, int ticket, List<Item> items = null)
+        {
+            Message msg = new Message(type, ticket);
+            msg.AddInt(rmb);
+            msg.AddInt(money);
+            msg.AddInt((int)GameValueType.None);
+            msg.AddInt(0);
+            msg.AddObj(items ?? new List<Item>());
+            return msg;
+        }
+
+        /// <summary>
+        /// A refusal, as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
+        /// </summary>
+        static Message HeroFail(GameExceptionType exception, int ticket)
+        {
+            Message msg = new Message(GameLogType.Fail, ticket);
+            msg.AddInt((int)exception);
+            return msg;
+        }
+    }
+}
