@@ -115,6 +115,7 @@ public class RecycleList : MonoBehaviour
             if (cell != null)
             {
                 cell.SetActive(false);
+                cell.name = "pooled";
                 caches[shownCacheIdx[i]].Enqueue(cell);
             }
         }
@@ -134,7 +135,7 @@ public class RecycleList : MonoBehaviour
                 continue;
             }
             cell.transform.parent = transform;
-            // Named by its item's place in the list, so a tap names the cell it means.
+            // Named by its item's place in the list (a pooled cell is unnamed), so a tap names the cell it means.
             cell.name = "cell" + i;
             cell.transform.localPosition = new Vector3((i % lineCount) * cellWidth, -(i / lineCount) * cellHeight, 0f);
             cell.SetActive(true);

@@ -59,11 +59,13 @@ namespace DataMaker
                 {
                     ItemID = 5101, Name = "关羽", Icon = "101", Rarity = Rarity.Epic, Type = ItemType.Hero, HeroID = 101,
                     TextList = Texts("D", "武将关羽。"), MaxStackNumber = 1,
+                    ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 6101, Number = 30 } }, ForgeCost = 1000,
                 },
                 new ItemSource
                 {
                     ItemID = 5102, Name = "张辽", Icon = "102", Rarity = Rarity.Rare, Type = ItemType.Hero, HeroID = 102,
                     TextList = Texts("D", "武将张辽。"), MaxStackNumber = 1,
+                    ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 6102, Number = 20 } }, ForgeCost = 800,
                 },
                 new ItemSource
                 {
@@ -74,14 +76,12 @@ namespace DataMaker
                 {
                     ItemID = 6101, Name = "关羽碎片", Icon = "101", Rarity = Rarity.Epic, Type = ItemType.HeroFragment, HeroID = 101,
                     TextList = Texts("D", "集齐30个可合成关羽。"), MaxStackNumber = 999,
-                    ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 6101, Number = 30 } }, ForgeCost = 1000,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-1" } },
                 },
                 new ItemSource
                 {
                     ItemID = 6102, Name = "张辽碎片", Icon = "102", Rarity = Rarity.Rare, Type = ItemType.HeroFragment, HeroID = 102,
                     TextList = Texts("D", "集齐20个可合成张辽。"), MaxStackNumber = 999,
-                    ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 6102, Number = 20 } }, ForgeCost = 800,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
                 },
             };

@@ -56,13 +56,14 @@ namespace GameServer
                     return true;
                 case MessageCode.ForgeItem:
                     {
-                        // Only a hero's fragments are forged here (into the hero); other items are not this area's.
-                        ItemSource fragment = SourceCache<ItemSource>.GetSource(Convert.ToInt32(request.VarTable.Get(1)));
-                        if (fragment == null || fragment.Type != ItemType.HeroFragment)
+                        // Only a hero card is forged here, from its fragments (HeroInfoPanel.onMergeClick); other items are
+                        // not this area's.
+                        ItemSource card = SourceCache<ItemSource>.GetSource(Convert.ToInt32(request.VarTable.Get(1)));
+                        if (card == null || card.Type != ItemType.Hero)
                         {
                             return false;
                         }
-                        ForgeFragments(gamer, fragment, ticket, replies);
+                        ForgeFragments(gamer, card, ticket, replies);
                     }
                     return true;
             }
@@ -425,8 +426,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// ForgeItem(fragment): the fragments the hero's card asks for (its ForgeReagentList) and its ForgeCost make
-        /// the hero, if the hero room has a slot.
+        /// ForgeItem(hero card): the fragments the card asks for (its ForgeReagentList) and its ForgeCost make the
+        /// hero, if the hero room has a slot.
         /// </summary>
         static void ForgeFragments(Gamer gamer, ItemSource fragment, int ticket, List<Message> replies)
         {
