@@ -54,12 +54,16 @@ namespace Game.Tests
             Until(() => initer.serverList.items.Count > 0 && VarHolder.Logined && !WaitingManager.getInstance().isWaiting());
         }
 
-        /// <summary>Enter: the login; a user id without a gamer gets one made, then the main city loads and shows the gamer.</summary>
+        /// <summary>
+        /// Enter: the login; a user id without a gamer gets one made, then the main city loads and shows the gamer, and
+        /// the scene switcher is done (SceneManager takes no other switch till then, the next start's neither).
+        /// </summary>
         public void EnterMainCity()
         {
             Engine.PressKey(KeyCode.Return);
             Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
-                && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name);
+                && LocalCache.Gamer != null && GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village.labelUserName.text == LocalCache.Gamer.Name
+                && GameObject.Find("SceneSwitcher(Clone)") == null);
         }
 
         /// <summary>A typed line, as the Player handles it: "object-path method [argument]".</summary>
@@ -74,6 +78,8 @@ namespace Game.Tests
             // The scenes go first, so that nothing sends while the connection is let go.
             Unbind(bound);
             Engine.Reset();
+            // The menus and pop-ups the session left open go with its scene (MainUIManager keeps them across scenes).
+            typeof(MainUIManager).GetField("instence", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Engine.DataPath = dataPath;
             Engine.PersistentDataPath = persistentPath;
             GameManager.getInstance().initConfiguration(config);

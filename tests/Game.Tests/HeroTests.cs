@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using CYMEZO.Game;
+using DrasaNia.Framework;
+using model;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
+    /// hero's info, selling, feeding. The gamer is made on the server before Enter with some heroes more than a new
+    /// gamer's two (which stand in the formation).
+    /// </summary>
+    public class HeroTests
+    {
+        const string ANCHOR = "UIRoot/UICamera/Anchor center/";
+        const string VILLAGE = ANCHOR + "FarmMenuControl/villagePanel ";
+        const string LIST = ANCHOR + "heroList(Clone)/";
+        const string LIST_PANEL = ANCHOR + "UIHeroInfoListPanel(Clone)";
+
+        /// <summary>The start, with a gamer whose heroes are a new gamer's and these, then Enter.</summary>
+        static Playing Start(params int[] heroIDs)
+        {
+            Playing game = new Playing();
+            Gamer gamer = GameServer.World.CreateGamer(game.User, CYMEZO.Game.GamerHelper.RandomName());
+            foreach (int heroID in heroIDs)
+            {
+                gamer.PvEData.HeroList.Add(new Hero { UniqueID = Guid.NewGuid(), HeroID = heroID, Level = 1, Rank = 1 });
+            }
+            game.EnterMainCity();
+            return game;
+        }
+
+        static string Label(string path)
+        {
+            return GameObject.Find(ANCHOR + path).GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void TheHeroListShowsTheGamersHeroesAndATappedHerosInfo()
+        {
+            using (Playing game = Start(101))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell2") != null);
+                Assert.Equal("3/" + gamer.PvEData.MaxHeroSlotNumber, Label("UIHeroInfoListPanel(Clone)/LabelNum"));
+
+                // The list puts the formation's heroes first; the third is the hero given.
+                game.Type(LIST + "cell2 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                Hero hero = gamer.PvEData.HeroList.Last();
+                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                Assert.Equal(Calculation.Instance().CalculateHeroPower(hero).ToString(), Label("UIHeroInfoPanel(Clone)/labelHeroPower"));
+            }
+        }
+
+        [Fact]
+        public void SellingTheChosenHeroesTakesThemAwayForTheirPrice()
+        {
+            using (Playing game = Start(201, 201))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell0") != null);
+                game.Type(LIST_PANEL + " onHeroSellClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell1") != null);
+
+                // Nothing chosen: the confirm only shows a tip.
+                game.Type(LIST_PANEL + " onConfirmClick");
+                Assert.Null(GameObject.Find(ANCHOR + "PopSellHeroMenu(Clone)"));
+
+                // The sell list holds the heroes out of the formation: the two given.
+                game.Type(LIST + "cell0 onClick");
+                game.Type(LIST_PANEL + " onConfirmClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "PopSellHeroMenu(Clone)") != null);
+                game.Type(ANCHOR + "PopSellHeroMenu(Clone) onConfirmClick");
+
+                int price = SourceCache<HeroSource>.GetSource(201).Price;
+                Playing.Until(() => LocalCache.Gamer.HeroList.Count == 3);
+                Assert.Equal(3, gamer.PvEData.HeroList.Count);
+                Assert.Equal(money + price, gamer.ValueList.Get(GameValueType.Money));
+                Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == (money + price).ToString());
+                Assert.Equal("3/" + gamer.PvEData.MaxHeroSlotNumber, Label("UIHeroInfoListPanel(Clone)/LabelNum"));
+            }
+        }
+
+        [Fact]
+        public void FeedingAHeroEatsTheChosenHeroesForExpAndMoney()
+        {
+            using (Playing game = Start(201, 201))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell0") != null);
+                game.Type(LIST + "cell0 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onUpgradeClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroMergePanel(Clone)") != null);
+
+                // No material chosen: the confirm is refused by a message, nothing is sent.
+                game.Type(ANCHOR + "UIHeroMergePanel(Clone) onConfirmClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") != null);
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onCenterButtonClick");
+
+                // The auto choice takes the two exp heroes out of the formation.
+                game.Type(ANCHOR + "UIHeroMergePanel(Clone) onSelectClick");
+                game.Type(ANCHOR + "UIHeroMergePanel(Clone) onConfirmClick");
+                Playing.Until(() => LocalCache.Gamer.HeroList.Count == 2);
+                Hero[] eaten = { new Hero { HeroID = 201, Level = 1 }, new Hero { HeroID = 201, Level = 1 } };
+                Assert.Equal(2, gamer.PvEData.HeroList.Count);
+                Assert.Equal(money - Calculation.Instance().GetHeroMergeCost(hero, eaten.ToList()), gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(Calculation.Instance().GetHeroMergeExp(eaten.ToList()), hero.Exp);
+                Hero shown = LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero;
+                Assert.Equal(hero.Level, shown.Level);
+                Assert.Equal(hero.Exp, shown.Exp);
+                Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == gamer.ValueList.Get(GameValueType.Money).ToString());
+            }
+        }
+    }
+}
