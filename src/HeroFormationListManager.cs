@@ -60,7 +60,8 @@ public class HeroFormationListManager : NUIManager
             this.window.transform.localPosition = new Vector3(-51, -55, 0);
 
             menu = this.window.GetComponent<HeroList>();
-            refreshHeroList();
+            // The panel may come after the list; onPanelInstantiated then refreshes it.
+            if (panelMenu != null) refreshHeroList();
         }
     }
     protected bool MenuLoaded = false;
@@ -138,7 +139,7 @@ public class HeroFormationListManager : NUIManager
             panelMenu.registerTabButton(onTabClick);
 
             panelMenu.showTab(currentTabIndex);
-            
+            if (window != null) refreshHeroList();
         }
     }
 
@@ -164,8 +165,8 @@ public class HeroFormationListManager : NUIManager
 
     protected virtual void openMain()
     {
-        // The list and the panel are opened together. refreshHeroList uses panelMenu, so it
-        // assumes onPanelInstantiated has already run.
+        // The list and the panel are opened together; refreshHeroList, which uses panelMenu, runs
+        // once both are in.
         string[] menulist = { UI_PREFAB, PANEL_PREFAB };
         OnInstantiateOver[] callbacks = { onInstantiated, onPanelInstantiated };
         UIManager.getInstance().openUI(menulist, onOpenCompleted, callbacks, anchor, true);
