@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
-    /// hero's info, selling, feeding. The gamer is made on the server before Enter with some heroes more than a new
+    /// hero's info, selling, feeding, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
     /// gamer's two (which stand in the formation).
     /// </summary>
     public class HeroTests
@@ -23,8 +23,15 @@ namespace Game.Tests
         /// <summary>The start, with a gamer whose heroes are a new gamer's and these, then Enter.</summary>
         static Playing Start(params int[] heroIDs)
         {
+            return Start(gamer => { }, heroIDs);
+        }
+
+        /// <summary>The start, with a gamer whose heroes are a new gamer's and these, and what more arrange gives, then Enter.</summary>
+        static Playing Start(Action<Gamer> arrange, params int[] heroIDs)
+        {
             Playing game = new Playing();
             Gamer gamer = GameServer.World.CreateGamer(game.User, CYMEZO.Game.GamerHelper.RandomName());
+            arrange(gamer);
             foreach (int heroID in heroIDs)
             {
                 gamer.PvEData.HeroList.Add(new Hero { UniqueID = Guid.NewGuid(), HeroID = heroID, Level = 1, Rank = 1 });
@@ -120,6 +127,36 @@ namespace Game.Tests
                 Hero shown = LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero;
                 Assert.Equal(hero.Level, shown.Level);
                 Assert.Equal(hero.Exp, shown.Exp);
+                Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == gamer.ValueList.Get(GameValueType.Money).ToString());
+            }
+        }
+
+        [Fact]
+        public void EnoughFragmentsMakeTheirHero()
+        {
+            // Zhang Liao's card takes 20 of his fragments; Guan Yu's 30, of which the gamer has none.
+            using (Playing game = Start(g => g.ItemData.ItemList.AddItem(new Item(6102, 20))))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type(VILLAGE + "onHeroChipsClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "herofragmentList(Clone)/cell1") != null);
+
+                // Too few fragments: the tap shows where to get them instead.
+                game.Type(ANCHOR + "herofragmentList(Clone)/cell1 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "PopMainHeroFromlList(Clone)") != null);
+                Assert.Null(GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)"));
+
+                // The mergeable ones come first.
+                game.Type(ANCHOR + "herofragmentList(Clone)/cell0 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) OnMergeClick");
+
+                Playing.Until(() => LocalCache.Gamer.HeroList.Count == 3);
+                Assert.Equal(102, gamer.PvEData.HeroList.Last().HeroID);
+                Assert.Equal(0, gamer.ItemData.ItemList.Count(i => i != null && i.ItemID == 6102));
+                Assert.Equal(money - SourceCache<ItemSource>.GetSource(5102).ForgeCost, gamer.ValueList.Get(GameValueType.Money));
+                Playing.Until(() => !LocalCache.Gamer.ItemList.Exists(i => i != null && i.ItemID == 6102));
                 Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == gamer.ValueList.Get(GameValueType.Money).ToString());
             }
         }
