@@ -1,7 +1,7 @@
 // Stand-in for the asset bundles' build: the rows of the hero tables (HeroSource, MobSource, SkillSource,
 // BulletSource, BuffSource, FormationSource, HeroForgeGroupSource).
 //
-// Ids: heroes 101 Guan Yu and 102 Zhang Liao (playable), 201 an exp hero to feed; mobs 101, 102, 201 (the heroes'),
+// Ids: heroes 101 Guan Yu and 102 Zhang Liao (playable; 102 evolves into 103, a 4-star Zhang Liao), 201 an exp hero to feed; mobs 101, 102, 201 (the heroes'),
 // 301 a soldier and 302 a boss; models 1-3 (heroConfig, heroModelConfig1); skills 1001/1002 auto attacks,
 // 1101/1102 active, 1201 passive, 1301 leader aura; bullets 1 arrow, 2 fire ball; buff 1; formations 1, 2;
 // forge group 1. Hero cards and fragments are items 5101/5102 and 6101/6102 (ItemRows).
@@ -34,9 +34,18 @@ namespace DataMaker
                     TextList = Texts("D", "威震逍遥津的名将，远近皆能。", "L", "来战！"),
                     ExpCurve = new CurveValue { BaseValue = 100, MaxValue = 18000, CurveRatio = 1.5 },
                     FeedExp = 400, Price = 800, SkillExp = 80, Icon = "102", DexIndex = 2, NormalMaxLevel = 60,
+                    EvolveID = 103, EvolveMaterialList = new List<int> { 201, 201 },
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
                     RankEquipList = new List<RankEquip> { new RankEquip { Rank = 0, ItemID = 1001 }, new RankEquip { Rank = 0, ItemID = 1002 } },
                     PowerUpMaterialList = new List<PowerUpMaterial> { new PowerUpMaterial { RequireLevel = 60, HeroID = 201, Number = 2 } },
+                },
+                new HeroSource
+                {
+                    HeroID = 103, Name = "张辽·威", MobID = 102, StarLevel = 4, FactionType = FactionType.Wei, Type = HeroType.Hero,
+                    TextList = Texts("D", "威震逍遥津的名将，远近皆能。", "L", "来战！"),
+                    ExpCurve = new CurveValue { BaseValue = 100, MaxValue = 20000, CurveRatio = 1.5 },
+                    FeedExp = 500, Price = 1000, SkillExp = 100, Icon = "102", DexIndex = 4, NormalMaxLevel = 60,
+                    RankEquipList = new List<RankEquip> { new RankEquip { Rank = 0, ItemID = 1001 }, new RankEquip { Rank = 0, ItemID = 1002 } },
                 },
                 new HeroSource
                 {

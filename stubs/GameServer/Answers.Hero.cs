@@ -185,7 +185,7 @@ namespace GameServer
                 refusal = GameExceptionType.HeroNotFound;
             else if (!hero.CanEvolve || SourceCache<HeroSource>.GetSource(hero.Data.EvolveID) == null)
                 refusal = GameExceptionType.HeroEvolveInvalid;
-            else if (hero.Level < hero.MaxLevel && !useRMB)
+            else if (hero.Level < hero.MaxLevel)
                 refusal = GameExceptionType.HeroLevelNotEnough;
             List<HeroSource> materialSources = refusal == GameExceptionType.NONE
                 ? hero.Data.EvolveMaterialList.Select(id => SourceCache<HeroSource>.GetSource(id)).ToList()

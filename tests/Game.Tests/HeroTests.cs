@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CYMEZO.Game;
 using DrasaNia.Framework;
@@ -10,7 +11,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
-    /// hero's info, selling, feeding, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
+    /// hero's info, selling, feeding, evolving, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
     /// gamer's two (which stand in the formation).
     /// </summary>
     public class HeroTests
@@ -128,6 +129,35 @@ namespace Game.Tests
                 Assert.Equal(hero.Level, shown.Level);
                 Assert.Equal(hero.Exp, shown.Exp);
                 Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == gamer.ValueList.Get(GameValueType.Money).ToString());
+            }
+        }
+
+        [Fact]
+        public void AHeroAtItsTopLevelEvolvesWithItsMaterialsIntoItsNextStar()
+        {
+            // Zhang Liao (102) at level 60 evolves into 103 with two exp heroes (201).
+            using (Playing game = Start(g => g.PvEData.HeroList.Find(h => h.HeroID == 102).Level = 60, 201, 201))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell1") != null);
+                game.Type(LIST + "cell1 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onEvoClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroEvoPanel(Clone)") != null);
+                game.Type(ANCHOR + "UIHeroEvoPanel(Clone) onConfirmClick");
+
+                Playing.Until(() => LocalCache.Gamer.HeroList.Exists(h => h.Hero.HeroID == 103));
+                Hero evolved = gamer.PvEData.HeroList.Find(h => h.UniqueID == hero.UniqueID);
+                Assert.Equal(103, evolved.HeroID);
+                Assert.Equal(hero.Data.StarLevel + 1, evolved.Data.StarLevel);
+                Assert.Equal(2, gamer.PvEData.HeroList.Count);
+                List<HeroSource> materials = hero.Data.EvolveMaterialList.Select(id => SourceCache<HeroSource>.GetSource(id)).ToList();
+                Assert.Equal(money - Calculation.Instance().GetHeroEvolveCost(hero, materials), gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(2, LocalCache.Gamer.HeroList.Count);
             }
         }
 
