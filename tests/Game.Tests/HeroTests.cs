@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
-    /// hero's info, selling, feeding, evolving, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
+    /// hero's info, selling, feeding, evolving, skilling up, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
     /// gamer's two (which stand in the formation).
     /// </summary>
     public class HeroTests
@@ -35,7 +35,9 @@ namespace Game.Tests
             arrange(gamer);
             foreach (int heroID in heroIDs)
             {
-                gamer.PvEData.HeroList.Add(new Hero { UniqueID = Guid.NewGuid(), HeroID = heroID, Level = 1, Rank = 1 });
+                Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = heroID, Level = 1, Rank = 1 };
+                hero.SkillList = hero.Mob.SkillList.Select(s => s.DeepClone()).ToList();
+                gamer.PvEData.HeroList.Add(hero);
             }
             game.EnterMainCity();
             return game;
@@ -158,6 +160,38 @@ namespace Game.Tests
                 List<HeroSource> materials = hero.Data.EvolveMaterialList.Select(id => SourceCache<HeroSource>.GetSource(id)).ToList();
                 Assert.Equal(money - Calculation.Instance().GetHeroEvolveCost(hero, materials), gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(2, LocalCache.Gamer.HeroList.Count);
+            }
+        }
+
+        [Fact]
+        public void ASkillGainsTheExpOfHeroesWithTheSameSkill()
+        {
+            // Zhang Liao's fire arrow (1102) learns from a second Zhang Liao.
+            using (Playing game = Start(102))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
+                Hero material = gamer.PvEData.HeroList.Last();
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell0") != null);
+                game.Type(LIST + "cell0 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onSkillMergeClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroMergePanel(Clone)") != null);
+                game.Type(ANCHOR + "UIHeroMergePanel(Clone) onSelectClick");
+                game.Type(ANCHOR + "UIHeroMergePanel(Clone) onConfirmClick");
+                // A 3-star material asks first.
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") != null);
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
+
+                Playing.Until(() => LocalCache.Gamer.HeroList.Count == 2);
+                MobSkill skill = hero.SkillList.Find(s => s.SkillID == 1102);
+                int exp = Calculation.Instance().GetHeroUpgradeSkillExp(new List<Hero> { material }, 1102);
+                Assert.Equal(exp, skill.Exp);
+                Assert.Equal(money - Calculation.Instance().GetHeroUpgradeSkillCost(new MobSkill { SkillID = 1102, Level = 1 }, 1), gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(skill.Exp, LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero.SkillList.Find(s => s.SkillID == 1102).Exp);
             }
         }
 
