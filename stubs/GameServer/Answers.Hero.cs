@@ -276,10 +276,12 @@ namespace GameServer
             AddHero(gamer, made);
 
             replies.Add(HeroDeposit(GameLogType.DepositPay, 0, group.Cost, ticket));
+            // HeroDispatcher.Forge passes Bool[0], Int[0] and Int[1] on; HeroFusionMenuManager.fusionResult reads the
+            // flag as the high fusion and the second int as the item made (the hero's card).
             Message forge = new Message(GameLogType.HeroForge, ticket);
-            forge.AddBool(true);
+            forge.AddBool(isAdvance);
             forge.AddInt(made.HeroID);
-            forge.AddInt(group.Cost);
+            forge.AddInt(drop.ItemID);
             forge.AddObj(materialIDs);
             replies.Add(forge);
             replies.Add(HeroAdded(made, ticket));
