@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
-    /// hero's info, selling, feeding, evolving, skilling up, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
+    /// hero's info, selling, feeding, evolving, breaking through, skilling up, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
     /// gamer's two (which stand in the formation).
     /// </summary>
     public class HeroTests
@@ -160,6 +160,49 @@ namespace Game.Tests
                 List<HeroSource> materials = hero.Data.EvolveMaterialList.Select(id => SourceCache<HeroSource>.GetSource(id)).ToList();
                 Assert.Equal(money - Calculation.Instance().GetHeroEvolveCost(hero, materials), gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(2, LocalCache.Gamer.HeroList.Count);
+            }
+        }
+
+        [Fact]
+        public void AHeroAtItsTopLevelBreaksThroughWithItsMaterialsForTenLevelsMore()
+        {
+            // Guan Yu (4 stars) at level 60 breaks through with two exp heroes (his PowerUpMaterial), from gamer level 25.
+            using (Playing game = Start(g => { g.CoreData.Level = 25; g.ValueList.Change(GameValueType.Money, 200000); }, 101, 201, 201))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 101);
+                hero.Level = 60;
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell2") != null);
+                game.Type(LIST + "cell2 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onBreakClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroBreakThroughPanel(Clone)") != null);
+
+                // No material chosen: refused by a message.
+                game.Type(ANCHOR + "UIHeroBreakThroughPanel(Clone) onConfirmClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") != null);
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onCenterButtonClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") == null);
+
+                // The picker lists the exp heroes, the formation's first.
+                game.Type(ANCHOR + "UIHeroBreakThroughPanel(Clone) onMatClick 0");
+                Playing.Until(() => GameObject.Find(LIST + "cell2") != null);
+                game.Type(LIST + "cell1 onClick");
+                game.Type(LIST + "cell2 onClick");
+                game.Type(ANCHOR + "UIMatHeroList(Clone) onConfirmClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroBreakThroughPanel(Clone)") != null);
+                game.Type(ANCHOR + "UIHeroBreakThroughPanel(Clone) onConfirmClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") != null);
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
+
+                Playing.Until(() => LocalCache.Gamer.HeroList.Count == 3);
+                Assert.Equal(1, hero.PowerLevel);
+                Assert.Equal(70, hero.MaxLevel);
+                Assert.Equal(money - Calculation.Instance().GetHeroPowerUpCost(hero), gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(1, LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero.PowerLevel);
             }
         }
 

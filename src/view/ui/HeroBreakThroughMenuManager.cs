@@ -44,8 +44,9 @@ namespace view.ui
             windowBG = bg;
             if (windowBG == null)
             {
-                UIManager.getInstance().openUI(new string[] { UI_PREFAB, BG_PREFAB, HEROITEM_PREFAB }, onOpenCompleted,
-                    new OnInstantiateOver[] { onInstantiated, onBgInstantiated, onHeroItemInstantiated }, anchor, true);
+                // The hero heads come first: onInstantiated lays the material slots out of them.
+                UIManager.getInstance().openUI(new string[] { HEROITEM_PREFAB, UI_PREFAB, BG_PREFAB }, onOpenCompleted,
+                    new OnInstantiateOver[] { onHeroItemInstantiated, onInstantiated, onBgInstantiated }, anchor, true);
             }
             else
             {
@@ -53,8 +54,8 @@ namespace view.ui
                 // hero item prefabs are loaded.
                 isHasBG = true;
                 onBgInstantiated(windowBG);
-                UIManager.getInstance().openUI(new string[] { UI_PREFAB, HEROITEM_PREFAB }, onOpenCompleted, 
-                    new OnInstantiateOver[] { onInstantiated, onHeroItemInstantiated }, anchor, true);
+                UIManager.getInstance().openUI(new string[] { HEROITEM_PREFAB, UI_PREFAB }, onOpenCompleted, 
+                    new OnInstantiateOver[] { onHeroItemInstantiated, onInstantiated }, anchor, true);
             }
         }
 
@@ -87,8 +88,8 @@ namespace view.ui
             if (windowBG != null)
             {
                 onBgInstantiated(windowBG);
-                UIManager.getInstance().openUI(new string[] { UI_PREFAB, HEROITEM_PREFAB }, onOpenCompleted, 
-                    new OnInstantiateOver[] { onInstantiated, onHeroItemInstantiated }, anchor, true);
+                UIManager.getInstance().openUI(new string[] { HEROITEM_PREFAB, UI_PREFAB }, onOpenCompleted, 
+                    new OnInstantiateOver[] { onHeroItemInstantiated, onInstantiated }, anchor, true);
             }           
             if(heroPos != null) heroPos.transform.localPosition = HERO_TARGET_POS;
         }
