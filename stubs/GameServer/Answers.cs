@@ -214,6 +214,9 @@ namespace GameServer
                     }
                     return true;
             }
+            if (AnswerCampaign(gamer, request, replies)) return true;
+            if (AnswerShop(gamer, request, replies)) return true;
+            if (AnswerGacha(gamer, request, replies)) return true;
             if (AnswerHero(gamer, request, replies)) return true;
             return false;
         }
