@@ -523,7 +523,7 @@ namespace GameServer
         /// </summary>
         static int PickDrop(List<ItemDrop> dropList)
         {
-            int roll = random.Next(dropList.Sum(d => d.Chance));
+            int roll = heroRandom.Next(dropList.Sum(d => d.Chance));
             foreach (ItemDrop drop in dropList)
             {
                 roll -= drop.Chance;
@@ -535,7 +535,7 @@ namespace GameServer
             return dropList.Last().ItemID;
         }
 
-        static readonly Random random = new Random();
+        static readonly Random heroRandom = new Random();
 
         /// <summary>
         /// HeroAdd, as HeroDispatcher.AddHero reads it: Obj[0] the hero.

@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
-    /// hero's info, selling, feeding, evolving, breaking through, skilling up, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
+    /// hero's info, the formation, fusion, selling, feeding, evolving, breaking through, skilling up, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
     /// gamer's two (which stand in the formation).
     /// </summary>
     public class HeroTests
@@ -64,6 +64,68 @@ namespace Game.Tests
                 Hero hero = gamer.PvEData.HeroList.Last();
                 Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
                 Assert.Equal(Calculation.Instance().CalculateHeroPower(hero).ToString(), Label("UIHeroInfoPanel(Clone)/labelHeroPower"));
+            }
+        }
+
+        [Fact]
+        public void AHeroSetInAnEmptySlotStandsInTheSavedFormation()
+        {
+            using (Playing game = Start(101))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                Hero hero = gamer.PvEData.HeroList.Last();
+                game.Type(VILLAGE + "onFormationClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIFormationMenu(Clone)") != null);
+
+                // Slot 4 of the grid is open and empty; the picker lists the formation's heroes first, then the rest.
+                game.Type(ANCHOR + "UIFormationMenu(Clone) onEmptyClick 4");
+                Playing.Until(() => GameObject.Find(LIST + "cell1") != null);
+                game.Type(LIST + "cell1 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIFormationMenu(Clone)") != null);
+                game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
+
+                Playing.Until(() => gamer.PvEData.FormationGroupList[0].HeroList.Any(f => f.HeroUniqueID == hero.UniqueID));
+                FormationHero set = gamer.PvEData.FormationGroupList[0].HeroList.Find(f => f.HeroUniqueID == hero.UniqueID);
+                Assert.Equal(4, CYMEZO.Game.HeroHelper.GetFormationSlot(set.LineIndex, set.Column));
+                Assert.Equal(3, LocalCache.Gamer.FormationGroupList.Find(g => g.Group == 1).HeroList.Count);
+
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIFormationMenu(Clone)") == null);
+                game.Type(VILLAGE + "onFormationClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIFormationMenu(Clone)") != null);
+                // Again: an empty formation is refused by a message; nothing is sent.
+                game.Type(ANCHOR + "UIFormationMenu(Clone) onCancelClick");
+                game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") != null);
+                Assert.Equal(3, gamer.PvEData.FormationGroupList[0].HeroList.Count);
+            }
+        }
+
+        [Fact]
+        public void ThreeHeroesOfAStarLevelFuseIntoAHeroOfTheirForgeGroup()
+        {
+            using (Playing game = Start(102, 102, 102))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type(VILLAGE + "onFusionClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroFusionPanel(Clone)") != null);
+                game.Type(ANCHOR + "UIHeroFusionPanel(Clone) onSameFusionClick");
+                game.Type(ANCHOR + "UIHeroFusionPanel(Clone) onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell2") != null);
+                game.Type(LIST + "cell0 onClick");
+                game.Type(LIST + "cell1 onClick");
+                game.Type(LIST + "cell2 onClick");
+                game.Type(ANCHOR + "UIMatHeroList(Clone) onConfirmClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroFusionPanel(Clone)") != null);
+                game.Type(ANCHOR + "UIHeroFusionPanel(Clone) onFusionClick");
+
+                // The three go, one hero of the 3-star forge group's drops comes.
+                Playing.Until(() => LocalCache.Gamer.HeroList.Count == 3);
+                HeroForgeGroupSource group = SourceCache<HeroForgeGroupSource>.GetSourceList().First(g => g.StarLevel == 3 && !g.IsAdvance);
+                Assert.Equal(3, gamer.PvEData.HeroList.Count);
+                Assert.Contains(gamer.PvEData.HeroList.Last().HeroID, group.DropList.Select(d => SourceCache<ItemSource>.GetSource(d.ItemID).HeroID));
+                Assert.Equal(money - group.Cost, gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(gamer.PvEData.HeroList.Last().UniqueID, LocalCache.Gamer.HeroList.Last().Hero.UniqueID);
             }
         }
 
