@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYMEZO.Game;
 using DrasaNia.Framework;
+using GameServer;
 using model;
 using UnityEngine;
 using Xunit;
@@ -11,7 +12,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
-    /// hero's info, the formation, fusion, selling, feeding, evolving, breaking through, skilling up, a hero from its fragments. The gamer is made on the server before Enter with some heroes more than a new
+    /// hero's info, the formation, fusion, selling, feeding, evolving, breaking through, skilling up, a hero from its fragments, more hero slots. The gamer is made on the server before Enter with some heroes more than a new
     /// gamer's two (which stand in the formation).
     /// </summary>
     public class HeroTests
@@ -327,6 +328,27 @@ namespace Game.Tests
                 Assert.Equal(money - SourceCache<ItemSource>.GetSource(5102).ForgeCost, gamer.ValueList.Get(GameValueType.Money));
                 Playing.Until(() => !LocalCache.Gamer.ItemList.Exists(i => i != null && i.ItemID == 6102));
                 Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == gamer.ValueList.Get(GameValueType.Money).ToString());
+            }
+        }
+
+        [Fact]
+        public void GemsBuyFiveHeroSlotsMore()
+        {
+            using (Playing game = Start(g => g.ValueList.Change(GameValueType.RMB, Answers.HERO_SLOT_COST)))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                int slots = gamer.PvEData.MaxHeroSlotNumber;
+                game.Type(VILLAGE + "onHeroClick");
+                // The list fills the hero room with empty cells, then the plus cell.
+                Playing.Until(() => GameObject.Find(LIST + "cell" + slots) != null);
+                game.Type(LIST + "cell" + slots + " onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "PopMainResourceBuy(Clone)") != null);
+                game.Type(ANCHOR + "PopMainResourceBuy(Clone) onUseClick");
+
+                Playing.Until(() => LocalCache.Gamer.MaxHeroSlotNumber == slots + Answers.HERO_SLOT_STEP);
+                Assert.Equal(slots + Answers.HERO_SLOT_STEP, gamer.PvEData.MaxHeroSlotNumber);
+                Assert.Equal(0, gamer.ValueList.Get(GameValueType.RMB));
+                Playing.Until(() => Label("FarmMenuControl/villagePanel/labelGem") == "0");
             }
         }
     }
