@@ -50,7 +50,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheHeroListShowsTheGamersHeroesAndATappedHerosInfo()
+        public void TheHeroListShowsTheGamersHeroesTheWikiAndATappedHerosInfo()
         {
             using (Playing game = Start(101))
             {
@@ -58,6 +58,14 @@ namespace Game.Tests
                 game.Type(VILLAGE + "onHeroClick");
                 Playing.Until(() => GameObject.Find(LIST + "cell2") != null);
                 Assert.Equal("3/" + gamer.PvEData.MaxHeroSlotNumber, Label("UIHeroInfoListPanel(Clone)/LabelNum"));
+
+                // The wiki (after QueryHeroWikiList): every hero of the table with a dex number, in its order.
+                game.Type(LIST_PANEL + " onHeroGalleryClick");
+                HeroSource[] dex = SourceCache<HeroSource>.GetSourceList().Where(h => h.DexIndex > 0).OrderBy(h => h.DexIndex).ToArray();
+                Playing.Until(() => GameObject.Find(LIST + "cell" + (dex.Length - 1)) != null && Label("heroList(Clone)/cell0/levelInfo") == "No.1");
+                Assert.Equal(dex.Select(h => h.Name), Enumerable.Range(0, dex.Length).Select(i => Label("heroList(Clone)/cell" + i + "/nameInfo")));
+                Assert.Null(GameObject.Find(LIST + "cell" + dex.Length));
+                game.Type(LIST_PANEL + " onHeroInfoClick");
 
                 // The list puts the formation's heroes first; the third is the hero given.
                 game.Type(LIST + "cell2 onClick");
