@@ -73,12 +73,13 @@ namespace DataMaker
             };
         }
 
+        // The sign-in days are SignDays' rows (ids 1101-2231), not 1-2; 13 is the CD-keys' gift, 14 level 1's reward.
         public static List<RewardSource> Rewards()
         {
-            return new List<RewardSource>
+            List<RewardSource> rewards = new List<RewardSource>
             {
-                Reward(1, "签到第1天", RewardType.Sign, 1, 0, Values(GameValueType.Money, 1000)),
-                Reward(2, "签到第2天", RewardType.Sign, 2, 0, Values(), new ItemReward { ItemID = 4001, Number = 1 }),
+                Reward(13, "兑换码礼包", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000), new ItemReward { ItemID = 6101, Number = 5 }),
+                Reward(14, "1级奖励", RewardType.LevelUpReward, 1, 0, Values(GameValueType.Money, 2000)),
                 Reward(3, "在线5分钟", RewardType.OnlineReward, 1, 5, Values(GameValueType.Money, 500)),
                 Reward(4, "在线10分钟", RewardType.OnlineReward, 2, 10, Values(GameValueType.RMB, 10)),
                 Reward(5, "5级奖励", RewardType.LevelUpReward, 5, 0, Values(GameValueType.RMB, 50), new ItemReward { ItemID = 3001, Number = 1 }),
@@ -92,6 +93,28 @@ namespace DataMaker
                 Reward(240, "十次寻访必得", RewardType.Unknown, 0, 0, Values(), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(271, "限时招募宝箱", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000), new ItemReward { ItemID = 563, Number = 1 }),
             };
+            rewards.AddRange(SignDays());
+            return rewards;
+        }
+
+        /// <summary>
+        /// A sign-in reward for each day of each month (the sign-in menu shows the days of the server's month,
+        /// CompareValue month * 100 + day): money on odd days, a small chest on even days.
+        /// </summary>
+        static List<RewardSource> SignDays()
+        {
+            List<RewardSource> days = new List<RewardSource>();
+            for (int month = 1; month <= 12; month++)
+            {
+                for (int day = 1; day <= System.DateTime.DaysInMonth(2016, month); day++)
+                {
+                    int signDay = month * 100 + day;
+                    days.Add(day % 2 == 1
+                        ? Reward(1000 + signDay, "签到第" + day + "天", RewardType.Sign, signDay, 0, Values(GameValueType.Money, 1000))
+                        : Reward(1000 + signDay, "签到第" + day + "天", RewardType.Sign, signDay, 0, Values(), new ItemReward { ItemID = 4001, Number = 1 }));
+                }
+            }
+            return days;
         }
 
         static RewardSource Reward(int id, string name, RewardType type, int compareValue, int relatedValue, List<GameValue> values, params ItemReward[] items)

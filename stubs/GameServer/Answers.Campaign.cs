@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the campaign answers. Entering a stage (EnterCampaign_New) hands out the
 // BattleInfo of the fight that the game runs in its ARENA scene, and keeps it as the gamer's CurrentBattleInfo;
 // InformResult takes the BattleResult of that fight and pays it out; BattleRush_New sweeps a stage won with
-// three stars; ResetCampaign renews an elite stage's daily count; GetReward hands out a chapter's star reward.
+// three stars; ResetCampaign renews an elite stage's daily count. (GetReward, a reward the gamer holds, and the
+// level-up rewards a level gained brings are the reward answers'.)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,9 +56,6 @@ namespace GameServer
                     return true;
                 case MessageCode.ResetCampaign:
                     ResetCampaign(gamer, Convert.ToInt32(request.VarTable.Get(1)), ticket, replies);
-                    return true;
-                case MessageCode.GetReward:
-                    GetReward(gamer, Convert.ToInt32(request.VarTable.Get(1)), ticket, replies);
                     return true;
             }
             return false;
@@ -201,6 +199,7 @@ namespace GameServer
                 history.WinTimes++;
                 history.StarLevel = Math.Max(history.StarLevel, Math.Min(3, Math.Max(1, result.StarLevel)));
                 replies.Add(GainExp(gamer, Calculation.Instance().GetCampaignRewardExp(source), ticket));
+                GrantLevelRewards(gamer, ticket, replies);
                 replies.Add(Gain(gamer, info, history, ticket));
             }
 
@@ -302,11 +301,6 @@ namespace GameServer
         }
 
         static void ResetCampaign(Gamer gamer, int campaignID, int ticket, List<Message> replies)
-        {
-            NotAnsweredYet(ticket, replies);
-        }
-
-        static void GetReward(Gamer gamer, int rewardID, int ticket, List<Message> replies)
         {
             NotAnsweredYet(ticket, replies);
         }
