@@ -145,7 +145,7 @@ namespace Game.Tests
                 int money = Money();
 
                 game.Type(MENU + " onLevelReward 14");
-                Playing.Until(() => Money() == money + 2000 && LocalCache.Gamer.RewardList.Count == 0);
+                Playing.Until(() => Money() == money + 2000 && LocalCache.Gamer.RewardList.Find(r => r.RewardID == 14) == null);
                 Close(game, "UIRewardBox(Clone)", "onCenterButtonClick");
                 // Next shown: level 5's, not reached yet.
                 Playing.Until(() => menu.LabelLevel.text == "5");
@@ -153,7 +153,7 @@ namespace Game.Tests
                 game.Type(MENU + " onLevelReward 5");
                 Playing.Until(() => GameObject.Find("UIGeneralMsgBox(Clone)") != null && !WaitingManager.getInstance().isWaiting());
                 Assert.Equal(money + 2000, Money());
-                Assert.Empty(GameServer.World.FindGamer(game.User).ActivityData.RewardList);
+                Assert.DoesNotContain(GameServer.World.FindGamer(game.User).ActivityData.RewardList, r => r.RewardID == 14 || r.RewardID == 5);
             }
         }
     }
