@@ -93,6 +93,25 @@ namespace DataMaker
                     TextList = Texts("D", "集齐20个可合成张辽。"), MaxStackNumber = 999,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
                 },
+                new ItemSource
+                {
+                    ItemID = 1003, Name = "铁盔", Icon = "503", Rarity = Rarity.Uncommon, SlotType = ItemEquipSlotType.Head, Type = ItemType.Equip,
+                    TextList = Texts("D", "结实的铁头盔。"), MaxStackNumber = 1, Price = 80, RequireLevel = 10,
+                    AttributeTable = new List<AttributeValue> { new AttributeValue(AttributeType.MaxHitPoint, 50) },
+                    ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 2001, Number = 4 } }, ForgeCost = 200,
+                    FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
+                },
+                new ItemSource
+                {
+                    ItemID = 562, Name = "扩充券", Icon = "562", Rarity = Rarity.Uncommon, Type = ItemType.Reagent,
+                    TextList = Texts("D", "使用后武将栏位增加5个。"), MaxStackNumber = 99, Price = 0, IsConsumable = true,
+                },
+                new ItemSource
+                {
+                    ItemID = 4003, Name = "礼包", Icon = "703", Rarity = Rarity.Uncommon, Type = ItemType.Reagent,
+                    TextList = Texts("D", "打开可获得500金币、铁矿和皮甲。"), MaxStackNumber = 99, Price = 0, ItemDropGroupID = 7, IsConsumable = true,
+                    TokenValue = new GameValue { Type = GameValueType.Money, Value = 500 },
+                },
             };
         }
 
@@ -145,6 +164,14 @@ namespace DataMaker
                     ItemDropGroupID = 6, Name = "首次招募", DropList = new List<ItemDrop>
                     {
                         new ItemDrop { ItemID = 5101, MinNumber = 1, MaxNumber = 1, Chance = 10000 },
+                    },
+                },
+                new ItemDropGroupSource
+                {
+                    ItemDropGroupID = 7, Name = "礼包", DropList = new List<ItemDrop>
+                    {
+                        new ItemDrop { ItemID = 2001, MinNumber = 3, MaxNumber = 3, Chance = 10000 },
+                        new ItemDrop { ItemID = 1002, MinNumber = 1, MaxNumber = 1, Chance = 10000 },
                     },
                 },
             };

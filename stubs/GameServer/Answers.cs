@@ -211,11 +211,14 @@ namespace GameServer
             }
             if (AnswerMail(gamer, request, replies)) return true;
             if (AnswerChat(gamer, request, replies)) return true;
+            // Before the campaign's answers: an arena battle's InformResult is the arena's.
+            if (AnswerArena(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
             if (AnswerReward(gamer, request, replies)) return true;
             if (AnswerActivity(gamer, request, replies)) return true;
+            if (AnswerItem(gamer, request, replies)) return true;
             if (AnswerHero(gamer, request, replies)) return true;
             return false;
         }

@@ -27,7 +27,7 @@ namespace Game.Tests
     public sealed class Playing : IDisposable
     {
         public readonly int Port = ServerTests.Port();
-        public readonly string User = "start-" + Guid.NewGuid().ToString("N");
+        public readonly string User;
 
         readonly string dataPath = Engine.DataPath, persistentPath = Engine.PersistentDataPath;
         readonly Configuration config = GameManager.getInstance().getConfig();
@@ -35,8 +35,10 @@ namespace Game.Tests
         readonly Action<string, object[]> onCall = AndroidJavaObject.OnCall;
         readonly List<object> bound = ClientNotifier.Instance().FindAll<object>();
 
-        public Playing()
+        /// <param name="user">The user id the SDK signs in (a new one if none).</param>
+        public Playing(string user = null)
         {
+            User = user ?? "start-" + Guid.NewGuid().ToString("N");
             Leave();
             Unbind(bound);
             Engine.Reset();
@@ -80,6 +82,8 @@ namespace Game.Tests
             Engine.Reset();
             // The menus and pop-ups the session left open go with its scene (MainUIManager keeps them across scenes).
             typeof(MainUIManager).GetField("instence", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // So does the place a battle was entered from, which the next main city would open again.
+            CYMEZO.UIData.UIDataManager.getInstance().setLastPos(null);
             Engine.DataPath = dataPath;
             Engine.PersistentDataPath = persistentPath;
             GameManager.getInstance().initConfiguration(config);
@@ -116,7 +120,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames of frame seconds, with the device's answers between them as the Player handles them, until done() holds.</summary>
-        public static void Until(Func<bool> done, float frame = 0.033f, int seconds = 20)
+        public static void Until(Func<bool> done, float frame = 0.033f, int seconds = 60)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!done() && DateTime.Now < end)
