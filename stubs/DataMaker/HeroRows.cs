@@ -45,7 +45,7 @@ namespace DataMaker
                     TextList = Texts("D", "威震逍遥津的名将，远近皆能。", "L", "来战！"),
                     ExpCurve = new CurveValue { BaseValue = 100, MaxValue = 20000, CurveRatio = 1.5 },
                     FeedExp = 500, Price = 1000, SkillExp = 100, Icon = "102", DexIndex = 4, NormalMaxLevel = 60,
-                    RankEquipList = new List<RankEquip> { new RankEquip { Rank = 0, ItemID = 1001 }, new RankEquip { Rank = 0, ItemID = 1002 } },
+                    RankEquipList = new List<RankEquip> { new RankEquip { Rank = 1, ItemID = 1001 }, new RankEquip { Rank = 1, ItemID = 1002 }, new RankEquip { Rank = 1, ItemID = 1003 } },
                 },
                 new HeroSource
                 {

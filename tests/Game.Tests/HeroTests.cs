@@ -12,7 +12,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero jobs by taps from the main city, through the hero screens, against the server stand-in: the list and a
-    /// hero's info, the formation, fusion, selling, feeding, evolving, breaking through, skilling up, a hero from its fragments, more hero slots. The gamer is made on the server before Enter with some heroes more than a new
+    /// hero's info, the formation, fusion, selling, feeding, evolving, breaking through, ranking up, skilling up, a hero from its fragments, more hero slots. The gamer is made on the server before Enter with some heroes more than a new
     /// gamer's two (which stand in the formation).
     /// </summary>
     public class HeroTests
@@ -274,6 +274,29 @@ namespace Game.Tests
                 Assert.Equal(70, hero.MaxLevel);
                 Assert.Equal(money - Calculation.Instance().GetHeroPowerUpCost(hero), gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(1, LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero.PowerLevel);
+            }
+        }
+
+        [Fact]
+        public void AHeroWearingItsRankEquipmentRanksUpAndUsesItUp()
+        {
+            // Zhang Liao wears the three items his rank 1 asks for.
+            using (Playing game = Start(g => g.PvEData.HeroList.Find(h => h.HeroID == 102).EquipList =
+                new List<Item> { new Item(1001, 1), new Item(1002, 1), new Item(1003, 1) }))
+            {
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell0") != null);
+                game.Type(LIST + "cell0 onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onPromClick");
+
+                Playing.Until(() => LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero.Rank == 2);
+                Assert.Equal(2, hero.Rank);
+                Assert.Empty(hero.EquipList);
+                Assert.Empty(LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero.EquipList);
             }
         }
 
