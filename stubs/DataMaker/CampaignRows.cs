@@ -3,7 +3,7 @@
 //
 // Ids: battles 1 and 2 (campaigns), 11 (legend campaigns), 21 (tower), each in scene "map2"; campaigns 1 "1-1-1" and
 // 2 "1-1-2" (chapter 1, normal) and 101 "1-1-1" (elite), with first-clear drop group 3; legend 1 (hero 101) with
-// legend campaigns 1 and 2; tower 1 with an easy and a normal floor (drop group 5, buff 1).
+// legend campaigns 1 and 2; tower 1 with three easy and three normal floors (drop group 5, buff skill 1201).
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -67,7 +67,9 @@ namespace DataMaker
                     BattleID = 21, Name = "试炼之塔", SceneName = "2", Width = 16, Height = 9,
                     SpawnList = new List<BattleSpawn>
                     {
+                        Spawn(0, 302, 1, 0, 15),
                         Spawn(1, 301, 0, 2, 15), Spawn(1, 301, 1, 2, 15), Spawn(1, 301, 2, 2, 15),
+                        Spawn(2, 302, 1, 0, 15),
                         Spawn(-1, 301, 0, 0, 15),
                     },
                     WaveList = new List<BattleWave> { new BattleWave { Group = 1, Wave = 1, Time = 0, RandomNumber = 2, RandomLevel = 15 } },
@@ -165,7 +167,9 @@ namespace DataMaker
             };
         }
 
-        // A floor's ItemDropGroup, Token and Money are comma lists (TowerFloorData's lists).
+        // A floor's ItemDropGroup, Token and Money are comma lists (TowerFloorData's lists), an entry a floor of the
+        // difficulty (the last one for the floors past it): the tower has as many floors as Money entries. A floor's
+        // boss is the tower battle's spawn of the floor's group (0 the first floor; BattleInfoHelper.InitTowerMap).
         public static List<TowerSource> Towers()
         {
             return new List<TowerSource>
@@ -174,12 +178,11 @@ namespace DataMaker
                 {
                     TowerID = 1, Name = "试炼之塔", BattleID = 21, ItemDropGroupID = 5, Icon = "tower1",
                     TextList = Texts("D", "逐层挑战，获得塔币。"),
-                    BuffList = new List<int> { 1 },
-                    RuleList = new List<CampaignRule> { new CampaignRule { Type = CampaignRuleType.Number, Value = "5" } },
+                    BuffList = new List<int> { 1201 },
                     TowerDataList = new List<TowerFloorData>
                     {
-                        new TowerFloorData { Difficulty = TowerDifficulty.Easy, ItemDropGroup = "5", Token = "10,20", Money = "500,1000" },
-                        new TowerFloorData { Difficulty = TowerDifficulty.Normal, ItemDropGroup = "5", Token = "20,40", Money = "1000,2000" },
+                        new TowerFloorData { Difficulty = TowerDifficulty.Easy, ItemDropGroup = "5", Token = "10,20,30", Money = "500,1000,1500" },
+                        new TowerFloorData { Difficulty = TowerDifficulty.Normal, ItemDropGroup = "5", Token = "20,40,60", Money = "1000,2000,3000" },
                     },
                 },
             };

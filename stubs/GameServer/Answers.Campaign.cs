@@ -99,7 +99,32 @@ namespace GameServer
             history.TotalTimes++;
 
             BattleInfo info = NewBattleInfo(gamer, source);
-            BattleGroupInfo heroes = new BattleGroupInfo { Group = ATTACKER_GROUP, GamerName = gamer.Name, UsingFormationID = formation.FormationID };
+            info.GroupList.Add(HeroGroup(gamer, formation, ATTACKER_GROUP));
+            info.Var.DailyReviveTimes = Math.Max(0, Calculation.Instance().GetBattleReviveTimes(gamer.VIPData.Level) - gamer.PvEData.DailyReviveTimes);
+            info.Var.Energy = gamer.PvEData.Energy;
+            gamer.CurrentBattleInfo = info;
+
+            Message msg = new Message(GameLogType.CampaignEnter, ticket);
+            msg.AddObj(history);
+            msg.AddObj(info);
+            replies.Add(msg);
+        }
+
+        /// <summary>
+        /// A stage is open at its required level once every stage it requires has been won.
+        /// </summary>
+        static bool IsOpen(Gamer gamer, CampaignSource source)
+        {
+            return gamer.Level >= source.RequireLevel
+                && source.RequireCampaignList.TrueForAll(id => gamer.PvEData.CampaignHistoryList.Has(h => h.CampaignID == id && h.WinTimes > 0));
+        }
+
+        /// <summary>
+        /// A formation group's heroes as a BattleInfo's group, at full HP.
+        /// </summary>
+        static BattleGroupInfo HeroGroup(Gamer gamer, FormationGroup formation, int group)
+        {
+            BattleGroupInfo heroes = new BattleGroupInfo { Group = group, GamerName = gamer.Name, UsingFormationID = formation.FormationID };
             foreach (FormationHero fhero in formation.HeroList)
             {
                 Hero hero = gamer.PvEData.HeroList.Find(h => h.UniqueID == fhero.HeroUniqueID);
@@ -121,24 +146,7 @@ namespace GameServer
                     HP = -1,
                 });
             }
-            info.GroupList.Add(heroes);
-            info.Var.DailyReviveTimes = Math.Max(0, Calculation.Instance().GetBattleReviveTimes(gamer.VIPData.Level) - gamer.PvEData.DailyReviveTimes);
-            info.Var.Energy = gamer.PvEData.Energy;
-            gamer.CurrentBattleInfo = info;
-
-            Message msg = new Message(GameLogType.CampaignEnter, ticket);
-            msg.AddObj(history);
-            msg.AddObj(info);
-            replies.Add(msg);
-        }
-
-        /// <summary>
-        /// A stage is open at its required level once every stage it requires has been won.
-        /// </summary>
-        static bool IsOpen(Gamer gamer, CampaignSource source)
-        {
-            return gamer.Level >= source.RequireLevel
-                && source.RequireCampaignList.TrueForAll(id => gamer.PvEData.CampaignHistoryList.Has(h => h.CampaignID == id && h.WinTimes > 0));
+            return heroes;
         }
 
         /// <summary>

@@ -209,6 +209,8 @@ namespace GameServer
             }
             if (AnswerMail(gamer, request, replies)) return true;
             if (AnswerChat(gamer, request, replies)) return true;
+            // Before the campaign's answers: a tower battle's InformResult is the tower's.
+            if (AnswerTower(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
