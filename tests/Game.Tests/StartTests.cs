@@ -87,6 +87,8 @@ namespace Game.Tests
             AndroidJavaObject.OnCall = onCall;
             // No other test sets the SDK's user id.
             ChameleonSDK.UserId = null;
+            // A new start has no screen to go back to (a battle's redirection stays in UIDataManager, which outlives the session).
+            CYMEZO.UIData.UIDataManager.getInstance().setLastPos(null);
             Leave();
         }
 

@@ -48,22 +48,95 @@ namespace Game.Tests
             Playing.Until(() => Opened("UITowerLevelMenu(Clone)"));
         }
 
+        static string Box()
+        {
+            GameObject box = GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)");
+            return box != null ? box.GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text : null;
+        }
+
+        static string Tip()
+        {
+            GameObject tip = GameObject.Find(ANCHOR + "messageTips(Clone)");
+            return tip != null ? tip.GetComponent<MessageTip>().label.text : null;
+        }
+
+        /// <summary>The floor's rival shown in its brief, then its challenge: the ARENA scene.</summary>
+        static void Challenge(Playing game, BattleGamer rival)
+        {
+            game.Type("UITowerLevelMenu(Clone) onLevelClick");
+            Playing.Until(() => Opened("PopTowerBriefMenu(Clone)")
+                && GameObject.Find("PopTowerBriefMenu(Clone)").GetComponent<PopTowerBriefMenu>().LabelName.text == rival.Name);
+            game.Type("PopTowerBriefMenu(Clone) onChallengeClick");
+            Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA && GameObject.Find("SceneSwitcher(Clone)") == null);
+        }
+
         [Fact]
-        public void AChosenTowersFirstFloorIsWonInTheArenaAndTheSecondFoughtWithTheHPItLeft()
+        public void AChosenTowersFirstFloorIsWonInTheArenaItsChestOpenedOnceAndTheSecondFoughtWithTheHPItLeft()
         {
             using (Playing game = new Playing())
             {
                 Gamer gamer = OpenTower(game);
                 ChooseEasy(game);
-                Assert.True(gamer.TowerData.HasInit);
-                Assert.Equal(TowerDifficulty.Easy, LocalCache.Gamer.TowerData.Difficulty);
+                Assert.Equal(TowerDifficulty.Easy, gamer.TowerData.Difficulty);
+                Assert.Equal(gamer.TowerData.TowerID, LocalCache.Gamer.TowerData.TowerID);
 
-                game.Type("UITowerLevelMenu(Clone) onLevelClick");
-                Playing.Until(() => Opened("PopTowerBriefMenu(Clone)")
-                    && GameObject.Find("PopTowerBriefMenu(Clone)").GetComponent<PopTowerBriefMenu>().LabelName.text == gamer.TowerData.BattleGamerList[0].Name);
-                game.Type("PopTowerBriefMenu(Clone) onChallengeClick");
-                Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA);
-                Playing.Until(() => gamer.TowerData.CurrentFloor == 1, BATTLE_FRAME, 60);
+                Challenge(game, gamer.TowerData.BattleGamerList[0]);
+                Playing.Until(() => GameObject.Find("legendWinDialog(Clone)") != null, BATTLE_FRAME, 60);
+                Assert.Equal(1, gamer.TowerData.CurrentFloor);
+                // The heroes keep the HP the floor left them (-1 is full HP).
+                Assert.Contains(gamer.TowerData.BattleHeroList, h => h.HP >= 0);
+                var left = gamer.TowerData.BattleHeroList.ToDictionary(h => h.HeroID, h => h.HP);
+
+                // Back in the main city, the tower's floors open again: the first won, its chest to open.
+                game.Type("legendWinDialog(Clone) MakeSure");
+                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && Opened("UITowerLevelMenu(Clone)"));
+                Assert.Equal(1, LocalCache.Gamer.TowerData.CurrentFloor);
+
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type("UITowerLevelMenu(Clone) onBoxClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIRewardBox(Clone)") != null);
+                TowerFloorData floor = gamer.TowerData.Data.TowerDataList.Single(d => d.Difficulty == TowerDifficulty.Easy);
+                Assert.Equal(money + floor.MoneyList[0], gamer.ValueList.Get(GameValueType.Money));
+                Assert.Equal(floor.TokenList[0], gamer.ValueList.Get(GameValueType.TowerToken));
+                Assert.Equal(1, LocalCache.Gamer.TowerData.CurrentRewardFloor);
+                game.Type(ANCHOR + "UIRewardBox(Clone) onCenterButtonClick");
+
+                // The chest again: refused, nothing paid.
+                game.Type("UITowerLevelMenu(Clone) onBoxClick");
+                Playing.Until(() => Box() != null);
+                Assert.Equal(1, gamer.TowerData.CurrentRewardFloor);
+                Assert.Equal(money + floor.MoneyList[0], gamer.ValueList.Get(GameValueType.Money));
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
+
+                Challenge(game, gamer.TowerData.BattleGamerList[1]);
+                Assert.Equal(left, LocalCache.battleData.towerHeroes.ToDictionary(h => h.HeroID, h => h.HP));
+            }
+        }
+
+        [Fact]
+        public void AResetStartsTheTowerAgainOnceADay()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = OpenTower(game);
+                ChooseEasy(game);
+
+                // Chests not opened yet: the game asks first.
+                game.Type("UITowerLevelMenu(Clone) onResetClick");
+                Playing.Until(() => Box() == model.TxtConstants.TXT_TOWERNOTFINISH);
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
+                Playing.Until(() => Opened("UITowerDifficultMenu(Clone)"));
+                Assert.False(gamer.TowerData.HasInit);
+                Assert.Equal(1, LocalCache.Gamer.TowerData.DailyResetTimes);
+
+                // A VIP 0 gamer has one reset a day: the next is refused before it is sent.
+                ChooseEasy(game);
+                game.Type("UITowerLevelMenu(Clone) onResetClick");
+                Playing.Until(() => Box() == model.TxtConstants.TXT_TOWERNOTFINISH);
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
+                Playing.Until(() => Tip() == model.TxtConstants.TXT_NOTENOUGHTOWERTIMES);
+                Assert.True(gamer.TowerData.HasInit);
+                Assert.Equal(1, gamer.TowerData.DailyResetTimes);
             }
         }
     }
