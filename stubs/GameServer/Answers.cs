@@ -125,6 +125,7 @@ namespace GameServer
         static void SignIn(Gamer gamer, RequestData request, string password, List<Message> replies)
         {
             World.SetOnline(gamer, request.SocketToken);
+            RenewActivityProgress(gamer, true, request.Ticket, replies);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
             RenewRewards(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
@@ -161,6 +162,7 @@ namespace GameServer
                     return true;
                 case MessageCode.QuerySpecialActivitiyList:
                     {
+                        RenewActivityProgress(gamer, false, ticket, replies);
                         Message msg = new Message(GameLogType.SpecialActivityListQuery, ticket);
                         msg.AddObj(World.Server.SpecialActivityList);
                         replies.Add(msg);
@@ -209,12 +211,14 @@ namespace GameServer
             }
             if (AnswerMail(gamer, request, replies)) return true;
             if (AnswerChat(gamer, request, replies)) return true;
-            // Before the campaign's answers: a tower battle's InformResult is the tower's.
+            // Before the campaign's answers: an arena or a tower battle's InformResult is the arena's or the tower's.
+            if (AnswerArena(gamer, request, replies)) return true;
             if (AnswerTower(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
             if (AnswerReward(gamer, request, replies)) return true;
+            if (AnswerActivity(gamer, request, replies)) return true;
             return false;
         }
 

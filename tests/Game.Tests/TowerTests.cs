@@ -37,15 +37,15 @@ namespace Game.Tests
         /// <summary>The easy difficulty chosen, the theme's reel stopped and gone on: the tower's floors.</summary>
         static void ChooseEasy(Playing game)
         {
-            Playing.Until(() => Opened("UITowerDifficultMenu(Clone)"));
-            game.Type("UITowerDifficultMenu(Clone) onEnterClick");
-            Playing.Until(() => Opened("UITowerThemeMenu(Clone)"));
-            UITowerThemeMenu theme = GameObject.Find("UITowerThemeMenu(Clone)").GetComponent<UITowerThemeMenu>();
+            Playing.Until(() => Opened(ANCHOR + "UITowerDifficultMenu(Clone)"));
+            game.Type(ANCHOR + "UITowerDifficultMenu(Clone) onEnterClick");
+            Playing.Until(() => Opened(ANCHOR + "UITowerThemeMenu(Clone)"));
+            UITowerThemeMenu theme = GameObject.Find(ANCHOR + "UITowerThemeMenu(Clone)").GetComponent<UITowerThemeMenu>();
             Playing.Until(() => theme.btnStop.activeSelf);
-            game.Type("UITowerThemeMenu(Clone) onStopClick");
+            game.Type(ANCHOR + "UITowerThemeMenu(Clone) onStopClick");
             Playing.Until(() => theme.btnGo.activeSelf);
-            game.Type("UITowerThemeMenu(Clone) onGoClick");
-            Playing.Until(() => Opened("UITowerLevelMenu(Clone)"));
+            game.Type(ANCHOR + "UITowerThemeMenu(Clone) onGoClick");
+            Playing.Until(() => Opened(ANCHOR + "UITowerLevelMenu(Clone)"));
         }
 
         static string Box()
@@ -63,10 +63,10 @@ namespace Game.Tests
         /// <summary>The floor's rival shown in its brief, then its challenge: the ARENA scene.</summary>
         static void Challenge(Playing game, BattleGamer rival)
         {
-            game.Type("UITowerLevelMenu(Clone) onLevelClick");
-            Playing.Until(() => Opened("PopTowerBriefMenu(Clone)")
-                && GameObject.Find("PopTowerBriefMenu(Clone)").GetComponent<PopTowerBriefMenu>().LabelName.text == rival.Name);
-            game.Type("PopTowerBriefMenu(Clone) onChallengeClick");
+            game.Type(ANCHOR + "UITowerLevelMenu(Clone) onLevelClick");
+            Playing.Until(() => Opened(ANCHOR + "PopTowerBriefMenu(Clone)")
+                && GameObject.Find(ANCHOR + "PopTowerBriefMenu(Clone)").GetComponent<PopTowerBriefMenu>().LabelName.text == rival.Name);
+            game.Type(ANCHOR + "PopTowerBriefMenu(Clone) onChallengeClick");
             Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA && GameObject.Find("SceneSwitcher(Clone)") == null);
         }
 
@@ -89,11 +89,11 @@ namespace Game.Tests
 
                 // Back in the main city, the tower's floors open again: the first won, its chest to open.
                 game.Type("legendWinDialog(Clone) MakeSure");
-                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && Opened("UITowerLevelMenu(Clone)"));
+                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && Opened(ANCHOR + "UITowerLevelMenu(Clone)"));
                 Assert.Equal(1, LocalCache.Gamer.TowerData.CurrentFloor);
 
                 int money = gamer.ValueList.Get(GameValueType.Money);
-                game.Type("UITowerLevelMenu(Clone) onBoxClick");
+                game.Type(ANCHOR + "UITowerLevelMenu(Clone) onBoxClick");
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIRewardBox(Clone)") != null);
                 TowerFloorData floor = gamer.TowerData.Data.TowerDataList.Single(d => d.Difficulty == TowerDifficulty.Easy);
                 Assert.Equal(money + floor.MoneyList[0], gamer.ValueList.Get(GameValueType.Money));
@@ -102,7 +102,7 @@ namespace Game.Tests
                 game.Type(ANCHOR + "UIRewardBox(Clone) onCenterButtonClick");
 
                 // The chest again: refused, nothing paid.
-                game.Type("UITowerLevelMenu(Clone) onBoxClick");
+                game.Type(ANCHOR + "UITowerLevelMenu(Clone) onBoxClick");
                 Playing.Until(() => Box() != null);
                 Assert.Equal(1, gamer.TowerData.CurrentRewardFloor);
                 Assert.Equal(money + floor.MoneyList[0], gamer.ValueList.Get(GameValueType.Money));
@@ -122,16 +122,16 @@ namespace Game.Tests
                 ChooseEasy(game);
 
                 // Chests not opened yet: the game asks first.
-                game.Type("UITowerLevelMenu(Clone) onResetClick");
+                game.Type(ANCHOR + "UITowerLevelMenu(Clone) onResetClick");
                 Playing.Until(() => Box() == model.TxtConstants.TXT_TOWERNOTFINISH);
                 game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
-                Playing.Until(() => Opened("UITowerDifficultMenu(Clone)"));
+                Playing.Until(() => Opened(ANCHOR + "UITowerDifficultMenu(Clone)"));
                 Assert.False(gamer.TowerData.HasInit);
                 Assert.Equal(1, LocalCache.Gamer.TowerData.DailyResetTimes);
 
                 // A VIP 0 gamer has one reset a day: the next is refused before it is sent.
                 ChooseEasy(game);
-                game.Type("UITowerLevelMenu(Clone) onResetClick");
+                game.Type(ANCHOR + "UITowerLevelMenu(Clone) onResetClick");
                 Playing.Until(() => Box() == model.TxtConstants.TXT_TOWERNOTFINISH);
                 game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
                 Playing.Until(() => Tip() == model.TxtConstants.TXT_NOTENOUGHTOWERTIMES);
