@@ -125,7 +125,9 @@ namespace Game.Tests
                 game.Type(ANCHOR + "UITowerLevelMenu(Clone) onResetClick");
                 Playing.Until(() => Box() == model.TxtConstants.TXT_TOWERNOTFINISH);
                 game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
-                Playing.Until(() => Opened(ANCHOR + "UITowerDifficultMenu(Clone)"));
+                // The difficulties again, with no reset left today.
+                Playing.Until(() => Opened(ANCHOR + "UITowerDifficultMenu(Clone)")
+                    && GameObject.Find(ANCHOR + "UITowerDifficultMenu(Clone)").GetComponent<UITowerDifficultMenu>().labelResetNum.text == "0");
                 Assert.False(gamer.TowerData.HasInit);
                 Assert.Equal(1, LocalCache.Gamer.TowerData.DailyResetTimes);
 
