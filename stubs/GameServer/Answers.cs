@@ -215,8 +215,9 @@ namespace GameServer
             if (AnswerAccount(gamer, request, replies)) return true;
             if (AnswerMail(gamer, request, replies)) return true;
             if (AnswerChat(gamer, request, replies)) return true;
-            // Before the campaign's answers: an arena battle's InformResult is the arena's.
+            // Before the campaign's answers: an arena or a tower battle's InformResult is the arena's or the tower's.
             if (AnswerArena(gamer, request, replies)) return true;
+            if (AnswerTower(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
