@@ -23,7 +23,7 @@ namespace DataMaker
         /// </summary>
         static readonly string[] PREFAB_BUNDLES =
         {
-            "legendMap", "OpenServerPrefab", "map2",
+            "OpenServerPrefab", "map2",
             "CharacterElementDatabase",
             "guanyu_characterbase", "guanyu_animClips", "zhangliao_characterbase", "zhangliao_animClips",
             "soldier_characterbase", "soldier_animClips",

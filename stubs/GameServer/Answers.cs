@@ -211,8 +211,9 @@ namespace GameServer
             }
             if (AnswerMail(gamer, request, replies)) return true;
             if (AnswerChat(gamer, request, replies)) return true;
-            // Before the campaign's answers: an arena battle's InformResult is the arena's.
+            // Before the campaign's answers: an arena or legend battle's InformResult is the arena's or the legend's.
             if (AnswerArena(gamer, request, replies)) return true;
+            if (AnswerLegend(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
