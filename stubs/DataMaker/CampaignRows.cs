@@ -3,7 +3,7 @@
 //
 // Ids: battles 1 and 2 (campaigns), 11 (legend campaigns), 21 (tower), each in scene "map2"; campaigns 1 "1-1-1" and
 // 2 "1-1-2" (chapter 1, normal) and 101 "1-1-1" (elite), with first-clear drop group 3; legend 1 (hero 101) with
-// legend campaigns 1 and 2; tower 1 with an easy and a normal floor (drop group 5, buff 1).
+// legend campaigns 1 and 2 (a wine each, the cost LegendEntrance checks); tower 1 with an easy and a normal floor (drop group 5, buff 1).
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -153,7 +153,7 @@ namespace DataMaker
                 {
                     LegendCampaignID = 1, Name = "过五关", LegendID = 1, Order = 1, RewardChestRank = 1, BattleID = 11, ItemDropGroupID = 4,
                     TextList = Texts("D", "闯过五道关隘。"),
-                    Cost = new GameValue { Type = GameValueType.Energy, Value = 10 },
+                    Cost = new GameValue { Type = GameValueType.Wine, Value = 1 },
                     RewardList = new List<GameValue> { new GameValue { Type = GameValueType.Money, Value = 500 } },
                     RuleList = new List<CampaignRule> { new CampaignRule { Type = CampaignRuleType.Number, Value = "5" } },
                     ItemDropList = new List<ItemDrop> { new ItemDrop { ItemID = 6101, MinNumber = 1, MaxNumber = 1, Chance = 10000 } },
@@ -162,7 +162,7 @@ namespace DataMaker
                 {
                     LegendCampaignID = 2, Name = "斩六将", LegendID = 1, Order = 2, RewardChestRank = 2, BattleID = 11, ItemDropGroupID = 4,
                     TextList = Texts("D", "斩杀六员守将。"),
-                    Cost = new GameValue { Type = GameValueType.Energy, Value = 10 },
+                    Cost = new GameValue { Type = GameValueType.Wine, Value = 1 },
                     RewardList = new List<GameValue> { new GameValue { Type = GameValueType.Money, Value = 800 } },
                     RuleList = new List<CampaignRule> { new CampaignRule { Type = CampaignRuleType.AllShu, Value = "" } },
                     RequireCampaignList = new List<int> { 1 },
