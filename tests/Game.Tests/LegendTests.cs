@@ -75,6 +75,36 @@ namespace Game.Tests
                 Assert.Equal(wine - stage.Cost.Value, gamer.ValueList.Get(GameValueType.Wine));
 
                 Playing.Until(() => GameObject.Find("legendWinDialog(Clone)") != null, BATTLE_FRAME);
+                LegendHistory history = gamer.PvEData.LegendHistoryList.Single(h => h.LegendID == stage.LegendID);
+                Assert.Equal(stage.LegendCampaignID, history.CampaignHistoryList.Single().LegendCampaignID);
+                Assert.Single(LocalCache.Gamer.LegendHistoryList.Single().CampaignHistoryList);
+
+                // Back in the main city; legend 1's map opens again and claims the won stage's chest.
+                int money = gamer.ValueList.Get(GameValueType.Money);
+                game.Type("legendWinDialog(Clone) MakeSure");
+                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("FarmMenuControl") != null
+                    && GameObject.Find("SceneSwitcher(Clone)") == null);
+                Playing.Until(() => history.CampaignHistoryList.Single().HasRewarded);
+                Assert.Equal(money + stage.RewardList.Single().Value, gamer.ValueList.Get(GameValueType.Money));
+                Playing.Until(() => Opened("UIRewardBox(Clone)"));
+                game.Type("UIRewardBox(Clone) onCenterButtonClick");
+
+                // The reset (its confirm's yes) clears the legend's stages; the day's one reset at VIP 0 is then used up.
+                game.Type("legend1(Clone) ResetLegen");
+                Playing.Until(() => Opened("UIGeneralMsgBox(Clone)"));
+                game.Type("UIGeneralMsgBox(Clone) onLeftButtonClick");
+                Playing.Until(() => LocalCache.Gamer.LegendHistoryList.Single().CampaignHistoryList.Count == 0);
+                Assert.Equal(1, gamer.PvEData.LegendHistoryList.Single().DailyResetTimes);
+                Assert.Empty(gamer.PvEData.LegendHistoryList.Single().CampaignHistoryList);
+                Assert.Equal(model.TxtConstants.TXT_RESTCHALLENGETIME + 0, GameObject.Find("legend1(Clone)/Bottom/background/Label").GetComponent<UILabel>().text);
+
+                // A reset past the day's count is refused by the map's own count: its tip, and nothing changes.
+                game.Type("legend1(Clone) ResetLegen");
+                Playing.Until(() => Opened("UIGeneralMsgBox(Clone)"));
+                game.Type("UIGeneralMsgBox(Clone) onLeftButtonClick");
+                Playing.Until(() => GameObject.Find("messageTips(Clone)") != null
+                    && GameObject.Find("messageTips(Clone)").GetComponent<MessageTip>().label.text == model.TxtConstants.TXT_LEGENDRESTTIMEZERO);
+                Assert.Equal(1, gamer.PvEData.LegendHistoryList.Single().DailyResetTimes);
             }
         }
     }
