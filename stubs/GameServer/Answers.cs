@@ -220,6 +220,7 @@ namespace GameServer
             if (AnswerReward(gamer, request, replies)) return true;
             if (AnswerActivity(gamer, request, replies)) return true;
             if (AnswerItem(gamer, request, replies)) return true;
+            if (AnswerHero(gamer, request, replies)) return true;
             return false;
         }
 
