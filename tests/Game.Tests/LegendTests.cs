@@ -68,7 +68,7 @@ namespace Game.Tests
                 int wine = gamer.ValueList.Get(GameValueType.Wine);
                 LegendCampaignSource stage = DrasaNia.Framework.SourceCache<LegendCampaignSource>.GetSource(1);
 
-                game.Type("legend1(Clone)/entrance1 OnEnterCampaign");
+                game.Type("UIRoot/UICamera/Anchor center/legend1(Clone)/entrance1 OnEnterCampaign");
                 Playing.Until(() => Opened("PopBattleConditionMenu(Clone)"));
                 game.Type("PopBattleConditionMenu(Clone) onChallengeClick");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA);
