@@ -215,9 +215,10 @@ namespace GameServer
             if (AnswerAccount(gamer, request, replies)) return true;
             if (AnswerMail(gamer, request, replies)) return true;
             if (AnswerChat(gamer, request, replies)) return true;
-            // Before the campaign's answers: an arena or a tower battle's InformResult is the arena's or the tower's.
+            // Before the campaign's answers: an arena, tower or legend battle's InformResult is theirs.
             if (AnswerArena(gamer, request, replies)) return true;
             if (AnswerTower(gamer, request, replies)) return true;
+            if (AnswerLegend(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
