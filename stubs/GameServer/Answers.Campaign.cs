@@ -198,6 +198,8 @@ namespace GameServer
                 GrantLevelRewards(gamer, ticket, replies);
                 replies.Add(Gain(gamer, info, history, ticket));
                 GrantChapterReward(gamer, source, ticket, replies);
+                Progress(gamer, ObjectiveTriggerType.CompleteCampaign, 0, ticket, replies);
+                Progress(gamer, ObjectiveTriggerType.CompleteCampaign_StarLevel, source.CampaignID, ticket, replies);
             }
 
             Message renew = new Message(GameLogType.CampaignRenewHistory, ticket);

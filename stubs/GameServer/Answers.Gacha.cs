@@ -133,6 +133,8 @@ namespace GameServer
             {
                 AddActivityPoints(gamer, activity, source.RewardValue, ticket, replies);
             }
+            Progress(gamer, ObjectiveTriggerType.GachaAny, 0, ticket, replies);
+            Progress(gamer, ObjectiveTriggerType.Gacha, gachaID, ticket, replies);
 
             Message msg = new Message(GameLogType.GachaBuy, ticket);
             msg.AddObj(gacha);

@@ -259,6 +259,7 @@ namespace GameServer
 
             replies.Add(ShopDeposit(GameLogType.DepositPay, GameValueType.RMB, cost, new List<Item>(), ticket));
             replies.Add(ShopDeposit(GameLogType.DepositGain, GameValueType.Money, gain, new List<Item>(), ticket));
+            Progress(gamer, ObjectiveTriggerType.BuyMoney, 0, ticket, replies);
             Message msg = new Message(GameLogType.GamerBuyMoney, ticket);
             msg.AddInt(gamer.ExtraData.DailyBuyMoneyTimes);
             msg.AddInt(gain);

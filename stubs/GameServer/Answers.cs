@@ -127,6 +127,7 @@ namespace GameServer
             World.SetOnline(gamer, request.SocketToken);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
             RenewRewards(gamer);
+            RenewQuests(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
             replies.Add(AnnouncementList(request.Ticket));
@@ -213,6 +214,7 @@ namespace GameServer
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;
             if (AnswerReward(gamer, request, replies)) return true;
+            if (AnswerQuest(gamer, request, replies)) return true;
             return false;
         }
 

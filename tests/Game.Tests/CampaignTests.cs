@@ -23,7 +23,7 @@ namespace Game.Tests
         }
 
         /// <summary>The main city, its loading screen gone, then the battle map's first chapter and its stage list.</summary>
-        static void OpenChapter(Playing game)
+        internal static void OpenChapter(Playing game)
         {
             game.EnterMainCity();
             Playing.Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
