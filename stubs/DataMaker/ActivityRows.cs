@@ -5,7 +5,10 @@
 // 5 level 5, 6 login streak, 7 chapter 1 stars (CategoryID * 100 + ChapterID), 8 elite chapter 1 stars, 9 first
 // charge, 10 arena rank 1, 11-12 the special activities' groups, 240 what the tavern's chest (gacha 8) shows it
 // gives (GachaUIManager.onGachaBoxClick), 271 the limited gacha's chest
-// (GamerHelper.getLimitGachaRewardID); special activities 1 (reach level 10), 2 (login streak) and 21 (the limited
+// (GamerHelper.getLimitGachaRewardID), 71 the login streak's first day, 81 the daily gacha's pool, 101 the charge
+// rebate, 161-163 the server-open login days (an activity's group's: activity * 10 + group); special activities 1
+// (reach level 10), 7 (login streak, GamerHelper.getLoginSPActivityID), 8 (daily gacha, getGachaSPActivityID), 10
+// (charge rebate, getChargeSPActivityID), 16 (server-open login days, getOpenLoginSPActivityID) and 21 (the limited
 // gacha, GamerHelper.getSPLimitGachaID: the points of gachas 9 and 10); unlocks 1 arena, 2 legend, 3 tower.
 using System.Collections.Generic;
 using CYMEZO.Game;
@@ -88,10 +91,24 @@ namespace DataMaker
                 Reward(8, "精英第一章星级奖励", RewardType.EliteCampaignStarReward, 1, 3, Values(GameValueType.RMB, 20)),
                 Reward(9, "首次充值", RewardType.ChargeRMB, 0, 0, Values(GameValueType.RMB, 60), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(10, "竞技场第1名", RewardType.ArenaRank, 1, 0, Values(GameValueType.PvPToken, 100)),
+                // 90-95: an arena run's reward for 0-5 wins (HeroArenaPanel.arenaFinish).
+                Reward(90, "竞技场0胜", RewardType.Arena, 0, 0, Values(GameValueType.Money, 500)),
+                Reward(91, "竞技场1胜", RewardType.Arena, 1, 0, Values(GameValueType.Money, 1000, GameValueType.PvPToken, 10)),
+                Reward(92, "竞技场2胜", RewardType.Arena, 2, 0, Values(GameValueType.Money, 1500, GameValueType.PvPToken, 20)),
+                Reward(93, "竞技场3胜", RewardType.Arena, 3, 0, Values(GameValueType.Money, 2000, GameValueType.PvPToken, 30)),
+                Reward(94, "竞技场4胜", RewardType.Arena, 4, 0, Values(GameValueType.Money, 2500, GameValueType.PvPToken, 40)),
+                Reward(95, "竞技场5胜", RewardType.Arena, 5, 0, Values(GameValueType.Money, 3000, GameValueType.PvPToken, 50)),
                 Reward(11, "冲级达人", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
                 Reward(12, "连续登录第2天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000)),
                 Reward(240, "十次寻访必得", RewardType.Unknown, 0, 0, Values(), new ItemReward { ItemID = 5101, Number = 1 }),
                 Reward(271, "限时招募宝箱", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 2000), new ItemReward { ItemID = 563, Number = 1 }),
+                Reward(71, "连续登录第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 1000), new ItemReward { ItemID = 2001, Number = 2 }),
+                Reward(81, "每日扭蛋", RewardType.Unknown, 0, 0, Values(),
+                    new ItemReward { ItemID = 2001, Number = 3 }, new ItemReward { ItemID = 3001, Number = 1 }, new ItemReward { ItemID = 4001, Number = 1 }),
+                Reward(101, "累计充值60钻石", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 5000)),
+                Reward(161, "开服第1天", RewardType.Unknown, 0, 0, Values(GameValueType.Money, 3000), new ItemReward { ItemID = 3001, Number = 1 }),
+                Reward(162, "开服第2天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 50)),
+                Reward(163, "开服第3天", RewardType.Unknown, 0, 0, Values(GameValueType.RMB, 100)),
             };
             rewards.AddRange(SignDays());
             return rewards;
@@ -154,7 +171,7 @@ namespace DataMaker
                 },
                 new SpecialActivitySource
                 {
-                    SpecialActivityID = 2, Name = "连续登录", Type = SpecialActivityType.ContinuousLogin, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
+                    SpecialActivityID = 7, Name = "连续登录", Type = SpecialActivityType.ContinuousLogin, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
                     TextList = Texts("B", "连续登录领好礼", "D", "每天登录游戏即可领取奖励。"),
                     ObjectiveList = new List<Objective>
                     {
@@ -163,7 +180,41 @@ namespace DataMaker
                     },
                     GroupList = new List<SpecialActivityGroup>
                     {
-                        new SpecialActivityGroup { Group = 1, RewardID = 6, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 12, RankSize = 0 },
+                        new SpecialActivityGroup { Group = 1, RewardID = 71, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 12, RankSize = 0 },
+                    },
+                },
+                // The daily gacha draws one of its first group's reward's items (UIActiveSPMenuManager.initGacha shows them).
+                new SpecialActivitySource
+                {
+                    SpecialActivityID = 8, Name = "每日扭蛋", Type = SpecialActivityType.DailyGacha, IsDisplay = true, IsRepeatable = true, MaxRewardNumber = 0,
+                    TextList = Texts("B", "每天扭蛋一次", "D", "每天可扭蛋一次，领取扭到的奖励。"),
+                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 81, RankSize = 0 } },
+                },
+                new SpecialActivitySource
+                {
+                    SpecialActivityID = 10, Name = "累计充值", Type = SpecialActivityType.Normal, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
+                    TextList = Texts("B", "累计充值60钻石领取奖励", "D", "活动期间累计充值60钻石，领取5000银两。"),
+                    ObjectiveList = new List<Objective>
+                    {
+                        new Objective { Group = 1, TriggerType = ObjectiveTriggerType.TotalChargedRMB, TriggerValue = 0, MaxStatus = 60, Text = "累计充值60钻石" },
+                    },
+                    GroupList = new List<SpecialActivityGroup> { new SpecialActivityGroup { Group = 1, RewardID = 101, RankSize = 0 } },
+                },
+                // A group's objective counts the days the gamer has logged in since the server opened.
+                new SpecialActivitySource
+                {
+                    SpecialActivityID = 16, Name = "开服登录", Type = SpecialActivityType.Normal, IsDisplay = true, IsRepeatable = false, MaxRewardNumber = 0,
+                    TextList = Texts("B", "开服期间累计登录领取奖励", "D", "开服期间每登录一天，领取一天的奖励。"),
+                    ObjectiveList = new List<Objective>
+                    {
+                        new Objective { Group = 1, TriggerType = ObjectiveTriggerType.ServerDailyLogin, TriggerValue = 0, MaxStatus = 1, Text = "登录1天" },
+                        new Objective { Group = 2, TriggerType = ObjectiveTriggerType.ServerDailyLogin, TriggerValue = 0, MaxStatus = 2, Text = "登录2天" },
+                        new Objective { Group = 3, TriggerType = ObjectiveTriggerType.ServerDailyLogin, TriggerValue = 0, MaxStatus = 3, Text = "登录3天" },
+                    },
+                    GroupList = new List<SpecialActivityGroup>
+                    {
+                        new SpecialActivityGroup { Group = 1, RewardID = 161, RankSize = 0 }, new SpecialActivityGroup { Group = 2, RewardID = 162, RankSize = 0 },
+                        new SpecialActivityGroup { Group = 3, RewardID = 163, RankSize = 0 },
                     },
                 },
                 new SpecialActivitySource

@@ -62,6 +62,12 @@ namespace DataMaker
                     },
                     WaveList = new List<BattleWave> { new BattleWave { Group = 1, Wave = 1, Time = 0, RandomNumber = 0, RandomLevel = 10 } },
                 },
+                // Battle 31, the arena's fight (its map, also "map2"): the sides are the BattleInfo's groups.
+                new BattleSource
+                {
+                    BattleID = 31, Name = "竞技场", SceneName = "2", Width = 16, Height = 9,
+                    SpawnList = new List<BattleSpawn>(), WaveList = new List<BattleWave>(),
+                },
                 new BattleSource
                 {
                     BattleID = 21, Name = "试炼之塔", SceneName = "2", Width = 16, Height = 9,
