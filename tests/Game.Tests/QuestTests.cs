@@ -116,13 +116,14 @@ namespace Game.Tests
 
                 // The row's finish button is hidden; its message sent anyway is the server's to refuse.
                 game.Type(ROW + "0 onFinishClick");
-                UIGeneralMsgBox box = null;
-                Playing.Until(() => (box = GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)")?.GetComponent<UIGeneralMsgBox>()) != null);
-                Assert.StartsWith(model.TxtConstants.TXT_ERRORCODE + "801", box.stringDesc.GetComponent<UILabel>().text);
+                Playing.Until(() => GameObject.Find(ANCHOR.TrimEnd('/')).GetComponentsInChildren<UIGeneralMsgBox>()
+                    .Any(box => box.stringDesc.GetComponent<UILabel>().text.StartsWith(model.TxtConstants.TXT_ERRORCODE + "801")));
                 Assert.Equal(money, gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(new[] { 1, 101, 102 }, gamer.QuestData.ProgressList.Select(q => q.SourceID));
                 Assert.Empty(LocalCache.Gamer.QuestHistoryList);
                 Assert.Equal(new[] { "初出茅庐 0/1" }, Rows());
+                game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
+                Close(game);
             }
         }
     }
