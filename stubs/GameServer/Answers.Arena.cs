@@ -417,6 +417,7 @@ namespace GameServer
             gain.Int[2] = (int)GameValueType.PvPToken;
             gain.Int[3] = tokens;
             replies.Add(gain);
+            Progress(gamer, ObjectiveTriggerType.FinishArenaBattle, 0, ticket, replies);
 
             bool rankChanged = own.Rank != own.PreviousRank;
             if (rankChanged)

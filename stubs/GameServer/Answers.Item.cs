@@ -190,6 +190,7 @@ namespace GameServer
             List<Item> taken = new List<Item> { item.Clone(number, false, slotKey) };
             gamer.ItemData.ItemList.RemoveItem(item, number);
             replies.Add(ItemDeposit(GameLogType.DepositPay, 0, GameValueType.None, 0, taken, ticket));
+            Progress(gamer, ObjectiveTriggerType.UseItem, source.ItemID, ticket, replies);
 
             if (source.ItemID == CAPACITY_COUPON_ID)
             {

@@ -130,6 +130,7 @@ namespace GameServer
             RenewActivityProgress(gamer, true, request.Ticket, replies);
             gamer.Passport = new Passport { Username = gamer.Username, Token = password, RandomID = Guid.NewGuid().ToString() };
             RenewRewards(gamer);
+            RenewQuests(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
             replies.Add(AnnouncementList(request.Ticket));
@@ -226,6 +227,7 @@ namespace GameServer
             if (AnswerActivity(gamer, request, replies)) return true;
             if (AnswerItem(gamer, request, replies)) return true;
             if (AnswerHero(gamer, request, replies)) return true;
+            if (AnswerQuest(gamer, request, replies)) return true;
             return false;
         }
 
