@@ -219,6 +219,7 @@ namespace GameServer
             if (AnswerReward(gamer, request, replies)) return true;
             if (AnswerActivity(gamer, request, replies)) return true;
             if (AnswerItem(gamer, request, replies)) return true;
+            if (AnswerTutorial(gamer, request, replies)) return true;
             return false;
         }
 

@@ -36,7 +36,8 @@ namespace Game.Tests
         readonly List<object> bound = ClientNotifier.Instance().FindAll<object>();
 
         /// <param name="user">The user id the SDK signs in (a new one if none).</param>
-        public Playing(string user = null)
+        /// <param name="again">A start on the device the last Playing left (its saved files kept), not a first one.</param>
+        public Playing(string user = null, bool again = false)
         {
             User = user ?? "start-" + Guid.NewGuid().ToString("N");
             Leave();
@@ -45,7 +46,7 @@ namespace Game.Tests
             Engine.DataPath = Data(Port);
             // A first start on this device: no login record, saved server or battle.
             Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-start-persistent-" + Environment.ProcessId);
-            if (Directory.Exists(Engine.PersistentDataPath)) Directory.Delete(Engine.PersistentDataPath, true);
+            if (Directory.Exists(Engine.PersistentDataPath) && !again) Directory.Delete(Engine.PersistentDataPath, true);
             Directory.CreateDirectory(Engine.PersistentDataPath);
             ChameleonSDK.UserId = User;
             AndroidJavaObject.OnCall = Player.Program.AnswerDevice;
