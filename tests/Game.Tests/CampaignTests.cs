@@ -16,14 +16,14 @@ namespace Game.Tests
 
         const string ANCHOR = "UIRoot/UICamera/Anchor center/";
 
-        static bool Opened(string window)
+        internal static bool Opened(string window)
         {
             GameObject found = GameObject.Find(window);
             return found != null && found.GetComponent<UIComponent>().isOpenedUI();
         }
 
         /// <summary>The main city, its loading screen gone, then the battle map's first chapter and its stage list.</summary>
-        static void OpenChapter(Playing game)
+        internal static void OpenChapter(Playing game)
         {
             game.EnterMainCity();
             Playing.Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
