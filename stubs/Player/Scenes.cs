@@ -96,6 +96,10 @@ namespace Player
                 go.AddComponent<UISprite>();
                 go.AddComponent<Utils.Unlocker.ButtonUnlocker>();
             }
+            // The battle map's button, where data/'s tutorial points its focus: its tap sends UIVillage.onBattleClick.
+            UIButtonMessage battle = Child(farm.village.transform, "btnBattle").AddComponent<UIButtonMessage>();
+            battle.target = farm.village.gameObject;
+            battle.functionName = "onBattleClick";
             Wake();
         }
 

@@ -6,6 +6,7 @@ using CYMEZO.Managers;
 using DrasaNia.Framework;
 using model;
 using OBRONEX.IntroSystem;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -38,6 +39,33 @@ namespace Game.Tests
             Assert.Equal(new[] { "2", "3" }, new[] { first.VarTable[1], second.VarTable[1] });
             Assert.Equal(3, intro.mainStep);
             Assert.False(intro.UpdateIntro(IntroductionManager.TRIGGER_NEXT));
+        }
+
+        [Fact]
+        public void ANewGamerIsGuidedToTheBattleMapAndItsNicknameAndAFinishedTutorialDoesNotComeAgain()
+        {
+            string user;
+            using (Playing game = new Playing())
+            {
+                // data/'s tutorial: the focus on the battle button; the player taps it through the guide's shield.
+                game.EnterMainCity();
+                Playing.Until(() => GameObject.Find("UIRoot/shield(Clone)") != null);
+                game.Type("UIRoot/shield(Clone) OnClick");
+                Gamer gamer = GameServer.World.FindGamer(game.User);
+                // The battle map opens, and the nickname pop-up with a random name over it; its confirm sets it.
+                Playing.Until(() => CampaignTests.Opened("UIBattleMenuMap(Clone)") && CampaignTests.Opened("PopMainNickNameMenu(Clone)")
+                    && gamer.ExtraData.LastGuideStep == 3);
+                game.Type("UIRoot/UICamera/Anchor center/PopMainNickNameMenu(Clone) onConfirmClick");
+                Playing.Until(() => gamer.ExtraData.ModifyNameTimes == 1 && LocalCache.Gamer.Name == gamer.Name);
+                user = game.User;
+            }
+            using (Playing game = new Playing(user, true))
+            {
+                game.EnterMainCity();
+                Playing.Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
+                Assert.True(GameManager.getInstance().introductionManager.IsMainStepFinished());
+                Assert.Null(GameObject.Find("UIRoot/shield(Clone)"));
+            }
         }
     }
 }
