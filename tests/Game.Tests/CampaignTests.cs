@@ -16,7 +16,7 @@ namespace Game.Tests
 
         const string ANCHOR = "UIRoot/UICamera/Anchor center/";
 
-        static bool Opened(string window)
+        internal static bool Opened(string window)
         {
             GameObject found = GameObject.Find(window);
             return found != null && found.GetComponent<UIComponent>().isOpenedUI();
