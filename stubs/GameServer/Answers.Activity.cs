@@ -14,8 +14,6 @@ namespace GameServer
 {
     public static partial class Answers
     {
-        static Random activityRandom = new Random();
-
         static bool AnswerActivity(Gamer gamer, RequestData request, List<Message> replies)
         {
             switch (request.Type)
@@ -268,7 +266,7 @@ namespace GameServer
                 replies.Add(GachaFail(GameExceptionType.RewardNotExist, ticket));
                 return;
             }
-            ItemReward drawn = pool.RewardItemRewardList[activityRandom.Next(pool.RewardItemRewardList.Count)];
+            ItemReward drawn = pool.RewardItemRewardList[random.Next(pool.RewardItemRewardList.Count)];
             DailyGachaData data = new DailyGachaData
             {
                 GamerID = gamer.GamerID,

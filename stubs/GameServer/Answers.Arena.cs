@@ -355,13 +355,11 @@ namespace GameServer
         /// </summary>
         static void FinishChallenge(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
         {
-            BattleInfo info = gamer.CurrentBattleInfo;
-            if (result == null || info.UniqueID != result.BattleID)
+            BattleInfo info = TakeBattle(gamer, result, ticket, replies);
+            if (info == null)
             {
-                replies.Add(Fail(GameExceptionType.BattleGamerNotExist, ticket));
                 return;
             }
-            gamer.CurrentBattleInfo = null;
             ArenaGamerData own = JoinArena(gamer);
             ArenaGamerData rival = arena.Find(a => a.GamerID == info.Var.TargetID);
             GamerArenaData data = gamer.ArenaData;

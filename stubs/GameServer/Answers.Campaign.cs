@@ -34,7 +34,10 @@ namespace GameServer
         /// </summary>
         static Dictionary<Guid, int> dailyAutoCampaignTimes = new Dictionary<Guid, int>();
 
-        static Random random = new Random();
+        /// <summary>
+        /// The one random source of every area's draws.
+        /// </summary>
+        static readonly Random random = new Random();
 
         static bool AnswerCampaign(Gamer gamer, RequestData request, List<Message> replies)
         {
@@ -169,6 +172,22 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The battle handed out to the gamer, taken off it, when the result names it; else null and a Fail
+        /// BattleGamerNotExist.
+        /// </summary>
+        static BattleInfo TakeBattle(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
+        {
+            BattleInfo info = gamer.CurrentBattleInfo;
+            if (info == null || result == null || info.UniqueID != result.BattleID)
+            {
+                replies.Add(Fail(GameExceptionType.BattleGamerNotExist, ticket));
+                return null;
+            }
+            gamer.CurrentBattleInfo = null;
+            return info;
+        }
+
+        /// <summary>
         /// InformResult(BattleResult) of the battle the gamer entered. A win counts in the stage's history with its
         /// stars (the best kept) and pays the battle's exp, values and drops; a loss counts as played. Gems pay the
         /// revives. Replies GamerGainExp (GainExp, after GamerChangeEnergy for a level gained), DepositGain, DepositPay,
@@ -176,13 +195,11 @@ namespace GameServer
         /// </summary>
         static void InformResult(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
         {
-            BattleInfo info = gamer.CurrentBattleInfo;
-            if (info == null || result == null || info.UniqueID != result.BattleID)
+            BattleInfo info = TakeBattle(gamer, result, ticket, replies);
+            if (info == null)
             {
-                replies.Add(Fail(GameExceptionType.BattleGamerNotExist, ticket));
                 return;
             }
-            gamer.CurrentBattleInfo = null;
             CampaignSource source = SourceCache<CampaignSource>.GetSource(info.Var.CampaignID);
             CampaignHistory history = gamer.PvEData.CampaignHistoryList.Find(h => h.CampaignID == info.Var.CampaignID);
 

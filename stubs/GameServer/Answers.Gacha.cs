@@ -13,8 +13,6 @@ namespace GameServer
 {
     public static partial class Answers
     {
-        static Random gachaRandom = new Random();
-
         static bool AnswerGacha(Gamer gamer, RequestData request, List<Message> replies)
         {
             switch (request.Type)
@@ -152,13 +150,13 @@ namespace GameServer
             {
                 return null;
             }
-            int roll = gachaRandom.Next(group.DropList.Sum(d => d.Chance));
+            int roll = random.Next(group.DropList.Sum(d => d.Chance));
             foreach (ItemDrop drop in group.DropList)
             {
                 roll -= drop.Chance;
                 if (roll < 0)
                 {
-                    return new Item(drop.ItemID, gachaRandom.Next(drop.MinNumber, Math.Max(drop.MinNumber, drop.MaxNumber) + 1));
+                    return new Item(drop.ItemID, random.Next(drop.MinNumber, Math.Max(drop.MinNumber, drop.MaxNumber) + 1));
                 }
             }
             return null;

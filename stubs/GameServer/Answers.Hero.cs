@@ -523,7 +523,7 @@ namespace GameServer
         /// </summary>
         static int PickDrop(List<ItemDrop> dropList)
         {
-            int roll = heroRandom.Next(dropList.Sum(d => d.Chance));
+            int roll = random.Next(dropList.Sum(d => d.Chance));
             foreach (ItemDrop drop in dropList)
             {
                 roll -= drop.Chance;
@@ -534,8 +534,6 @@ namespace GameServer
             }
             return dropList.Last().ItemID;
         }
-
-        static readonly Random heroRandom = new Random();
 
         /// <summary>
         /// HeroAdd, as HeroDispatcher.AddHero reads it: Obj[0] the hero.

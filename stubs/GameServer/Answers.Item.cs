@@ -20,8 +20,6 @@ namespace GameServer
         public const int CAPACITY_COUPON_ID = 562;
         public const int CAPACITY_COUPON_SLOTS = 5;
 
-        static readonly Random itemRandom = new Random();
-
         static bool AnswerItem(Gamer gamer, RequestData request, List<Message> replies)
         {
             int ticket = request.Ticket;
@@ -263,11 +261,11 @@ namespace GameServer
             List<Item> drops = new List<Item>();
             foreach (ItemDrop drop in dropList)
             {
-                if (drop.RequireValidateChance && itemRandom.Next(10000) >= drop.Chance)
+                if (drop.RequireValidateChance && random.Next(10000) >= drop.Chance)
                 {
                     continue;
                 }
-                drops.Add(new Item(drop.ItemID, itemRandom.Next(drop.MinNumber, drop.MaxNumber + 1)));
+                drops.Add(new Item(drop.ItemID, random.Next(drop.MinNumber, drop.MaxNumber + 1)));
             }
             return drops;
         }

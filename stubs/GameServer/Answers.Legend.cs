@@ -143,13 +143,11 @@ namespace GameServer
         /// </summary>
         static void FinishLegend(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
         {
-            BattleInfo info = gamer.CurrentBattleInfo;
-            if (result == null || info.UniqueID != result.BattleID)
+            BattleInfo info = TakeBattle(gamer, result, ticket, replies);
+            if (info == null)
             {
-                replies.Add(Fail(GameExceptionType.BattleGamerNotExist, ticket));
                 return;
             }
-            gamer.CurrentBattleInfo = null;
             int legendCampaignID = info.Var.LegendCampaignID;
             LegendCampaignSource source = SourceCache<LegendCampaignSource>.GetSource(legendCampaignID);
             LegendHistory history = FindLegendHistory(gamer, source.LegendID);

@@ -13,8 +13,6 @@ namespace GameServer
 {
     public static partial class Answers
     {
-        static Random shopRandom = new Random();
-
         static bool AnswerShop(Gamer gamer, RequestData request, List<Message> replies)
         {
             int ticket = request.Ticket;
@@ -186,7 +184,7 @@ namespace GameServer
 
         static ShopItem Draw(List<ShopItem> items)
         {
-            int roll = shopRandom.Next(items.Sum(i => i.Chance));
+            int roll = random.Next(items.Sum(i => i.Chance));
             foreach (ShopItem item in items)
             {
                 if (roll < item.Chance)

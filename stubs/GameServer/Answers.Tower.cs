@@ -24,8 +24,6 @@ namespace GameServer
         /// </summary>
         const int TOWER_FULL_HP = -1;
 
-        static Random towerRandom = new Random();
-
         static bool AnswerTower(Gamer gamer, RequestData request, List<Message> replies)
         {
             int ticket = request.Ticket;
@@ -74,7 +72,7 @@ namespace GameServer
                 replies.Add(Fail(GameExceptionType.TowerSourceInvalid, ticket));
                 return;
             }
-            TowerSource source = sources[towerRandom.Next(sources.Count)];
+            TowerSource source = sources[random.Next(sources.Count)];
 
             tower.TowerID = source.TowerID;
             tower.Difficulty = difficulty;
@@ -193,14 +191,12 @@ namespace GameServer
         /// </summary>
         static void FinishTowerBattle(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
         {
-            BattleInfo info = gamer.CurrentBattleInfo;
-            GamerTowerData tower = gamer.TowerData;
-            if (result == null || info.UniqueID != result.BattleID)
+            BattleInfo info = TakeBattle(gamer, result, ticket, replies);
+            if (info == null)
             {
-                replies.Add(Fail(GameExceptionType.BattleGamerNotExist, ticket));
                 return;
             }
-            gamer.CurrentBattleInfo = null;
+            GamerTowerData tower = gamer.TowerData;
             foreach (TowerHero hero in result.TowerHeroList)
             {
                 TowerHero kept = tower.BattleHeroList.Find(t => t.HeroID == hero.HeroID);
