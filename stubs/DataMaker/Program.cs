@@ -1,6 +1,6 @@
 // Stand-in for the asset bundles' build: writes each table the game loads (ClientHelper.LoadSource) as the
 // protobuf List<T> bytes of a one-file bundle data/StreamingAssets/<Type>.assetbundle, the language pack as
-// data/StreamingAssets/zh-CN.assetbundle, the empty prefab bundles, the hero models' blank clips, and the update check's address
+// data/StreamingAssets/zh-CN.assetbundle, the tutorial's files (IntroRows), the empty prefab bundles, the hero models' blank clips, and the update check's address
 // (data/Resources/config/updateurl.txt: the file:// address of data/update/ in the folder written to).
 using System;
 using System.Collections.Generic;
@@ -87,6 +87,7 @@ namespace DataMaker
 
             File.WriteAllBytes(Path.Combine(bundles, LANGUAGE + ".assetbundle"),
                 SerializationHelper.Serialize<LanguagePack>(LanguageRows.Pack()));
+            IntroRows.Write(bundles);
 
             foreach (string name in PREFAB_BUNDLES)
             {

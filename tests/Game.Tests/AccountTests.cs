@@ -335,9 +335,9 @@ namespace Game.Tests
         {
             using (Playing game = new Playing())
             {
-                // A gamer past the tutorial (introconfig's main steps end at 1): the unlocks show once it is over.
+                // A gamer past the tutorial: the unlocks show once it is over.
                 Gamer made = GameServer.World.CreateGamer(game.User, NewName());
-                made.ExtraData.LastGuideStep = 2;
+                made.ExtraData.LastGuideStep = IntroductionStep.FINISH;
                 game.EnterMainCity();
                 int energy = made.PvEData.Energy;
                 // Level 15 opens the arena (DeblockSource 1). The exp comes as a job's answer pays it (a battle's result).
