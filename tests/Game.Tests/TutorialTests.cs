@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Xml;
 using COTK.Controllers;
@@ -102,10 +103,10 @@ namespace Game.Tests
             string user;
             using (Playing game = new Playing())
             {
-                Gamer made = GameServer.World.CreateGamer(game.User, "S" + System.Guid.NewGuid().ToString("N").Substring(0, 8));
+                Gamer made = GameServer.World.CreateGamer(game.User, "S" + Guid.NewGuid().ToString("N").Substring(0, 8));
                 made.PvEData.CampaignHistoryList.Add(new CampaignHistory { CampaignID = 1, TotalTimes = 1, WinTimes = 1, StarLevel = 3 });
                 game.EnterMainCity();
-                Assert.Equal(IntroductionStep.FINISH + 1, made.ExtraData.LastGuideStep);
+                Playing.Until(() => made.ExtraData.LastGuideStep == IntroductionStep.FINISH + 1);
                 IntroAssistant record = ProtobufHelper.loadFrom<IntroAssistant>(made.GamerID + PathConstants.INTROASSIST_PATH);
                 Assert.Contains(100, record.stepsPassed);
                 user = game.User;
