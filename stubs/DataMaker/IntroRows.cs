@@ -34,11 +34,15 @@ namespace DataMaker
             WriteDialogs(intro, File.ReadAllBytes(Path.Combine(bundles, Program.LANGUAGE + ".assetbundle")));
         }
 
-        /// <summary>The heroes lent for the fake battle: Guan Yu (its leader) and Zhang Liao at level 10, with their mobs' skills.</summary>
+        /// <summary>
+        /// The heroes lent for the fake battle: the 4-star Zhang Liao (its leader) and Zhang Liao at level 10, with their mobs'
+        /// skills. (Not Guan Yu: a melee mob's BulletID 0 has no BulletSource, and LineBattleBulletFactory.createBullet
+        /// throws on each of his attacks.)
+        /// </summary>
         static List<Hero> Heroes()
         {
             List<Hero> heroes = new List<Hero>();
-            foreach (int heroID in new[] { 101, 102 })
+            foreach (int heroID in new[] { 103, 102 })
             {
                 HeroSource source = HeroRows.Heroes().Single(h => h.HeroID == heroID);
                 MobSource mob = HeroRows.Mobs().Single(m => m.MobID == source.MobID);

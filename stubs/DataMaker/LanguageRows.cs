@@ -69,7 +69,7 @@ namespace DataMaker
                 "FAQ_TOTAL", "1", "FAQ_TITLE_1", "如何获得武将？", "FAQ_CONTENT_1", "通关关卡或在酒馆招募都能获得武将。",
                 // the tutorial's dialogs (DialogTaskMaker): "dialog<n>" is "<prefix>|<count>", each "<prefix>-<i>" is
                 // "<DialogType>|<head>|<text>" (4 HEAD_LEFT_CONTENT_TOP, head 0 the adviser's portrait offHead_0)
-                "dialog1", "intro1|2", "intro1-1", "4|0|主公，黄巾贼攻到城下了！", "intro1-2", "4|0|请随关将军、张将军出城迎敌！");
+                "dialog1", "intro1|2", "intro1-1", "4|0|主公，黄巾贼攻到城下了！", "intro1-2", "4|0|请随张将军出城迎敌！");
 
             pack.SourceTranslationTable = new Dictionary<string, List<Translation>>
             {
