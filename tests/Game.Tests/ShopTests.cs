@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using COTK.Game;
 using CYMEZO.Game;
+using DrasaNia.Framework;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -166,6 +169,89 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AChargeFromTheGemButtonIsOrderedAndLeftUnpaid()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                game.Type(VillagePanel + " onBuyGemClick");
+                Playing.Until(() => GameObject.Find(Anchor + "PopShopChargeMenu(Clone)") != null);
+                game.Type(Anchor + "PopShopChargeMenu(Clone) onGoToChargeClick");
+                // The charges of the table, the month card first, each titled with its gems.
+                Playing.Until(() => Charges().Count == 9);
+                Assert.Equal(model.TxtConstants.TXT_MONTHVIPTITLE, ChargeTitle(0));
+                Assert.Equal(Calculation.Instance().GetRMB(3) + model.TxtConstants.TXT_GEM, ChargeTitle(3));
+
+                // The order is made and handed to the pay SDK, which answers unpaid: the waiting ends, no gems come.
+                game.Type(Anchor + "PopShopChargeMenu(Clone) onItemClick 3");
+                Playing.Until(() => !WaitingManager.getInstance().isWaiting() && VarHolder.UserPayAmount == Calculation.Instance().GetPayAmount(3));
+                for (int i = 0; i < 30; i++) Engine.Step(0.033f);
+                Gamer made = World.FindGamer(game.User);
+                Assert.Equal(0, made.ValueList.Get(GameValueType.RMB));
+                Assert.Equal(0, made.VIPData.ChargedRMB);
+                Assert.Equal(0, LocalCache.Gamer.RMB);
+                Assert.Equal("0", Village().labelGem.text);
+                Assert.NotNull(GameObject.Find(Anchor + "PopShopChargeMenu(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void TheFirstChargeRewardAndTheMonthCardAreRefusedWhileNothingWasPaid()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                game.Type(VillagePanel + " onBuyGemClick");
+                Playing.Until(() => GameObject.Find(Anchor + "PopShopChargeMenu(Clone)") != null && ChargeMenu().chargeFirstIcon.transform.childCount > 0);
+
+                // The first charge's page: its reward is not the gamer's, so the claim button is hidden and its tap sends nothing.
+                Assert.Equal(30001f, ChargeMenu().btnGetReward.transform.localPosition.z);
+                game.Type(Anchor + "PopShopChargeMenu(Clone) onGetRewardClick");
+                Assert.False(WaitingManager.getInstance().isWaiting());
+
+                // The month card is a charge like the others: ordered, left unpaid, no month card.
+                game.Type(Anchor + "PopShopChargeMenu(Clone) onGoToChargeClick");
+                Playing.Until(() => Charges().Count == 9);
+                game.Type(Anchor + "PopShopChargeMenu(Clone) onItemClick 0");
+                Playing.Until(() => !WaitingManager.getInstance().isWaiting() && VarHolder.UserPayAmount == Calculation.Instance().GetPayAmount(0));
+                for (int i = 0; i < 30; i++) Engine.Step(0.033f);
+                Gamer made = World.FindGamer(game.User);
+                Assert.False(made.VIPData.IsMonthVIP);
+                Assert.False(LocalCache.Gamer.VIPData.IsMonthVIP);
+                RewardSource first = SourceCache<RewardSource>.GetSourceList().Single(r => r.Type == RewardType.ChargeRMB && r.CompareValue == 0);
+                Assert.DoesNotContain(made.ActivityData.RewardHistoryList, h => h.RewardID == first.RewardID);
+                Assert.Equal(0, made.ValueList.Get(GameValueType.RMB));
+                Assert.True(Charges()[0].collider.enabled);
+            }
+        }
+
+        [Fact]
+        public void ARefreshWithTooFewGemsIsRefusedByThePromptWhichOpensTheCharge()
+        {
+            using (Playing game = new Playing())
+            {
+                game.EnterMainCity();
+                OpenShop(game);
+                game.Type(Anchor + "PopShopMenu(Clone) onTabClick 1");
+                Playing.Until(() => LocalCache.Gamer.ShopList.Any(s => s.ShopID == 2));
+                Shop shop = LocalCache.Gamer.ShopList.Single(s => s.ShopID == 2);
+
+                // The mystery shop's refresh costs gems: the cost's pop-up, then its own check of the gamer's gems.
+                game.Type(Anchor + "PopShopMenu(Clone) onRefreshClick");
+                Playing.Until(() => GameObject.Find(Anchor + "PopMainResourceBuy(Clone)") != null);
+                Assert.Equal(Calculation.Instance().GetShopRefreshPrice(shop).ToString(), GameObject.Find(Anchor + "PopMainResourceBuy(Clone)").GetComponent<PopArenaBuyTimes>().LabelCost.text);
+                game.Type(Anchor + "PopMainResourceBuy(Clone) onUseClick");
+                Playing.Until(() => MessageBox() == LanguageCache.Get("RMB") + model.TxtConstants.TXT_NOT_ENGOUGH_RESOURCE);
+
+                // Its yes opens the charge.
+                game.Type(Anchor + "UIGeneralMsgBox(Clone) onCenterButtonClick");
+                Playing.Until(() => GameObject.Find(Anchor + "PopShopChargeMenu(Clone)") != null);
+                Assert.Equal(0, shop.DailyRefreshTimes);
+                Assert.Equal(0, World.FindGamer(game.User).ExtraData.ShopList.Single(s => s.ShopID == 2).DailyRefreshTimes);
+            }
+        }
+
         /// <summary>The village's shop button; the shop opens on its first tab, the grocery (shop 1).</summary>
         static Shop OpenShop(Playing game)
         {
@@ -187,6 +273,24 @@ namespace Game.Tests
         static PopShopMenu Menu()
         {
             return GameObject.Find(Anchor + "PopShopMenu(Clone)").GetComponent<PopShopMenu>();
+        }
+
+        static PopShopChargeMenu ChargeMenu()
+        {
+            return GameObject.Find(Anchor + "PopShopChargeMenu(Clone)").GetComponent<PopShopChargeMenu>();
+        }
+
+        /// <summary>The charge list's rows, in their order.</summary>
+        static List<GameObject> Charges()
+        {
+            return ChargeMenu().shopGrid[PopShopChargeManager.TABLIST_DIAMOND].GetComponentsInChildren<UIButtonMessageWithArg>(true)
+                .Select(b => b.gameObject).ToList();
+        }
+
+        static string ChargeTitle(int index)
+        {
+            return Charges().Single(r => r.GetComponent<UIButtonMessageWithArg>().args == index.ToString())
+                .GetComponent<UIRefrence>().objs[0].GetComponent<UILabel>().text;
         }
 
         static GameObject Row(int index)
