@@ -1,8 +1,9 @@
 // Stand-in for the asset bundles' build: the rows of the battle tables (BattleSource, CampaignSource, LegendSource,
 // LegendCampaignSource, TowerSource).
 //
-// Ids: battles 1 and 2 (campaigns), 11 (legend campaigns), 21 (tower), each in scene "map2"; campaigns 1 "1-1-1" and
-// 2 "1-1-2" (chapter 1, normal) and 101 "1-1-1" (elite), with first-clear drop group 3; legend 1 (hero 101) with
+// Ids: battles 1 and 2 (campaigns), 11 (legend campaigns), 21 (tower), 41 (the activity dungeon), each in scene "map2";
+// campaigns 1 "1-1-1" and 2 "1-1-2" (chapter 1, normal), 101 "1-1-1" (elite), with first-clear drop group 3, and 201
+// "1-1-1" (the activity dungeons' first tab, time-limited: open all day, twice a day); legend 1 (hero 101) with
 // legend campaigns 1 and 2 (a wine each, the cost LegendEntrance checks); tower 1 with three easy and three normal
 // floors (drop group 5, buff skill 1201).
 using System.Collections.Generic;
@@ -62,6 +63,18 @@ namespace DataMaker
                         new BattleSpawn { Group = 1, MobID = 302, LaneIndex = 1, X = 3, Level = 10, BossHPNumber = 2, DisplayName = "守将" },
                     },
                     WaveList = new List<BattleWave> { new BattleWave { Group = 1, Wave = 1, Time = 0, RandomNumber = 0, RandomLevel = 10 } },
+                },
+                // Battle 41, the activity dungeon's: one wave (the client finds a campaign's history by its battle, so it
+                // has a battle of its own).
+                new BattleSource
+                {
+                    BattleID = 41, Name = "金币副本", SceneName = "2", Width = 16, Height = 9,
+                    SpawnList = new List<BattleSpawn>
+                    {
+                        Spawn(1, 301, 0, 2, 1), Spawn(1, 301, 2, 2, 1),
+                        new BattleSpawn { Group = 1, MobID = 301, LaneIndex = 1, X = 4, Level = 1, BossHPNumber = 1, DisplayName = "运粮官" },
+                    },
+                    WaveList = new List<BattleWave> { new BattleWave { Group = 1, Wave = 1, Time = 0, RandomNumber = 0, RandomLevel = 1 } },
                 },
                 // Battle 31, the arena's fight (its map, also "map2"): the sides are the BattleInfo's groups.
                 new BattleSource
@@ -130,6 +143,16 @@ namespace DataMaker
                     HeroDropList = new List<ItemDrop> { new ItemDrop { ItemID = 6101, MinNumber = 1, MaxNumber = 2, Chance = 5000 } },
                     ItemDropList = new List<ItemDrop> { new ItemDrop { ItemID = 1002, MinNumber = 1, MaxNumber = 1, Chance = 3000 } },
                     RewardList = new List<GameValue> { new GameValue { Type = GameValueType.Money, Value = 300 }, new GameValue { Type = GameValueType.Exp, Value = 120 } },
+                },
+                // The activity dungeons' tab "1-1" (UIActiveBattleMenuManager): open all day (Duration 0) on every day (no
+                // periods), its daily count shared by the tab's stages.
+                new CampaignSource
+                {
+                    CampaignID = 201, Name = "金币副本·初级", Type = CampaignType.TimeLimit, Prefix = "1-1-1", CategoryID = 1, ChapterID = 1, SortOrder = 1,
+                    BattleID = 41, CostEnergy = 6, RequireLevel = 1, DailyMaxNumber = 2,
+                    TextList = Texts("D", "截击运粮队，夺取金币。"),
+                    ItemDropList = new List<ItemDrop> { new ItemDrop { ItemID = 2001, MinNumber = 1, MaxNumber = 2, Chance = 5000 } },
+                    RewardList = new List<GameValue> { new GameValue { Type = GameValueType.Money, Value = 1000 }, new GameValue { Type = GameValueType.Exp, Value = 40 } },
                 },
             };
         }

@@ -24,6 +24,8 @@ namespace DataMaker
                 "chapter-1-1", "黄巾之乱",
                 "chapter-1-2", "广宗决战",
                 "elite-1-1", "精英 黄巾之乱",
+                // activity dungeons: activity-<map>-<tab> the tab's name, -t its text, -d its opening (a text looked up again)
+                "activity-1-1", "金币副本", "activity-1-1-t", "截击运粮队，夺取金币。", "activity-1-1-d", "每日全天开放",
                 // hero ranks and VIP levels
                 "RANK_0", "白", "RANK_1", "绿", "RANK_2", "蓝", "RANK_3", "紫",
                 "VIP_0", "VIP0", "VIP_1", "VIP1", "VIP_2", "VIP2", "VIP_3", "VIP3",

@@ -133,6 +133,7 @@ namespace GameServer
             RenewQuests(gamer);
             replies.Add(ConnectionInfo(gamer, request.Ticket));
             replies.Add(GamerInfo(gamer, request.Ticket));
+            replies.Add(CampaignEntryList(request.Ticket));
             replies.Add(AnnouncementList(request.Ticket));
         }
 
@@ -220,6 +221,7 @@ namespace GameServer
             if (AnswerArena(gamer, request, replies)) return true;
             if (AnswerTower(gamer, request, replies)) return true;
             if (AnswerLegend(gamer, request, replies)) return true;
+            if (AnswerActiveDungeon(gamer, request, replies)) return true;
             if (AnswerCampaign(gamer, request, replies)) return true;
             if (AnswerShop(gamer, request, replies)) return true;
             if (AnswerGacha(gamer, request, replies)) return true;

@@ -33,7 +33,7 @@ namespace Game.Tests
             Playing.Until(() => Opened("popBattleChapterList(Clone)"));
         }
 
-        static string MessageBox()
+        internal static string MessageBox()
         {
             GameObject box = GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)");
             return box != null ? box.GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text : string.Empty;
