@@ -205,6 +205,9 @@ public class UIActiveBattleMenuManager : NUIManager
 
     void initData()
     {
+        ClientNotifier.Instance().Bind<UIActiveBattleMenuManager>(this);
+        WaitingManager.getInstance().StartConnecting();
+        COTK.Controllers.DataSender.QueryTimeLimitCampaign();
     }
 
     /// <summary>

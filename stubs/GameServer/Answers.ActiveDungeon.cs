@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the activity dungeons (the time-limited campaigns, CampaignType.TimeLimit). The
-// login pushes the day's entries (CampaignQueryEntryList, the server's CampaignEntryList); entering one
+// login pushes the day's entries (CampaignQueryEntryList, the server's CampaignEntryList), and the menu asks for them
+// (QueryTimeLimitCampaign); entering one
 // (EnterCampaign_New) is refused outside its entry's hours and past its tab's daily count, else it is the campaign's
 // enter, and its battle's result the campaign's.
 using System;
@@ -15,10 +16,15 @@ namespace GameServer
         /// <summary>
         /// EnterCampaign_New(campaignID, formationGroup) of an activity dungeon: Fail CampaignEntryNotOpen outside the
         /// day's entry of the stage, Fail CampaignDailyNumberIsMax past its tab's daily count; else false, and the
-        /// campaign's answers enter it.
+        /// campaign's answers enter it. QueryTimeLimitCampaign() is answered with the day's entries.
         /// </summary>
         static bool AnswerActiveDungeon(Gamer gamer, RequestData request, List<Message> replies)
         {
+            if (request.Type == MessageCode.QueryTimeLimitCampaign)
+            {
+                replies.Add(CampaignEntryList(request.Ticket));
+                return true;
+            }
             if (request.Type != MessageCode.EnterCampaign_New)
             {
                 return false;
