@@ -1,10 +1,10 @@
 // Stand-in for the asset bundles' build: the rows of the battle tables (BattleSource, CampaignSource, LegendSource,
 // LegendCampaignSource, TowerSource).
 //
-// Ids: battles 1 and 2 (campaigns), 11 (legend campaigns), 21 (tower), each in scene "map2"; campaigns 1 "1-1-1" and
-// 2 "1-1-2" (chapter 1, normal) and 101 "1-1-1" (elite), with first-clear drop group 3; legend 1 (hero 101) with
-// legend campaigns 1 and 2 (a wine each, the cost LegendEntrance checks); tower 1 with three easy and three normal
-// floors (drop group 5, buff skill 1201).
+// Ids: battles 1 and 2 (campaigns), 3 (the elite stage), 11 (legend campaigns), 21 (tower), each in scene "map2";
+// campaigns 1 "1-1-1" and 2 "1-1-2" (chapter 1, normal) and 101 "1-1-1" (elite), with first-clear drop group 3;
+// legend 1 (hero 101) with legend campaigns 1 and 2 (a wine each, the cost LegendEntrance checks); tower 1 with three
+// easy and three normal floors (drop group 5, buff skill 1201).
 using System.Collections.Generic;
 using CYMEZO.Game;
 using static DataMaker.Program;
@@ -52,6 +52,17 @@ namespace DataMaker
                         new BattleWave { Group = 1, Wave = 1, Time = 0, RandomNumber = 0, RandomLevel = 3 },
                         new BattleWave { Group = 2, Wave = 2, Time = 20, RandomNumber = 0, RandomLevel = 4 },
                     },
+                },
+                // Battle 3, the elite stage's: Zhang Jue and his guards, too strong for a new gamer's heroes.
+                new BattleSource
+                {
+                    BattleID = 3, Name = "黄巾精锐", SceneName = "2", Width = 16, Height = 9,
+                    SpawnList = new List<BattleSpawn>
+                    {
+                        Spawn(1, 301, 0, 2, 60), Spawn(1, 301, 2, 2, 60),
+                        new BattleSpawn { Group = 1, MobID = 302, LaneIndex = 1, X = 4, Level = 60, BossHPNumber = 3, DisplayName = "张角" },
+                    },
+                    WaveList = new List<BattleWave> { new BattleWave { Group = 1, Wave = 1, Time = 0, RandomNumber = 0, RandomLevel = 60 } },
                 },
                 new BattleSource
                 {
@@ -124,7 +135,7 @@ namespace DataMaker
                 new CampaignSource
                 {
                     CampaignID = 101, Name = "黄巾之乱（精英）", Type = CampaignType.Elite, Prefix = "1-1-1", CategoryID = 1, ChapterID = 1, SortOrder = 1,
-                    BattleID = 2, CostEnergy = 12, RequireLevel = 5, DailyMaxNumber = 3, FirstItemDropGroupID = 3, IsLastInChapter = true,
+                    BattleID = 3, CostEnergy = 12, RequireLevel = 5, DailyMaxNumber = 3, FirstItemDropGroupID = 3, IsLastInChapter = true,
                     RequireCampaignList = new List<int> { 2 },
                     TextList = Texts("D", "更强的黄巾军。"),
                     HeroDropList = new List<ItemDrop> { new ItemDrop { ItemID = 6101, MinNumber = 1, MaxNumber = 2, Chance = 5000 } },

@@ -3,8 +3,9 @@
 //
 // Ids: items 1001 sword and 1002 armour (equipment), 2001 iron ore (material), 3001 recruit ticket, 4001 chest
 // (drop group 2), 4002 bag of money (token), 5101/5102/5201 hero cards of heroes 101/102/201, 6101/6102 hero
-// fragments; drop groups 1 recruit, 2 chest, 3 first clear, 4 legend, 5 tower, 6 first recruit; shops 1 grocery,
-// 2 mystery, 3 black market, 4 arena tokens, 5 tower tokens.
+// fragments, 551 the sweep coupon (ItemHelper.getRushCoupon; chapter 1's star reward gives three); drop groups
+// 1 recruit, 2 chest, 3 first clear, 4 legend, 5 tower, 6 first recruit; shops 1 grocery, 2 mystery, 3 black market,
+// 4 arena tokens, 5 tower tokens.
 // Gachas: 1 money once, 4 money ten, 2 diamonds once (free every 2 days, or one recruit coupon 563, the item
 // ItemHelper.getGachaCoupon looks for), 3 diamonds ten (or ten coupons), 5 the VIP card, 8 the chest of 100 gacha
 // points; 9 and 10 the limited gacha's once (free every day) and ten (UIActivityGachaManager), whose points go to
@@ -100,6 +101,11 @@ namespace DataMaker
                     AttributeTable = new List<AttributeValue> { new AttributeValue(AttributeType.MaxHitPoint, 50) },
                     ForgeReagentList = new List<Reagent> { new Reagent { ItemID = 2001, Number = 4 } }, ForgeCost = 200,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-2" } },
+                },
+                new ItemSource
+                {
+                    ItemID = 551, Name = "扫荡券", Icon = "551", Rarity = Rarity.Uncommon, Type = ItemType.None,
+                    TextList = Texts("D", "可代替钻石扫荡一次。"), MaxStackNumber = 99, Price = 0,
                 },
                 new ItemSource
                 {

@@ -103,7 +103,9 @@ namespace GameServer
 
             BattleInfo info = NewBattleInfo(gamer, source);
             info.GroupList.Add(HeroGroup(gamer, formation, ATTACKER_GROUP));
-            info.Var.DailyReviveTimes = Math.Max(0, Calculation.Instance().GetBattleReviveTimes(gamer.VIPData.Level) - gamer.PvEData.DailyReviveTimes);
+            // The gem revives the gamer made today, as the battle's revive dialog reads it: OpenReviveDialog offers one
+            // while Calculation.GetBattleReviveTimes is more than these and the battle's own.
+            info.Var.DailyReviveTimes = gamer.PvEData.DailyReviveTimes;
             info.Var.Energy = gamer.PvEData.Energy;
             gamer.CurrentBattleInfo = info;
 
@@ -189,12 +191,30 @@ namespace GameServer
 
         /// <summary>
         /// InformResult(BattleResult) of the battle the gamer entered. A win counts in the stage's history with its
-        /// stars (the best kept) and pays the battle's exp, values and drops; a loss counts as played. Gems pay the
-        /// revives. Replies GamerGainExp (GainExp, after GamerChangeEnergy for a level gained), DepositGain, DepositPay,
-        /// CampaignRenewHistory, then BattleResult (Obj[0] the heroes the wiki met for the first time).
+        /// stars (the best kept) and pays the battle's exp, values and drops; a loss counts as played. The gem revives
+        /// made in the fight (RMBReviveTimes, the n-th for BattleConstants.REVIVE_COST * n gems, as InBattleState's
+        /// RMBReviveAll asks) are paid, within the VIP level's revives a day (Calculation.GetBattleReviveTimes), or the
+        /// result is refused (GamerVIPLevelNotEnough, GamerRMBNotEnough). Replies DepositPay for the revives,
+        /// GamerGainExp (GainExp, after GamerChangeEnergy for a level gained), DepositGain, CampaignRenewHistory, then
+        /// BattleResult (Obj[0] the heroes the wiki met for the first time).
         /// </summary>
         static void InformResult(Gamer gamer, BattleResult result, int ticket, List<Message> replies)
         {
+            int reviveCost = 0;
+            for (int i = 1; result != null && i <= result.RMBReviveTimes; i++)
+            {
+                reviveCost += COTK.Models.BattleConstants.REVIVE_COST * i;
+            }
+            if (reviveCost > 0 && gamer.PvEData.DailyReviveTimes + result.RMBReviveTimes > Calculation.Instance().GetBattleReviveTimes(gamer.VIPData.Level))
+            {
+                replies.Add(Fail(GameExceptionType.GamerVIPLevelNotEnough, ticket));
+                return;
+            }
+            if (gamer.ValueList.Get(GameValueType.RMB) < reviveCost)
+            {
+                replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
+                return;
+            }
             BattleInfo info = TakeBattle(gamer, result, ticket, replies);
             if (info == null)
             {
@@ -203,17 +223,12 @@ namespace GameServer
             CampaignSource source = SourceCache<CampaignSource>.GetSource(info.Var.CampaignID);
             CampaignHistory history = gamer.PvEData.CampaignHistoryList.Find(h => h.CampaignID == info.Var.CampaignID);
 
-            int reviveCost = 0;
-            for (int i = 1; i <= result.RMBReviveTimes; i++)
-            {
-                reviveCost += COTK.Models.BattleConstants.REVIVE_COST * i;
-            }
             if (reviveCost > 0)
             {
-                gamer.ValueList.Change(GameValueType.RMB, -Math.Min(reviveCost, gamer.ValueList.Get(GameValueType.RMB)));
+                gamer.ValueList.Change(GameValueType.RMB, -reviveCost);
+                gamer.PvEData.DailyReviveTimes += result.RMBReviveTimes;
                 replies.Add(Deposit(GameLogType.DepositPay, reviveCost, 0, new List<Item>(), ticket));
             }
-            gamer.PvEData.DailyReviveTimes += result.ReviveTimes - result.RMBReviveTimes;
 
             if (result.HasWin)
             {
@@ -303,8 +318,10 @@ namespace GameServer
 
         /// <summary>
         /// BattleRush_New(campaignID, times): a sweep of a stage the gamer won with three stars (not a time-limited
-        /// one), within the stage's and the day's sweep counts (Calculation.GetDailyMaxAutoCampaignTimes), with the
-        /// energy of every run, paid with a sweep coupon a run or else GlobalVar.AutoCampaignRMBCost gems a run. Each
+        /// one), within the stage's daily count, with the energy of every run, paid with a sweep coupon a run or else
+        /// GlobalVar.AutoCampaignRMBCost gems a run. Sweeps for gems are held to the VIP level's sweeps a day
+        /// (Calculation.GetDailyMaxAutoCampaignTimes, none at VIP 0); coupons lift that, as the chapter list shows a
+        /// three-star stage's sweep to a gamer of any VIP level who holds coupons (PopBattleChapterListManager). Each
         /// run is a BattleInfo of the stage's money and drops, paid out with its exp. Replies GamerChangeEnergy,
         /// DepositPay, GamerGainExp, DepositGain, then CampaignAuto (Int[0] the stage, Int[1] the runs, Obj[0] the
         /// BattleInfos), which counts the runs in the game's history.
@@ -324,7 +341,7 @@ namespace GameServer
                 refusal = GameExceptionType.CampaignAutoRequireStarLevel;
             else if (source.DailyMaxNumber > 0 && history.DailyTimes + times > source.DailyMaxNumber)
                 refusal = GameExceptionType.CampaignDailyNumberIsMax;
-            else if (autoTimes + times > Calculation.Instance().GetDailyMaxAutoCampaignTimes(gamer.VIPData.Level))
+            else if (couponNumber < times && autoTimes + times > Calculation.Instance().GetDailyMaxAutoCampaignTimes(gamer.VIPData.Level))
                 refusal = GameExceptionType.CampaignDailyAutoNumberIsMax;
             else if (gamer.PvEData.Energy < source.CostEnergy * times)
                 refusal = GameExceptionType.GamerEnergyNotEnough;

@@ -263,8 +263,8 @@ namespace GameServer
             msg.AddInt(gamer.PvEData.Energy);
             msg.AddInt(gamer.PvEData.MaxHeroSlotNumber);
             msg.AddInt(gamer.PvEData.DailyBuyEnergyTimes);
-            // DailyAutoCampaignTimes: Gamer keeps no such count.
-            msg.AddInt(0);
+            // DailyAutoCampaignTimes: Gamer keeps no such count; the campaign answers keep it.
+            msg.AddInt(dailyAutoCampaignTimes.Get(gamer.GamerID, 0));
             msg.AddInt(gamer.ExtraData.ContinueSignDay);
             msg.AddInt(gamer.ExtraData.LastSignDay);
             msg.AddInt(gamer.ExtraData.DailyBuyMoneyTimes);
