@@ -59,7 +59,7 @@ namespace Game.Tests
             return GameObject.Find("loseDialog(Clone)").GetComponent<UIBattleLoseDialog>();
         }
 
-        static string MessageBox()
+        internal static string MessageBox()
         {
             GameObject box = GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)");
             return box != null ? box.GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text : string.Empty;
