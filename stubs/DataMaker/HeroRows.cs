@@ -242,11 +242,17 @@ namespace DataMaker
         }
 
         // A bullet flies (Behaviour 1, LineBattleBulletFactory.BEHAVIOR_FLY); with no Prefix it has no sprite sheet
-        // (GeneralDirectionalBulletRenderer keeps it unseen), as no art is here.
+        // (GeneralDirectionalBulletRenderer keeps it unseen), as no art is here. Bullet 0, the melee mobs' (their
+        // BulletID is left 0), strikes (Behaviour 2, BEHAVIOR_MELEE): AttackState makes a bullet for every attack.
         public static List<BulletSource> Bullets()
         {
             return new List<BulletSource>
             {
+                new BulletSource
+                {
+                    BullletID = 0, Name = "刀", Speed = 0, Slope = 0, Size = 1, Width = 20, Height = 20, Count = 1, Behaviour = 2, Range = 0,
+                    ShootSound = "slash", OnHitSound = "hit", Prefix = "", Particle = "", OnHitParticle = "hitSpark:1", ExtraArg = "0",
+                },
                 new BulletSource
                 {
                     BullletID = 1, Name = "箭矢", Speed = 12, Slope = 0.2f, Size = 1, Width = 20, Height = 4, Count = 1, Behaviour = 1, Range = 0,

@@ -36,8 +36,7 @@ namespace DataMaker
 
         /// <summary>
         /// The heroes lent for the fake battle: the 4-star Zhang Liao (its leader) and Zhang Liao at level 10, with their mobs'
-        /// skills. (Not Guan Yu: a melee mob's BulletID 0 has no BulletSource, and LineBattleBulletFactory.createBullet
-        /// throws on each of his attacks.)
+        /// skills.
         /// </summary>
         static List<Hero> Heroes()
         {
