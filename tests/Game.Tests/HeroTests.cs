@@ -49,6 +49,16 @@ namespace Game.Tests
             return GameObject.Find(ANCHOR + path).GetComponent<UILabel>().text;
         }
 
+        /// <summary>The hero list from the main city, then the info of its cell's hero, which shows that hero.</summary>
+        static void OpenInfo(Playing game, int cell, Hero hero)
+        {
+            game.Type(VILLAGE + "onHeroClick");
+            Playing.Until(() => GameObject.Find(LIST + "cell" + cell) != null);
+            game.Type(LIST + "cell" + cell + " onClick");
+            Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
+            Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+        }
+
         [Fact]
         public void TheHeroListShowsTheGamersHeroesTheWikiAndATappedHerosInfo()
         {
@@ -177,11 +187,7 @@ namespace Game.Tests
                 Gamer gamer = GameServer.World.FindGamer(game.User);
                 Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
                 int money = gamer.ValueList.Get(GameValueType.Money);
-                game.Type(VILLAGE + "onHeroClick");
-                Playing.Until(() => GameObject.Find(LIST + "cell0") != null);
-                game.Type(LIST + "cell0 onClick");
-                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
-                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                OpenInfo(game, 0, hero);
                 game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onUpgradeClick");
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroMergePanel(Clone)") != null);
 
@@ -214,11 +220,7 @@ namespace Game.Tests
                 Gamer gamer = GameServer.World.FindGamer(game.User);
                 Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
                 int money = gamer.ValueList.Get(GameValueType.Money);
-                game.Type(VILLAGE + "onHeroClick");
-                Playing.Until(() => GameObject.Find(LIST + "cell1") != null);
-                game.Type(LIST + "cell1 onClick");
-                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
-                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                OpenInfo(game, 1, hero);
                 game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onEvoClick");
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroEvoPanel(Clone)") != null);
                 game.Type(ANCHOR + "UIHeroEvoPanel(Clone) onConfirmClick");
@@ -244,11 +246,7 @@ namespace Game.Tests
                 Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 101);
                 hero.Level = 60;
                 int money = gamer.ValueList.Get(GameValueType.Money);
-                game.Type(VILLAGE + "onHeroClick");
-                Playing.Until(() => GameObject.Find(LIST + "cell2") != null);
-                game.Type(LIST + "cell2 onClick");
-                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
-                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                OpenInfo(game, 2, hero);
                 game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onBreakClick");
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroBreakThroughPanel(Clone)") != null);
 
@@ -286,11 +284,7 @@ namespace Game.Tests
             {
                 Gamer gamer = GameServer.World.FindGamer(game.User);
                 Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
-                game.Type(VILLAGE + "onHeroClick");
-                Playing.Until(() => GameObject.Find(LIST + "cell0") != null);
-                game.Type(LIST + "cell0 onClick");
-                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
-                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                OpenInfo(game, 0, hero);
                 game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onPromClick");
 
                 Playing.Until(() => LocalCache.Gamer.HeroList.Find(h => h.Hero.UniqueID == hero.UniqueID).Hero.Rank == 2);
@@ -310,11 +304,7 @@ namespace Game.Tests
                 Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
                 Hero material = gamer.PvEData.HeroList.Last();
                 int money = gamer.ValueList.Get(GameValueType.Money);
-                game.Type(VILLAGE + "onHeroClick");
-                Playing.Until(() => GameObject.Find(LIST + "cell0") != null);
-                game.Type(LIST + "cell0 onClick");
-                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroInfoPanel(Clone)") != null);
-                Assert.Equal(hero.Data.Name, Label("UIHeroInfoPanel(Clone)/labelHeroName"));
+                OpenInfo(game, 0, hero);
                 game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onSkillMergeClick");
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroMergePanel(Clone)") != null);
                 game.Type(ANCHOR + "UIHeroMergePanel(Clone) onSelectClick");
