@@ -42,7 +42,7 @@ namespace GameServer
             string oldUserName = request.VarTable.Get(2);
             if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password) || accountTable.ContainsKey(userName))
             {
-                replies.Add(AccountFail(GameExceptionType.PassportRegisterError, request.Ticket));
+                replies.Add(Fail(GameExceptionType.PassportRegisterError, request.Ticket));
                 return;
             }
             if (!string.IsNullOrEmpty(oldUserName))
@@ -51,7 +51,7 @@ namespace GameServer
             }
             accountTable.Add(userName, password);
             Console.WriteLine("GameServer: registered " + userName);
-            replies.Add(AccountFail(GameExceptionType.PassportRegisterSuccess, request.Ticket));
+            replies.Add(Fail(GameExceptionType.PassportRegisterSuccess, request.Ticket));
         }
 
         /// <summary>
@@ -64,32 +64,26 @@ namespace GameServer
             int length = string.IsNullOrEmpty(name) ? 0 : utils.TextUtil.getStringLength(name);
             if (length < MenuData.MAIN_MINNICKNAME || length > MenuData.MAIN_MAXNICKNAME)
             {
-                replies.Add(AccountFail(GameExceptionType.CreateGamerInvalidGamerNameLength, ticket));
+                replies.Add(Fail(GameExceptionType.CreateGamerInvalidGamerNameLength, ticket));
                 return;
             }
             Gamer named = World.FindGamerByName(name);
             if (named != null && named != gamer)
             {
-                replies.Add(AccountFail(GameExceptionType.CreateGamerGamerNameExists, ticket));
+                replies.Add(Fail(GameExceptionType.CreateGamerGamerNameExists, ticket));
                 return;
             }
             int cost = gamer.ExtraData.ModifyNameTimes > 0 ? GlobalVar.CostGamerChangeName : 0;
             if (gamer.ValueList.Get(GameValueType.RMB) < cost)
             {
-                replies.Add(AccountFail(GameExceptionType.GamerRMBNotEnough, ticket));
+                replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
                 return;
             }
 
             if (cost > 0)
             {
                 gamer.ValueList.Change(GameValueType.RMB, -cost);
-                Message pay = new Message(GameLogType.DepositPay, ticket);
-                pay.AddInt(cost);
-                pay.AddInt(0);
-                pay.AddInt((int)GameValueType.None);
-                pay.AddInt(0);
-                pay.AddObj(new List<Item>());
-                replies.Add(pay);
+                replies.Add(Deposit(GameLogType.DepositPay, cost, 0, new List<Item>(), ticket));
             }
             gamer.Name = name;
             gamer.ExtraData.ModifyNameTimes++;
@@ -158,17 +152,7 @@ namespace GameServer
         /// </summary>
         public static List<Message> Offline(RequestData request)
         {
-            return new List<Message> { AccountFail(GameExceptionType.ServerOffline, request.Ticket), new Message(GameLogType.Success, request.Ticket) };
-        }
-
-        /// <summary>
-        /// Fail as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
-        /// </summary>
-        static Message AccountFail(GameExceptionType type, int ticket)
-        {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt(type);
-            return msg;
+            return new List<Message> { Fail(GameExceptionType.ServerOffline, request.Ticket), new Message(GameLogType.Success, request.Ticket) };
         }
     }
 }

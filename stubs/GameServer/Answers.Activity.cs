@@ -137,8 +137,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A reward's values and items are given: HeroAdd for a hero card, DepositGain (0x150) for the rest, as
-        /// GamerDispatcher.DepositChange reads it (the diamonds, the money and one other value a message).
+        /// A reward's values and items are given: HeroAdd for a hero card, the rest to the bag, then the values
+        /// (GainValues).
         /// </summary>
         static void PayReward(Gamer gamer, Reward reward, int ticket, List<Message> replies)
         {
@@ -147,27 +147,7 @@ namespace GameServer
             {
                 GachaGive(gamer, item, ticket, replies, gainedItems);
             }
-            int rmb = reward.RewardValueList.Where(v => v.Type == GameValueType.RMB).Sum(v => v.Value);
-            int money = reward.RewardValueList.Where(v => v.Type == GameValueType.Money).Sum(v => v.Value);
-            gamer.ValueList.Change(GameValueType.RMB, rmb);
-            gamer.ValueList.Change(GameValueType.Money, money);
-            List<GameValue> others = reward.RewardValueList.Where(v => v.Type != GameValueType.RMB && v.Type != GameValueType.Money).ToList();
-            for (int i = 0; i == 0 || i < others.Count; i++)
-            {
-                GameValueType type = i < others.Count ? others[i].Type : GameValueType.None;
-                int value = i < others.Count ? others[i].Value : 0;
-                if (type != GameValueType.None)
-                {
-                    gamer.ValueList.Change(type, value);
-                }
-                Message gain = new Message(GameLogType.DepositGain, ticket);
-                gain.AddInt(i == 0 ? rmb : 0);
-                gain.AddInt(i == 0 ? money : 0);
-                gain.AddInt(type);
-                gain.AddInt(value);
-                gain.AddObj(i == 0 ? gainedItems : new List<Item>());
-                replies.Add(gain);
-            }
+            GainValues(gamer, reward.RewardValueList, gainedItems, ticket, replies);
         }
 
         /// <summary>
@@ -178,12 +158,12 @@ namespace GameServer
             SpecialActivity activity = World.Server.SpecialActivityList.Find(a => a.SpecialActivityID == specialActivityID);
             if (activity == null || activity.RenewStatus() != ActivityStatus.Ongoing || !activity.EnableGetReward)
             {
-                replies.Add(GachaFail(GameExceptionType.SpecialActivityClosed, ticket));
+                replies.Add(Fail(GameExceptionType.SpecialActivityClosed, ticket));
                 return null;
             }
             if (activity.Data.Type != type)
             {
-                replies.Add(GachaFail(GameExceptionType.SpecialActivityInvalidType, ticket));
+                replies.Add(Fail(GameExceptionType.SpecialActivityInvalidType, ticket));
                 return null;
             }
             return activity;
@@ -204,25 +184,25 @@ namespace GameServer
             }
             if (day < 0 || day > gamer.CoreData.ContinuousLoginDay || activity.Data.GroupList.Count == 0)
             {
-                replies.Add(GachaFail(GameExceptionType.SpecialActivityContinuousDayNotEnough, ticket));
+                replies.Add(Fail(GameExceptionType.SpecialActivityContinuousDayNotEnough, ticket));
                 return;
             }
             SpecialActivityGroup group = activity.Data.GetGroup(Math.Min(day, activity.Data.GroupList.Count - 1) + 1);
             RewardSource reward = group != null ? SourceCache<RewardSource>.GetSource(group.RewardID) : null;
             if (reward == null)
             {
-                replies.Add(GachaFail(GameExceptionType.RewardNotExist, ticket));
+                replies.Add(Fail(GameExceptionType.RewardNotExist, ticket));
                 return;
             }
             RewardHistory history = gamer.ActivityData.RewardHistoryList.Find(h => h.RewardID == reward.RewardID);
             if (history != null && reward.MaxDailyNumber > 0 && history.DailyNumber >= reward.MaxDailyNumber)
             {
-                replies.Add(GachaFail(GameExceptionType.RewardDailyNumberMax, ticket));
+                replies.Add(Fail(GameExceptionType.RewardDailyNumberMax, ticket));
                 return;
             }
             if (history != null && reward.MaxTotalNumber > 0 && history.TotalNumber >= reward.MaxTotalNumber)
             {
-                replies.Add(GachaFail(GameExceptionType.RewardTotalNumberMax, ticket));
+                replies.Add(Fail(GameExceptionType.RewardTotalNumberMax, ticket));
                 return;
             }
             PayReward(gamer, reward.ToReward(), ticket, replies);
@@ -251,19 +231,19 @@ namespace GameServer
             List<DailyGachaData> draws = World.Server.DailyGachaList.FindAll(d => d.GamerID == gamer.GamerID && d.SpecialActivityID == specialActivityID);
             if (draws.Has(d => !d.HasRewarded))
             {
-                replies.Add(GachaFail(GameExceptionType.SpecialActivityDailyGachaNotGetReward, ticket));
+                replies.Add(Fail(GameExceptionType.SpecialActivityDailyGachaNotGetReward, ticket));
                 return;
             }
             if (draws.Has(d => d.CreateTime.IsToday()))
             {
-                replies.Add(GachaFail(GameExceptionType.GachaDailyNumberIsMax, ticket));
+                replies.Add(Fail(GameExceptionType.GachaDailyNumberIsMax, ticket));
                 return;
             }
             SpecialActivityGroup group = activity.Data.GroupList.FirstOrDefault();
             RewardSource pool = group != null ? SourceCache<RewardSource>.GetSource(group.RewardID) : null;
             if (pool == null || pool.RewardItemRewardList.Count == 0)
             {
-                replies.Add(GachaFail(GameExceptionType.RewardNotExist, ticket));
+                replies.Add(Fail(GameExceptionType.RewardNotExist, ticket));
                 return;
             }
             ItemReward drawn = pool.RewardItemRewardList[random.Next(pool.RewardItemRewardList.Count)];
@@ -292,12 +272,12 @@ namespace GameServer
             DailyGachaData data = World.Server.DailyGachaList.Find(d => d.GamerID == gamer.GamerID && d.SpecialActivityID == specialActivityID && !d.HasRewarded);
             if (data == null)
             {
-                replies.Add(GachaFail(GameExceptionType.RewardNotExist, ticket));
+                replies.Add(Fail(GameExceptionType.RewardNotExist, ticket));
                 return;
             }
             if (data.GetTime > DateTime.Now)
             {
-                replies.Add(GachaFail(GameExceptionType.SpecialActivityDailyGachaNotGetReward, ticket));
+                replies.Add(Fail(GameExceptionType.SpecialActivityDailyGachaNotGetReward, ticket));
                 return;
             }
             List<Item> gainedItems = new List<Item>();
@@ -306,7 +286,7 @@ namespace GameServer
                 GachaGive(gamer, item, ticket, replies, gainedItems);
             }
             data.RewardList.Clear();
-            replies.Add(GachaDeposit(GameLogType.DepositGain, ticket, GameValueType.None, 0, gainedItems));
+            replies.Add(Deposit(GameLogType.DepositGain, GameValueType.None, 0, gainedItems, ticket));
         }
     }
 }

@@ -280,18 +280,36 @@ namespace GameServer
         }
 
         /// <summary>
-        /// DepositGain/DepositPay as GamerDispatcher.DepositChange reads it: Int[0] gems, Int[1] money, Int[2] no
-        /// other value, Obj[0] the items.
+        /// DepositGain/DepositPay as GamerDispatcher.DepositChange reads it: Int[0] gems, Int[1] money, Int[2] another
+        /// value's type and Int[3] its amount, Obj[0] the items (a gain: the slots' new numbers; a pay: the numbers taken).
         /// </summary>
-        static Message Deposit(GameLogType type, int rmb, int money, List<Item> itemList, int ticket)
+        static Message Deposit(GameLogType type, int rmb, int money, GameValueType valueType, int value, List<Item> itemList, int ticket)
         {
             Message msg = new Message(type, ticket);
             msg.AddInt(rmb);
             msg.AddInt(money);
-            msg.AddInt(GameValueType.None);
-            msg.AddInt(0);
+            msg.AddInt(valueType);
+            msg.AddInt(value);
             msg.AddObj(itemList);
             return msg;
+        }
+
+        /// <summary>
+        /// The same with gems and money only.
+        /// </summary>
+        static Message Deposit(GameLogType type, int rmb, int money, List<Item> itemList, int ticket)
+        {
+            return Deposit(type, rmb, money, GameValueType.None, 0, itemList, ticket);
+        }
+
+        /// <summary>
+        /// The same with one value, in its own slot: gems, money or another value.
+        /// </summary>
+        static Message Deposit(GameLogType type, GameValueType valueType, int value, List<Item> itemList, int ticket)
+        {
+            bool other = valueType != GameValueType.RMB && valueType != GameValueType.Money && valueType != GameValueType.None;
+            return Deposit(type, valueType == GameValueType.RMB ? value : 0, valueType == GameValueType.Money ? value : 0,
+                other ? valueType : GameValueType.None, other ? value : 0, itemList, ticket);
         }
 
         /// <summary>

@@ -45,25 +45,18 @@ namespace GameServer
                         string content = request.VarTable.Get(2) ?? string.Empty;
                         if (!IsChatValid(content))
                         {
-                            replies.Add(ChatFail(GameExceptionType.ChatMessageIsInvalid, ticket));
+                            replies.Add(Fail(GameExceptionType.ChatMessageIsInvalid, ticket));
                             return true;
                         }
                         if (gamer.ExtraData.DailyChatTimes >= Calculation.Instance().GetMaxDailyChatTimes(gamer.VIPData.Level))
                         {
                             if (gamer.ValueList.Get(GameValueType.RMB) < GlobalVar.SendMessagePrice)
                             {
-                                replies.Add(ChatFail(GameExceptionType.GamerRMBNotEnough, ticket));
+                                replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
                                 return true;
                             }
                             gamer.ValueList.Change(GameValueType.RMB, -GlobalVar.SendMessagePrice);
-                            // DepositPay, as GamerDispatcher.DepositChange reads it: Int[0] the gems paid.
-                            Message pay = new Message(GameLogType.DepositPay, ticket);
-                            pay.AddInt(GlobalVar.SendMessagePrice);
-                            pay.AddInt(0);
-                            pay.AddInt(GameValueType.None);
-                            pay.AddInt(0);
-                            pay.AddObj(new List<Item>());
-                            replies.Add(pay);
+                            replies.Add(Deposit(GameLogType.DepositPay, GlobalVar.SendMessagePrice, 0, new List<Item>(), ticket));
                         }
                         gamer.ExtraData.DailyChatTimes++;
                         Message times = new Message(GameLogType.DailyChatTimesUpdate, ticket);
@@ -140,7 +133,7 @@ namespace GameServer
                         }
                         if (error != GameExceptionType.NONE)
                         {
-                            replies.Add(ChatFail(error, ticket));
+                            replies.Add(Fail(error, ticket));
                             return true;
                         }
 
@@ -179,7 +172,7 @@ namespace GameServer
                         }
                         if (error != GameExceptionType.NONE)
                         {
-                            replies.Add(ChatFail(error, ticket));
+                            replies.Add(Fail(error, ticket));
                             return true;
                         }
                         gamer.SocialData.BlackList.Add(target.GamerID);
@@ -191,7 +184,7 @@ namespace GameServer
                         Gamer target = World.FindGamer(request.VarTable.GetGuid(1));
                         if (target == null)
                         {
-                            replies.Add(ChatFail(GameExceptionType.GamerNotExist, ticket));
+                            replies.Add(Fail(GameExceptionType.GamerNotExist, ticket));
                             return true;
                         }
                         gamer.SocialData.BlackList.Remove(target.GamerID);
@@ -256,16 +249,6 @@ namespace GameServer
             Message msg = new Message(GameLogType.SocialBlackListChange, ticket);
             msg.AddObj(new SocialGamer { GamerID = target.GamerID, GamerName = target.Name });
             msg.AddBool(add);
-            return msg;
-        }
-
-        /// <summary>
-        /// Fail, as CoreDispatcher.Error reads it: Int[0] the exception type.
-        /// </summary>
-        static Message ChatFail(GameExceptionType type, int ticket)
-        {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt(type);
             return msg;
         }
     }

@@ -39,12 +39,12 @@ namespace GameServer
             GachaSource source = gacha != null ? gacha.Data : null;
             if (source == null)
             {
-                replies.Add(GachaFail(GameExceptionType.GachaNotFound, ticket));
+                replies.Add(Fail(GameExceptionType.GachaNotFound, ticket));
                 return;
             }
             if (gamer.VIPData.Level < source.RequireVIPLevel)
             {
-                replies.Add(GachaFail(GameExceptionType.GamerVIPLevelNotEnough, ticket));
+                replies.Add(Fail(GameExceptionType.GamerVIPLevelNotEnough, ticket));
                 return;
             }
             SpecialActivity activity = null;
@@ -53,19 +53,19 @@ namespace GameServer
                 activity = World.Server.SpecialActivityList.Find(a => a.SpecialActivityID == source.RelatedSpecialActivityID);
                 if (activity == null || activity.RenewStatus() != ActivityStatus.Ongoing)
                 {
-                    replies.Add(GachaFail(GameExceptionType.SpecialActivityClosed, ticket));
+                    replies.Add(Fail(GameExceptionType.SpecialActivityClosed, ticket));
                     return;
                 }
             }
             if (source.MaxDailyNumber > 0 && gacha.DailyTimes >= source.MaxDailyNumber)
             {
-                replies.Add(GachaFail(GameExceptionType.GachaDailyNumberIsMax, ticket));
+                replies.Add(Fail(GameExceptionType.GachaDailyNumberIsMax, ticket));
                 return;
             }
             // The hero room, as FarmUIManager.checkHaveEnoughHeroRoom counts it.
             if (gamer.PvEData.HeroList.Count + 1 > gamer.PvEData.MaxHeroSlotNumber)
             {
-                replies.Add(GachaFail(GameExceptionType.HeroIsFull, ticket));
+                replies.Add(Fail(GameExceptionType.HeroIsFull, ticket));
                 return;
             }
 
@@ -85,7 +85,7 @@ namespace GameServer
             }
             else if (gamer.GetGachaTimes(source, false) < 1)
             {
-                replies.Add(GachaFail(GachaNotEnough(source.CostType), ticket));
+                replies.Add(Fail(GachaNotEnough(source.CostType), ticket));
                 return;
             }
             else
@@ -94,7 +94,7 @@ namespace GameServer
             }
             if (cost > 0 || paidItems.Count > 0)
             {
-                replies.Add(GachaDeposit(GameLogType.DepositPay, ticket, source.CostType, cost, paidItems));
+                replies.Add(Deposit(GameLogType.DepositPay, source.CostType, cost, paidItems, ticket));
             }
 
             // The first draw of a gacha rolls its first drop group once, then its drop group.
@@ -125,7 +125,7 @@ namespace GameServer
             }
             if (gainedItems.Count > 0 || pointType != GameValueType.None)
             {
-                replies.Add(GachaDeposit(GameLogType.DepositGain, ticket, pointType, source.RewardValue, gainedItems));
+                replies.Add(Deposit(GameLogType.DepositGain, pointType, source.RewardValue, gainedItems, ticket));
             }
             if (activity != null)
             {
@@ -252,14 +252,14 @@ namespace GameServer
             SpecialActivity activity = World.Server.SpecialActivityList.Find(a => a.SpecialActivityID == specialActivityID);
             if (activity == null || activity.RenewStatus() != ActivityStatus.Ongoing || !activity.EnableGetReward)
             {
-                replies.Add(GachaFail(GameExceptionType.SpecialActivityClosed, ticket));
+                replies.Add(Fail(GameExceptionType.SpecialActivityClosed, ticket));
                 return;
             }
             SpecialActivityGroup group = activity.Data.GetGroup(groupNumber);
             Reward reward = group != null ? gamer.ActivityData.RewardList.Find(r => r.RewardID == group.RewardID) : null;
             if (reward == null)
             {
-                replies.Add(GachaFail(GameExceptionType.RewardNotExist, ticket));
+                replies.Add(Fail(GameExceptionType.RewardNotExist, ticket));
                 return;
             }
             gamer.ActivityData.RewardList.Remove(reward);
@@ -270,23 +270,6 @@ namespace GameServer
             replies.Add(msg);
         }
 
-        /// <summary>
-        /// DepositGain or DepositPay, as GamerDispatcher.DepositChange reads it: Int[0] diamonds, Int[1] money,
-        /// Int[2] another value's type and Int[3] its amount, Obj[0] the items (a pay: the amounts taken from their
-        /// slots; a gain: the slots' new counts).
-        /// </summary>
-        static Message GachaDeposit(GameLogType type, int ticket, GameValueType valueType, int value, List<Item> items)
-        {
-            Message msg = new Message(type, ticket);
-            msg.AddInt(valueType == GameValueType.RMB ? value : 0);
-            msg.AddInt(valueType == GameValueType.Money ? value : 0);
-            bool other = valueType != GameValueType.RMB && valueType != GameValueType.Money && valueType != GameValueType.None;
-            msg.AddInt(other ? valueType : GameValueType.None);
-            msg.AddInt(other ? value : 0);
-            msg.AddObj(items);
-            return msg;
-        }
-
         static GameExceptionType GachaNotEnough(GameValueType type)
         {
             switch (type)
@@ -295,16 +278,6 @@ namespace GameServer
                 case GameValueType.RMB: return GameExceptionType.GamerRMBNotEnough;
                 default: return GameExceptionType.GamerGameValueNotEnough;
             }
-        }
-
-        /// <summary>
-        /// A refusal, as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
-        /// </summary>
-        static Message GachaFail(GameExceptionType exception, int ticket)
-        {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt(exception);
-            return msg;
         }
     }
 }

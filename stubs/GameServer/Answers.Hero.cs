@@ -96,7 +96,7 @@ namespace GameServer
                 refusal = GameExceptionType.FormationLeaderInvalidNumber;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -116,7 +116,7 @@ namespace GameServer
                 refusal = GameExceptionType.HeroSellNothing;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -127,7 +127,7 @@ namespace GameServer
             Message sell = new Message(GameLogType.HeroSell, ticket);
             sell.AddObj(heroIDs);
             replies.Add(sell);
-            replies.Add(HeroDeposit(GameLogType.DepositGain, 0, price, ticket));
+            replies.Add(Deposit(GameLogType.DepositGain, 0, price, new List<Item>(), ticket));
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace GameServer
             }
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -163,7 +163,7 @@ namespace GameServer
             gamer.ValueList.Change(GameValueType.Money, -cost);
             hero.GainExp(exp, ExpType.Curve, hero.Data.ExpCurve);
 
-            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, cost, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, cost, new List<Item>(), ticket));
             Message merge = new Message(GameLogType.HeroMerge, ticket);
             merge.AddInt(0);
             merge.AddObj(materialIDs);
@@ -221,7 +221,7 @@ namespace GameServer
                 refusal = GameExceptionType.GamerRMBNotEnough;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -235,7 +235,7 @@ namespace GameServer
             gamer.PvEData.HeroList[gamer.PvEData.HeroList.IndexOf(hero)] = evolved;
             gamer.PvEData.WikiList.RenewWiki(evolved.HeroID, WikiStatus.Normal);
 
-            replies.Add(HeroDeposit(GameLogType.DepositPay, rmb, money, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, rmb, money, new List<Item>(), ticket));
             Message evolve = new Message(GameLogType.HeroEvolve, ticket);
             evolve.AddString(heroID.ToString());
             evolve.AddObj(materialIDs);
@@ -265,7 +265,7 @@ namespace GameServer
             }
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -275,7 +275,7 @@ namespace GameServer
             Hero made = NewHero(drop.HeroID, Guid.NewGuid());
             AddHero(gamer, made);
 
-            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, group.Cost, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, group.Cost, new List<Item>(), ticket));
             // HeroDispatcher.Forge passes Bool[0], Int[0] and Int[1] on; HeroFusionMenuManager.fusionResult reads the
             // flag as the high fusion and the second int as the item made (the hero's card).
             Message forge = new Message(GameLogType.HeroForge, ticket);
@@ -315,7 +315,7 @@ namespace GameServer
             }
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -323,7 +323,7 @@ namespace GameServer
             gamer.ValueList.Change(GameValueType.Money, -cost);
             hero.PowerLevel++;
 
-            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, cost, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, cost, new List<Item>(), ticket));
             Message powerUp = new Message(GameLogType.HeroPowerUp, ticket);
             powerUp.AddInt(cost);
             powerUp.AddObj(materialIDs);
@@ -347,7 +347,7 @@ namespace GameServer
                 refusal = GameExceptionType.HeroEquipRankNotComplete;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -383,7 +383,7 @@ namespace GameServer
             }
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -392,7 +392,7 @@ namespace GameServer
             gamer.ValueList.Change(GameValueType.Money, -cost);
             skill.GainExp(exp, ExpType.Skill, skill.Data.ExpCurve);
 
-            replies.Add(HeroDeposit(GameLogType.DepositPay, 0, cost, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, cost, new List<Item>(), ticket));
             Message upgrade = new Message(GameLogType.HeroUpgradeSkill, ticket);
             upgrade.AddString(heroID.ToString());
             upgrade.AddInt(skillID);
@@ -414,13 +414,13 @@ namespace GameServer
                 refusal = GameExceptionType.GamerRMBNotEnough;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
             gamer.ValueList.Change(GameValueType.RMB, -HERO_SLOT_COST);
             gamer.PvEData.MaxHeroSlotNumber += HERO_SLOT_STEP;
-            replies.Add(HeroDeposit(GameLogType.DepositPay, HERO_SLOT_COST, 0, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, HERO_SLOT_COST, 0, new List<Item>(), ticket));
             Message slot = new Message(GameLogType.HeroBuyCapacity, ticket);
             slot.AddInt(0);
             slot.AddInt(gamer.PvEData.MaxHeroSlotNumber);
@@ -445,7 +445,7 @@ namespace GameServer
                 refusal = GameExceptionType.GamerMoneyNotEnough;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(HeroFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -458,7 +458,7 @@ namespace GameServer
             Hero made = NewHero(fragment.HeroID, Guid.NewGuid());
             AddHero(gamer, made);
 
-            Message pay = HeroDeposit(GameLogType.DepositPay, 0, fragment.ForgeCost, ticket, used);
+            Message pay = Deposit(GameLogType.DepositPay, 0, fragment.ForgeCost, used, ticket);
             replies.Add(pay);
             Message forge = new Message(GameLogType.ItemForge, ticket);
             forge.AddInt(fragment.ItemID);
@@ -542,31 +542,6 @@ namespace GameServer
         {
             Message msg = new Message(GameLogType.HeroAdd, ticket);
             msg.AddObj(hero);
-            return msg;
-        }
-
-        /// <summary>
-        /// DepositGain/DepositPay, as GamerDispatcher.DepositChange reads it: Int[0] gems, Int[1] money, Int[2] a
-        /// game value type (none), Int[3] its amount, Obj[0] the items (on a payment, the numbers taken).
-        /// </summary>
-        static Message HeroDeposit(GameLogType type, int rmb, int money, int ticket, List<Item> items = null)
-        {
-            Message msg = new Message(type, ticket);
-            msg.AddInt(rmb);
-            msg.AddInt(money);
-            msg.AddInt((int)GameValueType.None);
-            msg.AddInt(0);
-            msg.AddObj(items ?? new List<Item>());
-            return msg;
-        }
-
-        /// <summary>
-        /// A refusal, as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
-        /// </summary>
-        static Message HeroFail(GameExceptionType exception, int ticket)
-        {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt((int)exception);
             return msg;
         }
     }

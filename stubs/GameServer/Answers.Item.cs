@@ -71,7 +71,7 @@ namespace GameServer
                 refusal = GameExceptionType.GamerLevelNotEnough;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(ItemFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -84,7 +84,7 @@ namespace GameServer
             equip.AddString(heroID.ToString());
             equip.AddObj(worn);
             replies.Add(equip);
-            replies.Add(ItemDeposit(GameLogType.DepositPay, 0, GameValueType.None, 0, taken, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, 0, taken, ticket));
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace GameServer
                 refusal = GameExceptionType.ItemIsNotEnough;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(ItemFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -117,7 +117,7 @@ namespace GameServer
             sell.AddInt(slotKey);
             sell.AddInt(item.ItemID);
             replies.Add(sell);
-            replies.Add(ItemDeposit(GameLogType.DepositGain, price, GameValueType.None, 0, new List<Item> { item }, ticket));
+            replies.Add(Deposit(GameLogType.DepositGain, 0, price, new List<Item> { item }, ticket));
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace GameServer
                 refusal = GameExceptionType.GamerMoneyNotEnough;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(ItemFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
@@ -149,8 +149,8 @@ namespace GameServer
             List<Item> made = new List<Item>();
             gamer.ItemData.ItemList.AddItem(new Item(source.ItemID, 1), made);
 
-            replies.Add(ItemDeposit(GameLogType.DepositPay, source.ForgeCost, GameValueType.None, 0, taken, ticket));
-            replies.Add(ItemDeposit(GameLogType.DepositGain, 0, GameValueType.None, 0, made, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, source.ForgeCost, taken, ticket));
+            replies.Add(Deposit(GameLogType.DepositGain, 0, 0, made, ticket));
             Message forge = new Message(GameLogType.ItemForge, ticket);
             forge.AddInt(source.ItemID);
             replies.Add(forge);
@@ -180,14 +180,14 @@ namespace GameServer
                 refusal = GameExceptionType.HeroIsFull;
             if (refusal != GameExceptionType.NONE)
             {
-                replies.Add(ItemFail(refusal, ticket));
+                replies.Add(Fail(refusal, ticket));
                 return;
             }
 
             ItemSource source = item.Data;
             List<Item> taken = new List<Item> { item.Clone(number, false, slotKey) };
             gamer.ItemData.ItemList.RemoveItem(item, number);
-            replies.Add(ItemDeposit(GameLogType.DepositPay, 0, GameValueType.None, 0, taken, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, 0, taken, ticket));
             Progress(gamer, ObjectiveTriggerType.UseItem, source.ItemID, ticket, replies);
 
             if (source.ItemID == CAPACITY_COUPON_ID)
@@ -248,7 +248,7 @@ namespace GameServer
             }
             if (money != 0 || valueType != GameValueType.None || gained.Count > 0)
             {
-                replies.Add(ItemDeposit(GameLogType.DepositGain, money, valueType, value, gained.Distinct().ToList(), ticket));
+                replies.Add(Deposit(GameLogType.DepositGain, 0, money, valueType, value, gained.Distinct().ToList(), ticket));
             }
         }
 
@@ -287,32 +287,6 @@ namespace GameServer
 
             Message msg = new Message(GameLogType.HeroAdd, ticket);
             msg.AddObj(hero);
-            return msg;
-        }
-
-        /// <summary>
-        /// DepositGain/DepositPay, as GamerDispatcher.DepositChange reads it: Int[0] gems (none here), Int[1] money,
-        /// Int[2] a game value type, Int[3] its amount, Obj[0] the items (on a gain the slots' new numbers, on a
-        /// payment the numbers taken).
-        /// </summary>
-        static Message ItemDeposit(GameLogType type, int money, GameValueType valueType, int value, List<Item> items, int ticket)
-        {
-            Message msg = new Message(type, ticket);
-            msg.AddInt(0);
-            msg.AddInt(money);
-            msg.AddInt((int)valueType);
-            msg.AddInt(value);
-            msg.AddObj(items);
-            return msg;
-        }
-
-        /// <summary>
-        /// A refusal, as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
-        /// </summary>
-        static Message ItemFail(GameExceptionType exception, int ticket)
-        {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt((int)exception);
             return msg;
         }
     }

@@ -83,14 +83,14 @@ namespace GameServer
                         if (record == null || record.HasRewarded || record.Reward == null
                             || (record.Reward.RewardValueList.Count == 0 && record.Reward.RewardItemList.Count == 0))
                         {
-                            replies.Add(MailFail(GameExceptionType.RewardNotExist, ticket));
+                            replies.Add(Fail(GameExceptionType.RewardNotExist, ticket));
                             return true;
                         }
                         record.HasRead = true;
                         record.HasRewarded = true;
                         record.HasDeleted = true;
                         record.LastUpdateTime = DateTime.Now;
-                        replies.Add(GainAttachment(gamer, record.Reward, ticket));
+                        GainReward(gamer, record.Reward, ticket, replies);
                         Message msg = new Message(GameLogType.MailGetReward, ticket);
                         msg.AddString(record.MailID.ToString());
                         replies.Add(msg);
@@ -151,56 +151,6 @@ namespace GameServer
         static MailRecord FindMailRecord(Gamer gamer, string mailID)
         {
             return gamer.ExtraData.MailList.Find(r => r.MailID.ToString() == mailID && !r.HasDeleted);
-        }
-
-        /// <summary>
-        /// The reward's values and items go to the gamer; DepositGain, as GamerDispatcher.DepositChange reads it:
-        /// Int[0] the gems, Int[1] the money, Int[2] another value's type and Int[3] its amount, Obj[0] the bag's
-        /// changed items with their new numbers.
-        /// </summary>
-        static Message GainAttachment(Gamer gamer, Reward reward, int ticket)
-        {
-            int rmb = 0, money = 0, value = 0;
-            GameValueType valueType = GameValueType.None;
-            foreach (GameValue gameValue in reward.RewardValueList)
-            {
-                gamer.ValueList.Change(gameValue.Type, gameValue.Value);
-                if (gameValue.Type == GameValueType.RMB)
-                {
-                    rmb += gameValue.Value;
-                }
-                else if (gameValue.Type == GameValueType.Money)
-                {
-                    money += gameValue.Value;
-                }
-                else
-                {
-                    valueType = gameValue.Type;
-                    value += gameValue.Value;
-                }
-            }
-            List<Item> changed = new List<Item>();
-            foreach (Item item in reward.RewardItemList)
-            {
-                gamer.ItemData.ItemList.AddItem(item.Clone(), changed);
-            }
-            Message msg = new Message(GameLogType.DepositGain, ticket);
-            msg.AddInt(rmb);
-            msg.AddInt(money);
-            msg.AddInt(valueType);
-            msg.AddInt(value);
-            msg.AddObj(changed.Distinct().ToList());
-            return msg;
-        }
-
-        /// <summary>
-        /// Fail, as CoreDispatcher.Error reads it: Int[0] the exception type.
-        /// </summary>
-        static Message MailFail(GameExceptionType type, int ticket)
-        {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt(type);
-            return msg;
         }
     }
 }

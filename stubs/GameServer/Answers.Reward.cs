@@ -228,9 +228,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The reward's values and items go to the gamer. DepositGain, as GamerDispatcher.DepositChange reads it:
-        /// Int[0] the RMB gained, Int[1] the money, Int[2] one other value type, Int[3] its gain, Obj[0] the bag's
-        /// items that changed at their new numbers; each further value type takes one more DepositGain.
+        /// The reward's items go to the gamer's bag, then its values (GainValues).
         /// </summary>
         static void GainReward(Gamer gamer, IReward reward, int ticket, List<Message> replies)
         {
@@ -239,21 +237,29 @@ namespace GameServer
             {
                 gamer.ItemData.ItemList.AddItem(item.Clone(), changed);
             }
-            foreach (GameValue value in reward.RewardValueList)
+            GainValues(gamer, reward.RewardValueList, changed, ticket, replies);
+        }
+
+        /// <summary>
+        /// The values go to the gamer. DepositGain, as GamerDispatcher.DepositChange reads it: Int[0] the RMB gained,
+        /// Int[1] the money, Int[2] one other value type, Int[3] its gain, Obj[0] the items gained (the bag's items
+        /// that changed at their new numbers); each further value type takes one more DepositGain.
+        /// </summary>
+        static void GainValues(Gamer gamer, List<GameValue> values, List<Item> items, int ticket, List<Message> replies)
+        {
+            foreach (GameValue value in values)
             {
                 gamer.ValueList.Change(value.Type, value.Value);
             }
-            List<GameValue> others = reward.RewardValueList.FindAll(v => v.Type != GameValueType.RMB && v.Type != GameValueType.Money);
+            List<GameValue> others = values.FindAll(v => v.Type != GameValueType.RMB && v.Type != GameValueType.Money);
             int i = 0;
             do
             {
-                Message msg = new Message(GameLogType.DepositGain, ticket);
-                msg.AddInt(i == 0 ? reward.RewardValueList.Where(v => v.Type == GameValueType.RMB).Sum(v => v.Value) : 0);
-                msg.AddInt(i == 0 ? reward.RewardValueList.Where(v => v.Type == GameValueType.Money).Sum(v => v.Value) : 0);
-                msg.AddInt(i < others.Count ? (int)others[i].Type : (int)GameValueType.None);
-                msg.AddInt(i < others.Count ? others[i].Value : 0);
-                msg.AddObj(i == 0 ? changed : new List<Item>());
-                replies.Add(msg);
+                replies.Add(Deposit(GameLogType.DepositGain,
+                    i == 0 ? values.Where(v => v.Type == GameValueType.RMB).Sum(v => v.Value) : 0,
+                    i == 0 ? values.Where(v => v.Type == GameValueType.Money).Sum(v => v.Value) : 0,
+                    i < others.Count ? others[i].Type : GameValueType.None, i < others.Count ? others[i].Value : 0,
+                    i == 0 ? items : new List<Item>(), ticket));
                 i++;
             }
             while (i < others.Count);
@@ -261,8 +267,7 @@ namespace GameServer
 
         static void RewardFail(GameExceptionType type, string value, int ticket, List<Message> replies)
         {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt((int)type);
+            Message msg = Fail(type, ticket);
             msg.AddString(value ?? string.Empty);
             replies.Add(msg);
         }

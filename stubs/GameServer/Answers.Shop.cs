@@ -49,7 +49,7 @@ namespace GameServer
             ShopSource source = SourceCache<ShopSource>.GetSource(shopID);
             if (source == null)
             {
-                replies.Add(ShopFail(GameExceptionType.ShopNotFound, ticket));
+                replies.Add(Fail(GameExceptionType.ShopNotFound, ticket));
                 return;
             }
             Shop shop = gamer.ExtraData.ShopList.Find(s => s.ShopID == shopID);
@@ -80,29 +80,29 @@ namespace GameServer
             Shop shop = gamer.ExtraData.ShopList.Find(s => s.ShopID == shopID);
             if (shop == null || shop.Data == null)
             {
-                replies.Add(ShopFail(GameExceptionType.ShopNotFound, ticket));
+                replies.Add(Fail(GameExceptionType.ShopNotFound, ticket));
                 return;
             }
             if (!shop.Data.EnableRefresh)
             {
-                replies.Add(ShopFail(GameExceptionType.ShopCannotRefresh, ticket));
+                replies.Add(Fail(GameExceptionType.ShopCannotRefresh, ticket));
                 return;
             }
             if (shop.DailyRefreshTimes >= GlobalVar.MaxShopDailyRefreshTimes)
             {
-                replies.Add(ShopFail(GameExceptionType.ShopRefreshTimeIsMax, ticket));
+                replies.Add(Fail(GameExceptionType.ShopRefreshTimeIsMax, ticket));
                 return;
             }
             int price = Calculation.Instance().GetShopRefreshPrice(shop);
             GameValueType costType = shop.Data.RefreshCostType;
             if (gamer.ValueList.Get(costType) < price)
             {
-                replies.Add(ShopFail(ShopNotEnough(costType), ticket));
+                replies.Add(Fail(ShopNotEnough(costType), ticket));
                 return;
             }
 
             gamer.ValueList.Change(costType, -price);
-            replies.Add(ShopDeposit(GameLogType.DepositPay, costType, price, new List<Item>(), ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, costType, price, new List<Item>(), ticket));
             RestockShop(gamer, shop);
             shop.DailyRefreshTimes++;
 
@@ -124,18 +124,18 @@ namespace GameServer
             Shop shop = gamer.ExtraData.ShopList.Find(s => s.ShopID == shopID);
             if (shop == null)
             {
-                replies.Add(ShopFail(GameExceptionType.ShopNotFound, ticket));
+                replies.Add(Fail(GameExceptionType.ShopNotFound, ticket));
                 return;
             }
             ShopSale sale = shop.SaleList.Find(s => s.Index == index && !s.HasBought);
             if (sale == null)
             {
-                replies.Add(ShopFail(GameExceptionType.ShopItemNotFound, ticket));
+                replies.Add(Fail(GameExceptionType.ShopItemNotFound, ticket));
                 return;
             }
             if (gamer.ValueList.Get(sale.CostType) < sale.CostValue)
             {
-                replies.Add(ShopFail(ShopNotEnough(sale.CostType), ticket));
+                replies.Add(Fail(ShopNotEnough(sale.CostType), ticket));
                 return;
             }
 
@@ -145,8 +145,8 @@ namespace GameServer
             List<Item> changed = new List<Item>();
             gamer.ItemData.ItemList.AddItem(item.Clone(), changed);
 
-            replies.Add(ShopDeposit(GameLogType.DepositPay, sale.CostType, sale.CostValue, new List<Item>(), ticket));
-            replies.Add(ShopDeposit(GameLogType.DepositGain, GameValueType.None, 0, changed, ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, sale.CostType, sale.CostValue, new List<Item>(), ticket));
+            replies.Add(Deposit(GameLogType.DepositGain, GameValueType.None, 0, changed, ticket));
             Message msg = new Message(GameLogType.ShopBuyItem, ticket);
             msg.AddInt(shop.ShopID);
             msg.AddInt(sale.Index);
@@ -206,13 +206,13 @@ namespace GameServer
             int times = gamer.PvEData.DailyBuyEnergyTimes;
             if (times >= Calculation.Instance().GetDailyBuyEnergyTimes(gamer.VIPData.Level))
             {
-                replies.Add(ShopFail(GameExceptionType.GamerEnergyBuyTimesIsMax, ticket));
+                replies.Add(Fail(GameExceptionType.GamerEnergyBuyTimesIsMax, ticket));
                 return;
             }
             int cost = Calculation.Instance().GetDailyBuyEnergyCost(times);
             if (gamer.ValueList.Get(GameValueType.RMB) < cost)
             {
-                replies.Add(ShopFail(GameExceptionType.GamerRMBNotEnough, ticket));
+                replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
                 return;
             }
 
@@ -220,7 +220,7 @@ namespace GameServer
             gamer.PvEData.Energy += GlobalVar.BuyRestoreEnergy;
             gamer.PvEData.DailyBuyEnergyTimes = times + 1;
 
-            replies.Add(ShopDeposit(GameLogType.DepositPay, GameValueType.RMB, cost, new List<Item>(), ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, GameValueType.RMB, cost, new List<Item>(), ticket));
             Message energy = new Message(GameLogType.GamerChangeEnergy, ticket);
             energy.AddInt(gamer.PvEData.Energy);
             energy.AddInt(GlobalVar.BuyRestoreEnergy);
@@ -240,13 +240,13 @@ namespace GameServer
             int times = gamer.ExtraData.DailyBuyMoneyTimes;
             if (times >= Calculation.Instance().GetDailyBuyMoneyTimes(gamer.VIPData.Level))
             {
-                replies.Add(ShopFail(GameExceptionType.GamerMoneyBuyTimesIsMax, ticket));
+                replies.Add(Fail(GameExceptionType.GamerMoneyBuyTimesIsMax, ticket));
                 return;
             }
             int cost = Calculation.Instance().GetDailyBuyMoneyCost(times);
             if (gamer.ValueList.Get(GameValueType.RMB) < cost)
             {
-                replies.Add(ShopFail(GameExceptionType.GamerRMBNotEnough, ticket));
+                replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
                 return;
             }
 
@@ -255,8 +255,8 @@ namespace GameServer
             gamer.ValueList.Change(GameValueType.Money, gain);
             gamer.ExtraData.DailyBuyMoneyTimes = times + 1;
 
-            replies.Add(ShopDeposit(GameLogType.DepositPay, GameValueType.RMB, cost, new List<Item>(), ticket));
-            replies.Add(ShopDeposit(GameLogType.DepositGain, GameValueType.Money, gain, new List<Item>(), ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, GameValueType.RMB, cost, new List<Item>(), ticket));
+            replies.Add(Deposit(GameLogType.DepositGain, GameValueType.Money, gain, new List<Item>(), ticket));
             Progress(gamer, ObjectiveTriggerType.BuyMoney, 0, ticket, replies);
             Message msg = new Message(GameLogType.GamerBuyMoney, ticket);
             msg.AddInt(gamer.ExtraData.DailyBuyMoneyTimes);
@@ -276,7 +276,7 @@ namespace GameServer
             int rmbIndex = Convert.ToInt32(request.VarTable.Get(1));
             if (Calculation.Instance().GetRMB(rmbIndex) <= 0)
             {
-                replies.Add(ShopFail(GameExceptionType.PaymentInvalidRMBIndex, ticket));
+                replies.Add(Fail(GameExceptionType.PaymentInvalidRMBIndex, ticket));
                 return;
             }
             string order = Guid.NewGuid().ToString("N");
@@ -292,22 +292,6 @@ namespace GameServer
             replies.Add(msg);
         }
 
-        /// <summary>
-        /// DepositGain or DepositPay as GamerDispatcher.DepositChange reads them: Int[0] gems, Int[1] money, Int[2]
-        /// another value's type, Int[3] its amount, Obj[0] the items (a gain gives their slots' new numbers).
-        /// </summary>
-        static Message ShopDeposit(GameLogType type, GameValueType valueType, int value, List<Item> items, int ticket)
-        {
-            Message msg = new Message(type, ticket);
-            msg.AddInt(valueType == GameValueType.RMB ? value : 0);
-            msg.AddInt(valueType == GameValueType.Money ? value : 0);
-            bool other = valueType != GameValueType.RMB && valueType != GameValueType.Money;
-            msg.AddInt(other ? valueType : GameValueType.None);
-            msg.AddInt(other ? value : 0);
-            msg.AddObj(items);
-            return msg;
-        }
-
         static GameExceptionType ShopNotEnough(GameValueType type)
         {
             switch (type)
@@ -319,16 +303,6 @@ namespace GameServer
                 default:
                     return GameExceptionType.GamerGameValueNotEnough;
             }
-        }
-
-        /// <summary>
-        /// Fail as CoreDispatcher.Error reads it: Int[0] the GameExceptionType.
-        /// </summary>
-        static Message ShopFail(GameExceptionType type, int ticket)
-        {
-            Message msg = new Message(GameLogType.Fail, ticket);
-            msg.AddInt(type);
-            return msg;
         }
     }
 }

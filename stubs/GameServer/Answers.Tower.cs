@@ -260,13 +260,7 @@ namespace GameServer
             }
             tower.CurrentRewardFloor++;
 
-            Message gain = new Message(GameLogType.DepositGain, ticket);
-            gain.AddInt(0);
-            gain.AddInt(valueList[0].Value);
-            gain.AddInt(GameValueType.TowerToken);
-            gain.AddInt(valueList[1].Value);
-            gain.AddObj(trackList.Distinct().ToList());
-            replies.Add(gain);
+            replies.Add(Deposit(GameLogType.DepositGain, 0, valueList[0].Value, GameValueType.TowerToken, valueList[1].Value, trackList.Distinct().ToList(), ticket));
 
             Message msg = new Message(GameLogType.TowerChestOpen, ticket);
             msg.AddInt(tower.CurrentRewardFloor);
