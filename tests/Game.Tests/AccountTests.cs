@@ -39,6 +39,7 @@ namespace Game.Tests
         /// <summary>The message box's text, then its button that closes it: its one button, or the yes of a yes/no box.</summary>
         static string Message(Playing game, string button = "onCenterButtonClick")
         {
+            Playing.Until(() => Playing.Opened(MSGBOX));
             string text = Window<UIGeneralMsgBox>(MSGBOX).stringDesc.GetComponent<UILabel>().text;
             game.Type(MSGBOX + " " + button);
             Playing.Until(() => GameObject.Find(MSGBOX) == null);

@@ -30,13 +30,13 @@ namespace Game.Tests
                 Assert.Equal(stage.CampaignID, LocalCache.CampaignEntryList.Single().CampaignID);
 
                 game.Type(ANCHOR + "FarmMenuControl/villagePanel onChallengeClick");
-                Playing.Until(() => CampaignTests.Opened("UIActiveBattleMenuPanel(Clone)"));
+                Playing.Until(() => Playing.Opened("UIActiveBattleMenuPanel(Clone)"));
                 UIActiveBattleMenu menu = GameObject.Find("UIActiveBattleMenuPanel(Clone)").GetComponent<UIActiveBattleMenu>();
                 Playing.Until(() => menu.labelRemainTimes.text == "1");
                 int money = gamer.ValueList.Get(GameValueType.Money);
 
                 game.Type("UIActiveBattleMenuPanel(Clone) onBattleClick 1");
-                Playing.Until(() => CampaignTests.Opened("PopBattleConditionMenu(Clone)"));
+                Playing.Until(() => Playing.Opened("PopBattleConditionMenu(Clone)"));
                 game.Type("PopBattleConditionMenu(Clone) onChallengeClick");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA);
                 Playing.Until(() => GameObject.Find("winDialog(Clone)") != null
@@ -47,12 +47,12 @@ namespace Game.Tests
                 // Back in the main city the activity dungeons open again on the tab, its count used up; a third entry is
                 // refused by the menu's own count.
                 game.Type("winDialog(Clone) MakeSure");
-                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && CampaignTests.Opened("UIActiveBattleMenuPanel(Clone)"));
+                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && Playing.Opened("UIActiveBattleMenuPanel(Clone)"));
                 menu = GameObject.Find("UIActiveBattleMenuPanel(Clone)").GetComponent<UIActiveBattleMenu>();
                 Playing.Until(() => menu.labelRemainTimes.text == "0");
                 game.Type("UIActiveBattleMenuPanel(Clone) onBattleClick 1");
                 Playing.Until(() => CampaignTests.MessageBox() == model.TxtConstants.TXT_NOTENOUGHBATTLETIMES);
-                Assert.False(CampaignTests.Opened("PopBattleConditionMenu(Clone)"));
+                Assert.False(Playing.Opened("PopBattleConditionMenu(Clone)"));
                 Assert.Equal(stage.DailyMaxNumber, gamer.PvEData.CampaignHistoryList.Single().DailyTimes);
             }
         }

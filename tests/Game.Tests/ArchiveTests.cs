@@ -22,7 +22,7 @@ namespace Game.Tests
             {
                 CampaignTests.OpenChapter(game);
                 game.Type("popBattleChapterList(Clone) onEnterClick 0");
-                Playing.Until(() => CampaignTests.Opened("UIFormationMenu(Clone)"));
+                Playing.Until(() => Playing.Opened("UIFormationMenu(Clone)"));
                 BattleManager before = GameManager.getInstance().battleManager;
                 game.Type("UIFormationMenu(Clone) onGoClick");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA && GameManager.getInstance().battleManager != before

@@ -19,12 +19,6 @@ namespace Game.Tests
         // Battle frames: the fight's own clock, stepped as fast as the machine goes.
         const float BATTLE_FRAME = 0.1f;
 
-        static bool Opened(string window)
-        {
-            GameObject found = GameObject.Find(window);
-            return found != null && found.GetComponent<UIComponent>().isOpenedUI();
-        }
-
         /// <summary>A gamer at the arena's level (the arena button unlocks at GlobalVar.MinArenaLevel).</summary>
         static Gamer ArenaGamer(string user, string name)
         {
@@ -61,7 +55,7 @@ namespace Game.Tests
         {
             game.EnterMainCity();
             game.Type(VILLAGE + " onArenaClick");
-            Playing.Until(() => Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
+            Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
         }
 
         [Fact]
@@ -88,9 +82,9 @@ namespace Game.Tests
 
                 // The rival's card, its pop-up's challenge button, the formation's go.
                 game.Type(ANCHOR + "UIArenaMenu(Clone) onRivalClick " + rival.GamerID);
-                Playing.Until(() => Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
                 game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onChallengeClick");
-                Playing.Until(() => Opened(ANCHOR + "UIFormationMenu(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "UIFormationMenu(Clone)"));
                 game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA);
                 // The fight runs by itself to its end; the result swaps the two ranks and records the fight on both sides.
@@ -103,7 +97,7 @@ namespace Game.Tests
                 // Back in the main city, the arena opens again where the challenge left it (the redirection it set).
                 game.Type("jjcWinDialog(Clone) MakeSure");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("SceneSwitcher(Clone)") == null
-                    && Opened(ANCHOR + "UIArenaMenu(Clone)"));
+                    && Playing.Opened(ANCHOR + "UIArenaMenu(Clone)"));
             }
 
             // The rival signs in next: it holds the challenger's old rank and the lost fight in its records.
@@ -114,7 +108,7 @@ namespace Game.Tests
                 ArenaChallengeHistory fought = LocalCache.Gamer.ArenaChallengeHistoryList.Single();
                 Assert.True(!fought.HasWin && !fought.IsChallenge && fought.TargetID == challenger);
                 game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onRecordClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaRecordkList(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRecordkList(Clone)"));
                 PopArenaRecordMenu records = GameObject.Find(ANCHOR + "PopArenaRecordkList(Clone)").GetComponent<PopArenaRecordMenu>();
                 Assert.Equal("Challenger", records.listRoot.transform.GetChild(0).GetComponent<UIRefrence>().objs[1].GetComponent<UILabel>().text);
             }
@@ -132,7 +126,7 @@ namespace Game.Tests
                 OpenArena(game);
 
                 game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaBuyTimes(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaBuyTimes(Clone)"));
                 game.Type(ANCHOR + "PopArenaBuyTimes(Clone) onUseClick");
                 Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
                 Assert.Equal(100 - cost, gamer.ValueList.Get(GameValueType.RMB));
@@ -153,7 +147,7 @@ namespace Game.Tests
                 OpenArena(game);
 
                 game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaBuyTimes(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaBuyTimes(Clone)"));
                 game.Type(ANCHOR + "PopArenaBuyTimes(Clone) onUseClick");
                 Playing.Until(() => MessageBox() == LanguageCache.Get("TXT_FULLTIMES"));
                 Assert.Empty(gamer.ArenaData.OpponentList);
@@ -195,20 +189,20 @@ namespace Game.Tests
                 game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
                 Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
                 game.Type(ANCHOR + "UIArenaMenu(Clone) onRivalClick " + rival.GamerID);
-                Playing.Until(() => Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
                 game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onChallengeClick");
-                Playing.Until(() => Opened(ANCHOR + "UIFormationMenu(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "UIFormationMenu(Clone)"));
                 game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
                 Playing.Until(() => GameObject.Find("jjcLoseDialog(Clone)") != null, BATTLE_FRAME, 60);
                 Assert.Equal(1, LocalCache.Gamer.ArenaLose);
                 Assert.True(LocalCache.Gamer.ArenaNextChallengeTime > LocalCache.Server.ServerTime);
                 game.Type("jjcLoseDialog(Clone) MakeSure");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && GameObject.Find("SceneSwitcher(Clone)") == null
-                    && Opened(ANCHOR + "UIArenaMenu(Clone)"));
+                    && Playing.Opened(ANCHOR + "UIArenaMenu(Clone)"));
 
                 // In the cooldown a challenge is refused.
                 game.Type(ANCHOR + "UIArenaMenu(Clone) onRivalClick " + rival.GamerID);
-                Playing.Until(() => Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
                 game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onChallengeClick");
                 Playing.Until(() => MessageBox() == LanguageCache.Get("TXT_ARENACDNOTENTER"));
                 Assert.Null(gamer.CurrentBattleInfo);
@@ -234,16 +228,16 @@ namespace Game.Tests
                 int money = gamer.ValueList.Get(GameValueType.Money) + reward.RewardValueList.Single(v => v.Type == GameValueType.Money).Value;
                 game.EnterMainCity();
                 game.Type(VILLAGE + " onArenaClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaRewardMenu(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRewardMenu(Clone)"));
 
                 // The chest opens, then the reward box shows what it paid; its OK asks for the arena again.
                 game.Type(ANCHOR + "PopArenaRewardMenu(Clone) onRewardClick");
-                Playing.Until(() => Opened(ANCHOR + "UIRewardBox(Clone)"), 0.1f);
+                Playing.Until(() => Playing.Opened(ANCHOR + "UIRewardBox(Clone)"), 0.1f);
                 Assert.Equal(money, gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(money, LocalCache.Gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(0, gamer.ArenaData.Win);
                 game.Type(ANCHOR + "UIRewardBox(Clone) onCenterButtonClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
                 Assert.Equal(0, LocalCache.Gamer.ArenaWin);
             }
         }
@@ -258,7 +252,7 @@ namespace Game.Tests
                 Gamer gamer = ArenaGamer(game.User, "Lower");
                 game.EnterMainCity();
                 game.Type(VILLAGE + " onArenaRankClick");
-                Playing.Until(() => Opened(ANCHOR + "PopArenaRankList(Clone)"));
+                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRankList(Clone)"));
                 ArenaGamerDisplay own = LocalCache.ArenaRankList.Single(r => r.GamerID == gamer.GamerID);
                 Assert.True(LocalCache.ArenaRankList.Single(r => r.GamerID == other.GamerID).Rank < own.Rank);
 

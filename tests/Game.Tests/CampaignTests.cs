@@ -16,21 +16,15 @@ namespace Game.Tests
 
         const string ANCHOR = "UIRoot/UICamera/Anchor center/";
 
-        internal static bool Opened(string window)
-        {
-            GameObject found = GameObject.Find(window);
-            return found != null && found.GetComponent<UIComponent>().isOpenedUI();
-        }
-
         /// <summary>The main city, its loading screen gone, then the battle map's first chapter (or the tap's) and its stage list.</summary>
         internal static void OpenChapter(Playing game, string chapterTap = "onBattleClick 1-1")
         {
             game.EnterMainCity();
             Playing.Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
             game.Type(ANCHOR + "FarmMenuControl/villagePanel onBattleClick");
-            Playing.Until(() => Opened("UIBattleMenuMap(Clone)"));
+            Playing.Until(() => Playing.Opened("UIBattleMenuMap(Clone)"));
             game.Type("UIBattleMenuMap(Clone) " + chapterTap);
-            Playing.Until(() => Opened("popBattleChapterList(Clone)"));
+            Playing.Until(() => Playing.Opened("popBattleChapterList(Clone)"));
         }
 
         /// <summary>
@@ -53,7 +47,7 @@ namespace Game.Tests
         {
             OpenChapter(game, "onEliteClick 1-1");
             game.Type("popBattleChapterList(Clone) onEnterClick 0");
-            Playing.Until(() => Opened("UIFormationMenu(Clone)"));
+            Playing.Until(() => Playing.Opened("UIFormationMenu(Clone)"));
             game.Type("UIFormationMenu(Clone) onGoClick");
             Playing.Until(() => GameObject.Find("loseDialog(Clone)") != null, BATTLE_FRAME);
             return GameObject.Find("loseDialog(Clone)").GetComponent<UIBattleLoseDialog>();
@@ -77,7 +71,7 @@ namespace Game.Tests
                 CampaignSource stage = DrasaNia.Framework.SourceCache<CampaignSource>.GetSource(1);
 
                 game.Type("popBattleChapterList(Clone) onEnterClick 0");
-                Playing.Until(() => Opened("UIFormationMenu(Clone)"));
+                Playing.Until(() => Playing.Opened("UIFormationMenu(Clone)"));
                 game.Type("UIFormationMenu(Clone) onGoClick");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA);
                 Assert.Equal(energy - stage.CostEnergy, gamer.PvEData.Energy);
@@ -102,7 +96,7 @@ namespace Game.Tests
                 Assert.Equal(3, LocalCache.Gamer.CampaignHistoryList.Single(h => h.CampaignID == stage.CampaignID).StarLevel);
 
                 // The main city opens the chapter list where the player left it; closing it and the map shows the city again.
-                Playing.Until(() => Opened("popBattleChapterList(Clone)"));
+                Playing.Until(() => Playing.Opened("popBattleChapterList(Clone)"));
                 game.Type("popBattleChapterList(Clone) onCloseClick");
                 game.Type("UIBattleMenuPanel(Clone) onCloseClick");
                 Playing.Until(() => GameObject.Find("battleMenuControl(Clone)") == null);
@@ -119,7 +113,7 @@ namespace Game.Tests
                 OpenChapter(game);
 
                 game.Type("popBattleChapterList(Clone) onEnterClick 0");
-                Playing.Until(() => Opened("UIFormationMenu(Clone)"));
+                Playing.Until(() => Playing.Opened("UIFormationMenu(Clone)"));
                 game.Type("UIFormationMenu(Clone) onGoClick");
                 Playing.Until(() => MessageBox() == model.TxtConstants.TXT_NOT_ENOUGH_ENERGY);
                 for (int i = 0; i < 30; i++) Engine.Step(0.033f);
@@ -144,9 +138,9 @@ namespace Game.Tests
 
                 // A VIP 0 gamer with coupons: the ten-run button sweeps as many runs as the coupons pay for.
                 game.Type("popBattleChapterList(Clone) onDestoryClick 1");
-                Playing.Until(() => Opened("PopBattleRushMenu(Clone)"));
+                Playing.Until(() => Playing.Opened("PopBattleRushMenu(Clone)"));
                 game.Type(ANCHOR + "PopBattleRushMenu(Clone) onRushClick 10");
-                Playing.Until(() => Opened("PopBattleRushResultMenu(Clone)"));
+                Playing.Until(() => Playing.Opened("PopBattleRushResultMenu(Clone)"));
                 Assert.Equal(energy - 3 * stage.CostEnergy, gamer.PvEData.Energy);
                 Assert.Equal(0, gamer.ItemData.ItemList.Count(551));
                 Assert.Equal(money + 3 * stage.RewardList.Single(v => v.Type == GameValueType.Money).Value, gamer.ValueList.Get(GameValueType.Money));
@@ -193,7 +187,7 @@ namespace Game.Tests
                 UIRefrence row = GameObject.Find("popBattleChapterList(Clone)").GetComponent<PopBattleChapterList>().listGrid.transform.GetChild(0).GetComponent<UIRefrence>();
                 Assert.True(row.objs[20].activeSelf);
                 game.Type("popBattleChapterList(Clone) onResetClick 0");
-                Playing.Until(() => Opened("PopMainResourceBuy(Clone)"));
+                Playing.Until(() => Playing.Opened("PopMainResourceBuy(Clone)"));
                 game.Type(ANCHOR + "PopMainResourceBuy(Clone) onUseClick");
                 Playing.Until(() => row.objs[3].GetComponent<UILabel>().text == elite.DailyMaxNumber.ToString());
                 Assert.Equal(30 - Calculation.Instance().GetEliteCampaignResetCost(0), gamer.ValueList.Get(GameValueType.RMB));
@@ -215,7 +209,7 @@ namespace Game.Tests
                 OpenChapter(game, "onEliteClick 1-1");
 
                 game.Type("popBattleChapterList(Clone) onResetClick 0");
-                Playing.Until(() => Opened("PopMainResourceBuy(Clone)"));
+                Playing.Until(() => Playing.Opened("PopMainResourceBuy(Clone)"));
                 game.Type(ANCHOR + "PopMainResourceBuy(Clone) onUseClick");
                 Playing.Until(() => MessageBox() == LanguageCache.Get(GameValueType.RMB.ToString()) + model.TxtConstants.TXT_NOT_ENGOUGH_RESOURCE);
                 for (int i = 0; i < 30; i++) Engine.Step(0.033f);

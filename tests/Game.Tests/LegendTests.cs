@@ -18,12 +18,6 @@ namespace Game.Tests
 
         const string VILLAGE = "UIRoot/UICamera/Anchor center/FarmMenuControl/villagePanel";
 
-        static bool Opened(string window)
-        {
-            GameObject found = GameObject.Find(window);
-            return found != null && found.GetComponent<UIComponent>().isOpenedUI();
-        }
-
         /// <summary>
         /// A gamer at legend 1's level (btn4Legend unlocks at it) whose wiki holds legend 1's hero, with strong heroes
         /// (102, whose bullets the tables hold) in every slot of the formation (stage 1's rule: five heroes) and the wine
@@ -53,7 +47,7 @@ namespace Game.Tests
             game.EnterMainCity();
             Playing.Until(() => GameObject.Find("SceneSwitcher(Clone)") == null);
             game.Type(VILLAGE + " onLegendClick");
-            Playing.Until(() => Opened("UIBattleLegendList(Clone)"));
+            Playing.Until(() => Playing.Opened("UIBattleLegendList(Clone)"));
             game.Type("UIBattleLegendList(Clone) onItemClick 1");
             Playing.Until(() => GameObject.Find("legend1(Clone)") != null);
         }
@@ -69,7 +63,7 @@ namespace Game.Tests
                 LegendCampaignSource stage = DrasaNia.Framework.SourceCache<LegendCampaignSource>.GetSource(1);
 
                 game.Type("UIRoot/UICamera/Anchor center/legend1(Clone)/entrance1 OnEnterCampaign");
-                Playing.Until(() => Opened("PopBattleConditionMenu(Clone)"));
+                Playing.Until(() => Playing.Opened("PopBattleConditionMenu(Clone)"));
                 game.Type("PopBattleConditionMenu(Clone) onChallengeClick");
                 Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA);
                 Assert.Equal(wine - stage.Cost.Value, gamer.ValueList.Get(GameValueType.Wine));
@@ -86,12 +80,12 @@ namespace Game.Tests
                     && GameObject.Find("SceneSwitcher(Clone)") == null);
                 Playing.Until(() => history.CampaignHistoryList.Single().HasRewarded);
                 Assert.Equal(money + stage.RewardList.Single().Value, gamer.ValueList.Get(GameValueType.Money));
-                Playing.Until(() => Opened("UIRewardBox(Clone)"));
+                Playing.Until(() => Playing.Opened("UIRewardBox(Clone)"));
                 game.Type("UIRewardBox(Clone) onCenterButtonClick");
 
                 // The reset (its confirm's yes) clears the legend's stages; the day's one reset at VIP 0 is then used up.
                 game.Type("legend1(Clone) ResetLegen");
-                Playing.Until(() => Opened("UIGeneralMsgBox(Clone)"));
+                Playing.Until(() => Playing.Opened("UIGeneralMsgBox(Clone)"));
                 game.Type("UIGeneralMsgBox(Clone) onLeftButtonClick");
                 Playing.Until(() => LocalCache.Gamer.LegendHistoryList.Single().CampaignHistoryList.Count == 0);
                 Assert.Equal(1, gamer.PvEData.LegendHistoryList.Single().DailyResetTimes);
@@ -100,7 +94,7 @@ namespace Game.Tests
 
                 // A reset past the day's count is refused by the map's own count: its tip, and nothing changes.
                 game.Type("legend1(Clone) ResetLegen");
-                Playing.Until(() => Opened("UIGeneralMsgBox(Clone)"));
+                Playing.Until(() => Playing.Opened("UIGeneralMsgBox(Clone)"));
                 game.Type("UIGeneralMsgBox(Clone) onLeftButtonClick");
                 Playing.Until(() => GameObject.Find("messageTips(Clone)") != null
                     && GameObject.Find("messageTips(Clone)").GetComponent<MessageTip>().label.text == model.TxtConstants.TXT_LEGENDRESTTIMEZERO);

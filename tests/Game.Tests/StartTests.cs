@@ -149,6 +149,13 @@ namespace Game.Tests
             Assert.True(done(), "timed out");
         }
 
+        /// <summary>Whether the window at that path is there and has finished opening (a tap before that is ignored).</summary>
+        public static bool Opened(string window)
+        {
+            GameObject found = GameObject.Find(window);
+            return found != null && found.GetComponent<UIComponent>().isOpenedUI();
+        }
+
         /// <summary>
         /// Lets the client's connection go (Harness's peer or the server) and waits until it is gone. The replies still
         /// coming in are let in first: a close while SocketClient handles a read leaves its Connection set.

@@ -18,12 +18,6 @@ namespace Game.Tests
 
         const string VILLAGE = ANCHOR + "FarmMenuControl/villagePanel";
 
-        static bool Opened(string window)
-        {
-            GameObject found = GameObject.Find(window);
-            return found != null && found.GetComponent<UIComponent>().isOpenedUI();
-        }
-
         /// <summary>The main city of a gamer at the tower's level (the tower button is open from 21), then the tower's first screen.</summary>
         static Gamer OpenTower(Playing game)
         {
@@ -37,15 +31,15 @@ namespace Game.Tests
         /// <summary>The easy difficulty chosen, the theme's reel stopped and gone on: the tower's floors.</summary>
         static void ChooseEasy(Playing game)
         {
-            Playing.Until(() => Opened(ANCHOR + "UITowerDifficultMenu(Clone)"));
+            Playing.Until(() => Playing.Opened(ANCHOR + "UITowerDifficultMenu(Clone)"));
             game.Type(ANCHOR + "UITowerDifficultMenu(Clone) onEnterClick");
-            Playing.Until(() => Opened(ANCHOR + "UITowerThemeMenu(Clone)"));
+            Playing.Until(() => Playing.Opened(ANCHOR + "UITowerThemeMenu(Clone)"));
             UITowerThemeMenu theme = GameObject.Find(ANCHOR + "UITowerThemeMenu(Clone)").GetComponent<UITowerThemeMenu>();
             Playing.Until(() => theme.btnStop.activeSelf);
             game.Type(ANCHOR + "UITowerThemeMenu(Clone) onStopClick");
             Playing.Until(() => theme.btnGo.activeSelf);
             game.Type(ANCHOR + "UITowerThemeMenu(Clone) onGoClick");
-            Playing.Until(() => Opened(ANCHOR + "UITowerLevelMenu(Clone)"));
+            Playing.Until(() => Playing.Opened(ANCHOR + "UITowerLevelMenu(Clone)"));
         }
 
         static string Box()
@@ -64,7 +58,7 @@ namespace Game.Tests
         static void Challenge(Playing game, BattleGamer rival)
         {
             game.Type(ANCHOR + "UITowerLevelMenu(Clone) onLevelClick");
-            Playing.Until(() => Opened(ANCHOR + "PopTowerBriefMenu(Clone)")
+            Playing.Until(() => Playing.Opened(ANCHOR + "PopTowerBriefMenu(Clone)")
                 && GameObject.Find(ANCHOR + "PopTowerBriefMenu(Clone)").GetComponent<PopTowerBriefMenu>().LabelName.text == rival.Name);
             game.Type(ANCHOR + "PopTowerBriefMenu(Clone) onChallengeClick");
             Playing.Until(() => Application.loadedLevel == (int)SceneType.ARENA && GameObject.Find("SceneSwitcher(Clone)") == null);
@@ -89,7 +83,7 @@ namespace Game.Tests
 
                 // Back in the main city, the tower's floors open again: the first won, its chest to open.
                 game.Type("legendWinDialog(Clone) MakeSure");
-                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && Opened(ANCHOR + "UITowerLevelMenu(Clone)"));
+                Playing.Until(() => Application.loadedLevel == (int)SceneType.FARM && Playing.Opened(ANCHOR + "UITowerLevelMenu(Clone)"));
                 Assert.Equal(1, LocalCache.Gamer.TowerData.CurrentFloor);
 
                 int money = gamer.ValueList.Get(GameValueType.Money);
@@ -126,7 +120,7 @@ namespace Game.Tests
                 Playing.Until(() => Box() == model.TxtConstants.TXT_TOWERNOTFINISH);
                 game.Type(ANCHOR + "UIGeneralMsgBox(Clone) onLeftButtonClick");
                 // The difficulties again, with no reset left today.
-                Playing.Until(() => Opened(ANCHOR + "UITowerDifficultMenu(Clone)")
+                Playing.Until(() => Playing.Opened(ANCHOR + "UITowerDifficultMenu(Clone)")
                     && GameObject.Find(ANCHOR + "UITowerDifficultMenu(Clone)").GetComponent<UITowerDifficultMenu>().labelResetNum.text == "0");
                 Assert.False(gamer.TowerData.HasInit);
                 Assert.Equal(1, LocalCache.Gamer.TowerData.DailyResetTimes);

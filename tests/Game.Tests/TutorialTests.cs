@@ -82,7 +82,7 @@ namespace Game.Tests
                 game.Type("UIRoot/shield(Clone) OnClick");
                 Gamer gamer = GameServer.World.FindGamer(game.User);
                 // The battle map opens, and the nickname pop-up with a random name over it; its confirm sets it.
-                Playing.Until(() => CampaignTests.Opened("UIBattleMenuMap(Clone)") && CampaignTests.Opened("PopMainNickNameMenu(Clone)")
+                Playing.Until(() => Playing.Opened("UIBattleMenuMap(Clone)") && Playing.Opened("PopMainNickNameMenu(Clone)")
                     && gamer.ExtraData.LastGuideStep == 5);
                 game.Type("UIRoot/UICamera/Anchor center/PopMainNickNameMenu(Clone) onConfirmClick");
                 Playing.Until(() => gamer.ExtraData.ModifyNameTimes == 1 && LocalCache.Gamer.Name == gamer.Name);
