@@ -9,6 +9,7 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using CYMEZO.Game;
 
 namespace GameServer
 {
@@ -27,6 +28,8 @@ namespace GameServer
             }
 
             Tables.Load(Path.Combine(data, "StreamingAssets"));
+            // The exp tables the rules read (GetLevelExp), as the game's start fills them (GameClient.Initialize).
+            Calculation.Instance().Initialize();
             World.Initialize();
 
             Server server = new Server(port);

@@ -334,24 +334,29 @@ namespace Game.Tests
         [Fact]
         public void ExpThatRaisesTheLevelShowsTheLevelUpThenWhatTheLevelUnlocks()
         {
-            using (Playing game = new Playing())
+            // The server apart, as its own process: its rules read what its own start initialized, not the Player's.
+            int port;
+            System.Reflection.Assembly server = ServerTests.Apart(out port);
+            Type world = server.GetType("GameServer.World");
+            using (Playing game = new Playing(port: port))
             {
                 // A gamer past the tutorial: the unlocks show once it is over.
-                Gamer made = GameServer.World.CreateGamer(game.User, NewName());
+                dynamic made = world.GetMethod("CreateGamer").Invoke(null, new object[] { game.User, NewName() });
                 made.ExtraData.LastGuideStep = IntroductionStep.FINISH;
                 game.EnterMainCity();
                 int energy = made.PvEData.Energy;
                 // Level 15 opens the arena (DeblockSource 1). The exp comes as a job's answer pays it (a battle's result).
                 int exp = Calculation.Instance().GetLevelExp(15, ExpType.Gamer, null, 100) - made.CoreData.Exp;
-                List<DrasaNia.Framework.Message> replies = new List<DrasaNia.Framework.Message>();
-                GameServer.Answers.GainExp(made, exp, 0, replies);
-                GameServer.World.Push(made, replies.ToArray());
+                System.Reflection.MethodInfo gainExp = server.GetType("GameServer.Answers").GetMethod("GainExp");
+                dynamic replies = Activator.CreateInstance(gainExp.GetParameters()[3].ParameterType);
+                gainExp.Invoke(null, new object[] { made, exp, 0, replies });
+                world.GetMethod("Push").Invoke(null, new object[] { made, replies.ToArray() });
 
                 PopMainLevelUpMenu levelUp = Window<PopMainLevelUpMenu>("PopMainLevelUpMenu(Clone)");
                 int restored = Calculation.Instance().GetGamerLevelUpRestoreEnergy(1, 15);
                 Assert.Equal("1->[00ff00]15[-]", levelUp.LabelLv.text);
                 Assert.Equal(energy + "->[00ff00]" + (energy + restored) + "[-]", levelUp.LabelEnergy.text);
-                Assert.Equal(15, made.Level);
+                Assert.Equal(15, (int)made.Level);
                 UIVillage village = GameObject.Find("FarmMenuControl").GetComponent<FarmUIManager>().village;
                 Playing.Until(() => village.labelPlayerLv.text == "15");
                 // Its close is taken once its text shows.

@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Threading;
 using COTK;
 using COTK.Controllers;
 using CYMEZO.Client;
@@ -23,17 +26,21 @@ namespace Game.Tests
     public class ServerTests
     {
         static int port;
+        static string data;
         static GameServer.Server second;
         static int secondPort;
+        static Assembly apart;
+        static int apartPort;
 
         /// <summary>Starts the server once, as its Program does, with the tables written into a temp folder.</summary>
         internal static int Port()
         {
             if (port != 0) return port;
-            string data = Path.Combine(Path.GetTempPath(), "game-tests-server-" + Environment.ProcessId);
+            data = Path.Combine(Path.GetTempPath(), "game-tests-server-" + Environment.ProcessId);
             DataMaker.Program.Main(new[] { data });
             // The server's SourceCache is the game's too in this process: both read the same table bytes.
             GameServer.Tables.Load(Path.Combine(data, "StreamingAssets"));
+            Calculation.Instance().Initialize();
             GameServer.World.Initialize();
 
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -60,6 +67,43 @@ namespace Game.Tests
             }
             secondServerPort = secondPort;
             return second;
+        }
+
+        /// <summary>
+        /// The server as the README's start runs it, a process of its own: stubs/GameServer and the game's assembly loaded
+        /// apart from the Player's, so that what its rules read (the tables, Calculation) is what its own start filled;
+        /// started by its Program.Main on a free port over the same tables. Returns its assembly.
+        /// </summary>
+        internal static Assembly Apart(out int apartServerPort)
+        {
+            if (apart == null)
+            {
+                Port();
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int free = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                apart = new ApartContext().LoadFromAssemblyName(new AssemblyName("GameServer"));
+                MethodInfo main = apart.GetType("GameServer.Program").GetMethod("Main");
+                new Thread(() => main.Invoke(null, new object[] { new[] { free.ToString(), data } })) { IsBackground = true }.Start();
+                // Listening once its tables are in.
+                for (int tries = 0; ; tries++)
+                {
+                    try { new TcpClient("127.0.0.1", free).Dispose(); break; }
+                    catch (SocketException) when (tries < 100) { Thread.Sleep(100); }
+                }
+                apartPort = free;
+            }
+            apartServerPort = apartPort;
+            return apart;
+        }
+
+        sealed class ApartContext : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                return name.Name == "GameServer" || name.Name == "Game" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+            }
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Game.Tests
     /// </summary>
     public sealed class Playing : IDisposable
     {
-        public readonly int Port = ServerTests.Port();
+        public readonly int Port;
         public readonly string User;
 
         readonly string dataPath = Engine.DataPath, persistentPath = Engine.PersistentDataPath;
@@ -37,8 +37,10 @@ namespace Game.Tests
 
         /// <param name="user">The user id the SDK signs in (a new one if none).</param>
         /// <param name="again">A start on the device the last Playing left (its saved files kept), not a first one.</param>
-        public Playing(string user = null, bool again = false)
+        /// <param name="port">The server's port (ServerTests' server if none).</param>
+        public Playing(string user = null, bool again = false, int port = 0)
         {
+            Port = port != 0 ? port : ServerTests.Port();
             User = user ?? "start-" + Guid.NewGuid().ToString("N");
             Leave();
             Unbind(bound);
