@@ -119,8 +119,7 @@ namespace COTK
             int newRank = CollectionHelper.Get<int>(msg.Int, 0);
             ArenaChallengeHistory history = SerializationHelper.Deserialize<ArenaChallengeHistory>(CollectionHelper.Get<byte[]>(msg.Obj, 0));
             LocalGamer gamer = LocalCache.Gamer;
-            // When this player is challenged only the history is recorded. newRank is read, but
-            // the cached ArenaRank is not updated here.
+            gamer.ArenaRank = newRank;
             LinqHelper.Record(gamer.ArenaChallengeHistoryList, history, GlobalVar.MaxArenaHistoryRecordNumber);
 
             GameEvent evt = new GameEvent();

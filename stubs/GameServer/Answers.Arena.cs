@@ -1,10 +1,10 @@
 // Stand-in for the game's server: the arena answers and the ladders. The arena is the gamers the stand-in keeps,
 // ranked (a gamer joins at the bottom), with a few rivals the stand-in holds above them, so that a lone gamer has
 // someone to fight. A run of the arena (StartArena, within the day's free and bought starts) draws rivals ranked
-// near the gamer; each challenge (Challenge) hands out the BattleInfo of the gamer's formation against the rival's,
-// which the game fights in its ARENA scene; InformResult takes its result: a win over a better-ranked rival swaps
-// the two ranks, a loss holds the next challenge back for a while (CleanCooldown ends the wait), and both get a
-// record (a rival gamer online is told at once). The run ends at GlobalVar.MaxArenaWinTimes wins or
+// near the gamer; each challenge (Challenge) hands out the BattleInfo of the gamer's formation against the rival's
+// defence formation (group -1, set by SetSNatureFormation), which the game fights in its ARENA scene; InformResult
+// takes its result: a win over a better-ranked rival swaps the two ranks, a loss holds the next challenge back for a
+// while (CleanCooldown ends the wait), and both get a record (a rival gamer online is told at once). The run ends at GlobalVar.MaxArenaWinTimes wins or
 // MaxArenaLoseTimes losses and pays its reward (GetArenaReward). QueryArenaRank and QueryLadder rank the gamers the
 // stand-in keeps.
 using System;
@@ -178,18 +178,18 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A gamer as the arena shows and fights it: the heroes of formation group 1.
+        /// A gamer as the arena shows and fights it: the heroes of its defence group.
         /// </summary>
         static BattleGamer ArenaBattleGamer(Gamer gamer)
         {
-            FormationGroup formation = gamer.PvEData.FormationGroupList.Find(f => f.Group == 1) ?? new FormationGroup { Group = 1 };
+            FormationGroup formation = gamer.PvEData.FormationGroupList.Find(f => f.Group == World.DEFENSE_GROUP) ?? new FormationGroup { Group = World.DEFENSE_GROUP };
             return new BattleGamer
             {
                 GamerID = gamer.GamerID,
                 Name = gamer.Name,
                 Level = gamer.Level,
                 Avatar = gamer.GetAvatar(),
-                Fighting = gamer.GetFighting(),
+                Fighting = gamer.GetFighting(formation),
                 FormationID = formation.FormationID,
                 HeroInfoList = HeroGroup(gamer, formation, DEFENDER_GROUP).HeroInfoList,
             };

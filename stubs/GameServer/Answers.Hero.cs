@@ -26,7 +26,8 @@ namespace GameServer
             switch (request.Type)
             {
                 case MessageCode.SetFormation:
-                    SetFormation(gamer, request.ObjectTable.Get(1).Deserialize<FormationGroup>(), ticket, replies);
+                case MessageCode.SetSNatureFormation:
+                    SetFormation(gamer, request.Type == MessageCode.SetSNatureFormation, request.ObjectTable.Get(1).Deserialize<FormationGroup>(), ticket, replies);
                     return true;
                 case MessageCode.SellHero:
                     SellHero(gamer, HeroIDs(request.VarTable.Get(1)), ticket, replies);
@@ -72,15 +73,17 @@ namespace GameServer
 
         /// <summary>
         /// SetFormation(FormationGroup): the group's heroes stand in the formation's open slots, one leader at most;
-        /// the group replaces the gamer's group of that number. FormationRenew answers.
+        /// the group replaces the gamer's group of that number. SetSNatureFormation sets the defence group
+        /// (World.DEFENSE_GROUP) by the same rules. FormationRenew answers.
         /// </summary>
-        static void SetFormation(Gamer gamer, FormationGroup group, int ticket, List<Message> replies)
+        static void SetFormation(Gamer gamer, bool defense, FormationGroup group, int ticket, List<Message> replies)
         {
             FormationSource formation = SourceCache<FormationSource>.GetSource(group.FormationID);
             GameExceptionType refusal = GameExceptionType.NONE;
             if (formation == null || formation.RequireLevel > gamer.CoreData.Level)
                 refusal = GameExceptionType.FormationNotFound;
-            else if (group.Group < 1 || group.Group > Calculation.Instance().GetFormationGroupMaxNumber(gamer.CoreData.Level, gamer.VIPData.Level))
+            else if (defense ? group.Group != World.DEFENSE_GROUP
+                : group.Group < 1 || group.Group > Calculation.Instance().GetFormationGroupMaxNumber(gamer.CoreData.Level, gamer.VIPData.Level))
                 refusal = GameExceptionType.FormationGroupNumberInvalid;
             else if (group.HeroList.Count == 0)
                 refusal = GameExceptionType.FormationRequireHero;
@@ -102,7 +105,10 @@ namespace GameServer
 
             gamer.PvEData.FormationGroupList.RemoveAll(g => g.Group == group.Group);
             gamer.PvEData.FormationGroupList.Add(group);
-            gamer.PvEData.GroupID = group.Group;
+            if (!defense)
+            {
+                gamer.PvEData.GroupID = group.Group;
+            }
             replies.Add(new Message(GameLogType.FormationRenew, ticket));
         }
 

@@ -15,6 +15,11 @@ namespace GameServer
         public const int START_MONEY = 10000;
         public const int START_HERO_NUMBER = 2;
 
+        /// <summary>
+        /// The group of the defence formation, the one the arena fights a challenged gamer with (LocalGamer.DefenseGroup).
+        /// </summary>
+        public const int DEFENSE_GROUP = -1;
+
         public static ServerData Server = new ServerData();
         public static List<SystemMail> MailList = new List<SystemMail>();
         static Dictionary<string, Gamer> gamerTable = new Dictionary<string, Gamer>();
@@ -135,8 +140,9 @@ namespace GameServer
 
         /// <summary>
         /// A new gamer: the start level with full energy (its restore clock a duration on) and some money, the first
-        /// heroes of the table (lowest star level first) in group 1 of the first formation open at that level, and one gacha
-        /// for each row of the gacha table (with the progress of the special activity it is related to).
+        /// heroes of the table (lowest star level first) in group 1 of the first formation open at that level and in the
+        /// defence group, and one gacha for each row of the gacha table (with the progress of the special activity it is
+        /// related to).
         /// </summary>
         public static Gamer CreateGamer(string username, string name)
         {
@@ -182,6 +188,10 @@ namespace GameServer
                 }
                 gamer.PvEData.FormationGroupList.Add(group);
                 gamer.PvEData.GroupID = group.Group;
+                // The defence formation starts as group 1: the gamer's heroes, until the arena's formation button sets it.
+                FormationGroup defense = group.DeepClone();
+                defense.Group = DEFENSE_GROUP;
+                gamer.PvEData.FormationGroupList.Add(defense);
             }
 
             foreach (GachaSource source in SourceCache<GachaSource>.GetSourceList())

@@ -28,18 +28,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Three strong heroes in formation group 1, one a lane (formation 1's slots 1, 3 and 7): a new gamer's lone
-        /// fighting hero holds one lane at most, so these win the lanes' flags.
+        /// Three strong heroes in formation group 1 and in the defence group, one a lane (formation 1's slots 1, 3 and
+        /// 7): a new gamer's lone fighting hero holds one lane at most, so these win the lanes' flags.
         /// </summary>
         static void Strong(Gamer gamer)
         {
-            FormationGroup group = gamer.PvEData.FormationGroupList.Single();
-            group.HeroList.Clear();
+            gamer.PvEData.FormationGroupList.ForEach(g => g.HeroList.Clear());
             foreach (int slot in new[] { 1, 3, 7 })
             {
                 Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = 102, Level = 30, Rank = 1 };
                 gamer.PvEData.HeroList.Add(hero);
-                group.HeroList.Add(new FormationHero(slot) { HeroUniqueID = hero.UniqueID, IsLeader = slot == 1 });
+                gamer.PvEData.FormationGroupList.ForEach(g => g.HeroList.Add(new FormationHero(slot) { HeroUniqueID = hero.UniqueID, IsLeader = slot == 1 }));
             }
         }
 
@@ -111,6 +110,60 @@ namespace Game.Tests
                 Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRecordkList(Clone)"));
                 PopArenaRecordMenu records = GameObject.Find(ANCHOR + "PopArenaRecordkList(Clone)").GetComponent<PopArenaRecordMenu>();
                 Assert.Equal("Challenger", records.listRoot.transform.GetChild(0).GetComponent<UIRefrence>().objs[1].GetComponent<UILabel>().text);
+
+                // Beaten while online, in a run: a gamer made next, just below, wins over it. The record comes at once,
+                // and the arena opened again (its rivals kept, nothing asked) shows the new rank.
+                game.Type(ANCHOR + "PopArenaRecordkList(Clone) onCloseClick");
+                game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
+                Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
+                ChatTests.Other third = new ChatTests.Other();
+                third.Gamer.CoreData.Level = GlobalVar.MinArenaLevel;
+                third.Send(MessageCode.StartArena, false);
+                third.Send(MessageCode.Challenge, 1, third.Gamer.ArenaData.OpponentList.Single(o => o.TargetID == rival.GamerID).Index);
+                BattleResult won = new BattleResult { BattleID = third.Gamer.CurrentBattleInfo.UniqueID, ResultStatus = BattleResultStatus.Win };
+                third.Send(MessageCode.InformResult, DrasaNia.Framework.SerializationHelper.Serialize(won));
+                Playing.Until(() => LocalCache.Gamer.ArenaChallengeHistoryList.Count == 2);
+                game.Type(ANCHOR + "UIArenaMenu(Clone) onCloseClick");
+                game.Type(VILLAGE + " onArenaClick");
+                Playing.Until(() => Playing.Opened(ANCHOR + "UIArenaMenu(Clone)"));
+                UIArenaMenu arena = GameObject.Find(ANCHOR + "UIArenaMenu(Clone)").GetComponent<UIArenaMenu>();
+                Playing.Until(() => arena.LabelRank.text != string.Empty);
+                Assert.Equal((rank + 1).ToString(), arena.LabelRank.text);
+            }
+        }
+
+        [Fact]
+        public void TheDefenceFormationSetFromTheArenasButtonShowsInItsPowerAndRow()
+        {
+            using (Playing game = new Playing())
+            {
+                Gamer gamer = ArenaGamer(game.User, "Defender");
+                // A third hero, out of the formations.
+                Hero third = new Hero { UniqueID = Guid.NewGuid(), HeroID = 101, Level = 30, Rank = 1 };
+                gamer.PvEData.HeroList.Add(third);
+                OpenArena(game);
+                game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
+                Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
+                UIArenaMenu arena = GameObject.Find(ANCHOR + "UIArenaMenu(Clone)").GetComponent<UIArenaMenu>();
+                // A new gamer defends with its group 1's heroes.
+                Playing.Until(() => arena.GridFormation.transform.childCount == 2);
+
+                // The third hero in slot 4 of the defence formation, saved.
+                game.Type(ANCHOR + "UIArenaMenu(Clone) onFormationClick");
+                Playing.Until(() => Playing.Opened(ANCHOR + "UIFormationMenu(Clone)"));
+                game.Type(ANCHOR + "UIFormationMenu(Clone) onEmptyClick 4");
+                // The picker lists the heroes (not the exp ones), the formation's first: cell1 is the third hero.
+                Playing.Until(() => GameObject.Find(ANCHOR + "heroList(Clone)/cell1") != null);
+                game.Type(ANCHOR + "heroList(Clone)/cell1 onClick");
+                Playing.Until(() => Playing.Opened(ANCHOR + "UIFormationMenu(Clone)"));
+                game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
+
+                FormationGroup defense = null;
+                Playing.Until(() => (defense = gamer.PvEData.FormationGroupList.Find(g => g.Group == World.DEFENSE_GROUP)).HeroList.Count == 3);
+                Assert.Equal(2, gamer.PvEData.FormationGroupList.Find(g => g.Group == 1).HeroList.Count);
+                string power = gamer.PvEData.HeroList.Sum(h => Calculation.Instance().CalculateHeroPower(h)).ToString();
+                Playing.Until(() => arena.LabelPower.text == power && arena.GridFormation.transform.childCount == 3);
+                Assert.Contains(defense.HeroList, f => f.HeroUniqueID == third.UniqueID);
             }
         }
 

@@ -23,8 +23,11 @@ namespace Game.Tests
         const string CHAT = ANCHOR + "PopMainChatMenu(Clone)";
         const string CARD = ANCHOR + "PopMainChatSingleMenu(Clone)";
 
-        /// <summary>A gamer signed in at the server (Login, then Create) and its requests, answered by the server.</summary>
-        sealed class Other
+        /// <summary>
+        /// A gamer signed in at the server (Login, then Create) and its requests, answered by the server (a byte[] value
+        /// goes in as an object, after the passport).
+        /// </summary>
+        internal sealed class Other
         {
             public readonly Gamer Gamer;
 
@@ -39,8 +42,9 @@ namespace Game.Tests
             public List<Message> Send(int type, params object[] values)
             {
                 RequestData request = new RequestData { Type = type, VarTable = { Gamer.GamerID.ToString() } };
-                request.VarTable.AddRange(values.Select(v => v.ToString()));
+                request.VarTable.AddRange(values.Where(v => !(v is byte[])).Select(v => v.ToString()));
                 request.ObjectTable.Add(SerializationHelper.Serialize(Gamer.Passport));
+                request.ObjectTable.AddRange(values.OfType<byte[]>());
                 return Answers.Answer(request);
             }
         }

@@ -103,8 +103,8 @@ namespace Game.Tests
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIFormationMenu(Clone)") != null);
                 game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
 
-                Playing.Until(() => gamer.PvEData.FormationGroupList[0].HeroList.Any(f => f.HeroUniqueID == hero.UniqueID));
-                FormationHero set = gamer.PvEData.FormationGroupList[0].HeroList.Find(f => f.HeroUniqueID == hero.UniqueID);
+                Playing.Until(() => gamer.PvEData.FormationGroupList.Find(g => g.Group == 1).HeroList.Any(f => f.HeroUniqueID == hero.UniqueID));
+                FormationHero set = gamer.PvEData.FormationGroupList.Find(g => g.Group == 1).HeroList.Find(f => f.HeroUniqueID == hero.UniqueID);
                 Assert.Equal(4, CYMEZO.Game.HeroHelper.GetFormationSlot(set.LineIndex, set.Column));
                 Assert.Equal(3, LocalCache.Gamer.FormationGroupList.Find(g => g.Group == 1).HeroList.Count);
 
@@ -115,7 +115,7 @@ namespace Game.Tests
                 game.Type(ANCHOR + "UIFormationMenu(Clone) onCancelClick");
                 game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") != null);
-                Assert.Equal(3, gamer.PvEData.FormationGroupList[0].HeroList.Count);
+                Assert.Equal(3, gamer.PvEData.FormationGroupList.Find(g => g.Group == 1).HeroList.Count);
             }
         }
 

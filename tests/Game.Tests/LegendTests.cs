@@ -28,7 +28,7 @@ namespace Game.Tests
             Gamer gamer = GameServer.World.CreateGamer(user, "Legend");
             LegendSource legend = DrasaNia.Framework.SourceCache<LegendSource>.GetSource(1);
             gamer.CoreData.Level = legend.RequireLevel;
-            FormationGroup group = gamer.PvEData.FormationGroupList.Single();
+            FormationGroup group = gamer.PvEData.FormationGroupList.Find(g => g.Group == 1);
             group.HeroList.Clear();
             foreach (int slot in DrasaNia.Framework.SourceCache<FormationSource>.GetSource(group.FormationID).SlotList)
             {
