@@ -4,9 +4,9 @@
 // near the gamer; each challenge (Challenge) hands out the BattleInfo of the gamer's formation against the rival's
 // defence formation (group -1, set by SetSNatureFormation), which the game fights in its ARENA scene; InformResult
 // takes its result: a win over a better-ranked rival swaps the two ranks, a loss holds the next challenge back for a
-// while (CleanCooldown ends the wait), and both get a record (a rival gamer online is told at once). The run ends at GlobalVar.MaxArenaWinTimes wins or
-// MaxArenaLoseTimes losses and pays its reward (GetArenaReward). QueryArenaRank and QueryLadder rank the gamers the
-// stand-in keeps.
+// while (CleanCooldown ends the wait), and both get a record (a rival gamer online is told at once). The run ends at
+// GlobalVar.MaxArenaWinTimes wins or MaxArenaLoseTimes losses and pays its reward (GetArenaReward). QueryArenaRank and
+// QueryLadder rank the gamers the stand-in keeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
