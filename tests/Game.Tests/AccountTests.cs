@@ -404,10 +404,7 @@ namespace Game.Tests
                     game.Type(VILLAGE + " onPlayerInfoClick");
                     Window<PopMainPlayerInfoMenu>(INFO);
                     // The server is gone: the connection drops and its address answers no more.
-                    var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-                    probe.Start();
-                    client.ServerPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-                    probe.Stop();
+                    client.ServerPort = ServerTests.FreePort();
                     made.SocketToken.Connection.Shutdown(System.Net.Sockets.SocketShutdown.Both);
                     Playing.Until(() => client.IsClosed);
 

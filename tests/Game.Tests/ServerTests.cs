@@ -43,13 +43,20 @@ namespace Game.Tests
             Calculation.Instance().Initialize();
             GameServer.World.Initialize();
 
+            int free = FreePort();
+            new GameServer.Server(free).Start();
+            port = free;
+            return port;
+        }
+
+        /// <summary>A loopback port nothing listens on.</summary>
+        internal static int FreePort()
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int free = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            new GameServer.Server(free).Start();
-            port = free;
-            return port;
+            return free;
         }
 
         /// <summary>A second server on another free port, the second of data/'s server list; it serves the same gamers.</summary>
@@ -58,10 +65,7 @@ namespace Game.Tests
             if (second == null)
             {
                 Port();
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                secondPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
+                secondPort = FreePort();
                 second = new GameServer.Server(secondPort);
                 second.Start();
             }
@@ -79,10 +83,7 @@ namespace Game.Tests
             if (apart == null)
             {
                 Port();
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int free = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
+                int free = FreePort();
                 apart = new ApartContext().LoadFromAssemblyName(new AssemblyName("GameServer"));
                 MethodInfo main = apart.GetType("GameServer.Program").GetMethod("Main");
                 new Thread(() => main.Invoke(null, new object[] { new[] { free.ToString(), data } })) { IsBackground = true }.Start();
