@@ -119,10 +119,12 @@ public class HeroInfoListManager : HeroListManager
     }
 
     /// <summary>
-    /// The menu roots are hidden before the base class destroys the list.
+    /// The menu roots are hidden before the base class destroys the list, and a binding left by a
+    /// request that got no reply (a refused room purchase) is dropped.
     /// </summary>
     protected override void destoryList(object arg)
     {
+        COTK.ClientNotifier.Instance().Unbind(this);
         closeAllMenu();
         base.destoryList(arg);
     }

@@ -372,5 +372,26 @@ namespace Game.Tests
                 Playing.Until(() => Label("FarmMenuControl/villagePanel/labelGem") == "0");
             }
         }
+
+        [Fact]
+        public void AHeroListClosedAfterARefusedRoomPurchaseIsNotifiedNoMore()
+        {
+            using (Playing game = Start())
+            {
+                int slots = GameServer.World.FindGamer(game.User).PvEData.MaxHeroSlotNumber;
+                game.Type(VILLAGE + "onHeroClick");
+                Playing.Until(() => GameObject.Find(LIST + "cell" + slots) != null);
+                game.Type(LIST + "cell" + slots + " onClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "PopMainResourceBuy(Clone)") != null);
+                // No gems: the short-of-gems box, no purchase, so no HeroBuyCapacity reply unbinds the list.
+                game.Type(ANCHOR + "PopMainResourceBuy(Clone) onUseClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIGeneralMsgBox(Clone)") != null);
+                game.Type(LIST_PANEL + " onCloseClick");
+                Playing.Until(() => GameObject.Find(LIST_PANEL) == null);
+
+                // Its wiki's reply (the next list's gallery) would reach the closed list.
+                Assert.Empty(COTK.ClientNotifier.Instance().FindAll<HeroInfoListManager>());
+            }
+        }
     }
 }
