@@ -26,7 +26,7 @@ namespace DataMaker
                     FeedExp = 500, Price = 1000, SkillExp = 100, Icon = "101", DexIndex = 1, NormalMaxLevel = 60,
                     FromList = new List<Redirection> { new Redirection { Type = RedirectionType.Hint, ID = "1|chapter-1-1" } },
                     RankEquipList = new List<RankEquip> { new RankEquip { Rank = 1, ItemID = 1001 }, new RankEquip { Rank = 1, ItemID = 1002 }, new RankEquip { Rank = 1, ItemID = 1003 } },
-                    PowerUpMaterialList = new List<PowerUpMaterial> { new PowerUpMaterial { RequireLevel = 60, HeroID = 201, Number = 2 } },
+                    PowerUpMaterialList = new List<PowerUpMaterial> { new PowerUpMaterial { RequireLevel = 60, HeroID = 201, Number = 2 }, new PowerUpMaterial { RequireLevel = 70, HeroID = 201, Number = 2 } },
                 },
                 new HeroSource
                 {

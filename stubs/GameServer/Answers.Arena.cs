@@ -78,7 +78,11 @@ namespace GameServer
             switch (request.Type)
             {
                 case MessageCode.QueryArena:
-                    replies.Add(ArenaQuery(gamer, JoinArena(gamer), ticket));
+                    {
+                        // A gamer below GlobalVar.MinArenaLevel holds no rank: the arena is refused.
+                        ArenaGamerData own = JoinArena(gamer);
+                        replies.Add(own != null ? ArenaQuery(gamer, own, ticket) : Fail(GameExceptionType.GamerLevelNotEnough, ticket));
+                    }
                     return true;
                 case MessageCode.StartArena:
                     StartArena(gamer, Convert.ToBoolean(request.VarTable.Get(1)), ticket, replies);
@@ -107,7 +111,8 @@ namespace GameServer
                         ArenaGamerData own = JoinArena(gamer);
                         Message msg = new Message(GameLogType.ArenaQueryRank, ticket);
                         msg.AddObj(arena.Take(ARENA_RANK_LIST_NUMBER).Select(a => a.ToDisplay()).ToList());
-                        msg.AddObj(own.ToDisplay());
+                        // Obj[1] the gamer's own row, none for a gamer out of the arena (QueryArenaRank reads it so).
+                        msg.AddObj(own != null ? own.ToDisplay() : null);
                         replies.Add(msg);
                     }
                     return true;
