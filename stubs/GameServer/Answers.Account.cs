@@ -82,8 +82,7 @@ namespace GameServer
 
             if (cost > 0)
             {
-                gamer.ValueList.Change(GameValueType.RMB, -cost);
-                replies.Add(Deposit(GameLogType.DepositPay, cost, 0, new List<Item>(), ticket));
+                replies.Add(PayRMB(gamer, cost, ticket));
             }
             gamer.Name = name;
             gamer.ExtraData.ModifyNameTimes++;
@@ -119,10 +118,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Energy below the level's most (Calculation.GetMaxEnergy) comes back one point each
-        /// GlobalVar.EnergyRestoreDuration seconds from NextEnergyRestoreTime; while it is full the clock waits.
-        /// GamerEnergyRestore as GamerDispatcher.RestoreEnergy reads it (Int[0] the energy, Dat[0] the next
-        /// restore) when some came back.
+        /// Energy below the level's most (Calculation.GetMaxEnergy) comes back as Calculation.CalculateEnergy counts it
+        /// from NextEnergyRestoreTime, as FarmUIManager does (a point a GlobalVar.EnergyRestoreDuration begun), and the
+        /// clock moves on by the points' durations; while it is full the clock waits. GamerEnergyRestore as
+        /// GamerDispatcher.RestoreEnergy reads it (Int[0] the energy, Dat[0] the next restore) when some came back.
         /// </summary>
         static void RestoreEnergy(Gamer gamer, int ticket, List<Message> replies)
         {
@@ -133,12 +132,12 @@ namespace GameServer
                 gamer.PvEData.NextEnergyRestoreTime = now.AddSeconds(GlobalVar.EnergyRestoreDuration);
                 return;
             }
-            if (now < gamer.PvEData.NextEnergyRestoreTime)
+            int points = Calculation.Instance().CalculateEnergy(now, gamer.PvEData.NextEnergyRestoreTime, maxEnergy - gamer.PvEData.Energy);
+            if (points <= 0)
             {
                 return;
             }
-            int points = 1 + (int)((now - gamer.PvEData.NextEnergyRestoreTime).TotalSeconds / GlobalVar.EnergyRestoreDuration);
-            gamer.PvEData.Energy = Math.Min(maxEnergy, gamer.PvEData.Energy + points);
+            gamer.PvEData.Energy += points;
             gamer.PvEData.NextEnergyRestoreTime = gamer.PvEData.NextEnergyRestoreTime.AddSeconds(points * GlobalVar.EnergyRestoreDuration);
             Message msg = new Message(GameLogType.GamerEnergyRestore, ticket);
             msg.AddInt(gamer.PvEData.Energy);

@@ -137,20 +137,6 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A reward's values and items are given: HeroAdd for a hero card, the rest to the bag, then the values
-        /// (GainValues).
-        /// </summary>
-        static void PayReward(Gamer gamer, Reward reward, int ticket, List<Message> replies)
-        {
-            List<Item> gainedItems = new List<Item>();
-            foreach (Item item in reward.RewardItemList)
-            {
-                GachaGive(gamer, item, ticket, replies, gainedItems);
-            }
-            GainValues(gamer, reward.RewardValueList, gainedItems, ticket, replies);
-        }
-
-        /// <summary>
         /// A running activity of that id and type, else null and the refusal in replies.
         /// </summary>
         static SpecialActivity RunningActivity(int specialActivityID, SpecialActivityType type, int ticket, List<Message> replies)
@@ -205,7 +191,7 @@ namespace GameServer
                 replies.Add(Fail(GameExceptionType.RewardTotalNumberMax, ticket));
                 return;
             }
-            PayReward(gamer, reward.ToReward(), ticket, replies);
+            GainReward(gamer, reward.ToReward(), ticket, replies);
             CountRewardHistory(gamer, reward.RewardID);
 
             Message added = new Message(GameLogType.RewardHistoryAdd, ticket);
@@ -283,7 +269,7 @@ namespace GameServer
             List<Item> gainedItems = new List<Item>();
             foreach (Item item in data.RewardList)
             {
-                GachaGive(gamer, item, ticket, replies, gainedItems);
+                GiveItem(gamer, item, ticket, replies, gainedItems);
             }
             data.RewardList.Clear();
             replies.Add(Deposit(GameLogType.DepositGain, GameValueType.None, 0, gainedItems, ticket));

@@ -39,8 +39,8 @@ namespace GameServer
         const int ARENA_FREE_CLEAN_VIP_LEVEL = 3;
 
         /// <summary>
-        /// The PvP tokens a challenge pays, won or lost (InPVPState's WIN_PVPTOKEN and LOSE_PVPTOKEN, which its result
-        /// dialogs show).
+        /// The PvP tokens a challenge pays, won or lost (InPVPState's private WIN_PVPTOKEN and LOSE_PVPTOKEN, which its
+        /// result dialogs show).
         /// </summary>
         const int ARENA_WIN_PVPTOKEN = 10;
         const int ARENA_LOSE_PVPTOKEN = 5;
@@ -270,16 +270,6 @@ namespace GameServer
             DrawRivals(gamer, own, GlobalVar.MaxArenaOpponentNumber);
             replies.Add(new Message(GameLogType.ArenaNew, ticket));
             replies.Add(ArenaQuery(gamer, own, ticket));
-        }
-
-        /// <summary>
-        /// Gems paid: DepositPay, counted as used.
-        /// </summary>
-        static Message PayRMB(Gamer gamer, int cost, int ticket)
-        {
-            gamer.ValueList.Change(GameValueType.RMB, -cost);
-            gamer.VIPData.UsedRMB += cost;
-            return Deposit(GameLogType.DepositPay, cost, 0, new List<Item>(), ticket);
         }
 
         /// <summary>

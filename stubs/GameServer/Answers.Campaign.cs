@@ -20,11 +20,6 @@ namespace GameServer
         const int ATTACKER_GROUP = 1;
 
         /// <summary>
-        /// ItemDrop.Chance is out of this.
-        /// </summary>
-        const int DROP_CHANCE_TOTAL = 10000;
-
-        /// <summary>
         /// The sweep coupon (ItemHelper.getRushCoupon).
         /// </summary>
         const int RUSH_COUPON_ITEM_ID = 551;
@@ -163,13 +158,7 @@ namespace GameServer
             BattleInfo info = new BattleInfo { UniqueID = Guid.NewGuid(), BattleID = source.BattleID, Type = BattleType.Campaign };
             info.Var.CampaignID = source.CampaignID;
             info.ValueList = source.RewardList.Where(v => v.Type != GameValueType.Exp).Select(v => new GameValue { Type = v.Type, Value = v.Value }).ToList();
-            foreach (ItemDrop drop in source.HeroDropList.Concat(source.ItemDropList))
-            {
-                if (random.Next(DROP_CHANCE_TOTAL) < drop.Chance)
-                {
-                    info.DropList.Add(new Item { ItemID = drop.ItemID, Number = random.Next(drop.MinNumber, drop.MaxNumber + 1) });
-                }
-            }
+            info.DropList = RollDrops(source.HeroDropList.Concat(source.ItemDropList).ToList());
             return info;
         }
 
@@ -225,9 +214,8 @@ namespace GameServer
 
             if (reviveCost > 0)
             {
-                gamer.ValueList.Change(GameValueType.RMB, -reviveCost);
                 gamer.PvEData.DailyReviveTimes += result.RMBReviveTimes;
-                replies.Add(Deposit(GameLogType.DepositPay, reviveCost, 0, new List<Item>(), ticket));
+                replies.Add(PayRMB(gamer, reviveCost, ticket));
             }
 
             if (result.HasWin)
@@ -313,6 +301,28 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A payment of one value (gems, money or another), with the items taken: DepositPay. Every payment of gems
+        /// comes here, and gems paid count as used (VIPData.UsedRMB, the used-gems ladder's).
+        /// </summary>
+        static Message Pay(Gamer gamer, GameValueType valueType, int value, List<Item> itemList, int ticket)
+        {
+            gamer.ValueList.Change(valueType, -value);
+            if (valueType == GameValueType.RMB)
+            {
+                gamer.VIPData.UsedRMB += value;
+            }
+            return Deposit(GameLogType.DepositPay, valueType, value, itemList, ticket);
+        }
+
+        /// <summary>
+        /// The same for gems alone.
+        /// </summary>
+        static Message PayRMB(Gamer gamer, int cost, int ticket)
+        {
+            return Pay(gamer, GameValueType.RMB, cost, new List<Item>(), ticket);
+        }
+
+        /// <summary>
         /// GamerChangeEnergy as GamerDispatcher.ChangeEnergy reads it: Int[0] the energy, Int[1] the change.
         /// </summary>
         static Message ChangeEnergy(Gamer gamer, int change, int ticket)
@@ -380,8 +390,7 @@ namespace GameServer
             }
             else
             {
-                gamer.ValueList.Change(GameValueType.RMB, -GlobalVar.AutoCampaignRMBCost * times);
-                replies.Add(Deposit(GameLogType.DepositPay, GlobalVar.AutoCampaignRMBCost * times, 0, new List<Item>(), ticket));
+                replies.Add(PayRMB(gamer, GlobalVar.AutoCampaignRMBCost * times, ticket));
             }
             history.DailyTimes += times;
             history.TotalTimes += times;
@@ -431,8 +440,7 @@ namespace GameServer
                 replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
                 return;
             }
-            gamer.ValueList.Change(GameValueType.RMB, -cost);
-            replies.Add(Deposit(GameLogType.DepositPay, cost, 0, new List<Item>(), ticket));
+            replies.Add(PayRMB(gamer, cost, ticket));
             history.DailyResetTimes++;
             history.DailyTimes = 0;
 

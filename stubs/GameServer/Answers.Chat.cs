@@ -55,8 +55,7 @@ namespace GameServer
                                 replies.Add(Fail(GameExceptionType.GamerRMBNotEnough, ticket));
                                 return true;
                             }
-                            gamer.ValueList.Change(GameValueType.RMB, -GlobalVar.SendMessagePrice);
-                            replies.Add(Deposit(GameLogType.DepositPay, GlobalVar.SendMessagePrice, 0, new List<Item>(), ticket));
+                            replies.Add(PayRMB(gamer, GlobalVar.SendMessagePrice, ticket));
                         }
                         gamer.ExtraData.DailyChatTimes++;
                         Message times = new Message(GameLogType.DailyChatTimesUpdate, ticket);

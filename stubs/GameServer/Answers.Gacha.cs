@@ -88,13 +88,9 @@ namespace GameServer
                 replies.Add(Fail(GachaNotEnough(source.CostType), ticket));
                 return;
             }
-            else
-            {
-                gamer.ValueList.Change(source.CostType, -cost);
-            }
             if (cost > 0 || paidItems.Count > 0)
             {
-                replies.Add(Deposit(GameLogType.DepositPay, source.CostType, cost, paidItems, ticket));
+                replies.Add(Pay(gamer, source.CostType, cost, paidItems, ticket));
             }
 
             // The first draw of a gacha rolls its first drop group once, then its drop group.
@@ -115,7 +111,7 @@ namespace GameServer
             List<Item> gainedItems = new List<Item>();
             foreach (Item item in drawn)
             {
-                GachaGive(gamer, item, ticket, replies, gainedItems);
+                GiveItem(gamer, item, ticket, replies, gainedItems);
             }
             GameValueType pointType = GameValueType.None;
             if (source.RewardValue > 0 && source.RewardValueType != GameValueType.None)
@@ -141,57 +137,54 @@ namespace GameServer
         }
 
         /// <summary>
-        /// One drop of the group, picked by the drops' Chance as weights, with a number between its MinNumber and
-        /// MaxNumber.
+        /// One drop of the group (Pick), with a number between its MinNumber and MaxNumber; null for an empty group.
         /// </summary>
         static Item GachaRoll(ItemDropGroupSource group)
         {
-            if (group == null || group.DropList.Count == 0)
-            {
-                return null;
-            }
-            int roll = random.Next(group.DropList.Sum(d => d.Chance));
-            foreach (ItemDrop drop in group.DropList)
-            {
-                roll -= drop.Chance;
-                if (roll < 0)
-                {
-                    return new Item(drop.ItemID, random.Next(drop.MinNumber, Math.Max(drop.MinNumber, drop.MaxNumber) + 1));
-                }
-            }
-            return null;
+            ItemDrop drop = group != null ? Pick(group.DropList) : null;
+            return drop != null ? new Item(drop.ItemID, random.Next(drop.MinNumber, Math.Max(drop.MinNumber, drop.MaxNumber) + 1)) : null;
         }
 
         /// <summary>
-        /// A hero card joins the hero list (HeroAdd, and the wiki) as the gamer's first heroes do; any other item
-        /// goes into the bag, and the slots it changed into gainedItems for a DepositGain.
+        /// One of the list, picked by the entries' Chance (IRandom) as weights; the first when none weighs, null for an
+        /// empty list. Every weighted draw of the stand-in's (a gacha's drop, a fusion's hero, a shop's good) is this.
         /// </summary>
-        static void GachaGive(Gamer gamer, Item item, int ticket, List<Message> replies, List<Item> gainedItems)
+        static T Pick<T>(List<T> list) where T : IRandom
+        {
+            int roll = random.Next(list.Sum(i => i.Chance));
+            foreach (T item in list)
+            {
+                roll -= item.Chance;
+                if (roll < 0)
+                {
+                    return item;
+                }
+            }
+            return list.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// A hero card (at the card's level and rank) joins the hero list as every new hero does (AddHero: HeroAdd, and
+        /// the wiki), one a card; any other item goes into the bag, and the slots it changed into gainedItems for a
+        /// DepositGain.
+        /// </summary>
+        static void GiveItem(Gamer gamer, Item item, int ticket, List<Message> replies, List<Item> gainedItems)
         {
             if (item.Data == null)
             {
                 return;
             }
-            HeroSource heroSource = item.Data.Type == ItemType.Hero ? SourceCache<HeroSource>.GetSource(item.Data.HeroID) : null;
-            if (heroSource == null)
+            if (item.Data.Type != ItemType.Hero || SourceCache<HeroSource>.GetSource(item.Data.HeroID) == null)
             {
                 gamer.ItemData.ItemList.AddItem(item.Clone(), gainedItems);
                 return;
             }
             for (int i = 0; i < item.Number; i++)
             {
-                Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = heroSource.HeroID, Level = item.HeroLevel, Rank = item.HeroRank };
-                MobSource mob = SourceCache<MobSource>.GetSource(heroSource.MobID);
-                if (mob != null)
-                {
-                    hero.SkillList = mob.SkillList.Select(s => s.DeepClone()).ToList();
-                }
-                gamer.PvEData.HeroList.Add(hero);
-                gamer.PvEData.WikiList.RenewWiki(hero.HeroID, WikiStatus.Normal);
-
-                Message msg = new Message(GameLogType.HeroAdd, ticket);
-                msg.AddObj(hero);
-                replies.Add(msg);
+                Hero hero = NewHero(item.Data.HeroID, Guid.NewGuid());
+                hero.Level = item.HeroLevel;
+                hero.Rank = item.HeroRank;
+                replies.Add(AddHero(gamer, hero, ticket));
             }
         }
 
@@ -263,7 +256,7 @@ namespace GameServer
                 return;
             }
             gamer.ActivityData.RewardList.Remove(reward);
-            PayReward(gamer, reward, ticket, replies);
+            GainReward(gamer, reward, ticket, replies);
 
             Message msg = new Message(GameLogType.RewardRemove, ticket);
             msg.AddInt(reward.RewardID);

@@ -233,7 +233,6 @@ namespace GameServer
 
             RemoveHeroes(gamer, materialIDs);
             gamer.ValueList.Change(GameValueType.Money, -money);
-            gamer.ValueList.Change(GameValueType.RMB, -rmb);
             // The evolved hero keeps its place: the same unique id, its rank and equipment, from level 1.
             Hero evolved = NewHero(hero.Data.EvolveID, heroID);
             evolved.Rank = hero.Rank;
@@ -241,7 +240,11 @@ namespace GameServer
             gamer.PvEData.HeroList[gamer.PvEData.HeroList.IndexOf(hero)] = evolved;
             gamer.PvEData.WikiList.RenewWiki(evolved.HeroID, WikiStatus.Normal);
 
-            replies.Add(Deposit(GameLogType.DepositPay, rmb, money, new List<Item>(), ticket));
+            replies.Add(Deposit(GameLogType.DepositPay, 0, money, new List<Item>(), ticket));
+            if (rmb > 0)
+            {
+                replies.Add(PayRMB(gamer, rmb, ticket));
+            }
             Message evolve = new Message(GameLogType.HeroEvolve, ticket);
             evolve.AddString(heroID.ToString());
             evolve.AddObj(materialIDs);
@@ -275,22 +278,21 @@ namespace GameServer
                 return;
             }
 
-            ItemSource drop = SourceCache<ItemSource>.GetSource(PickDrop(group.DropList));
+            ItemSource drop = SourceCache<ItemSource>.GetSource(Pick(group.DropList).ItemID);
             RemoveHeroes(gamer, materialIDs);
             gamer.ValueList.Change(GameValueType.Money, -group.Cost);
-            Hero made = NewHero(drop.HeroID, Guid.NewGuid());
-            AddHero(gamer, made);
+            Message added = AddHero(gamer, NewHero(drop.HeroID, Guid.NewGuid()), ticket);
 
             replies.Add(Deposit(GameLogType.DepositPay, 0, group.Cost, new List<Item>(), ticket));
             // HeroDispatcher.Forge passes Bool[0], Int[0] and Int[1] on; HeroFusionMenuManager.fusionResult reads the
             // flag as the high fusion and the second int as the item made (the hero's card).
             Message forge = new Message(GameLogType.HeroForge, ticket);
             forge.AddBool(isAdvance);
-            forge.AddInt(made.HeroID);
+            forge.AddInt(drop.HeroID);
             forge.AddInt(drop.ItemID);
             forge.AddObj(materialIDs);
             replies.Add(forge);
-            replies.Add(HeroAdded(made, ticket));
+            replies.Add(added);
         }
 
         /// <summary>
@@ -424,9 +426,8 @@ namespace GameServer
                 return;
             }
 
-            gamer.ValueList.Change(GameValueType.RMB, -HERO_SLOT_COST);
+            replies.Add(PayRMB(gamer, HERO_SLOT_COST, ticket));
             gamer.PvEData.MaxHeroSlotNumber += HERO_SLOT_STEP;
-            replies.Add(Deposit(GameLogType.DepositPay, HERO_SLOT_COST, 0, new List<Item>(), ticket));
             Message slot = new Message(GameLogType.HeroBuyCapacity, ticket);
             slot.AddInt(0);
             slot.AddInt(gamer.PvEData.MaxHeroSlotNumber);
@@ -461,15 +462,14 @@ namespace GameServer
                 gamer.ItemData.ItemList.RemoveItem(reagent.ItemID, reagent.Number, ref used);
             }
             gamer.ValueList.Change(GameValueType.Money, -fragment.ForgeCost);
-            Hero made = NewHero(fragment.HeroID, Guid.NewGuid());
-            AddHero(gamer, made);
+            Message added = AddHero(gamer, NewHero(fragment.HeroID, Guid.NewGuid()), ticket);
 
             Message pay = Deposit(GameLogType.DepositPay, 0, fragment.ForgeCost, used, ticket);
             replies.Add(pay);
             Message forge = new Message(GameLogType.ItemForge, ticket);
             forge.AddInt(fragment.ItemID);
             replies.Add(forge);
-            replies.Add(HeroAdded(made, ticket));
+            replies.Add(added);
         }
 
         /// <summary>
@@ -505,9 +505,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A hero of that id at level 1 and rank 1, with its mob's skills (as World.CreateGamer makes them).
+        /// A hero of that id at level 1 and rank 1, with its mob's skills: every new hero of the gamer's is made here.
         /// </summary>
-        static Hero NewHero(int heroID, Guid uniqueID)
+        public static Hero NewHero(int heroID, Guid uniqueID)
         {
             Hero hero = new Hero { UniqueID = uniqueID, HeroID = heroID, Level = 1, Rank = 1 };
             MobSource mob = SourceCache<MobSource>.GetSource(hero.Data.MobID);
@@ -518,34 +518,13 @@ namespace GameServer
             return hero;
         }
 
-        static void AddHero(Gamer gamer, Hero hero)
+        /// <summary>
+        /// The hero joins the gamer's heroes and its wiki: HeroAdd, as HeroDispatcher.AddHero reads it (Obj[0] the hero).
+        /// </summary>
+        public static Message AddHero(Gamer gamer, Hero hero, int ticket)
         {
             gamer.PvEData.HeroList.Add(hero);
             gamer.PvEData.WikiList.RenewWiki(hero.HeroID, WikiStatus.Normal);
-        }
-
-        /// <summary>
-        /// One drop of the list, by its chance out of the list's total.
-        /// </summary>
-        static int PickDrop(List<ItemDrop> dropList)
-        {
-            int roll = random.Next(dropList.Sum(d => d.Chance));
-            foreach (ItemDrop drop in dropList)
-            {
-                roll -= drop.Chance;
-                if (roll < 0)
-                {
-                    return drop.ItemID;
-                }
-            }
-            return dropList.Last().ItemID;
-        }
-
-        /// <summary>
-        /// HeroAdd, as HeroDispatcher.AddHero reads it: Obj[0] the hero.
-        /// </summary>
-        static Message HeroAdded(Hero hero, int ticket)
-        {
             Message msg = new Message(GameLogType.HeroAdd, ticket);
             msg.AddObj(hero);
             return msg;

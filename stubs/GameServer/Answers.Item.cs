@@ -20,6 +20,11 @@ namespace GameServer
         public const int CAPACITY_COUPON_ID = 562;
         public const int CAPACITY_COUPON_SLOTS = 5;
 
+        /// <summary>
+        /// ItemDrop.Chance is out of this.
+        /// </summary>
+        const int DROP_CHANCE_TOTAL = 10000;
+
         static bool AnswerItem(Gamer gamer, RequestData request, List<Message> replies)
         {
             int ticket = request.Ticket;
@@ -232,17 +237,7 @@ namespace GameServer
                 {
                     foreach (Item drop in RollDrops(group.DropList))
                     {
-                        if (drop.Data.Type == ItemType.Hero)
-                        {
-                            for (int n = 0; n < drop.Number; n++)
-                            {
-                                replies.Add(GiveHero(gamer, drop.Data.HeroID, ticket));
-                            }
-                        }
-                        else
-                        {
-                            gamer.ItemData.ItemList.AddItem(drop, gained);
-                        }
+                        GiveItem(gamer, drop, ticket, replies, gained);
                     }
                 }
             }
@@ -253,41 +248,21 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The drops of a drop group: each one with its Chance out of 10000 (ItemDrop.RequireValidateChance), in a
-        /// number from MinNumber to MaxNumber.
+        /// The drops of a drop list (a chest's, a stage's): each one with its Chance out of DROP_CHANCE_TOTAL
+        /// (ItemDrop.RequireValidateChance), in a number from MinNumber to MaxNumber.
         /// </summary>
         static List<Item> RollDrops(List<ItemDrop> dropList)
         {
             List<Item> drops = new List<Item>();
             foreach (ItemDrop drop in dropList)
             {
-                if (drop.RequireValidateChance && random.Next(10000) >= drop.Chance)
+                if (drop.RequireValidateChance && random.Next(DROP_CHANCE_TOTAL) >= drop.Chance)
                 {
                     continue;
                 }
                 drops.Add(new Item(drop.ItemID, random.Next(drop.MinNumber, drop.MaxNumber + 1)));
             }
             return drops;
-        }
-
-        /// <summary>
-        /// A new hero of that id at level 1 and rank 1, with its mob's skills (as World.CreateGamer makes them):
-        /// HeroAdd, as HeroDispatcher.AddHero reads it (Obj[0] the hero).
-        /// </summary>
-        static Message GiveHero(Gamer gamer, int heroID, int ticket)
-        {
-            Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = heroID, Level = 1, Rank = 1 };
-            MobSource mob = SourceCache<MobSource>.GetSource(hero.Data.MobID);
-            if (mob != null)
-            {
-                hero.SkillList = mob.SkillList.Select(s => s.DeepClone()).ToList();
-            }
-            gamer.PvEData.HeroList.Add(hero);
-            gamer.PvEData.WikiList.RenewWiki(heroID, WikiStatus.Normal);
-
-            Message msg = new Message(GameLogType.HeroAdd, ticket);
-            msg.AddObj(hero);
-            return msg;
         }
     }
 }

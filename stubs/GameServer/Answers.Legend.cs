@@ -120,8 +120,7 @@ namespace GameServer
             }
             else if (source.Cost.Value > 0)
             {
-                gamer.ValueList.Change(source.Cost.Type, -source.Cost.Value);
-                replies.Add(Deposit(GameLogType.DepositPay, 0, 0, source.Cost.Type, source.Cost.Value, new List<Item>(), ticket));
+                replies.Add(Pay(gamer, source.Cost.Type, source.Cost.Value, new List<Item>(), ticket));
             }
 
             BattleInfo info = new BattleInfo { UniqueID = Guid.NewGuid(), BattleID = source.BattleID, Type = BattleType.Legend };

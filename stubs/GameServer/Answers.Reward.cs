@@ -228,14 +228,16 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The reward's items go to the gamer's bag, then its values (GainValues).
+        /// Every reward is paid here (a sign-in's, a quest's, a mail's, an activity's…): its items are given (GiveItem: a
+        /// hero card as a hero, HeroAdd, as the reward's screens show it; the rest to the bag), then its values
+        /// (GainValues).
         /// </summary>
         static void GainReward(Gamer gamer, IReward reward, int ticket, List<Message> replies)
         {
             List<Item> changed = new List<Item>();
             foreach (Item item in reward.RewardItemList)
             {
-                gamer.ItemData.ItemList.AddItem(item.Clone(), changed);
+                GiveItem(gamer, item, ticket, replies, changed);
             }
             GainValues(gamer, reward.RewardValueList, changed, ticket, replies);
         }
@@ -273,7 +275,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The day the game counts in, as TimeUtil.ServerRenewTime: a new day starts at GlobalVar.DailyRenewHour.
+        /// The day the game counts in, as TimeUtil.ServerRenewTime: a new day starts at GlobalVar.DailyRenewHour; src
+        /// holds the rule only on the client's clock (TimeUtil) and inline (GamerHelper.GetTodayOnlineTime's renew time).
         /// </summary>
         static DateTime RenewDay()
         {

@@ -101,8 +101,7 @@ namespace GameServer
                 return;
             }
 
-            gamer.ValueList.Change(costType, -price);
-            replies.Add(Deposit(GameLogType.DepositPay, costType, price, new List<Item>(), ticket));
+            replies.Add(Pay(gamer, costType, price, new List<Item>(), ticket));
             RestockShop(gamer, shop);
             shop.DailyRefreshTimes++;
 
@@ -139,13 +138,12 @@ namespace GameServer
                 return;
             }
 
-            gamer.ValueList.Change(sale.CostType, -sale.CostValue);
+            replies.Add(Pay(gamer, sale.CostType, sale.CostValue, new List<Item>(), ticket));
             sale.Stack--;
             Item item = new Item { ItemID = sale.ItemID, Number = sale.Number };
             List<Item> changed = new List<Item>();
             gamer.ItemData.ItemList.AddItem(item.Clone(), changed);
 
-            replies.Add(Deposit(GameLogType.DepositPay, sale.CostType, sale.CostValue, new List<Item>(), ticket));
             replies.Add(Deposit(GameLogType.DepositGain, GameValueType.None, 0, changed, ticket));
             Message msg = new Message(GameLogType.ShopBuyItem, ticket);
             msg.AddInt(shop.ShopID);
@@ -167,7 +165,7 @@ namespace GameServer
             shop.SaleList = new List<ShopSale>();
             foreach (IGrouping<int, ShopItem> slot in source.SaleList.GroupBy(i => i.RefreshIndex))
             {
-                ShopItem good = Draw(slot.ToList());
+                ShopItem good = Pick(slot.ToList());
                 shop.SaleList.Add(new ShopSale
                 {
                     Index = shop.SaleList.Count,
@@ -180,20 +178,6 @@ namespace GameServer
             }
             shop.NextRefreshTime = source.EnableRefresh ? DateTime.Now.AddMinutes(source.RefreshInterval) : DateTime.MaxValue;
             shop.ExpireTime = source.Duration > 0 ? DateTime.Now.AddMinutes(source.Duration) : DateTime.MaxValue;
-        }
-
-        static ShopItem Draw(List<ShopItem> items)
-        {
-            int roll = random.Next(items.Sum(i => i.Chance));
-            foreach (ShopItem item in items)
-            {
-                if (roll < item.Chance)
-                {
-                    return item;
-                }
-                roll -= item.Chance;
-            }
-            return items[0];
         }
 
         /// <summary>
@@ -216,11 +200,10 @@ namespace GameServer
                 return;
             }
 
-            gamer.ValueList.Change(GameValueType.RMB, -cost);
+            replies.Add(PayRMB(gamer, cost, ticket));
             gamer.PvEData.Energy += GlobalVar.BuyRestoreEnergy;
             gamer.PvEData.DailyBuyEnergyTimes = times + 1;
 
-            replies.Add(Deposit(GameLogType.DepositPay, GameValueType.RMB, cost, new List<Item>(), ticket));
             Message energy = new Message(GameLogType.GamerChangeEnergy, ticket);
             energy.AddInt(gamer.PvEData.Energy);
             energy.AddInt(GlobalVar.BuyRestoreEnergy);
@@ -251,11 +234,10 @@ namespace GameServer
             }
 
             int gain = Calculation.Instance().GetDailyBuyMoneyValue(gamer.CoreData.Level, times);
-            gamer.ValueList.Change(GameValueType.RMB, -cost);
+            replies.Add(PayRMB(gamer, cost, ticket));
             gamer.ValueList.Change(GameValueType.Money, gain);
             gamer.ExtraData.DailyBuyMoneyTimes = times + 1;
 
-            replies.Add(Deposit(GameLogType.DepositPay, GameValueType.RMB, cost, new List<Item>(), ticket));
             replies.Add(Deposit(GameLogType.DepositGain, GameValueType.Money, gain, new List<Item>(), ticket));
             Progress(gamer, ObjectiveTriggerType.BuyMoney, 0, ticket, replies);
             Message msg = new Message(GameLogType.GamerBuyMoney, ticket);

@@ -161,15 +161,9 @@ namespace GameServer
                 .ToList();
             foreach (HeroSource source in heroSources)
             {
-                Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = source.HeroID, Level = 1, Rank = 1 };
-                MobSource mob = SourceCache<MobSource>.GetSource(source.MobID);
-                if (mob != null)
-                {
-                    hero.SkillList = mob.SkillList.Select(s => s.DeepClone()).ToList();
-                }
-                gamer.PvEData.HeroList.Add(hero);
+                // Its HeroAdd goes unsent: the profile of the login carries the heroes.
+                Answers.AddHero(gamer, Answers.NewHero(source.HeroID, Guid.NewGuid()), 0);
             }
-            gamer.PvEData.WikiList.RenewWiki(heroSources.Select(h => h.HeroID).ToList(), WikiStatus.Normal);
 
             FormationSource formation = SourceCache<FormationSource>.GetSourceList()
                 .Where(f => f.RequireLevel <= START_LEVEL)
