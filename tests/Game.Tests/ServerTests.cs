@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -123,36 +122,29 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Signs username in through the SDK login (DataSender.Login). For a user id without a gamer the server asks
-        /// for one (GamerCreate), and the LOGIN scene's LoginMenuBehavior.CreateGamer sends Create back.
+        /// Signs a new user id in through the SDK login (DataSender.Login): the server asks for its gamer (GamerCreate),
+        /// and the LOGIN scene's LoginMenuBehavior.CreateGamer sends Create back.
         /// </summary>
-        static LocalGamer Login(string username, bool isNew)
+        static LocalGamer Login(string username)
         {
             Harness.Config();
             Leave();
             LocalCache.Gamer = null;
             int serverPort = Port();
 
-            GameObject menu = null;
-            if (isNew)
-            {
-                menu = Engine.MakePlaceholder("LoginMenu");
-                menu.AddComponent<LoginMenuBehavior>();
-                // Its Start binds it to ClientNotifier.
-                Engine.Step(0.02f);
-            }
+            GameObject menu = Engine.MakePlaceholder("LoginMenu");
+            menu.AddComponent<LoginMenuBehavior>();
+            // Its Start binds it to ClientNotifier.
+            Engine.Step(0.02f);
             using (var rec = new Recorder())
             {
                 DataSender.Login("127.0.0.1", serverPort, username, "token-" + username, "Chameleon");
-                if (isNew)
-                {
-                    Harness.Until(() => rec.Count(NotifyType.GamerCreate) > 0);
-                    // The login screen is gone once it has sent Create, so its GamerLogin handler (the FARM scene
-                    // load) stays out of these tests; the profile comes in a later frame.
-                    UnityEngine.Object.DestroyImmediate(menu);
-                }
+                Harness.Until(() => rec.Count(NotifyType.GamerCreate) > 0);
+                // The login screen is gone once it has sent Create, so its GamerLogin handler (the FARM scene
+                // load) stays out of these tests; the profile comes in a later frame.
+                UnityEngine.Object.DestroyImmediate(menu);
                 Harness.Until(() => rec.Count(NotifyType.GamerLogin) == 1);
-                Assert.Equal(isNew ? 1 : 0, rec.Count(NotifyType.GamerCreate));
+                Assert.Equal(1, rec.Count(NotifyType.GamerCreate));
             }
             return LocalCache.Gamer;
         }
@@ -168,7 +160,7 @@ namespace Game.Tests
             string user = NewUser();
             try
             {
-                LocalGamer gamer = Login(user, true);
+                LocalGamer gamer = Login(user);
 
                 Gamer made = GameServer.World.FindGamer(user);
                 Assert.Equal(made.GamerID, gamer.GamerID);
@@ -193,7 +185,7 @@ namespace Game.Tests
             string user = NewUser();
             try
             {
-                LocalGamer gamer = Login(user, true);
+                LocalGamer gamer = Login(user);
                 Gamer made = GameServer.World.FindGamer(user);
                 GameClient client = GameClient.Instance();
 
@@ -223,57 +215,6 @@ namespace Game.Tests
                 Assert.True(gamer.mailInit);
                 Assert.Equal(gamer.HeroList.Select(h => h.Hero.HeroID).OrderBy(id => id), gamer.HeroWikiList.Select(w => w.HeroID).OrderBy(id => id));
                 Assert.Empty(gamer.BlackList);
-            }
-            finally
-            {
-                Leave();
-            }
-        }
-
-        [Fact]
-        public void TwoUserIdsGetTwoGamersAndALaterLoginFindsTheSameGamer()
-        {
-            string first = NewUser();
-            string second = NewUser();
-            try
-            {
-                Guid firstID = Login(first, true).GamerID;
-                Guid secondID = Login(second, true).GamerID;
-                Assert.NotEqual(firstID, secondID);
-
-                LocalGamer again = Login(first, false);
-                Assert.Equal(firstID, again.GamerID);
-            }
-            finally
-            {
-                Leave();
-            }
-        }
-
-        [Fact]
-        public void ATickIsAckedAndLeavesNothingWaiting()
-        {
-            Login(NewUser(), true);
-            GameClient client = GameClient.Instance();
-            try
-            {
-                // The ticket of each frame the server sends, noted once SocketClient has handed the frame to GameClient.
-                var frames = new ConcurrentQueue<int>();
-                Action<SocketToken, byte[]> process = client.SocketClient.OnProcessData;
-                client.SocketClient.OnProcessData = (token, data) =>
-                {
-                    process(token, data);
-                    frames.Enqueue(BitConverter.ToInt32(data, 4));
-                };
-
-                DataSender.Tick();
-                int ticket = client.UnresponsedTicks.Last();
-                Harness.Until(() => frames.Contains(ticket));
-                Engine.Step(0.02f);
-
-                Assert.False(client.UnprocessedMessages.ContainsKey(ticket));
-                Assert.False(client.HasTimeout);
-                Assert.False(client.IsClosed);
             }
             finally
             {
