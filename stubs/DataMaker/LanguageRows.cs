@@ -36,6 +36,8 @@ namespace DataMaker
                 "PhysicalAttack", "物理攻击", "SpellAttack", "法术攻击", "PhysicalDefense", "物理防御", "SpellDefense", "法术防御",
                 "MaxHitPoint", "生命", "HitPoint", "生命", "AttackSpeed", "攻击速度", "MoveSpeed", "移动速度", "AttackRange", "攻击距离",
                 "CriticalChance", "暴击",
+                // the formation's bonus at a battle's start (ATTR<attribute index>) and a hero's chain (combo-<type + 1>-title, -content)
+                "ATTR2", "物理攻击", "combo-1-title", "技能连携", "combo-1-content", "技能伤害加成{0}",
                 // campaign rules (RULE<CampaignRuleType>)
                 "RULE3", "只能上阵蜀国武将", "RULE7", "最多上阵{0}名武将",
                 // unlockable buttons
@@ -58,13 +60,18 @@ namespace DataMaker
                 "TXT_CDKEYUSED", "兑换码已被使用", "TXT_ERROR_INBLACKLIST", "对方在黑名单中", "TXT_ALREADYCOMPLETED_LEVEL", "该关卡已完成",
                 "TXT_ARENACDNOTENTER", "挑战冷却中", "TXT_NOAURA", "无", "TXT_RUSHNOWIN", "通关后才能扫荡", "TXT_RUSHNOTENOUGHSTAR", "三星通关后才能扫荡",
                 "TXT_SAMESTARDESP", "融合出同星级的武将", "TXT_HIGHSTARDESP", "融合出更高星级的武将",
+                "TXT_TOWER_difficulty_1_name", "简单", "TXT_TOWER_difficulty_2_name", "普通", "TXT_TOWER_difficulty_3_name", "困难",
                 "TXT_TOWER_difficulty_1_desc", "简单：适合新手", "TXT_TOWER_difficulty_2_desc", "普通：需要一定实力",
+                "TXT_INFO_WAINING_PROMOTION_DESC", "进阶素材不足，无法进阶。",
                 "Exception_ShopRefreshTimeIsMax", "今日刷新次数已用完",
                 "Exception_ShopNotFound", "商店不存在", "Exception_ShopCannotRefresh", "该商店无法刷新", "Exception_ShopItemNotFound", "商品已售出",
                 "Exception_GamerEnergyBuyTimesIsMax", "今日购买体力次数已用完", "Exception_GamerMoneyBuyTimesIsMax", "今日购买金币次数已用完",
                 "Exception_PaymentInvalidRMBIndex", "无效的充值",
                 "Exception_RewardNotExist", "奖励不存在", "Exception_GamerCDKeyIsInvalid", "兑换码无效", "Exception_GamerCDKeyIsNull", "请输入兑换码",
                 "Exception_ServerOffline", "服务器维护中，暂时无法连接",
+                "Exception_QuestNotCompleted", "任务尚未完成", "Exception_RewardDailyNumberMax", "今日已领取",
+                "Exception_GachaDailyNumberIsMax", "今日抽取次数已用完",
+                "Exception_TowerOpenChest", "没有可以开启的宝箱", "Exception_TowerEnterInvalid", "请先开启上一层的宝箱",
                 // local notifications
                 "NOTI12", "午间体力已恢复，快来领取吧！", "NOTI18", "晚间体力已恢复，快来领取吧！",
                 // help
