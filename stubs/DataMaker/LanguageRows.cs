@@ -68,7 +68,7 @@ namespace DataMaker
                 "Exception_GamerEnergyBuyTimesIsMax", "今日购买体力次数已用完", "Exception_GamerMoneyBuyTimesIsMax", "今日购买金币次数已用完",
                 "Exception_PaymentInvalidRMBIndex", "无效的充值",
                 "Exception_RewardNotExist", "奖励不存在", "Exception_GamerCDKeyIsInvalid", "兑换码无效", "Exception_GamerCDKeyIsNull", "请输入兑换码",
-                "Exception_ServerOffline", "服务器维护中，暂时无法连接",
+                "Exception_ServerOffline", "服务器维护中，暂时无法连接", "Exception_GamerLevelNotEnough", "等级不足",
                 "Exception_QuestNotCompleted", "任务尚未完成", "Exception_RewardDailyNumberMax", "今日已领取",
                 "Exception_GachaDailyNumberIsMax", "今日抽取次数已用完",
                 "Exception_TowerOpenChest", "没有可以开启的宝箱", "Exception_TowerEnterInvalid", "请先开启上一层的宝箱",
