@@ -1,7 +1,8 @@
 // Stand-in for the asset bundles' build: the rows of the hero tables (HeroSource, MobSource, SkillSource,
 // BulletSource, BuffSource, FormationSource, HeroForgeGroupSource).
 //
-// Ids: heroes 101 Guan Yu and 102 Zhang Liao (playable; 102 evolves into 103, a 4-star Zhang Liao), 201 an exp hero to feed; mobs 101, 102, 201 (the heroes'),
+// Ids: heroes 101 Guan Yu and 102 Zhang Liao (playable; 102 evolves into 103, a 4-star Zhang Liao), 201 an exp hero to feed; mobs 101, 102, 103, 201
+// (the heroes': the code reads a hero's mob row by the hero's id),
 // 301 a soldier and 302 a boss; models 1-3 (heroConfig, heroModelConfig1); skills 1001/1002 auto attacks,
 // 1101/1102 active, 1201 passive, 1301 leader aura; bullets 1 arrow, 2 fire ball; buff 1; formations 1, 2;
 // forge group 1. Hero cards and fragments are items 5101/5102 and 6101/6102 (ItemRows).
@@ -41,7 +42,7 @@ namespace DataMaker
                 },
                 new HeroSource
                 {
-                    HeroID = 103, Name = "张辽·威", MobID = 102, StarLevel = 4, FactionType = FactionType.Wei, Type = HeroType.Hero,
+                    HeroID = 103, Name = "张辽·威", MobID = 103, StarLevel = 4, FactionType = FactionType.Wei, Type = HeroType.Hero,
                     TextList = Texts("D", "威震逍遥津的名将，远近皆能。", "L", "来战！"),
                     ExpCurve = new CurveValue { BaseValue = 100, MaxValue = 20000, CurveRatio = 1.5 },
                     FeedExp = 500, Price = 1000, SkillExp = 100, Icon = "102", DexIndex = 4, NormalMaxLevel = 60,
@@ -79,6 +80,20 @@ namespace DataMaker
                 {
                     MobID = 102, Name = "张辽", ModelID = 2, PrimeType = PrimeType.Agility, Gender = Gender.Male, MaxLevel = 60, BulletID = 1,
                     TextList = Texts("D", "张辽"),
+                    HPCurve = new CurveValue { BaseValue = 600, MaxValue = 7000, CurveRatio = 1 },
+                    PhysicalDamageCurve = new CurveValue { BaseValue = 90, MaxValue = 1000, CurveRatio = 1 },
+                    SpellDamageCurve = new CurveValue { BaseValue = 60, MaxValue = 600, CurveRatio = 1 },
+                    AttributeTable = Attributes(800, 120, 180, 15, 15),
+                    SkillList = new List<MobSkill>
+                    {
+                        new MobSkill { SkillID = 1002, Level = 1 }, new MobSkill { SkillID = 1102, Level = 1 }, new MobSkill { SkillID = 1301, Level = 1 },
+                    },
+                    DeadSound = "die_male", SelectSound = "select_102", ChargeSound = "charge", CastDuration = 1.0f, Icon = "102",
+                },
+                new MobSource
+                {
+                    MobID = 103, Name = "张辽·威", ModelID = 2, PrimeType = PrimeType.Agility, Gender = Gender.Male, MaxLevel = 60, BulletID = 1,
+                    TextList = Texts("D", "张辽·威"),
                     HPCurve = new CurveValue { BaseValue = 600, MaxValue = 7000, CurveRatio = 1 },
                     PhysicalDamageCurve = new CurveValue { BaseValue = 90, MaxValue = 1000, CurveRatio = 1 },
                     SpellDamageCurve = new CurveValue { BaseValue = 60, MaxValue = 600, CurveRatio = 1 },

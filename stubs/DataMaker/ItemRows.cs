@@ -1,11 +1,12 @@
 // Stand-in for the asset bundles' build: the rows of the item tables (ItemSource, ItemDropGroupSource, ShopSource,
 // GachaSource).
 //
-// Ids: items 1001 sword and 1002 armour (equipment), 2001 iron ore (material), 3001 recruit ticket, 4001 chest
-// (drop group 2), 4002 bag of money (token), 5101/5102/5201 hero cards of heroes 101/102/201, 6101/6102 hero
-// fragments, 551 the sweep coupon (ItemHelper.getRushCoupon; chapter 1's star reward gives three); drop groups
-// 1 recruit, 2 chest, 3 first clear, 4 legend, 5 tower, 6 first recruit; shops 1 grocery, 2 mystery, 3 black market,
-// 4 arena tokens, 5 tower tokens.
+// Ids: items 1001 sword and 1002 armour (equipment), 2001 iron ore (material), 4001 chest (drop group 2), 4002 bag
+// of money (token), 5101/5102/5201 hero cards of heroes 101/102/201, 6101/6102 hero fragments, 551 the sweep coupon
+// (ItemHelper.getRushCoupon; chapter 1's star reward gives three), 562 the capacity coupon, 563 the recruit coupon;
+// the chests and coupons are reagents, the bag's consumables, which the reward box lists (ItemHelper.getItemRewards);
+// drop groups 1 recruit, 2 chest, 3 first clear, 4 legend, 5 tower, 6 first recruit; shops 1 grocery, 2 mystery,
+// 3 black market, 4 arena tokens, 5 tower tokens.
 // Gachas: 1 money once, 4 money ten, 2 diamonds once (free every 2 days, or one recruit coupon 563, the item
 // ItemHelper.getGachaCoupon looks for), 3 diamonds ten (or ten coupons), 5 the VIP card, 8 the chest of 100 gacha
 // points; 9 and 10 the limited gacha's once (free every day) and ten (UIActivityGachaManager), whose points go to
@@ -46,17 +47,12 @@ namespace DataMaker
                 },
                 new ItemSource
                 {
-                    ItemID = 3001, Name = "招募令", Icon = "602", Rarity = Rarity.Uncommon, Type = ItemType.None,
-                    TextList = Texts("D", "可在酒馆免费招募一次。"), MaxStackNumber = 99, Price = 0,
-                },
-                new ItemSource
-                {
-                    ItemID = 563, Name = "招募券", Icon = "563", Rarity = Rarity.Uncommon, Type = ItemType.None,
+                    ItemID = 563, Name = "招募券", Icon = "563", Rarity = Rarity.Uncommon, Type = ItemType.Reagent,
                     TextList = Texts("D", "可在酒馆代替钻石招募一次。"), MaxStackNumber = 99, Price = 0,
                 },
                 new ItemSource
                 {
-                    ItemID = 4001, Name = "小宝箱", Icon = "701", Rarity = Rarity.Uncommon, Type = ItemType.None,
+                    ItemID = 4001, Name = "小宝箱", Icon = "701", Rarity = Rarity.Uncommon, Type = ItemType.Reagent,
                     TextList = Texts("D", "打开可获得材料或装备。"), MaxStackNumber = 99, Price = 0, ItemDropGroupID = 2, IsConsumable = true,
                 },
                 new ItemSource
@@ -104,7 +100,7 @@ namespace DataMaker
                 },
                 new ItemSource
                 {
-                    ItemID = 551, Name = "扫荡券", Icon = "551", Rarity = Rarity.Uncommon, Type = ItemType.None,
+                    ItemID = 551, Name = "扫荡券", Icon = "551", Rarity = Rarity.Uncommon, Type = ItemType.Reagent,
                     TextList = Texts("D", "可代替钻石扫荡一次。"), MaxStackNumber = 99, Price = 0,
                 },
                 new ItemSource
@@ -202,7 +198,7 @@ namespace DataMaker
                         new ShopItem { ItemID = 1002, CostType = GameValueType.Money, CostValue = 1000, Number = 1, Chance = 10000, RefreshIndex = 1 },
                         new ShopItem { ItemID = 2001, CostType = GameValueType.Money, CostValue = 200, Number = 5, Chance = 6000, RefreshIndex = 2 },
                         new ShopItem { ItemID = 2001, CostType = GameValueType.Money, CostValue = 380, Number = 10, Chance = 4000, RefreshIndex = 2 },
-                        new ShopItem { ItemID = 3001, CostType = GameValueType.RMB, CostValue = 50, Number = 1, Chance = 10000, RefreshIndex = 3 },
+                        new ShopItem { ItemID = 563, CostType = GameValueType.RMB, CostValue = 50, Number = 1, Chance = 10000, RefreshIndex = 3 },
                     },
                 },
                 new ShopSource
@@ -213,7 +209,7 @@ namespace DataMaker
                     {
                         new ShopItem { ItemID = 6101, CostType = GameValueType.RMB, CostValue = 20, Number = 1, Chance = 5000, RefreshIndex = 0 },
                         new ShopItem { ItemID = 6102, CostType = GameValueType.RMB, CostValue = 15, Number = 1, Chance = 5000, RefreshIndex = 0 },
-                        new ShopItem { ItemID = 3001, CostType = GameValueType.Money, CostValue = 5000, Number = 1, Chance = 10000, RefreshIndex = 1 },
+                        new ShopItem { ItemID = 563, CostType = GameValueType.Money, CostValue = 5000, Number = 1, Chance = 10000, RefreshIndex = 1 },
                     },
                 },
                 new ShopSource

@@ -180,7 +180,7 @@ namespace GameServer
 
         /// <summary>
         /// EvoHero(hero, useRMB): a hero at its top level with the evolve materials of its row (heroes of those ids,
-        /// none in a formation; or gems instead, as far as the VIP level allows) becomes its EvolveID hero.
+        /// none in a formation; gems for the missing ones, as far as the VIP level allows) becomes its EvolveID hero.
         /// </summary>
         static void EvolveHero(Gamer gamer, Guid heroID, bool useRMB, int ticket, List<Message> replies)
         {
@@ -199,25 +199,28 @@ namespace GameServer
             int money = 0, rmb = 0;
             if (refusal == GameExceptionType.NONE)
             {
+                List<HeroSource> missing = new List<HeroSource>();
+                foreach (int materialID in hero.Data.EvolveMaterialList)
+                {
+                    Hero material = gamer.PvEData.HeroList.FirstOrDefault(h => h.HeroID == materialID && h.UniqueID != heroID
+                        && !materialIDs.Contains(h.UniqueID) && !IsInFormation(gamer, h.UniqueID));
+                    if (material != null)
+                        materialIDs.Add(material.UniqueID);
+                    else if (useRMB)
+                        missing.Add(SourceCache<HeroSource>.GetSource(materialID));
+                    else
+                    {
+                        refusal = GameExceptionType.HeroEvolveMaterialNotEnough;
+                        break;
+                    }
+                }
+                // With gems, the materials the gamer has go as in the material evolve, and gems pay for the missing
+                // ones only (HeroEvoMenuManager.onShortClick's cost).
                 if (useRMB)
                 {
                     if (hero.Data.StarLevel > Calculation.Instance().GetMaxEvolveRMBHeroStarLevel(gamer.VIPData.Level))
                         refusal = GameExceptionType.HeroCannotEvolveUsingRMB;
-                    rmb = Calculation.Instance().GetHeroEvolveRMBCost(hero, materialSources);
-                }
-                else
-                {
-                    foreach (int materialID in hero.Data.EvolveMaterialList)
-                    {
-                        Hero material = gamer.PvEData.HeroList.FirstOrDefault(h => h.HeroID == materialID && h.UniqueID != heroID
-                            && !materialIDs.Contains(h.UniqueID) && !IsInFormation(gamer, h.UniqueID));
-                        if (material == null)
-                        {
-                            refusal = GameExceptionType.HeroEvolveMaterialNotEnough;
-                            break;
-                        }
-                        materialIDs.Add(material.UniqueID);
-                    }
+                    rmb = Calculation.Instance().GetHeroEvolveRMBCost(hero, missing);
                 }
                 money = Calculation.Instance().GetHeroEvolveCost(hero, materialSources);
             }

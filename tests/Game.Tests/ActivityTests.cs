@@ -40,7 +40,9 @@ namespace Game.Tests
                 Assert.Equal(1, gamer.SpecialActivityData.ProgressList.Find(p => p.SourceID == 16 && p.Group == 1).ObjectiveList[0].Status);
                 int money = GameValueHelper.Get(gamer.ValueList, GameValueType.Money);
                 game.Type(OPEN + " onLoginGetClick 1");
-                Playing.Until(() => gamer.ItemList.Count(3001) == 1 && !open.btnLoginGet.collider.enabled);
+                Playing.Until(() => gamer.ItemList.Count(563) == 1 && !open.btnLoginGet.collider.enabled);
+                // The reward box lists the recruit coupon by its name.
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIRewardBox(Clone)")?.GetComponentsInChildren<UILabel>().Any(l => l.text == "招募券") == true);
                 Assert.Equal(money + 3000, GameValueHelper.Get(gamer.ValueList, GameValueType.Money));
                 Assert.Equal((money + 3000).ToString(), GameObject.Find(VILLAGE).GetComponent<UIVillage>().labelSilver.text);
 
@@ -48,7 +50,7 @@ namespace Game.Tests
                 Refused(game, OPEN + " onLoginGetClick 1", GameExceptionType.RewardNotExist);
                 Refused(game, OPEN + " onLoginGetClick 2", GameExceptionType.RewardNotExist);
                 Assert.Equal(money + 3000, World.FindGamer(game.User).ValueList.Get(GameValueType.Money));
-                Assert.Equal(1, gamer.ItemList.Count(3001));
+                Assert.Equal(1, gamer.ItemList.Count(563));
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using COTK.Views;
 using CYMEZO.Game;
 using DrasaNia.Framework;
 using GameServer;
@@ -28,18 +29,18 @@ namespace Game.Tests
             return Start(gamer => { }, heroIDs);
         }
 
-        /// <summary>The start, with a gamer whose heroes are a new gamer's and these, and what more arrange gives, then Enter.</summary>
+        /// <summary>The start, with a gamer whose heroes are a new gamer's and these, then what arrange changes, then Enter.</summary>
         static Playing Start(Action<Gamer> arrange, params int[] heroIDs)
         {
             Playing game = new Playing();
             Gamer gamer = GameServer.World.CreateGamer(game.User, CYMEZO.Game.GamerHelper.RandomName());
-            arrange(gamer);
             foreach (int heroID in heroIDs)
             {
                 Hero hero = new Hero { UniqueID = Guid.NewGuid(), HeroID = heroID, Level = 1, Rank = 1 };
                 hero.SkillList = hero.Mob.SkillList.Select(s => s.DeepClone()).ToList();
                 gamer.PvEData.HeroList.Add(hero);
             }
+            arrange(gamer);
             game.EnterMainCity();
             return game;
         }
@@ -212,10 +213,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHeroAtItsTopLevelEvolvesWithItsMaterialsIntoItsNextStar()
+        public void AHeroAtItsTopLevelEvolvesWithItsMaterialsOrWithGemsForTheMaterialsTheGamerLacks()
         {
-            // Zhang Liao (102) at level 60 evolves into 103 with two exp heroes (201).
-            using (Playing game = Start(g => g.PvEData.HeroList.Find(h => h.HeroID == 102).Level = 60, 201, 201))
+            // Two Zhang Liaos (102) at level 60 evolve into 103: the first with two exp heroes (201), the second, for a VIP 13
+            // gamer, with the one exp hero left, taken out of the formations, and gems for the other.
+            using (Playing game = Start(g =>
+            {
+                g.PvEData.HeroList.FindAll(h => h.HeroID == 102).ForEach(h => h.Level = 60);
+                g.PvEData.FormationGroupList.ForEach(f => f.HeroList.RemoveAll(h => g.GetHero(h.HeroUniqueID).HeroID == 201));
+                g.VIPData.Level = 13;
+                g.ValueList.Change(GameValueType.RMB, 20000);
+            }, 201, 102, 201))
             {
                 Gamer gamer = GameServer.World.FindGamer(game.User);
                 Hero hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
@@ -225,14 +233,28 @@ namespace Game.Tests
                 Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroEvoPanel(Clone)") != null);
                 game.Type(ANCHOR + "UIHeroEvoPanel(Clone) onConfirmClick");
 
-                Playing.Until(() => LocalCache.Gamer.HeroList.Exists(h => h.Hero.HeroID == 103));
-                Hero evolved = gamer.PvEData.HeroList.Find(h => h.UniqueID == hero.UniqueID);
-                Assert.Equal(103, evolved.HeroID);
+                // The show of the new hero, then its confirm.
+                Playing.Until(() => GameObject.Find(ANCHOR + "gachaShowUI(Clone)")?.GetComponent<GachaShowUIManager>().confirmButtonCenter.activeSelf == true);
+                game.Type(ANCHOR + "gachaShowUI(Clone) OnConfirmed");
+                Hero evolved = gamer.PvEData.HeroList.Single(h => h.HeroID == 103);
                 Assert.Equal(hero.Data.StarLevel + 1, evolved.Data.StarLevel);
-                Assert.Equal(2, gamer.PvEData.HeroList.Count);
+                Assert.Equal(3, gamer.PvEData.HeroList.Count);
                 List<HeroSource> materials = hero.Data.EvolveMaterialList.Select(id => SourceCache<HeroSource>.GetSource(id)).ToList();
                 Assert.Equal(money - Calculation.Instance().GetHeroEvolveCost(hero, materials), gamer.ValueList.Get(GameValueType.Money));
-                Assert.Equal(2, LocalCache.Gamer.HeroList.Count);
+                Assert.Equal(3, LocalCache.Gamer.HeroList.Count);
+
+                hero = gamer.PvEData.HeroList.Find(h => h.HeroID == 102);
+                OpenInfo(game, 0, hero);
+                game.Type(ANCHOR + "UIHeroInfoPanel(Clone) onEvoClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "UIHeroEvoPanel(Clone)") != null);
+                game.Type(ANCHOR + "UIHeroEvoPanel(Clone) onShortClick");
+                Playing.Until(() => Playing.Opened("PopMainResourceBuy(Clone)"));
+                int cost = int.Parse(GameObject.Find(ANCHOR + "PopMainResourceBuy(Clone)").GetComponent<PopArenaBuyTimes>().LabelCost.text);
+                game.Type(ANCHOR + "PopMainResourceBuy(Clone) onUseClick");
+                Playing.Until(() => GameObject.Find(ANCHOR + "gachaShowUI(Clone)")?.GetComponent<GachaShowUIManager>().confirmButtonCenter.activeSelf == true);
+                Assert.Equal(103, gamer.GetHero(hero.UniqueID).HeroID);
+                Assert.Equal(20000 - cost, gamer.ValueList.Get(GameValueType.RMB));
+                Assert.DoesNotContain(gamer.PvEData.HeroList, h => h.HeroID == 201);
             }
         }
 
