@@ -269,15 +269,19 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void AFinishedRunPaysTheRewardOfItsWinsAndTheNextMayStart()
+        [Theory]
+        [InlineData(5, 0)]
+        [InlineData(0, 3)]
+        public void AFinishedRunPaysTheRewardOfItsWinsAndTheNextMayStart(int win, int lose)
         {
             using (Playing game = new Playing())
             {
                 Gamer gamer = ArenaGamer(game.User, "Winner");
-                gamer.ArenaData.Win = GlobalVar.MaxArenaWinTimes;
+                // Five wins, or three losses and no win: the 0-win row, opened by chest effect 0.
+                gamer.ArenaData.Win = win;
+                gamer.ArenaData.Lose = lose;
                 RewardSource reward = DrasaNia.Framework.SourceCache<RewardSource>.GetSourceList()
-                    .Single(r => r.Type == RewardType.Arena && r.CompareValue == GlobalVar.MaxArenaWinTimes);
+                    .Single(r => r.Type == RewardType.Arena && r.CompareValue == win);
                 int money = gamer.ValueList.Get(GameValueType.Money) + reward.RewardValueList.Single(v => v.Type == GameValueType.Money).Value;
                 game.EnterMainCity();
                 game.Type(VILLAGE + " onArenaClick");
@@ -288,10 +292,10 @@ namespace Game.Tests
                 Playing.Until(() => Playing.Opened(ANCHOR + "UIRewardBox(Clone)"), 0.1f);
                 Assert.Equal(money, gamer.ValueList.Get(GameValueType.Money));
                 Assert.Equal(money, LocalCache.Gamer.ValueList.Get(GameValueType.Money));
-                Assert.Equal(0, gamer.ArenaData.Win);
+                Assert.False(gamer.ArenaData.HasFinished);
                 game.Type(ANCHOR + "UIRewardBox(Clone) onCenterButtonClick");
                 Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaFreeMenu(Clone)"));
-                Assert.Equal(0, LocalCache.Gamer.ArenaWin);
+                Assert.Equal(0, LocalCache.Gamer.ArenaWin + LocalCache.Gamer.ArenaLose);
             }
         }
 
