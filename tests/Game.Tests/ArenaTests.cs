@@ -49,6 +49,17 @@ namespace Game.Tests
             return box != null ? box.GetComponent<UIGeneralMsgBox>().stringDesc.GetComponent<UILabel>().text : string.Empty;
         }
 
+        /// <summary>A rival's card, its pop-up's challenge button, the formation's go: a fight lost, to its dialog.</summary>
+        static void Fight(Playing game, Guid rival)
+        {
+            game.Type(ANCHOR + "UIArenaMenu(Clone) onRivalClick " + rival);
+            Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
+            game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onChallengeClick");
+            Playing.Until(() => Playing.Opened(ANCHOR + "UIFormationMenu(Clone)"));
+            game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
+            Playing.Until(() => GameObject.Find("jjcLoseDialog(Clone)") != null, BATTLE_FRAME, 60);
+        }
+
         /// <summary>The main city, then the arena open at its start pop-up (no run going).</summary>
         static void OpenArena(Playing game)
         {
@@ -241,12 +252,7 @@ namespace Game.Tests
                 OpenArena(game);
                 game.Type(ANCHOR + "PopArenaFreeMenu(Clone) onStartClick");
                 Playing.Until(() => LocalCache.Gamer.ArenaOpponentList.Count > 0);
-                game.Type(ANCHOR + "UIArenaMenu(Clone) onRivalClick " + rival.GamerID);
-                Playing.Until(() => Playing.Opened(ANCHOR + "PopArenaRivalMenu(Clone)"));
-                game.Type(ANCHOR + "PopArenaRivalMenu(Clone) onChallengeClick");
-                Playing.Until(() => Playing.Opened(ANCHOR + "UIFormationMenu(Clone)"));
-                game.Type(ANCHOR + "UIFormationMenu(Clone) onGoClick");
-                Playing.Until(() => GameObject.Find("jjcLoseDialog(Clone)") != null, BATTLE_FRAME, 60);
+                Fight(game, rival.GamerID);
                 Assert.Equal(1, LocalCache.Gamer.ArenaLose);
                 Assert.True(LocalCache.Gamer.ArenaNextChallengeTime > LocalCache.Server.ServerTime);
                 game.Type("jjcLoseDialog(Clone) MakeSure");
@@ -266,6 +272,10 @@ namespace Game.Tests
                 Playing.Until(() => LocalCache.Gamer.ArenaNextChallengeTime == DateTime.MinValue);
                 Assert.True(gamer.ArenaData.NextChallengeTime <= DateTime.Now);
                 Assert.Equal(50, gamer.ValueList.Get(GameValueType.RMB));
+
+                // The session's second fight shows its own result alone: the first fight's state is no longer bound.
+                Fight(game, rival.GamerID);
+                Assert.Single(GameObject.Find("Main Camera/center").GetComponentsInChildren<UIJJCLose>());
             }
         }
 

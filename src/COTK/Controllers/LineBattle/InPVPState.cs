@@ -245,6 +245,8 @@ namespace COTK.Controllers.LineBattle
         [Observer(NotifyType.ArenaFinishChallenge)]
         public void OnResult(GameEvent evt)
         {
+            // Unbound as InBattleState.OnResultCommitted unbinds, so the next fight's result reaches only its own state.
+            ClientNotifier.Instance().Unbind<InPVPState>(this);
             WaitingManager.getInstance().StopConnecting();
             // 自定义的结算面板
             if(win)
