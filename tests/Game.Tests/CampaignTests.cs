@@ -134,6 +134,10 @@ namespace Game.Tests
                 int energy = gamer.PvEData.Energy;
                 int money = gamer.ValueList.Get(GameValueType.Money);
                 CampaignSource stage = DrasaNia.Framework.SourceCache<CampaignSource>.GetSource(1);
+                // Each run drops the stage's iron ore, so the result lists items.
+                ItemDrop ore = stage.ItemDropList.Single(d => d.ItemID == 2001);
+                int chance = ore.Chance;
+                ore.Chance = 10000;
                 OpenChapter(game);
 
                 // A VIP 0 gamer with coupons: the ten-run button sweeps as many runs as the coupons pay for.
@@ -141,6 +145,7 @@ namespace Game.Tests
                 Playing.Until(() => Playing.Opened("PopBattleRushMenu(Clone)"));
                 game.Type(ANCHOR + "PopBattleRushMenu(Clone) onRushClick 10");
                 Playing.Until(() => Playing.Opened("PopBattleRushResultMenu(Clone)"));
+                ore.Chance = chance;
                 Assert.Equal(energy - 3 * stage.CostEnergy, gamer.PvEData.Energy);
                 Assert.Equal(0, gamer.ItemData.ItemList.Count(551));
                 Assert.Equal(money + 3 * stage.RewardList.Single(v => v.Type == GameValueType.Money).Value, gamer.ValueList.Get(GameValueType.Money));
@@ -150,6 +155,12 @@ namespace Game.Tests
                 Assert.Equal((3 * Calculation.Instance().GetCampaignRewardExp(stage)).ToString(), result.expLabel.text);
                 Assert.Equal(gamer.PvEData.Energy, LocalCache.Gamer.Energy);
                 Assert.Equal(3, LocalCache.Gamer.DailyAutoCampaignTimes);
+                Assert.False(result.equipNone.gameObject.activeSelf);
+                // The drops slide in a tenth of a second each (UIRewardsList.SlideShow); the OK waits for them.
+                float shown = Time.time;
+                Playing.Until(() => Time.time - shown > 1f);
+                game.Type(ANCHOR + "PopBattleRushResultMenu(Clone) onCenterButtonClick");
+                Playing.Until(() => !Playing.Opened("PopBattleRushResultMenu(Clone)"));
             }
         }
 
