@@ -76,34 +76,8 @@ namespace DataMaker
                     },
                     DeadSound = "die_male", SelectSound = "select_101", ChargeSound = "charge", CastDuration = 1.2f, Icon = "101",
                 },
-                new MobSource
-                {
-                    MobID = 102, Name = "张辽", ModelID = 2, PrimeType = PrimeType.Agility, Gender = Gender.Male, MaxLevel = 60, BulletID = 1,
-                    TextList = Texts("D", "张辽"),
-                    HPCurve = new CurveValue { BaseValue = 600, MaxValue = 7000, CurveRatio = 1 },
-                    PhysicalDamageCurve = new CurveValue { BaseValue = 90, MaxValue = 1000, CurveRatio = 1 },
-                    SpellDamageCurve = new CurveValue { BaseValue = 60, MaxValue = 600, CurveRatio = 1 },
-                    AttributeTable = Attributes(800, 120, 180, 15, 15),
-                    SkillList = new List<MobSkill>
-                    {
-                        new MobSkill { SkillID = 1002, Level = 1 }, new MobSkill { SkillID = 1102, Level = 1 }, new MobSkill { SkillID = 1301, Level = 1 },
-                    },
-                    DeadSound = "die_male", SelectSound = "select_102", ChargeSound = "charge", CastDuration = 1.0f, Icon = "102",
-                },
-                new MobSource
-                {
-                    MobID = 103, Name = "张辽·威", ModelID = 2, PrimeType = PrimeType.Agility, Gender = Gender.Male, MaxLevel = 60, BulletID = 1,
-                    TextList = Texts("D", "张辽·威"),
-                    HPCurve = new CurveValue { BaseValue = 600, MaxValue = 7000, CurveRatio = 1 },
-                    PhysicalDamageCurve = new CurveValue { BaseValue = 90, MaxValue = 1000, CurveRatio = 1 },
-                    SpellDamageCurve = new CurveValue { BaseValue = 60, MaxValue = 600, CurveRatio = 1 },
-                    AttributeTable = Attributes(800, 120, 180, 15, 15),
-                    SkillList = new List<MobSkill>
-                    {
-                        new MobSkill { SkillID = 1002, Level = 1 }, new MobSkill { SkillID = 1102, Level = 1 }, new MobSkill { SkillID = 1301, Level = 1 },
-                    },
-                    DeadSound = "die_male", SelectSound = "select_102", ChargeSound = "charge", CastDuration = 1.0f, Icon = "102",
-                },
+                ZhangLiao(102, "张辽"),
+                ZhangLiao(103, "张辽·威"),
                 new MobSource
                 {
                     MobID = 201, Name = "经验宝宝", ModelID = 3, PrimeType = PrimeType.Intelligence, Gender = Gender.Male, MaxLevel = 1,
@@ -137,6 +111,25 @@ namespace DataMaker
                     SkillList = new List<MobSkill> { new MobSkill { SkillID = 1002, Level = 1 }, new MobSkill { SkillID = 1102, Level = 1 } },
                     DeadSound = "die_male", Icon = "302",
                 },
+            };
+        }
+
+        /// <summary>Zhang Liao's mob row: the evolved hero 103 has 102's stats under its own id and name.</summary>
+        static MobSource ZhangLiao(int mobID, string name)
+        {
+            return new MobSource
+            {
+                MobID = mobID, Name = name, ModelID = 2, PrimeType = PrimeType.Agility, Gender = Gender.Male, MaxLevel = 60, BulletID = 1,
+                TextList = Texts("D", name),
+                HPCurve = new CurveValue { BaseValue = 600, MaxValue = 7000, CurveRatio = 1 },
+                PhysicalDamageCurve = new CurveValue { BaseValue = 90, MaxValue = 1000, CurveRatio = 1 },
+                SpellDamageCurve = new CurveValue { BaseValue = 60, MaxValue = 600, CurveRatio = 1 },
+                AttributeTable = Attributes(800, 120, 180, 15, 15),
+                SkillList = new List<MobSkill>
+                {
+                    new MobSkill { SkillID = 1002, Level = 1 }, new MobSkill { SkillID = 1102, Level = 1 }, new MobSkill { SkillID = 1301, Level = 1 },
+                },
+                DeadSound = "die_male", SelectSound = "select_102", ChargeSound = "charge", CastDuration = 1.0f, Icon = "102",
             };
         }
 
