@@ -72,9 +72,11 @@ public class AnimationCallbacks : MonoBehaviour
 										animEvent.Invoke ();
 								}
 								
-								// Clearing also drops once handlers that were added during this
-								// dispatch, since they are not in the copy.
-								existEvents [key].existOnceEvents.Clear ();//清空单次播放
+								// Only the once handlers that ran are removed; those added during this
+								// dispatch stay for the next trigger.
+								foreach (var animEvent in eventOnce) {
+										existEvents [key].existOnceEvents.Remove (animEvent);//清空单次播放
+								}
 						}
 				}
 		}
