@@ -144,6 +144,8 @@ public class AudioManager : MonoBehaviour
             index = getFreeSound();
             if (index < 0 && !force)
                 return null;
+            if (index < 0)
+                index = getOldestSound();
         }
         else
         {
@@ -277,6 +279,17 @@ public class AudioManager : MonoBehaviour
             }
         }
         return -1;
+    }
+
+    private int getOldestSound()
+    {
+        int oldest = 0;
+        for (int i = 1; i < getSoundLength(); i++)
+        {
+            if (soundTime[i] < soundTime[oldest])
+                oldest = i;
+        }
+        return oldest;
     }
 
     /// <summary>
