@@ -26,6 +26,8 @@ public class BattleEnvironment : MonoBehaviour {
 
 	public bool battling;
 
+	private int invokeGeneration;
+
     public Transform battlePlane;
 
 	public void Start()
@@ -184,14 +186,17 @@ public class BattleEnvironment : MonoBehaviour {
 	public void CancelInvokeLater()
 	{
 		// Stopping by name does not match coroutines started with an IEnumerator as in
-		// InvokeLater, so pending callbacks are not reached by this call.
+		// InvokeLater, so pending callbacks are skipped by advancing the generation instead.
 		StopCoroutine ("CallLater");
+		invokeGeneration++;
 	}
 
 	private IEnumerator CallLater(System.Action callback, float timeInSec)
 	{
+		int generation = invokeGeneration;
 		yield return new WaitForSeconds(timeInSec);
-		callback ();
+		if (generation == invokeGeneration)
+			callback ();
 	}
 
 	public void ResetTime()
