@@ -29,8 +29,7 @@ namespace COTK.Controller
 
 		public override void enterState()
 		{
-			// moveDir is taken from whether flyDir points left or right, but act always moves
-			// right.
+			// moveDir is taken from whether flyDir points left or right, and act moves along it.
 			if( Vector3.Dot(flyDir, Vector3.left)>0 )
 			{
 				moveDir = Vector3.left;
@@ -46,7 +45,7 @@ namespace COTK.Controller
 		{
 			if( Time.time-startTime < timePeriod)
 			{
-				controller.move(FLY_SPEED*Vector3.right, 1);
+				controller.move(FLY_SPEED*moveDir, 1);
 			}
 			else
 			{
