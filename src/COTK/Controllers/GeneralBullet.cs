@@ -544,6 +544,10 @@ namespace COTK.Controllers {
 
             Bullet bullet = owner.GetComponent<Bullet>();
             BulletHelper.PlaySound(bullet);
+
+            foreach(OnDestory id in onDestorys) {
+                id();
+            }
         }
 
         public void act() {
