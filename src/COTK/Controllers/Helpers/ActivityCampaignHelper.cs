@@ -10,9 +10,7 @@ namespace COTK.Controllers.Helpers
     {
       var campaign = SourceCache<CampaignSource>.GetSource(campaignID);
 
-      var today = DateTime.Today;
-      var timeSpan = LocalCache.Server.ServerTime - today;
-      var weekday = today.AddDays(timeSpan.Days);
+      var weekday = LocalCache.Server.ServerTime.Date;
 
       if (campaign.PeriodList.Count == 0 || 
           PeriodHelper.AllowDate(campaign.PeriodList, LocalCache.Server.ServerTime.Date))
@@ -40,9 +38,7 @@ namespace COTK.Controllers.Helpers
     {
       var campaign = SourceCache<CampaignSource>.GetSource(campaignID);
 
-      var today = DateTime.Today;
-      var timeSpan = LocalCache.Server.ServerTime - today;
-      var weekday = today.AddDays(timeSpan.Days);
+      var weekday = LocalCache.Server.ServerTime.Date;
 
       if (campaign.PeriodList.Count == 0 || 
           PeriodHelper.AllowDate(campaign.PeriodList, LocalCache.Server.ServerTime.Date))
