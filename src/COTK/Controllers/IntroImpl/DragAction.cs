@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using OBRONEX.IntroSystem;
 using model;
@@ -45,9 +46,9 @@ namespace COTK.Controllers.IntroImpl
 
                 if (locatorParams.Count >= 3 && locatorParams[2].Length == 1)
                 {
-                    // float.Parse uses the current culture and throws on malformed text; the
+                    // float.Parse uses the invariant culture and throws on malformed text; the
                     // timeout stays -1 unless exactly one value follows.
-                    timeOut = float.Parse(locatorParams[2][0]);
+                    timeOut = float.Parse(locatorParams[2][0], CultureInfo.InvariantCulture);
                 }
             }
             else

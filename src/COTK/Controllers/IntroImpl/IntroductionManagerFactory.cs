@@ -340,7 +340,7 @@ namespace COTK.Controllers.IntroImpl
                     }
 
                     return new SkillCondition(conditionParams[0], int.Parse(conditionParams[1])
-                        , bool.Parse(conditionParams[2]), float.Parse(conditionParams[3])
+                        , bool.Parse(conditionParams[2]), float.Parse(conditionParams[3], System.Globalization.CultureInfo.InvariantCulture)
                         , pause);
                 case ConditionEnum.CAMPAIGN_LEVEL:
                     // char.Parse needs exactly one character, such as '-', '=' or another char
