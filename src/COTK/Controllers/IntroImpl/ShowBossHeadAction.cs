@@ -28,7 +28,7 @@ namespace COTK.Controllers.IntroImpl
 
         public void act()
         {
-            // With no final boss this never finishes, so the step stalls.
+            // With no final boss there is no dialog to show, so the action finishes at once.
             if (LocalCache.battleData.finalBoss != null)
             {
                 if (model.GameManager.getInstance().battleManager != null)
@@ -98,6 +98,10 @@ namespace COTK.Controllers.IntroImpl
                     }
                     model.GameManager.getInstance().introductionManager.OnActionFinished(this);
                 });
+            }
+            else
+            {
+                model.GameManager.getInstance().introductionManager.OnActionFinished(this);
             }
         }
     }
