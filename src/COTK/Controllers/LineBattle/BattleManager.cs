@@ -283,7 +283,7 @@ namespace COTK.Controllers.LineBattle
 
 		private float[] Vector2Point(Vector3 v)
 		{
-			Vector3 paraV = v - new Vector3(-MAP_SIZEW, 0, -MAP_SIZEH);
+			Vector3 paraV = v - (plane != null ? plane.position : Vector3.zero) - new Vector3(-MAP_SIZEW, 0, -MAP_SIZEH);
 			// Undoes the same skew Point2Vector applies so that conversions round-trip; y is
 			// flipped so row 0 is at the far edge.
 			paraV.x -= (paraV.z * Mathf.Tan(-0.17453294f));
