@@ -91,6 +91,7 @@ namespace COTK.Controllers.LineBattle
 
             // Start time for the yield delay, measured against Time.time.
             time = Time.time;
+            furyTime = Time.time;
         }
 
 
@@ -162,8 +163,8 @@ namespace COTK.Controllers.LineBattle
         {
             if(!isShowYield)
             {
-                // furyTime starts at 0, so the first doubling in Update can happen on the first
-                // frame.
+                // furyTime is set in enterState, so the first doubling in Update comes a full
+                // period after the fight starts.
                 float timeElapsed = Time.time - time;
 
                 if(timeElapsed >= TIME_TO_YIELD)
@@ -202,8 +203,8 @@ namespace COTK.Controllers.LineBattle
                 }
             }
 
-            // Not guarded by ended, so this can call AttackerWin or AttackerLose again after a
-            // result is already pending.
+            // Guarded by ended, so AttackerWin or AttackerLose is not called again once a
+            // result is pending.
             bool isAllDefendersDead = true;
             foreach(IBattleUnit unit in battleUnitList)
             {
@@ -217,7 +218,7 @@ namespace COTK.Controllers.LineBattle
                 }
             }
 
-            if(isAllDefendersDead)
+            if(!ended && isAllDefendersDead)
             {
                 // With everyone down, ties in flags go to the defender.
                 if(GameManager.getInstance().battleManager.FlagMgr.GetFlag(GameSide.attacker) >
