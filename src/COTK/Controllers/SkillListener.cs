@@ -76,9 +76,11 @@ namespace COTK.Controllers {
                         return;
                     }
                 }
-                skillOwner = hero;
-                onSkillShowOver = onShowOver;
-                skillName = name;
+                if (!LISTENER_RUNNING) {
+                    skillOwner = hero;
+                    onSkillShowOver = onShowOver;
+                    skillName = name;
+                }
                 // Camera state is captured only once and then reused, so later shows return to the
                 // first recorded view.
                 if (!orgOrthSize.HasValue) {
