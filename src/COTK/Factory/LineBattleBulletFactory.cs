@@ -238,11 +238,10 @@ namespace COTK.Factory
                     break;
             }
             //优化：攻击点不骨骼挂点的时候，不产生子弹说明
-            if (dmgScale != 0)
+            if (dmgScale != 0 && behavior != null)
             {
                 var dict = source.GetParticles();
-                // If behaviorType matched no case, behavior is still null here, and addOnDestory
-                // throws as soon as a particle loads.
+                // If behaviorType matched no case, behavior is null and no particles are loaded.
                 foreach (var item in dict)
                 {
                     var prefab = BULLET_PATH + item.Key;
