@@ -288,7 +288,7 @@ namespace COTK
             // Second argument tells whether the chosen reward can still be used again after this
             // purchase.
             e.addArgs(reward != null && reward.Number > 0);
-            ClientNotifier.Instance().NotifyAll(NotifyType.GamerBuyRMB);
+            ClientNotifier.Instance().NotifyAll(NotifyType.GamerBuyRMB, e);
         }
 
         public static void ExchangedCDKey(Message msg)
@@ -484,6 +484,8 @@ namespace COTK
                     // Only the objective list is copied onto the cached quest; other quest fields
                     // keep their local values.
                     QuestProgress localQuest = gamer.QuestList.Find(q => q.SourceID == qp.SourceID);
+                    if (localQuest == null)
+                        break;
                     localQuest.ObjectiveList = qp.ObjectiveList;
                     GameEvent e = new GameEvent();
                     e.addArgs(localQuest);
