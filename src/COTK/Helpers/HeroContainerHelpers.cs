@@ -33,7 +33,7 @@ namespace COTK.Helpers
 
 		public static bool CanEvolve(this HeroContainer hero){
 			// When NormalMaxLevel is zero, the hero's own MaxLevel is used as the level cap.
-			return Calculator.checkHeroEvoMaterial (hero) && (hero.Hero.Level >= hero.Hero.Data.NormalMaxLevel || (hero.Hero.Data.NormalMaxLevel == 0 && hero.Hero.Level >= hero.Hero.MaxLevel));
+			return Calculator.checkHeroEvoMaterial (hero) && ((hero.Hero.Data.NormalMaxLevel != 0 && hero.Hero.Level >= hero.Hero.Data.NormalMaxLevel) || (hero.Hero.Data.NormalMaxLevel == 0 && hero.Hero.Level >= hero.Hero.MaxLevel));
 		}
 
 		public static bool CanPromote(this HeroContainer hero){
