@@ -94,6 +94,8 @@ namespace COTK.Managers
                     {
                        
                     }, c.color);
+
+                    content.Add(effect);
                 }
             }
             UpdateLabels();
