@@ -261,17 +261,18 @@ namespace COTK.Models
         {
             if (waveIndex >= 0 && waveIndex < waves.Count)
             {
-                for (int i = 0; i < waves[waveIndex].units.Count; i++)
+                UnitData[] result = waves[waveIndex].units.ToArray();
+                for (int i = 0; i < result.Length; i++)
                 {
-                    // Placeholders are turned back into nulls in the stored list itself, so later
-                    // unit counts and serialisation see nulls from then on.
-                    if (waves[waveIndex].units[i] != null && waves[waveIndex].units[i].level == 0 && waves[waveIndex].units[i].ID <= 0)
+                    // Placeholders are turned back into nulls in the returned copy only, so the
+                    // stored list keeps its placeholders for unit counts and serialisation.
+                    if (result[i] != null && result[i].level == 0 && result[i].ID <= 0)
                     {
-                        waves[waveIndex].units[i] = null;
+                        result[i] = null;
                     }
                 }
 
-                return waves[waveIndex].units.ToArray();
+                return result;
             }
 
             return null;
