@@ -88,7 +88,7 @@ namespace COTK.Models.HeroCondition
                         // plain integers.
                         return (int)hero.Mob.Gender == int.Parse(param[i][0]);
                     case HeroType.COUNTRY:
-                        return (int)hero.Data.FactionType == int.Parse(param[i][0]);
+                        return hero.Data != null && (int)hero.Data.FactionType == int.Parse(param[i][0]);
                     case HeroType.ATTRIBUTE:
                         return (int)hero.Mob.PrimeType == int.Parse(param[i][0]);
                     case HeroType.LEVEL:
@@ -123,11 +123,11 @@ namespace COTK.Models.HeroCondition
                         switch (param[i][0])
                         {
                             case ">":
-                                return hero.Data.StarLevel > int.Parse(param[i][1]);
+                                return hero.Data != null && hero.Data.StarLevel > int.Parse(param[i][1]);
                             case "=":
-                                return hero.Data.StarLevel == int.Parse(param[i][1]);
+                                return hero.Data != null && hero.Data.StarLevel == int.Parse(param[i][1]);
                             case "<":
-                                return hero.Data.StarLevel < int.Parse(param[i][1]);
+                                return hero.Data != null && hero.Data.StarLevel < int.Parse(param[i][1]);
                             default:
                                 break;
                         }

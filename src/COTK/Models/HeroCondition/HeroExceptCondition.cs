@@ -19,9 +19,9 @@ namespace COTK.Models.HeroCondition
         {
             foreach (var name in nameToExcept)
             {
-                // A hero whose Data is null throws here; the name filter in HeroNameCondition
-                // guards against that.
-                if (heroes.FindAll(u => u.Data.Name == name).Count > 0)
+                // A hero whose Data is null is skipped here, as in the name filter in
+                // HeroNameCondition.
+                if (heroes.FindAll(u => u.Data != null && u.Data.Name == name).Count > 0)
                 {
                     return new List<CYMEZO.Game.Hero>();
                 }
