@@ -259,15 +259,14 @@ namespace COTK.Models
         /// <param name="moduleName"></param>
         public void MarkRefreshTime(string moduleName)
         {
-            // Stores local device time, while NeedRefresh compares it with points built from the
-            // server offset; the two differ by ServerTimeDiff.
+            // Stores server time, matching the clock NeedRefresh compares it with.
             if (this.latestRefreshTime.ContainsKey(moduleName))
             {
-                this.latestRefreshTime[moduleName] = System.DateTime.Now;
+                this.latestRefreshTime[moduleName] = LocalCache.Server.ServerTime;
             }
             else
             {
-                this.latestRefreshTime.Add(moduleName, System.DateTime.Now);
+                this.latestRefreshTime.Add(moduleName, LocalCache.Server.ServerTime);
             }
         }
     }
