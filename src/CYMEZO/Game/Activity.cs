@@ -37,9 +37,9 @@ namespace CYMEZO.Game
         /// </summary>
         public ActivityStatus RenewStatus()
         {
-            // Checks run in sequence, so a single call can move None all the way to Closed when
+            // Checks run in sequence, so a single call can move Waiting all the way to Closed when
             // all times have passed.
-            if (Status == ActivityStatus.None && DateTime.Now >= PrepareTime)
+            if (Status == ActivityStatus.Waiting && DateTime.Now >= PrepareTime)
             {
                 Status = ActivityStatus.Open;
             }
