@@ -54,10 +54,10 @@ namespace Game.Tests
             // VIP 0 allows one buy; past it nothing more is sold.
             Assert.Equal(10, calc.GetBuyMoneySerialCost(0, 0));
             Assert.Equal(0, calc.GetBuyMoneySerialCost(2, 0));
-            // Level 50 is worth 15000 a buy, times the rounded multiplier 0.95 + 0.5 * times.
-            Assert.Equal(15000, calc.GetDailyBuyMoneyValue(50, 0));
-            Assert.Equal(30000, calc.GetDailyBuyMoneyValue(50, 2));
-            Assert.Equal(15000 + 30000 + 30000, calc.GetBuyMoneySerialValue(50, 1, 2));
+            // Level 50 is worth 15000 a buy, times the multiplier 0.95 + 0.5 * times.
+            Assert.Equal(14250, calc.GetDailyBuyMoneyValue(50, 0));
+            Assert.Equal(29250, calc.GetDailyBuyMoneyValue(50, 2));
+            Assert.Equal(21750 + 29250 + 36750, calc.GetBuyMoneySerialValue(50, 1, 2));
         }
 
         [Fact]

@@ -516,9 +516,9 @@ namespace CYMEZO.Game
 
         public int GetDailyBuyMoneyValue(int gamerLevel, int times)
         {
-            // The multiplier becomes a whole number before multiplying. The base of 5000 plus 200
-            // per level (15000 at level 50) is therefore only ever scaled by an integer.
-            return (gamerLevel * 200 + 5000) * (0.95 + times * 0.5).ToInt();
+            // The base of 5000 plus 200 per level (15000 at level 50) is scaled by the fractional
+            // multiplier, and the product becomes a whole number.
+            return ((gamerLevel * 200 + 5000) * (0.95 + times * 0.5)).ToInt();
         }
 
         public int GetBuyMoneySerialCost(int times, int vipLevel)
