@@ -201,7 +201,7 @@ namespace CYMEZO.Game
             _display.GamerName = Name;
             _display.Gender = CoreData.Gender;
             _display.Level = Level;
-            _display.VIPLevel = VIPData.Level;
+            _display.VIPLevel = VIPData.DisplayVIPLevel;
             _display.GuildName = String.Empty;
             _display.Fighting = 0;
             _display.Avatar = Avatar;
