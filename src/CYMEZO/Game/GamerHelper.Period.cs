@@ -26,8 +26,8 @@ namespace CYMEZO.Game
                 if (!string.IsNullOrEmpty(period.Date))
                 {
                     var date = Convert.ToDateTime(period.Date);
-                    // Compares only day of year, so the year in Date is ignored.
-                    if (date.DayOfYear != today.DayOfYear)
+                    // Compares only month and day, so the year in Date is ignored.
+                    if (date.Month != today.Month || date.Day != today.Day)
                     {
                         continue;
                     }
