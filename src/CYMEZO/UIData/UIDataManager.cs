@@ -231,7 +231,7 @@ namespace CYMEZO.UIData
 					// 设置随机选择位置
 					for (int i=0; i<targets.Count; i++)
 					{
-						if (targets[i] != null && ! arenaList.Contains(i))
+						if (targets[i] != null && ! arenaList.Contains(i) && ! rivals.Contains(targets[i]))
 						{
 							rivals.Add(targets[i]);
 							diff --;
