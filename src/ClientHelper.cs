@@ -226,6 +226,10 @@ public static class ClientHelper
                     AssetBundleLoader.getInstance().unloadAssetBundle(typeName,true);
                 }
             }
+            else
+            {
+                Debug.LogError("load failed: " + typeName);
+            }
            
         },false);
 	}
