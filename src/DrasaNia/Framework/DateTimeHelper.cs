@@ -40,7 +40,7 @@ namespace DrasaNia.Framework
 		}
 
 		/// <summary>
-		/// 从Today的0点算起
+		/// 从time当天的0点算起
 		/// </summary>
 		/// <param name="time"></param>
 		/// <param name="startTime">开始时间，单位：分钟，例：1点为60。</param>
@@ -48,7 +48,7 @@ namespace DrasaNia.Framework
 		/// <returns></returns>
 		public static bool IsBetween (this DateTime time, int startTime, int endTime)
 		{
-			return IsBetween (DateTime.Now, DateTime.Today.AddMinutes (startTime), DateTime.Today.AddMinutes (endTime));
+			return IsBetween (time, time.Date.AddMinutes (startTime), time.Date.AddMinutes (endTime));
 		}
 
 		public static bool IsBetween (this DateTime time, DateTime startTime, DateTime endTime)
