@@ -84,10 +84,10 @@ namespace DrasaNia.Framework {
             switch (_mode) {
                 case SocketMode.Socket:
                     if(count > 0) {
-                        // A chunk that would overflow the staging buffer is dropped whole. Nothing
-                        // is copied, and ProcessData does not run.
+                        // A chunk that would overflow the staging buffer grows the buffer so the
+                        // whole chunk is kept after the bytes already buffered.
                         if (bufferEnd + count > _buffer.Length) {
-                            return;
+                            Array.Resize(ref _buffer, bufferEnd + count);
                         }
                         // The source is a shared pool array, and this token reads only its own
                         // slice at ReceivePoolIndex * _bufferSize. For example, index 2 with a
@@ -115,7 +115,7 @@ namespace DrasaNia.Framework {
                 packageLength = BitConverter.ToInt32(_buffer, bufferStart);
                 // A length that is too small or cannot fit the buffer drops everything buffered
                 // and flags the token for disconnect.
-                if (packageLength <= _headerLength || packageLength > _buffer.Length) {
+                if (packageLength <= _headerLength || packageLength > _bufferSize) {
                     packageLength = 0;
                     bufferStart = 0;
                     bufferEnd = 0;
