@@ -92,6 +92,8 @@ namespace DrasaNia.Framework
 
         public string GetBody()
         {
+            if (BodyStr == null)
+                return string.Empty;
             return System.Text.Encoding.UTF8.GetString(BodyStr.Bytes);
         }
         public override string ToString()
