@@ -158,6 +158,10 @@ namespace DrasaNia.Framework
                                 {
                                     expandList.Add(serializeMethod.Invoke(value, null).ToString());
                                 }
+                                else
+                                {
+                                    expandList.Add(null);
+                                }
                                 break;
                             case SerializeType.ISourceEntityList:
                                 // field.Type must be the element type of the list, and it must
@@ -170,6 +174,10 @@ namespace DrasaNia.Framework
                                        ((List<string>)(serializeMethod.Invoke(null, new object[] { value })))
                                         .ToArray()));
                                 }
+                                else
+                                {
+                                    expandList.Add(null);
+                                }
                                 break;
 							case SerializeType.ISourceBytes:
                                 if (value != null)
@@ -178,6 +186,10 @@ namespace DrasaNia.Framework
                                     // BitConverter.ToString writes hyphenated hex, e.g. bytes
                                     // 0x0A,0xFF become "0A-FF".
                                     expandList.Add(BitConverter.ToString(data));
+                                }
+                                else
+                                {
+                                    expandList.Add(null);
                                 }
 								break;	
                             default:
