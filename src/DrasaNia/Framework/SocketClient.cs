@@ -39,7 +39,8 @@ namespace DrasaNia.Framework
             _connectArgs.Completed += new EventHandler<SocketAsyncEventArgs>(OnConnectCompleted);
             if (!IPAddress.TryParse(ip, out IPAddress address))
             {
-                address = Dns.GetHostEntry(ip).AddressList[0];
+                IPAddress[] addressList = Dns.GetHostEntry(ip).AddressList;
+                address = Array.Find(addressList, a => a.AddressFamily == AddressFamily.InterNetwork) ?? addressList[0];
             }
             _ipEndPoint = new IPEndPoint(address, port);
         }
@@ -120,6 +121,7 @@ namespace DrasaNia.Framework
             e.Completed += new EventHandler<SocketAsyncEventArgs>(OnSendCompleted);
             e.SetBuffer(data, 0, data.Length);
             bool willRaiseEvent = _socket.SendAsync(e);
+            if (!willRaiseEvent) OnSendCompleted(_socket, e);
         }
         void OnSendCompleted(object sender, SocketAsyncEventArgs e)
         {
@@ -128,11 +130,13 @@ namespace DrasaNia.Framework
             {
                 if (OnSendData != null) OnSendData(e, null);
             }
+            e.Dispose();
         }
 
 
         public void Dispose()
         {
+            if (_socket == null) return;
             try
             {
                 if (_socket.Connected)
