@@ -72,7 +72,7 @@ public class EquipItemComponent : UIComponent
             bool isHero = false;
             // Fragment takes priority; Reagent and Token items count as heroes and show no frame
             // at all.
-            if (ItemHelper.IsEquipFragment(equipItem.Data))
+            if (equipItem.Data != null && ItemHelper.IsEquipFragment(equipItem.Data))
                 isFrag = true;
             else if (equipItem.Data != null && (equipItem.Data.Type == ItemType.Reagent || equipItem.Data.Type == ItemType.Token))
                 isHero = true;
@@ -174,7 +174,7 @@ public class EquipItemComponent : UIComponent
             bool isFrag = false;
 
             if (equipDesc != null) equipDesc.GetComponent<UILabel>().text = string.Empty;
-            if (ItemHelper.IsEquipFragment(equipItem.Data))
+            if (equipItem.Data != null && ItemHelper.IsEquipFragment(equipItem.Data))
                 isFrag = true;
 
             //背景
@@ -193,7 +193,7 @@ public class EquipItemComponent : UIComponent
                     equipChip.gameObject.SetActive(false);
 
                 background.gameObject.SetActive(true);
-                if ((int)equipItem.Data.Rarity > 0) 
+                if (equipItem.Data != null && (int)equipItem.Data.Rarity > 0) 
                 {
                     background.GetComponent<UISprite>().spriteName = BGPrefix + BGName[(int)equipItem.Data.Rarity - 1];
                 }
@@ -203,8 +203,8 @@ public class EquipItemComponent : UIComponent
             quantityInfo.gameObject.SetActive(false);
             nameInfo.gameObject.SetActive(false);
             
-            // Only null is skipped here; an empty Icon string reaches int.Parse and throws.
-            if (equipItem.Data.Icon != null)
+            // A null or empty Icon is skipped here; other non-integer text reaches int.Parse and throws.
+            if (equipItem.Data != null && !string.IsNullOrEmpty(equipItem.Data.Icon))
             {
                 int i = int.Parse(equipItem.Data.Icon);
                 equipIcon.GetComponent<UISprite>().atlas = atlasPrefabs[utils.HeroUtils.getHeroPrefabIndex(i)];
@@ -212,12 +212,15 @@ public class EquipItemComponent : UIComponent
             }
 
 
-            // Runs after the fragment branch, so the normal frame is switched on again even when a
+            // Runs after the fragment branch and switches the normal frame on again unless a
             // fragment frame is showing.
-            background.gameObject.SetActive(true);
-            if ((int)equipItem.Data.Rarity > 0)
+            if (!isFrag || equipChip == null)
             {
-                background.GetComponent<UISprite>().spriteName = BGPrefix + BGName[(int)equipItem.Data.Rarity - 1];
+                background.gameObject.SetActive(true);
+                if (equipItem.Data != null && (int)equipItem.Data.Rarity > 0)
+                {
+                    background.GetComponent<UISprite>().spriteName = BGPrefix + BGName[(int)equipItem.Data.Rarity - 1];
+                }
             }
 
             utils.NGUItools.ShowGameObject(selectedIcon.gameObject, false, 0);
