@@ -274,12 +274,15 @@ public class EquipItemGaleryListManager : NUIManager
     {
         // Rows are released before the popups and windows close, so no pooled row keeps a click
         // listener into this manager.
-        foreach (GameObject button in listEquipBtn)
+        if (listEquipBtn != null)
         {
-            button.GetComponent<EquipItemComponent>().setClickListener(null);
-            button.GetComponent<EquipItemComponent>().setEquipItem(null, 0);
+            foreach (GameObject button in listEquipBtn)
+            {
+                button.GetComponent<EquipItemComponent>().setClickListener(null);
+                button.GetComponent<EquipItemComponent>().setEquipItem(null, 0);
+            }
+            listEquipBtn.Clear();
         }
-        listEquipBtn.Clear();
 
         if (popEquipMergeMgr != null)
         {

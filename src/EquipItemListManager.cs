@@ -806,12 +806,15 @@ public class EquipItemListManager : NUIManager {
 
     protected virtual void closeMenu()
     {
-        foreach (GameObject go in this.listEquipBtn)
+        if (listEquipBtn != null)
         {
-            go.GetComponent<EquipItemComponent>().setClickListener(null);
-            go.GetComponent<EquipItemComponent>().setEquipItem(null, 0);
+            foreach (GameObject go in this.listEquipBtn)
+            {
+                go.GetComponent<EquipItemComponent>().setClickListener(null);
+                go.GetComponent<EquipItemComponent>().setEquipItem(null, 0);
+            }
+            listEquipBtn.Clear();
         }
-        listEquipBtn.Clear();
         if (this.EquipSellMgr != null) {
             EquipSellMgr.close(null);
         }
