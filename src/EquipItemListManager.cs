@@ -549,7 +549,7 @@ public class EquipItemListManager : NUIManager {
                 go.GetComponent<EquipItemComponent>().setEquipItem(null, 0);             
             }
             listEquipBtn.Clear();
-            refresh();
+            refreshList();
         }
     }
 
