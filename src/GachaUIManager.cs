@@ -89,6 +89,7 @@ public class GachaUIManager : NUIManager
         gachaPool = LocalCache.Gamer.GachaList;
         initMenu();
         initData();
+        MenuLoaded = true;
     }
 
     private void openMain()
@@ -210,10 +211,9 @@ public class GachaUIManager : NUIManager
             {
                 initMenu();
                 initData();
+                // Set only once the pool has entries. With a pending query OnQueryOver sets it.
+                MenuLoaded = true;
             }
-            // Set even while the query is pending. Update then waits only for gachaPool, which
-            // open assigns from the cache.
-            MenuLoaded = true;
         }
     }
 
