@@ -109,7 +109,7 @@ public class GlobalListener : MonoBehaviour
 				Ray uiRay = uiCamera.ScreenPointToRay (new Vector3 (pos.x, pos.y, 0));
 				RaycastHit hitGUI;
 				if (Physics.Raycast (uiRay, out hitGUI)) {
-					MonoBehaviour mb = hitGUI.transform.GetComponent<MonoBehaviour>();
+					MonoBehaviour mb = hitGUI.transform.GetComponent<UIWidget>();
 					touchGUI = mb!=null&&mb is UIWidget;
 				}
 				
