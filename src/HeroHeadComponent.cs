@@ -672,9 +672,8 @@ public class HeroHeadComponent : UIComponent {
 	}
 	
 	/// <summary>
-	/// Greying leaves the stored data alone; only the colours change. The grey branch touches
-	/// commonBG and fragmentShield without null checks, and the colour branch does the same for
-	/// fragmentShield.
+	/// Greying leaves the stored data alone; only the colours change. The optional commonBG and
+	/// fragmentShield are skipped when they are not assigned.
 	/// </summary>
 	public void setGrey(bool grey)
 	{
@@ -683,8 +682,12 @@ public class HeroHeadComponent : UIComponent {
 			utils.NGUItools.SpriteChangeToGrey(headIcon.gameObject, false);
 			utils.NGUItools.SpriteChangeToGrey(background.gameObject, false);
 			utils.NGUItools.SpriteChangeToGrey(lvIcon.gameObject, false);
-			utils.NGUItools.SpriteChangeToGrey(commonBG.gameObject, false);
-			utils.NGUItools.SpriteChangeToGrey(fragmentShield.gameObject, false);
+			if (commonBG != null) {
+				utils.NGUItools.SpriteChangeToGrey(commonBG.gameObject, false);
+			}
+			if (fragmentShield != null) {
+				utils.NGUItools.SpriteChangeToGrey(fragmentShield.gameObject, false);
+			}
 			propIcon.GetComponent<UILabel>().color = Color.black;
 			rarityInfo.GetComponent<UILabel>().color = Color.black;
 			nameInfo.GetComponent<UILabel>().color = Color.gray;
@@ -695,7 +698,9 @@ public class HeroHeadComponent : UIComponent {
 			utils.NGUItools.SpriteChangeToColor(headIcon.gameObject, Color.white, false);
 			utils.NGUItools.SpriteChangeToColor(background.gameObject, Color.white, false);
 			utils.NGUItools.SpriteChangeToColor(lvIcon.gameObject, Color.white, false);
-			utils.NGUItools.SpriteChangeToColor(fragmentShield.gameObject, Color.white, false);
+			if (fragmentShield != null) {
+				utils.NGUItools.SpriteChangeToColor(fragmentShield.gameObject, Color.white, false);
+			}
 			if (commonBG != null) {
 				utils.NGUItools.SpriteChangeToColor(commonBG.gameObject, Color.white, false);
 			}
