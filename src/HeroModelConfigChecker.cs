@@ -115,7 +115,7 @@ using utils;
 						XmlNodeList resourceNodeList = heroModelNode.SelectNodes (RESOURCE);
 						// The array has one slot per resource node, and each node's state
 						// attribute is its index. Unused indices stay null. A state at or past the
-						// count is logged, then throws when stored.
+						// count is logged and skipped.
 						HeroAnimInfo[] his = new HeroAnimInfo[resourceNodeList.Count];
 						foreach (XmlNode resourceNode in resourceNodeList) {
 							int i = int.Parse (resourceNode.Attributes ["state"].Value);
@@ -143,6 +143,7 @@ using utils;
 							
 							if (i >= his.Length) {
 								Debug.Log (heroId);
+								continue;
 							}
 							his [i] = hai;
 						}

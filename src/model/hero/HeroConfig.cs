@@ -113,6 +113,8 @@ namespace model.hero
 			this.requiredAnims = new List<string>();
 			foreach ( HeroAnimInfo anim in anims )
 			{
+				if ( anim == null )
+					continue;
 				// "idle;run" adds both idle and run.
 				string[] anims_in_one = anim.animName.Split(';');
 				foreach ( string s in anims_in_one )
