@@ -415,7 +415,7 @@ public class HeroPiecesMenuManager : NUIManager
 
     private void refreshInfo()
     {
-        if (menu != null)
+        if (menu != null && heroContainer != null)
         {
             for (int i = 0; i < menu.list.transform.childCount;i++)
             {
