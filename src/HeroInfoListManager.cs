@@ -231,6 +231,7 @@ public class HeroInfoListManager : HeroListManager
         RecycleList view = window.GetComponentInChildren<RecycleList>();
         listHeroBtn = new List<GameObject>();
         heroSellList = new List<HeroContainer>();
+        updateInfo();
         resetMenu();
         if (currentMenuIndex == MENU_ALL)
         {

@@ -52,6 +52,7 @@ public class HeroSellListManager : NUIManager
 
 			listHeroBtn = new List<GameObject>();
 			heroSellList =  new List<HeroContainer>();
+			updateInfo();
 			
 			List<HeroContainer> heroList1 = HeroHelper.GetRestHeroList(LocalCache.Gamer);
 			heroList.setContent<HeroContainer>(heroList1);

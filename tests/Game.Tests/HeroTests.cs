@@ -167,12 +167,16 @@ namespace Game.Tests
 
                 // The sell list holds the heroes out of the formation: the two given.
                 game.Type(LIST + "cell0 onClick");
+                int price = SourceCache<HeroSource>.GetSource(201).Price;
+                UILabel sellPrice = GameObject.Find(LIST_PANEL).GetComponent<UIHeroGalleryList>().labelRes;
+                Assert.Equal(price.ToString(), sellPrice.text);
                 game.Type(LIST_PANEL + " onConfirmClick");
                 Playing.Until(() => GameObject.Find(ANCHOR + "PopSellHeroMenu(Clone)") != null);
                 game.Type(ANCHOR + "PopSellHeroMenu(Clone) onConfirmClick");
 
-                int price = SourceCache<HeroSource>.GetSource(201).Price;
                 Playing.Until(() => LocalCache.Gamer.HeroList.Count == 3);
+                // The rebuilt list has nothing chosen, and its price says so.
+                Playing.Until(() => sellPrice.text == "0");
                 Assert.Equal(3, gamer.PvEData.HeroList.Count);
                 Assert.Equal(money + price, gamer.ValueList.Get(GameValueType.Money));
                 Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == (money + price).ToString());
