@@ -37,12 +37,13 @@ public static class ItemHelper
     /// <returns>装等对应的对应部位的装备</returns>
     public static ItemSource GetEquip(this Hero hero, int rank, ItemEquipSlotType slotType)
     {
-        // List.Find returns null when nothing matches, so reading .Data here throws for a rank and
-        // slot pair with no entry.
-        return hero.Data.RankEquipList.Find(re =>
+        // List.Find returns null when nothing matches, so a rank and slot pair with no entry gives
+        // null.
+        RankEquip result = hero.Data.RankEquipList.Find(re =>
         {
             return re.Rank == rank && re.Data.SlotType == slotType;
-        }).Data;
+        });
+        return result == null ? null : result.Data;
     }
     #region 计算相关
 
