@@ -38,8 +38,7 @@ using UnityEngine;
 			foreach (CotkLayer cl in layers) {
 				// Inserts before the first layer with a larger tag, keeping the list sorted.
 				if (cl.tag > l.tag) {
-					layers.Insert (idx, l);
-					return;
+					break;
 				}
 				idx++;
 			}
