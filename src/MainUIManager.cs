@@ -271,6 +271,9 @@ public class MainUIManager
 		popMenuCache.Clear();
 		
 		menuList.Clear();
+		if (popList.Count > 0 && model.GameManager.getInstance().globalListener != null) {
+			model.GameManager.getInstance().globalListener.setEnable(true);
+		}
 		popList.Clear();
 	}
 
