@@ -11,6 +11,9 @@ public class MessageBoxManager : MonoBehaviour {
 	// ROOT IN HIERARCHY
 	GameObject center;
 
+	// UI camera object used by the level-up banner
+	GameObject uicamRoot;
+
 	// Manager单例
 	private static MessageBoxManager instance = null;
 
@@ -163,21 +166,21 @@ protected	string				message			= string.Empty;		// 对话窗口显示文字
 	//升级表现函数
 	public void showLevelUpEFX(string levelUp, string phyUp, string levelName, string title, string phyMax){
 		OnlyOne = false;
-		if ( center == null ) {
-			center = GameObject.FindWithTag( COTK.Game.TagConstants.UICAM_TAG );
+		if ( uicamRoot == null ) {
+			uicamRoot = GameObject.FindWithTag( COTK.Game.TagConstants.UICAM_TAG );
 		}
-		if ( center == null ) {
+		if ( uicamRoot == null ) {
 			return;
 		}
 		
-		Camera uicam = center.GetComponent<Camera>();
+		Camera uicam = uicamRoot.GetComponent<Camera>();
 		// Depth 100 lifts the UI camera above others while the banner shows; closeLevelUp sets it
 		// back to 80.
 		uicam.depth = 100;
 		
 		// The vertical offset scales with the orthographic size, so with size 103 the banner sits
 		// 20 units above the camera centre.
-		levelUpObj.transform.position = new Vector3(center.transform.position.x, center.transform.position.y + 20f * uicam.orthographicSize / 103f, center.transform.position.z + 0.5f);
+		levelUpObj.transform.position = new Vector3(uicamRoot.transform.position.x, uicamRoot.transform.position.y + 20f * uicam.orthographicSize / 103f, uicamRoot.transform.position.z + 0.5f);
 		levelUpObj.transform.localScale = new Vector3(1, 1, 1);
 		
 		GameObject efxObj = Instantiate(Resources.Load("FX/qizhi")) as GameObject;
@@ -212,8 +215,8 @@ protected	string				message			= string.Empty;		// 对话窗口显示文字
 			// Unused assets are freed only when an effect was actually destroyed.
 			releaseResCallBack();
 		}
-		if(center != null){			
-			Camera uicam = center.GetComponent<Camera>();
+		if(uicamRoot != null){			
+			Camera uicam = uicamRoot.GetComponent<Camera>();
 			uicam.depth = 80;
 		}
 	}
