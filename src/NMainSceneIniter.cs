@@ -114,9 +114,13 @@ public class NMainSceneIniter : MonoBehaviour
             }
             showHeroes.RemoveAll(u => u == null);
             var totalCount = showHeroes.Count;
-            // The batch is closed by the last model callback; if no hero is shown, EndBatch is
-            // never reached.
+            // The batch is closed by the last model callback; if no hero is shown, it is closed
+            // at once.
             GeneralModelFactory.getInstance().StartBatch();
+            if (totalCount <= 0)
+            {
+                GeneralModelFactory.getInstance().EndBatch();
+            }
             foreach (model.hero.HeroContainer hero in showHeroes)
             {
                 if (hero == null) continue;
