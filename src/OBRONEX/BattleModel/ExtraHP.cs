@@ -66,6 +66,7 @@ namespace OBRONEX.BattleModel
                         if (onBroken != null)
                         {
                             onBroken();
+                            onBroken = null;
                         }
                     }
                 }
