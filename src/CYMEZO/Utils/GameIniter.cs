@@ -340,6 +340,11 @@ namespace CYMEZO.Utils
             else if(result == CheckResult.FAILURE)
             {
                 Debug.Log("CHECK FAIL");
+                if (menu != null)
+                {
+                    menu.close();
+                    menu = null;
+                }
                 // On failure the player can only retry, which repeats the same update check.
                 MessageBoxManager.getInstance().Choose(model.TxtConstants.TXT_ERROR, model.TxtConstants.TXT_CHECKNETWORK, model.TxtConstants.TXT_RETRY, string.Empty, (object[] args) =>
                 {

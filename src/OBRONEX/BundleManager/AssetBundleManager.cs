@@ -27,6 +27,7 @@ namespace OBRONEX.BundleManager
     private const string ATTR_MD5 = "MD5";
     private static GameObject bundleManager;
     private Dictionary<string, string> localList = new Dictionary<string, string>();
+    private CheckUpdateResult pendingResult;
     public static AssetBundleManager getInstance()
     {
       if (bundleManager == null)
@@ -94,6 +95,7 @@ namespace OBRONEX.BundleManager
           if (!checkLocalFileComplete() || localMD5 == null || localMD5.Equals(MD5String) == false)
           {
             needUpdate = true;
+            pendingResult = updateResult;
             Caching.CleanCache();
             StartCoroutine(downLoadAssetList(progress, url, () =>
             {
@@ -157,7 +159,12 @@ namespace OBRONEX.BundleManager
 
         if (www.error != null)
         {
-          throw new Exception("WWW download:" + www.error);
+          Debug.LogError("WWW download:" + www.error);
+          if (pendingResult != null)
+          {
+            pendingResult(CheckResult.FAILURE);
+          }
+          yield break;
         }
         //Store Asset List and MD5
         var asset = www.assetBundle.Load(VERTION_LIST) as TextAsset;
@@ -254,7 +261,12 @@ namespace OBRONEX.BundleManager
 
           if (www.error != null)
           {
-            throw new Exception("WWW download:" + www.error + " filepath:" + dataurl);
+            Debug.LogError("WWW download:" + www.error + " filepath:" + dataurl);
+            if (pendingResult != null)
+            {
+              pendingResult(CheckResult.FAILURE);
+            }
+            yield break;
           }
           currentPercent = www.progress;
           if (progress != null)
