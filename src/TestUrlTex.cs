@@ -11,6 +11,8 @@ public class TestUrlTex : MonoBehaviour {
 
     void OnTexLoadDone(Texture2D tex)
     {
+        if (tex == null)
+            return;
         renderer.material.mainTexture = tex;
         sprite.atlas = TexToAtlas(tex);
         // Matches no name in the new atlas, whose one sprite keeps the default name.

@@ -34,7 +34,7 @@ namespace OBRONEX.BundleManager
       yield return url;
       if (onDone != null)
       {
-        onDone(url.texture);
+        onDone(string.IsNullOrEmpty(url.error) ? url.texture : null);
       }
     }
 
