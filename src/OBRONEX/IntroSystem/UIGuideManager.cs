@@ -100,6 +100,7 @@ namespace OBRONEX.IntroSystem
 		Transform hilightObj;
 		Transform shieldBtn;
 		GameObject blackMask;
+		Vector3 maskRootScale;
 		GameObject target;
 		bool isMaskEnable;
 		Vector3 oldPosition;
@@ -171,6 +172,7 @@ namespace OBRONEX.IntroSystem
 				{
 					blackMask = GameObject.Instantiate(Resources.Load(BLACK_SHIELD_PATH)) as GameObject;
 					blackShield = blackMask;
+					maskRootScale = blackMask.GetComponent<UIBlackMask>().maskRoot.transform.localScale;
 				}
 				else
 				{
@@ -221,10 +223,10 @@ namespace OBRONEX.IntroSystem
 				currentRoot.transform.position = pos;
 				oldPosition = oldTargetPos;
 				// Scales the mask root to the box size relative to 0.32 world units; a 0.64-wide
-				// box doubles the x scale. It multiplies the current scale, so repeated calls
-				// compound.
-				currentRoot.transform.localScale = new Vector3(currentRoot.transform.localScale.x * (corners[2].x - corners[0].x) / 0.32f, 
-				                                               currentRoot.transform.localScale.y * (corners[2].y - corners[0].y) / 0.32f, 1);
+				// box doubles the x scale. It multiplies the prefab's original scale, so repeated
+				// calls do not compound.
+				currentRoot.transform.localScale = new Vector3(maskRootScale.x * (corners[2].x - corners[0].x) / 0.32f, 
+				                                               maskRootScale.y * (corners[2].y - corners[0].y) / 0.32f, 1);
 			}
 			else
 			{
