@@ -308,9 +308,9 @@ public class PopBattleConditionManager : PopManager
                 }
             }
 
-            // This reads rules.Count and failList.Count directly, so it needs rules to be non-null
-            // by the time the menu is drawn.
-            if(rules.Count == failList.Count)
+            // The go button is enabled only when rules have been supplied and every rule is in
+            // the fail list, matching the check in onChallengeClick.
+            if(rules != null && rules.Count == failList.Count)
             {
                 menu.SetGoButtonEnable(true);
             }
@@ -329,8 +329,11 @@ public class PopBattleConditionManager : PopManager
             menu.setDescName(battleDesc);
             // The resource icon is picked by using the cost type as an index into
             // MenuData.ResName.
-            menu.ResIcon.GetComponent<UISprite>().spriteName = MenuData.ResName[(int)battleCost.Type];
-            menu.setCostNum(battleCost.Value + string.Empty);
+            if (battleCost != null)
+            {
+                menu.ResIcon.GetComponent<UISprite>().spriteName = MenuData.ResName[(int)battleCost.Type];
+                menu.setCostNum(battleCost.Value + string.Empty);
+            }
 
             // The middle grid only appears when there is at least one hero or equipment drop; the
             // plain drop ID list alone does not show it.
