@@ -77,13 +77,14 @@ public class PopBattleChapterList : UIComponent
 		UIPopManager.getInstence().popWindows(root);
 		
 		// Heads taken from ComponentCache are handed back here; destroyed entries are skipped by
-		// the null check. The list is not cleared, so a later close pools the same objects again.
+		// the null check. The list is cleared afterwards, so a later close does not pool them again.
 		if(this.HeroHeadCache.Count > 0){
 			foreach( GameObject oneHero in this.HeroHeadCache ){
 				if(oneHero != null){
 					ui.ComponentCache.GetInstance().Pool<HeroHeadComponent>(oneHero);
 				}
 			}
+			this.HeroHeadCache.Clear();
 		}
 		
 		base.onCloseComplete();
@@ -253,8 +254,11 @@ public class PopBattleChapterList : UIComponent
 	
 	// create the chapter items.
 	public void updateChapterList(int total){
-		// DetachChildren only unparents the old rows without destroying them, so each rebuild
-		// leaves the previous rows alive outside the grid.
+		// The old rows are destroyed and unparented at once, so child order matches the new rows
+		// straight away.
+		foreach(Transform oldRow in this.listGrid.transform){
+			GameObject.Destroy(oldRow.gameObject);
+		}
 		this.listGrid.transform.DetachChildren();
 		
     	for(int i=0; i<total; i++)
