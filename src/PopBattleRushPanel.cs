@@ -123,7 +123,7 @@ public class PopBattleRushPanel : PopManager
             }
             if (buttonRushClick != null)
             {
-                buttonRushClick(arg);
+                buttonRushClick(rushTimes + string.Empty);
             }
         }
     }
