@@ -723,6 +723,7 @@ public class PopEquipMergeManager : PopManager
 			Item item = this.historyList[num];
 			this.onHistoryClick(item);
 		}
+		this.ForgeItem = -1;
 	}
 
 	/// <summary>
@@ -740,9 +741,9 @@ public class PopEquipMergeManager : PopManager
 		if (this.ForgeItem > 0)
 		{
 			this.refreshHitory(this.ForgeItem);
+			base.Invoke("startMatEfx", 0f);
 		}
 		this.initDetail();
-		base.Invoke("startMatEfx", 0f);
 		Debug.Log("ItemUpdate");
 	}
 
