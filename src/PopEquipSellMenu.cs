@@ -110,6 +110,12 @@ public class PopEquipSellMenu : ui.UIWithDynamicComponent
             Destroy(instance.gameObject);
             equipItemHeroPos.transform.DetachChildren();
         }
+        if (equipItemUsePos.transform.childCount > 0)
+        {
+            Transform instance = equipItemUsePos.transform.GetChild(0);
+            Destroy(instance.gameObject);
+            equipItemUsePos.transform.DetachChildren();
+        }
         base.onCloseComplete();
     }
 
