@@ -141,7 +141,7 @@ public class PopMainPhyManager : PopManager
 				
 				
 				
-			// Seconds until full once the next point arrives; with 10 points missing and 360
+			// Seconds covering all missing points; with 10 points missing and 360
 			// seconds per point this is 3600.
 			int times2 = (LocalCache.Gamer.MaxEnergy - LocalCache.Gamer.Energy)  * GlobalVar.EnergyRestoreDuration;
 			
@@ -158,7 +158,7 @@ public class PopMainPhyManager : PopManager
 			else
 			{
 				
-				DateTime jieguo2 =  (LocalCache.Gamer.NextEnergyRestoreTime).AddSeconds( times2 );
+				DateTime jieguo2 =  (LocalCache.Gamer.NextEnergyRestoreTime).AddSeconds( times2 - GlobalVar.EnergyRestoreDuration );
 				
 				
 				menu.setNext( LocalCache.Gamer.NextEnergyRestoreTime.ToShortTimeString() );

@@ -389,6 +389,12 @@ namespace Game.Tests
                 Assert.Equal(maxEnergy - 6, LocalCache.Gamer.Energy);
                 Assert.Equal(made.PvEData.NextEnergyRestoreTime, LocalCache.Gamer.NextEnergyRestoreTime);
                 Assert.True(LocalCache.Gamer.NextEnergyRestoreTime > DateTime.Now);
+
+                // The energy pop-up: full once the next point and the five after it have come.
+                game.Type(VILLAGE + " onPhySliderClick");
+                PopMainPhyMenu energy = Window<PopMainPhyMenu>("PopMainPhyMenu(Clone)");
+                string full = LocalCache.Gamer.NextEnergyRestoreTime.AddSeconds(5 * GlobalVar.EnergyRestoreDuration).ToShortTimeString();
+                Playing.Until(() => energy.LabelFull.text == full);
             }
         }
         [Fact]
