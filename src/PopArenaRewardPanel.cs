@@ -123,8 +123,7 @@ public class PopArenaRewardPanel: PopManager
 			menu.pos.collider.enabled = true;
 			efx = UnityEngine.Object.Instantiate (Resources.Load (BaoXiangShakeEfx [EfxIndex])) as GameObject;
 			efx.transform.position = menu.pos.transform.position;
-			// Setting localPosition to zero after the world position leaves the effect at the
-			// origin of its parent.
+			efx.transform.parent = menu.pos.transform;
 			efx.transform.localPosition = Vector3.zero;
 			efx.transform.localScale = new Vector3 (1, 1, 1); 
 		}
@@ -139,6 +138,7 @@ public class PopArenaRewardPanel: PopManager
 		}
 		efx = UnityEngine.Object.Instantiate (Resources.Load (BaoXiangOpenEfx [EfxIndex])) as GameObject;
 		efx.transform.position = menu.pos.transform.position;
+		efx.transform.parent = menu.pos.transform;
 		efx.transform.localPosition = Vector3.zero;
 		efx.transform.localScale = new Vector3 (1, 1, 1); 
 		menu.pos.collider.enabled = false;

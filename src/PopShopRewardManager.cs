@@ -170,6 +170,7 @@ public class PopShopRewardManager : PopManager {
 		int index = Mathf.Min(level - 2,3);
 		efx = GameObject.Instantiate(Resources.Load(menu.EfxStep[step]+index)) as GameObject;
 		efx.transform.position = menu.pos.transform.position;
+		efx.transform.parent = menu.pos.transform;
 		efx.transform.localPosition = Vector3.zero;
 		efx.transform.localScale = new Vector3(1f,1f,1f);
 		
