@@ -90,8 +90,8 @@ public class PopTowerBriefManager : PopManager {
             menu.gameObject.SetActive(false);
         }
 
-		// This runs even when menu is null, unlike the check above.
-		menu.RecycleHeroes ();
+		// Heroes are recycled only once the menu exists, like the check above.
+		if (menu != null) menu.RecycleHeroes ();
     }
 
     void Update(){
@@ -296,7 +296,7 @@ public class PopTowerBriefManager : PopManager {
 			
 			// The go button is enabled only when every rule has triggered, the same test used in
 			// onChallengeClick.
-			if (rules.Count == triggeredRuleList.Count) {
+			if (rules != null && rules.Count == triggeredRuleList.Count) {
 				menu.SetGoButtonEnable (true);
 			} else {
 				menu.SetGoButtonEnable (false);
