@@ -78,10 +78,11 @@ public class PopTowerBriefMenu : UIComponent
             // 将英雄头像回收
             ui.ComponentCache.GetInstance().Pool<HeroHeadComponent>(heroObj);
         }
-        // Children are detached from both grids so that pooled heads no longer count as grid items
-        // when the grids are reused.
+        // Children are detached from both grids and IconPos so that pooled heads no longer count
+        // as their items when they are reused.
         RivalFormationGrid.transform.DetachChildren();
         FormationGrid.transform.DetachChildren();
+        IconPos.transform.DetachChildren();
         heroToRecycle.Clear();
 
     }
