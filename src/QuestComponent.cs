@@ -106,8 +106,8 @@ public class QuestComponent : UIComponent
         // ServerTime. StartTime and EndTime are minutes from that midnight, e.g. 600 and 720 give
         // 10:00 to 12:00.
         DateTime today = System.DateTime.Today;
-        today = today.AddDays((double)((LocalCache.Server.ServerTime -
-            today).Days));
+        today = today.AddDays(Math.Floor((LocalCache.Server.ServerTime -
+            today).TotalDays));
         DateTime dateTime =
             today.AddMinutes((double)QuestItem.Data.StartTime);
         DateTime dateTime2 =

@@ -40,7 +40,7 @@ public static class QuestHelper
                 DateTime today = DateTime.Today;
                 // Moves the local midnight forward by the whole days between it and server time,
                 // so the daily window is measured from a day boundary near server time.
-                today = today.AddDays((LocalCache.Server.ServerTime - today).Days);
+                today = today.AddDays(Math.Floor((LocalCache.Server.ServerTime - today).TotalDays));
                 result = result.FindAll(q =>
                 {
                     // StartTime and EndTime are minutes after that midnight. Equal values mean the
@@ -144,7 +144,7 @@ public static class QuestHelper
                 DateTime today = DateTime.Today;
                 // Same server-day alignment as GetQuestList; StartTime and EndTime are minutes
                 // from that midnight.
-                today = today.AddDays((LocalCache.Server.ServerTime - today).Days);
+                today = today.AddDays(Math.Floor((LocalCache.Server.ServerTime - today).TotalDays));
                 fls = fls.FindAll(q =>
                 {
                     return q.Data.StartTime == q.Data.EndTime || (today.AddMinutes(q.Data.StartTime).CompareTo(LocalCache.Server.ServerTime) < 0 && today.AddMinutes(q.Data.EndTime).CompareTo(LocalCache.Server.ServerTime) > 0);
