@@ -497,7 +497,7 @@ public class SkillBar : UIComponent
             GameObject clone = Instantiate(obj) as GameObject;
             // Centres the team in the slots. For example, 3 heroes in 5 odd slots start at slot (5
             // - 3) / 2 = 1.
-            clone.transform.parent = points[(points.Length - heroes.Length) / 2 + idx].transform;
+            clone.transform.parent = points[Mathf.Max(0, (points.Length - heroes.Length) / 2) + idx].transform;
             clone.transform.localPosition = Vector3.zero;
             clone.transform.localScale = Vector3.one;
             UISkillHeroHead ui = clone.GetComponent<UISkillHeroHead>();
