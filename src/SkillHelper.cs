@@ -48,8 +48,8 @@ public static class SkillHelper {
     
     /// <summary>
     /// Returns the highest level whose curve threshold the experience has reached; for example,
-    /// thresholds 0, 100, 250 with exp 150 give level 2. Experience past every threshold, or below
-    /// the level-1 threshold, both return 0.
+    /// thresholds 0, 100, 250 with exp 150 give level 2. Experience at or past every threshold
+    /// returns the top level; below the level-1 threshold returns 0.
     /// </summary>
     public static int GetMobSkillLevel(this MobSkill skill, int exp) {
         for(int i = 1; i <= skill.Data.TotalLevel; i++) {
@@ -58,6 +58,6 @@ public static class SkillHelper {
                 return i - 1;
             }
         }
-        return 0;
+        return skill.Data.TotalLevel;
     }
 }
