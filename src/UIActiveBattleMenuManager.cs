@@ -220,7 +220,7 @@ public class UIActiveBattleMenuManager : NUIManager
         {
             onBattleClick(chapter);
         }
-        else
+        else if (!activePrefix.Equals(string.Empty))
         {
             onBattleClick(activePrefix);
         }
