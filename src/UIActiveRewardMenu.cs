@@ -307,6 +307,9 @@ public class UIActiveRewardMenu : UIComponent
         }
         this.labelQuestTitle.text = quest.Data.Name;
         this.labelQuestDesc.text = quest.Data.Brief;
+        this.btn_finish.SetActive(true);
+        this.btn_accept.SetActive(true);
+        this.btn_quit.SetActive(true);
         // Daily quests show no reward block.
         if (quest.Data.Type != QuestType.Daily)
         {
