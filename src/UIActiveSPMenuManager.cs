@@ -121,11 +121,13 @@ public class UIActiveSPMenuManager : NUIManager
             obj.transform.localScale = Vector3.one;
             ui.ComponentCache.GetInstance().Pool<EquipItemComponent>(obj);
         }
+        equipmentCache.Clear();
         foreach (var obj in heroCache)
         {
             obj.transform.localScale = Vector3.one;
             ui.ComponentCache.GetInstance().Pool<HeroHeadComponent>(obj);
         }
+        heroCache.Clear();
         // Each charge row holds its reward icons under objs[0], so those icons are returned per
         // row instead of from the grid itself.
         for (int i = 0; i < menu.chargeGrid.transform.childCount; i++)
