@@ -86,12 +86,14 @@ public class UIActiveSPOpenMenuManager : NUIManager
             item.transform.localScale = Vector3.one;
             ComponentCache.GetInstance().Pool<EquipItemComponent>(item);
         }
+        this.equipmentCache.Clear();
 
         foreach (var item in this.heroCache)
         {
             item.transform.localScale = Vector3.one;
             ComponentCache.GetInstance().Pool<HeroHeadComponent>(item);
         }
+        this.heroCache.Clear();
 
         //清掉每一个奖品栏上的物品,回收到缓存
         for (int i = 0; i < menu.chargeGrid.transform.childCount; i++)
