@@ -524,8 +524,10 @@ public class UIActivityGachaManager : NUIManager
             {
                 NowTime = LocalCache.Server.ServerTime;
                 Gacha gachaGemOnce = gachaPool.Find(g => g.GachaID == GACHA_ACTIVITY_GEM);
-                // Assumes the single-draw entry is in the pool. onInstantiated only calls this
-                // once it has checked that entry exists.
+                // Without the single-draw entry nothing is filled in; the list query's
+                // OnQueryOver calls this again once the entry is cached.
+                if (gachaGemOnce == null)
+                    return;
                 FreeTime = gachaGemOnce.NextFreeTime;
                 int price;
                 TimeSpan span = new TimeSpan(0);
