@@ -235,10 +235,14 @@ public class UIBarrackMenu : UIComponent {
         
         UIButton button = container.objs[deep].GetComponent<UIButton>();
         button.isEnabled = enable;
-        // Only turns the button grey; re-enabling does not restore its colour here.
+        // Turns the button grey when disabled and restores its colour when enabled.
         if (!enable)
         {
             utils.NGUItools.SpriteChangeToGrey(button.gameObject, true);
+        }
+        else
+        {
+            utils.NGUItools.SpriteChangeToColor(button.gameObject, Color.white, true);
         }
         
     }

@@ -210,9 +210,11 @@ public class UIResearchMenu : UIComponent
 		
 		UIButton button=internalRefrence.objs[column].GetComponent<UIButton>();
 		button.isEnabled=enable;
-		// A disabled entry is greyed out; enabling it again does not restore the colour here.
+		// A disabled entry is greyed out; enabling it again restores its colour.
 		if(!enable){
 		   utils.NGUItools.SpriteChangeToGrey(button.gameObject,true);
+		}else{
+		   utils.NGUItools.SpriteChangeToColor(button.gameObject,Color.white,true);
 		}
 	}
 	#endregion
