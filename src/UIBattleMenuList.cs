@@ -20,7 +20,7 @@ public class UIBattleMenuList : UIComponent
     /// <summary>
     /// Suffixes chosen by stage type in setCampignType; type must be 0 to 3.
     /// </summary>
-    private string[] buttonName = new string[]{"","_open","checkpoints_attack","_win"};
+    private string[] buttonName = new string[]{"","_open","_attack","_win"};
 
     public void registBattleClick(OnEvent buttonBattleClick)
     {
