@@ -82,7 +82,7 @@ public class UIDList : MonoBehaviour {
 			Destroy(grid.transform.GetChild(i).gameObject);
 		}
 		if(names!=null){
-			names.Clear();
+			names=new List<string>();
 		}
 		if(wrapers!=null){
 			wrapers.Clear();
