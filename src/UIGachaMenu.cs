@@ -358,8 +358,8 @@ public class UIGachaMenu : UIComponent
 
     void RestoreWaiting()
     {
-        // An all-zero quaternion stands for the unrotated pose here.
-        Quaternion quaternion = new Quaternion(0, 0, 0, 0);
+        // The identity quaternion stands for the unrotated pose here.
+        Quaternion quaternion = Quaternion.identity;
         cardRoot.transform.localRotation = quaternion;
         WaitingManager.getInstance().StopUIWaiting();
     }
@@ -369,7 +369,7 @@ public class UIGachaMenu : UIComponent
         if (rotating)
         {
             rotating = false;
-			Quaternion quaternion = new Quaternion(0, 0, 0, 0);
+			Quaternion quaternion = Quaternion.identity;
 			cardRoot.gameObject.transform.localRotation  = quaternion;
 			cardRoot.onFinished= new List<EventDelegate>(); // Clear finished events, they usually don't change that much
         }
