@@ -220,7 +220,10 @@ public class UIHeroDetail : MonoBehaviour
 		colorNameBack.spriteName = hero.Rank.ToString();
 		colorLevelBack.spriteName = lvName + BGName[hero.Rank - 1];
 		level.text = hero.Level.ToString();
-		primeSprite.spriteName = hero.Mob.PrimeType.ToString();
+		if (hero.Mob != null)
+		{
+			primeSprite.spriteName = hero.Mob.PrimeType.ToString();
+		}
 		int num;
 		if (showEmptyStar)
 		{
