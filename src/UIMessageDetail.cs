@@ -73,6 +73,9 @@ public class UIMessageDetail : MonoBehaviour {
 		}				
 		reward = mail.Reward;
 		showReward(reward);
+		if (mail.HasRewarded) {
+			getButtonSprite.gameObject.SetActive(false);
+		}
 	}
 	
 	private void showReward(Reward reward){
