@@ -197,6 +197,7 @@ public class UIMessageDetail : MonoBehaviour {
 		for (int i = 0; i < gridResource.transform.childCount; i++) {
 			Destroy(gridResource.transform.GetChild(i).gameObject);
 		}
+		gridResource.transform.DetachChildren();
 		rewardsList.ClearRewards();
 		isDetail = false;
 	}

@@ -772,6 +772,7 @@ public class UIRewardsList : MonoBehaviour {
 			//遍历移除
 			for(int i=0; i<grid.transform.childCount;i++)
 				Destroy(grid.transform.GetChild(i).gameObject);
+			grid.transform.DetachChildren();
 		}
 		
 	}
