@@ -1132,6 +1132,7 @@ public class UISigninManager : NUIManager
             argList.Add(null);
             argList.Add(0);
             MainUIManager.getInstence().createPopWindows("prefabs/menucontrol/rewardBoxControl", argList, true, false);
+            rewardCurrent = null;
         }
 
         
