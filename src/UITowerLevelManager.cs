@@ -106,6 +106,7 @@ public class UITowerLevelManager : NUIManager
             UIFullBGMenu menu = windowBG.GetComponent<UIFullBGMenu>() as UIFullBGMenu;
             menu.close();
             windowBG = null;
+            isHasBG = false;
         }
         if (towerBriefMenu != null)
             towerBriefMenu.hide(null);
@@ -561,7 +562,10 @@ public class UITowerLevelManager : NUIManager
     private void onHintRelease(object arg)
     {
         if (subManager != null)
+        {
             subManager.close(null);
+            subManager = null;
+        }
     }
 
     [COTK.Observer(COTK.NotifyType.TowerBattleEnter)]
