@@ -39,6 +39,7 @@ public class UITowerThemeManager : NUIManager
     bool forceStop;
     int gotoIndex = 1;
     int totalTower;
+    float initMoveStep = -1;
     public int totalTime = 3;//流动3秒
     UIFullBGMenu bgmenu;
 
@@ -151,7 +152,7 @@ public class UITowerThemeManager : NUIManager
         if (MenuLoaded && BGLoaded)
         {
             // Waits at least one frame after initData so the grid can apply repositionNow before
-            // the scroll view is reset; isLoaded makes this block run once.
+            // the scroll view is reset; isLoaded makes this block run once per initData.
             if (frameCount != -1 && frameCount < Time.frameCount && !isLoaded)
             {
                 frameCount = -1;
@@ -283,7 +284,7 @@ public class UITowerThemeManager : NUIManager
                 }
             }
 
-            for (int i = 0; i < total; i++)
+            for (int i = 0; i < panelmenu.gridRoot.transform.childCount; i++)
             {
 
                 Transform child = panelmenu.gridRoot.transform.GetChild(i);
@@ -291,7 +292,7 @@ public class UITowerThemeManager : NUIManager
                 child.GetComponent<TweenScale>().ResetToBeginning();
 
                 UIRefrence refrence = child.GetComponent<UIRefrence>();
-                int index = i % listSource.Count;
+                int index = i;
                 if (i < total)
                 {
 
@@ -318,6 +319,14 @@ public class UITowerThemeManager : NUIManager
             panelmenu.gridRoot.repositionNow = true;
             frameCount = Time.frameCount;
             lastStartTime = Time.time;
+            if (initMoveStep < 0)
+            {
+                initMoveStep = moveStep;
+            }
+            moveStep = initMoveStep;
+            isLoaded = false;
+            forceStop = false;
+            stopRoll = false;
             // Centering stays off while rolling and is used only through Recenter once the reel
             // stops; Go and Stop stay hidden until Update starts the roll.
             panelmenu.centerRoot.enabled = false;
