@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using model;
 using animation.anims;
@@ -129,7 +130,7 @@ namespace utils
                         else
                         {
                             // "@a~b" sets start a and disable time b, parsed with float.Parse
-                            // under the current culture. A bare "@name" instead plays clip name on
+                            // under the invariant culture. A bare "@name" instead plays clip name on
                             // the FX child "plane", with its autoplay turned off.
                             var sp_dur_array = aAndP[1].Split(new char[] { '~' });
                             if (sp_dur_array.Length == 1)
@@ -140,8 +141,8 @@ namespace utils
                             }
                             else
                             {
-                                var sTime = float.Parse(sp_dur_array[0]);
-                                var disableTime = float.Parse(sp_dur_array[1]);
+                                var sTime = float.Parse(sp_dur_array[0], CultureInfo.InvariantCulture);
+                                var disableTime = float.Parse(sp_dur_array[1], CultureInfo.InvariantCulture);
                                 // Naming the same FX twice within one entry makes Dictionary.Add
                                 // throw.
                                 parts.Add(cur, new KeyValuePair<float, float>(sTime, disableTime));
