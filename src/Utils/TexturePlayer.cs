@@ -135,9 +135,13 @@ namespace utils
             }
             else
             {
-                // At the end the counter is rewound but no frame is drawn this call, so each loop
-                // holds its last frame one extra step.
+                // At the end the counter is rewound and frame 0 is drawn again to start the next loop.
                 remainCount = animeCount - 1;
+                this.uvs[0] = new Vector2(0, 0);
+                this.uvs[1] = new Vector2(dw, 0);
+                this.uvs[2] = new Vector2(0, dh);
+                this.uvs[3] = new Vector2(dw, dh);
+                this.mesh.uv = uvs;
             }
         }
 
