@@ -63,7 +63,7 @@ namespace Utils.Unlocker
                 {
 					UIButtonMessage btn = gameObject.GetComponent<UIButtonMessage> ();
 					// Keeps the real click target so it can be put back when the button unlocks.
-					orgTarget = btn.target;
+					orgTarget = btn.target != null ? btn.target : gameObject;
 					orgMethod = btn.functionName;
 					//替换按钮的响应函数
 					btn.target = gameObject;
