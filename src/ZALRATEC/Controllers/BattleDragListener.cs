@@ -96,6 +96,7 @@ namespace COTK.Controllers
                             // tile超时退出
                             if (Time.time - lastTime > this.TOUCHTIME && !draging)
                             {
+                                this.lastTime = float.MaxValue;
                                 Ray ray = Camera.mainCamera.ScreenPointToRay(new Vector3(clickPos.x, clickPos.y, 0));
                                 RaycastHit[] hits = Physics.RaycastAll(ray);
                                 if (hits != null)
