@@ -988,6 +988,10 @@ namespace COTK.Controllers.LineBattle
                         FormationShowed = true;
                     }
                 }
+                else
+                {
+                    FormationShowed = true;
+                }
             }
 
             plane.gameObject.SetActive(true);
