@@ -31,7 +31,7 @@ namespace COTK.Controllers.switchBehavior
             trans = ((GameObject)GameObject.Instantiate(Resources.Load(LOADING))).transform;
             trans.parent = parent;
             // The loading view sits 5 units in front of the parent.
-            trans.localPosition = parent.forward * 5;
+            trans.localPosition = Vector3.forward * 5;
 
             loadingInd = GameObject.Find("UILoadingPos").transform;
 
@@ -68,7 +68,7 @@ namespace COTK.Controllers.switchBehavior
 
         public void onUpdate()
         {
-              float p = 0f;
+              float p = async.progress;
 
 
             // 显示进度
