@@ -150,6 +150,7 @@ public abstract class BaseAnimationState {
 
 	// calls doOnEnter
 	public void onEnter() {
+		currentStatus = StateStatus.RUNNING;
 		currentTurn = -1;
 		lastTurn = -1;
 		doOnEnter();

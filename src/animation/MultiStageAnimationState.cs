@@ -84,7 +84,7 @@ public class MultiStageAnimationState:BaseAnimationState {
 		}
 
 		public void onTurn(int turn) {
-			// Skipped unless RUNNING; the shown base code sets RUNNING only in restore().
+			// Skipped unless the state is RUNNING (set by onEnter and restore).
 			if (stateOwner.currentState!=null && stateOwner.getStatus()== StateStatus.RUNNING) {
 				LinkedListNode<BaseAnimationState> node = stateOwner.baseStates.Find(stateOwner.currentState);
 				stateOwner.currentState.onExit();
