@@ -10,11 +10,11 @@ namespace animation
 		
 
 		public SingleFixedPlaytimeState(AnimationStateMachine owner, Transform animOwner,IAnim anim, int totalTurn, float timePerturn, bool persistant = false) : base(owner, animOwner, totalTurn, timePerturn, persistant) {
-			// A mismatched owner is only logged. The clip is never stored, so every hook finds
-			// null and does nothing.
+			// A mismatched owner is only logged. The clip is stored for every hook to use.
 			if (anim != null&&anim.getOwner()!=animOwner) {
 				Debug.LogError("anim owner not same");
 			}
+			this.animation = anim;
 		}
 
 		protected override void doOnPause() {
