@@ -82,8 +82,8 @@ public class MultiAnim :SingleAnim{
 		//遍历配件
 
 		foreach (var anim in anims) {
+			anim.Key.gameObject.SetActive(true);
 			if (!anim.Value.Equals(string.Empty)) {
-				anim.Key.gameObject.SetActive(true);
 				anim.Key.animation[anim.Value].speed=this.animSpeed;
 				anim.Key.animation.CrossFade(anim.Value);
 			}
@@ -132,6 +132,7 @@ public class MultiAnim :SingleAnim{
 	}
 
 	public override void restore() {
+        bool wasPaused = paused;
         if (paused) {
             base.restore();
             foreach (var anim in anims) {
@@ -147,7 +148,9 @@ public class MultiAnim :SingleAnim{
         }
         
         foreach (var item in fxanims) {
-            item.Key.gameObject.SetActive(true);
+            if (wasPaused && pauseRatio >= item.Value.Key && pauseRatio <= item.Value.Value) {
+                item.Key.gameObject.SetActive(true);
+            }
         }
 	
 	}
