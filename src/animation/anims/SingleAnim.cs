@@ -68,8 +68,8 @@ namespace animation.anims{
 					tween.style=UITweener.Style.PingPong;	
 					
 					// Half the window per ping-pong leg, so one round trip covers it. The window
-					// is normalized against the clip's current playback time.
-					tween.duration=animObj.animation[animName].time*(endTime-startTime)/2;
+					// is normalized against the clip's length.
+					tween.duration=animObj.animation[animName].length*(endTime-startTime)/2;
 					
 					AddLastingEvent(startTime,StartTwinkle);
 					
