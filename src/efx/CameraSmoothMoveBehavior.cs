@@ -109,7 +109,7 @@ namespace efx
             {
                 moveOffset = dist;
             }
-            Camera.main.transform.Translate(moveOffset);
+            Camera.main.transform.Translate(moveOffset, Space.World);
 
             // Ends on timeout, or when movement has stopped or reversed and the zoom is within the
             // minimum step.
