@@ -33,13 +33,13 @@ namespace efx
 			this.step = 0;
 			this.stepAll = point.Count;
 			this.point = point;
-			// Stored speed is double the argument, but the first leg below is timed with the
-			// argument itself, so it runs slower than later legs.
+			// Stored speed is double the argument, and every leg, the first included, is timed
+			// with it.
 			this.speed = speed*6/3;
 			
 			// Frame count for the leg; e.g. distance 4 at speed 0.5 gives 8 frames. Needs at least
 			// two points.
-			this.moveTimes = (point[step + 1] - point[step]).magnitude / speed;
+			this.moveTimes = (point[step + 1] - point[step]).magnitude / this.speed;
 			
 			this.speedVector = (point[step + 1] - point[step]) / moveTimes;
 			
