@@ -35,8 +35,9 @@ namespace efx
                 for (int i = 0;i < rfx.Length;i++)
                 {
                     // Entries may already be destroyed along with target, so a destroyed element
-                    // is used here.
-                    Object.Destroy(rfx[i].gameObject);
+                    // is skipped here.
+                    if (rfx[i] != null)
+                        Object.Destroy(rfx[i].gameObject);
                 }
             }
         }
