@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Xml;
 using System;
 using System.Linq;
+using System.Globalization;
 using model;
 using System.Collections.Generic;
 using ProtoBuf.Meta;
@@ -153,13 +154,13 @@ namespace model
 			int pve = int.Parse (root.SelectSingleNode("initPVEfury").InnerText);
 			int pvp = int.Parse (root.SelectSingleNode("initPVPfury").InnerText);
 			int max = int.Parse (root.SelectSingleNode ("maxfury").InnerText);
-			float increase = float.Parse(root.SelectSingleNode ("furyincre").InnerText);
+			float increase = float.Parse(root.SelectSingleNode ("furyincre").InnerText, CultureInfo.InvariantCulture);
             int killSoldier = int.Parse(root.SelectSingleNode("soldierFury").InnerText);
             int killBoss = int.Parse(root.SelectSingleNode("bossFury").InnerText);
             furyConfig = new FuryConfig(pve, pvp, max, increase, killSoldier, killBoss);
-            // Replaces the button unlock config created in InitButtonConfig, so which one survives
-            // depends on the order the two bundles finish loading.
-            unlockConfig = new Utils.Unlocker.ButtonUnlockConfig();
+            // Creates a button unlock config only if InitButtonConfig has not already created one.
+            if (unlockConfig == null)
+                unlockConfig = new Utils.Unlocker.ButtonUnlockConfig();
             root = null;
 		}
 		public FuryConfig GetFuryConfig()
@@ -195,6 +196,7 @@ namespace model
                 TextAsset text = (TextAsset)Resources.Load("config/" + HEROCONFIG_PATH);
                 doc.LoadXml(text.text);
                 InitHero(doc);
+                _heroConfigOK = true;
                 InitHeroModelData(InitHeroAnimMapping);
                 doc = null;
             }
@@ -206,7 +208,7 @@ namespace model
                     string a = ((TextAsset)assetbundle.Load(HEROCONFIG_PATH)).text;
                     doc.LoadXml(a);
                     InitHero(doc);
-                    // Set only on the bundle path, so in local mode isReady stays false.
+                    // Set once the hero ids are read.
                     _heroConfigOK = true;
                     InitHeroModelData(InitHeroAnimMapping);
                     doc = null;
@@ -357,9 +359,9 @@ namespace model
 			{
 				HeroConfig config = new HeroConfig ();
 				config.setID(int.Parse(XmlHelper.GetValue(heroNod, "id", 0)));
-				// Adds an empty HeroConfig and drops the one holding the id. A duplicate id throws
+				// Adds the HeroConfig holding the id. A duplicate id throws
 				// from Dictionary.Add.
-				heroConfigs.Add(config.getID(), new HeroConfig ());
+				heroConfigs.Add(config.getID(), config);
 			}
 			heroList = null;
 			Debug.Log ("Init Hero over...");
@@ -393,12 +395,12 @@ namespace model
                             Debug.LogError("hero" + id + " no model");
                         //model size
                         if (null != heroModel.Attributes["size"])
-                            heroConfigs[id].setSize(float.Parse(heroModel.Attributes["size"].Value));
+                            heroConfigs[id].setSize(float.Parse(heroModel.Attributes["size"].Value, CultureInfo.InvariantCulture));
                         else
                             heroConfigs[id].setSize(1);
                         //shadow size
                         if (null != heroModel.Attributes["shadowSize"])
-                            heroConfigs[id].setshadowSize(float.Parse(heroModel.Attributes["shadowSize"].Value));
+                            heroConfigs[id].setshadowSize(float.Parse(heroModel.Attributes["shadowSize"].Value, CultureInfo.InvariantCulture));
                         else
                             heroConfigs[id].setshadowSize(1);
                         //key pos
@@ -421,7 +423,7 @@ namespace model
                                     if (itemInfo[2].Equals(string.Empty))
                                         heroConfigs[id].addBonesEfx(itemInfo[0], itemInfo[1], 1);
                                     else
-                                        heroConfigs[id].addBonesEfx(itemInfo[0], itemInfo[1], float.Parse(itemInfo[2]));
+                                        heroConfigs[id].addBonesEfx(itemInfo[0], itemInfo[1], float.Parse(itemInfo[2], CultureInfo.InvariantCulture));
                                 }
                                 else
                                     Debug.LogWarning(id + " boneEfx wrong");
@@ -438,8 +440,7 @@ namespace model
 
                         XmlNodeList nodeList = heroModel.SelectNodes(RESOURCE);
                         // The array is sized by the number of resource nodes, so state values must
-                        // run from 0 to count-1. With 3 nodes, state 3 is logged and then throws
-                        // on the index.
+                        // run from 0 to count-1. With 3 nodes, state 3 is logged and skipped.
                         HeroAnimInfo[] animList = new HeroAnimInfo[nodeList.Count];
                         foreach (XmlNode heroModelNod in nodeList)
                         {
@@ -466,7 +467,10 @@ namespace model
                                 info.fxName = string.Empty;
 
                             if (state >= animList.Length)
+                            {
                                 Debug.Log(id);
+                                continue;
+                            }
                             animList[state] = info;
                         }
                         heroConfigs[id].setAnim(animList);
@@ -584,7 +588,7 @@ namespace model
 		{
 			if (heroConfigs.ContainsKey(modelID))
 			{	
-				// Writes the key back as the id, because InitHero stores configs with their id not
+				// Writes the key back as the id, because model data may add configs with their id not
 				// set.
 				heroConfigs[modelID].setID(modelID);
 				return heroConfigs[modelID];
