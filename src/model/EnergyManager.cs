@@ -28,7 +28,7 @@ namespace model
 		public void recoverEnergy()
 		{
 			energy = max_energy;
-			lastEnergyUpdate = 0f;
+			lastEnergyUpdate = Time.time;
 		}
 		public int getEnergy()
 		{
@@ -83,6 +83,8 @@ namespace model
 				if (energy > max_energy)
 					energy = max_energy;
 			}
+			else if (energy >= max_energy)
+				lastEnergyUpdate = currentMS;
 		}
 	}
 }
