@@ -358,7 +358,8 @@ namespace model
                             UnityEngine.Object.DestroyImmediate(pair.particle.gameObject);
                         }
                     }
-                    triggeredParticles.Remove(k);
+                    if (!checkOwner || pair.effect == null || !pair.effect.IsStillWork())
+                        triggeredParticles.Remove(k);
                 }
             }
             //affected particle
@@ -375,7 +376,8 @@ namespace model
                             UnityEngine.Object.DestroyImmediate(pair.particle.gameObject);
                         }
                     }
-                    affectParticles.Remove(k);
+                    if (!checkOwner || pair.effect == null || !pair.effect.IsStillWork())
+                        affectParticles.Remove(k);
                 }
             }
             triggeredEffect.RemoveAll(u => notWorkEffects.Contains(u));
