@@ -130,8 +130,8 @@ namespace model.hero
 
 		public int getMaxHp()
 		{
-			// Rank is 1-based, so rank 1 reads attribute entry 0. This needs Hero.Data to be set.
-			List<CYMEZO.Game.AttributeValue> extraAttributeValueList = CYMEZO.Game.Calculation.Instance().GetHeroAttributeList(this.Hero.Data.HeroID, this.Hero.Rank - 1);
+			// Rank is 1-based, so rank 1 reads attribute entry 0. Without Hero.Data there are no rank attributes.
+			List<CYMEZO.Game.AttributeValue> extraAttributeValueList = this.Hero.Data != null ? CYMEZO.Game.Calculation.Instance().GetHeroAttributeList(this.Hero.Data.HeroID, this.Hero.Rank - 1) : new List<CYMEZO.Game.AttributeValue>();
 			int num = CYMEZO.Game.HeroHelper.GetBaseAttributeValue(this.Hero, CYMEZO.Game.AttributeType.MaxHitPoint) + CYMEZO.Game.HeroHelper.GetHeroRankAttribute(extraAttributeValueList, CYMEZO.Game.AttributeType.MaxHitPoint);
 			return num;
 		}
