@@ -21,7 +21,7 @@ namespace model.skill
 
         public override Skill createSkill(COTK.Models.HeroUnitModel hero, int skillID, int level, COTK.Models.HeroUnitModel filterCenter = null)
         {
-            Skill skill = base.createSkill(hero, skillID, level);
+            Skill skill = base.createSkill(hero, skillID, level, filterCenter);
             return skill;
         }
 
