@@ -833,7 +833,7 @@ namespace model.skill {
 					{
 						args[1] = "0";
 					}
-					return new CDTrigger(cd, cd, 0);
+					return new CDTrigger(cd, cd, Mathf.RoundToInt(float.Parse(args[1])));
 				}
 				// A CD config with more than two args falls through and yields null.
 				break;
