@@ -115,7 +115,7 @@ namespace model.skill {
 						// The first aura value is the tick period in seconds, clamped to at least
 						// 0.2 and turned into a frame count at 30 per second, e.g. 1.0 s gives 30
 						// and 0.2 s gives 6.
-						float roundTime = float.Parse(CollectionHelper.Get(sklSource.AuraValues, 0));
+						float roundTime = float.Parse(CollectionHelper.Get(sklSource.AuraValues, 0), System.Globalization.CultureInfo.InvariantCulture);
 						if (roundTime < 0.2f)
 						{
 							roundTime = 0.2f;

@@ -24,7 +24,7 @@ namespace model.skill
 				aruaName = args[0];
 				if (args[1].Length > 0)
 				{
-					size = float.Parse(args[1]);
+					size = float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 			else
