@@ -93,10 +93,10 @@ namespace model.skill
 
 		public override void effectOn(IBattleUnit attackable)
 		{
-			if (attackable == this.heroOwner && this.heroOwner != null)
+			if (attackable == this.heroOwner && this.heroOwner != null && this.auraEffect != null)
 			{
-				// Unlike addAuraOnHero, this call has no null check, so an aura without an aura
-				// effect must never target its own owner.
+				// As in addAuraOnHero, the aura effect is only added on the owner when one is
+				// set.
 				this.auraEffect.addEffectOn(this.heroOwner);
 			}
 			foreach (IEffect current in this.efx)
