@@ -72,12 +72,11 @@ namespace model.skill
 		}
 
 		/// <summary>
-		/// Handlers are only combined when one is already set, so the first handler passed in here
-		/// is dropped.
+		/// Each non-null handler passed in here is combined with any already registered.
 		/// </summary>
 		public void AddOnEnter(Action<IEffect> enterEffect)
 		{
-			if (this.onEnterEffect != null)
+			if (enterEffect != null)
 			{
 				this.onEnterEffect = (Action<IEffect>)Delegate.Combine(this.onEnterEffect, enterEffect);
 			}
@@ -85,7 +84,7 @@ namespace model.skill
 
 		public void AddOnExit(Action<IEffect> onExit)
 		{
-			if (this.onExitEffect != null)
+			if (onExit != null)
 			{
 				this.onExitEffect = (Action<IEffect>)Delegate.Combine(this.onExitEffect, onExit);
 			}
