@@ -472,6 +472,13 @@ namespace model.skill
 								}
 							}
 						}
+						else
+						{
+							foreach (ITrigger current8 in this.triggers)
+							{
+								current8.SetEnable(true);
+							}
+						}
 					}
 				}
 				// Decremented only inside the guard, matching the increment above.
