@@ -121,9 +121,9 @@ namespace model.skill
 
 		public void addAura(IAura aura)
 		{
-			if (!this.currentAura.Contains(aura))
+			if (!this.auraToAdd.Contains(aura))
 			{
-				this.currentAura.Add(aura);
+				this.auraToAdd.AddLast(aura);
 			}
 		}
 
@@ -170,7 +170,10 @@ namespace model.skill
 			{
 				foreach (IAura current in this.auraToAdd)
 				{
-					this.addAura(current);
+					if (!this.currentAura.Contains(current))
+					{
+						this.currentAura.Add(current);
+					}
 				}
 				foreach (IAura current2 in this.auraToRemove)
 				{
