@@ -96,14 +96,15 @@ namespace model.skill.skillImpl
 			}
 			// A shallow clone is registered. It shares effectWrap and addedQueue with this
 			// instance.
-			GameManager.getInstance ().getSkillManager ().addContinuousEffect ((ContinousEffect)this.Clone(), attackable);
+			ContinousEffect registered = (ContinousEffect)this.Clone();
+			GameManager.getInstance ().getSkillManager ().addContinuousEffect (registered, attackable);
 			//setup wrapped continuous effect
 			if (effectWrap != null) {
 				this.effectWrap.effectOn (attackable);
 				//setup auto remove
 				effectWrap.SetInterruptCallback (() => 
 				{
-					GameManager.getInstance().getSkillManager().RemoveContinuousEffect(this);
+					GameManager.getInstance().getSkillManager().RemoveContinuousEffect(registered);
 				});
 			}
 		}
