@@ -47,7 +47,7 @@ namespace model.skill.skillImpl
                     bool isActivated = true;
                     // All of the wrapped skill's triggers must pass. A notifier that is not a hero
                     // skips the checks and counts as activated.
-                    foreach (ITrigger trigger in wrapper.skill.getTriggers())
+                    foreach (ITrigger trigger in this.skill.getTriggers())
                     {
                         if (notifier is HeroUnitModel)
                         {
@@ -117,8 +117,8 @@ namespace model.skill.skillImpl
         public override void effectOn(IBattleUnit attackable)
         {
             // When ownerOriented is false, a fresh skill is built on each application, with the
-            // hero target when there is one. This replaces the skill that earlier listeners read
-            // triggers from.
+            // hero target when there is one. This replaces the wrapper's skill; earlier listeners
+            // keep reading triggers from their own.
             if (!_ownerOriented)
             {
                 HeroUnitModel heroModel = null;
