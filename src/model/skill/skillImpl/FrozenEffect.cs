@@ -95,11 +95,11 @@ namespace model.skill.skillImpl
 
                     replaceMat = GameManager.getInstance().getMaterialManager().getShareMat("material/frozenMaterial", keyBuilder.ToString());
 
-                    // A material loaded from Resources is shared, so setting mainTexture here
-                    // changes it for every later load.
+                    // A material loaded from Resources is shared, so a copy of it gets this
+                    // hero's texture and is cached.
                     if (replaceMat != null)
                     {
-                        Material recoverMat = (Material)UnityEngine.Resources.Load("material/frozenMaterial");
+                        Material recoverMat = new Material((Material)UnityEngine.Resources.Load("material/frozenMaterial"));
                         recoverMat.mainTexture = model.getBattleUnitRenderer().GetMaterial().mainTexture;
                         GameManager.getInstance().getMaterialManager().cacheSharedMaterial("material/frozenMaterial", keyBuilder.ToString(), recoverMat);
                         replaceMat = recoverMat;
