@@ -80,9 +80,9 @@ namespace model.skill.skillImpl
                 GameManager.getInstance().getPathFinder().Vector2Point(hero.getPosition()), range);
             foreach (IBattleUnit unit in availables){
                 if (unit.getGameSide() == filterSide || filterSide==GameSide.neutral){
-                    // Unlike RandomAttackableFilter, getRoot is not null-checked before its
+                    // Like RandomAttackableFilter, getRoot is null-checked before its
                     // position is read below.
-                    if (unit is HeroUnitModel && unit.getHP()>0){
+                    if (unit is HeroUnitModel && unit.getHP()>0 && unit.getRoot()!=null){
                         if (unit!=hero || !excludeSelf){
                             Vector3 unitDir = unit.getRoot().position - pos;
                             float rad = Vector3.Angle(forward, unitDir);
