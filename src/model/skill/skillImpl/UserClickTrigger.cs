@@ -36,8 +36,8 @@ namespace model.skill.skillImpl
                 if (evt.getName()==EventConstants.EVT_USERCLICK && evt.getArgs()[0]==owner)
                 {
                     isClick = true;
-                    // selector is not null-checked on this path.
-                    selector.SetHeroModel(heroModel);
+                    // selector may be null on this path.
+                    if (selector!=null) selector.SetHeroModel(heroModel);
                 }
                 // Stays true on later events until ResetTrigger is called.
                 return isClick;
