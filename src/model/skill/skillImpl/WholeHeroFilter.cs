@@ -58,7 +58,11 @@ namespace model.skill.skillImpl
                 if (unit is HeroUnitModel && unit.getHP()>0){
                     if (unit!=hero || !excludeSelf){
                         if (unit.getGameSide() == filterSide || filterSide==GameSide.neutral){
-                            // Roots of candidates are not null-checked here.
+                            // Candidates without a root are skipped.
+                            if (unit.getRoot() == null)
+                            {
+                                continue;
+                            }
                             Vector3 unitDir = unit.getRoot().position - pos;
                             float rad = Vector3.Angle(forward, unitDir);
                             if (rad <= degree / 2)
