@@ -249,7 +249,10 @@ namespace modelFactory
 
         public Transform loadEfx(string path)
         {
-            GameObject efxObject = Instantiate(Resources.Load(GeneralModelFactory.PARTICLE_EFX + path)) as GameObject;
+            Object efxPrefab = Resources.Load(GeneralModelFactory.PARTICLE_EFX + path);
+            if (efxPrefab == null)
+                return null;
+            GameObject efxObject = Instantiate(efxPrefab) as GameObject;
             return efxObject.transform;
 
         }
