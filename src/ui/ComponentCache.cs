@@ -204,6 +204,11 @@ namespace ui
                         {
                             obj.SetActive(false);
                             obj.transform.parent = transform;
+                            obj.transform.localRotation = Quaternion.identity;
+                            if (depthRecorder.ContainsKey(tKeys.Current) && depthRecorder[tKeys.Current] != null)
+                            {
+                                depthRecorder[tKeys.Current].RestoreDepth(obj);
+                            }
                             cacheList.AddLast(obj);
                         }
                     }
