@@ -134,8 +134,11 @@ namespace ui
         /// </summary>
         public void Start()
         {
-            // Clearing the flag makes the next Update start loading again.
+            // Clearing the flags makes the next Update start loading again.
             isStartLoad = false;
+            isFinish = false;
+            headCacheOver = false;
+            itemCacheOver = false;
         }
 
         public void Update()
