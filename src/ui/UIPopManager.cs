@@ -98,6 +98,13 @@ namespace ui
 					    DepthRecord tmpDepth = subStack.Pop ();
 						tmpDepth.panel.depth = tmpDepth.orgDepth;
 					}
+					foreach (Stack<DepthRecord> upperStack in tmpList) {
+						foreach (DepthRecord upperDepth in upperStack) {
+							if (upperDepth.panel != null) {
+								upperDepth.panel.depth -= DEPTH_STEP;
+							}
+						}
+					}
 					topDepth -= DEPTH_STEP;
 					if (topDepth < MIN_DEPTH) {
 						topDepth = MIN_DEPTH;
