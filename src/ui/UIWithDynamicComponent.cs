@@ -52,7 +52,7 @@ namespace ui
 		{
 			if(cacheIndex >= 0 && cacheIndex < cache.Length)
 			{
-				if (cache[cacheIndex].Count > 0)
+				if (cache[cacheIndex] != null && cache[cacheIndex].Count > 0)
 				{
 					GameObject component = cache[cacheIndex].First.Value;
 					
