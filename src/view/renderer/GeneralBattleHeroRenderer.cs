@@ -198,7 +198,10 @@ namespace view.renderer
 			{
 				isPause = false;
 
-				stateMachine.restore();
+				if(stateMachine != null)
+				{
+					stateMachine.restore();
+				}
 				
 				if(heroModel3D != null)
 				{
