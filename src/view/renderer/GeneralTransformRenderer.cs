@@ -69,7 +69,7 @@ namespace view.renderer
         protected void InitHeroBar()
         {
             GameObject hpBarObj = GameObject.Instantiate(Resources.Load("prefabs/UIHeroBar")) as GameObject;
-            hpBarObj.transform.parent = _root.transform;
+            hpBarObj.transform.parent = _root != null ? _root.transform : null;
             hpBarObj.transform.localPosition = Vector3.zero;
             // The starting point of hp bar
 
@@ -99,7 +99,7 @@ namespace view.renderer
             
             hpBarObj.transform.localPosition = new Vector3(0, hight, 0);
 
-            hpBarObj.transform.parent = _root.transform;
+            hpBarObj.transform.parent = _root != null ? _root.transform : null;
             hpBarObj.transform.localPosition += hpBar != null ? hpBar.GetRelativeStartPosition() : Vector3.zero;
 
             if (hpBar != null)
@@ -156,7 +156,7 @@ namespace view.renderer
 
         public override Material GetMaterial()
         {
-            if (_root.renderer != null)
+            if (_root != null && _root.renderer != null)
             {
                 return _root.renderer.material;
             }
