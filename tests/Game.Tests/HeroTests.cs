@@ -213,6 +213,12 @@ namespace Game.Tests
                 Assert.Equal(hero.Level, shown.Level);
                 Assert.Equal(hero.Exp, shown.Exp);
                 Playing.Until(() => Label("FarmMenuControl/villagePanel/labelSilver") == gamer.ValueList.Get(GameValueType.Money).ToString());
+
+                // An empty slot opens the picker over the menu; home closes both.
+                game.Type(ANCHOR + "UIHeroMergePanel(Clone) onMatClick 0");
+                Playing.Until(() => Playing.Opened(ANCHOR + "UIMatHeroList(Clone)"));
+                game.Type(VILLAGE + "onHomeClick");
+                Playing.Until(() => GameObject.Find("heroMergeMenuControl(Clone)") == null && GameObject.Find(ANCHOR + "UIMatHeroList(Clone)") == null);
             }
         }
 

@@ -130,7 +130,7 @@ namespace view.ui
 		/// </summary>
 		public override void close(object arg)
 		{
-			if(!initHeroDone)
+			if(!initHeroDone && heroPos != null)
 			{
 				return;
 			}
@@ -192,7 +192,10 @@ namespace view.ui
 		public override void destory(object arg)
 		{
 			isAnimOn = false;
-			awe.showSkip(false);
+			if(awe != null)
+			{
+				awe.showSkip(false);
+			}
 			if(successEfx != null)
 			{
 				GameObject.Destroy(successEfx);
@@ -210,9 +213,12 @@ namespace view.ui
             {
                 heroList.close();
             }
+			if (heroPos != null)
+			{
+				GameObject.Destroy(heroPos);
+			}
             if (awe != null)
             {
-				GameObject.Destroy(heroPos);
                 awe.updateGroup(new List<GameObject>());
                 awe.close();
             }
