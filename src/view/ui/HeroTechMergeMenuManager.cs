@@ -149,7 +149,8 @@ namespace view.ui
 
         /// <summary>
         /// Closing is ignored until the hero model has finished loading (onLoadHeroFinish sets the
-        /// flag), so the close button does nothing while the model loads.
+        /// flag), or initData finds no model to load, so the close button does nothing while the
+        /// model loads.
         /// </summary>
         public override void close(object arg)
         {
@@ -556,6 +557,7 @@ namespace view.ui
                     this.skill = HeroHelper.GetHeroSkillByType(hero, skillType);
                     if (this.skill == null)
                     {
+                        this.initHeroDone = true;
                         return;
                     }
                     var skillData = SourceCache<SkillSource>.GetSource(this.skill.SkillID);
@@ -623,6 +625,7 @@ namespace view.ui
                 }
                 else
                 {
+                    this.initHeroDone = true;
                     menu.setSkillLv(0, 0, false);
                     menu.setSkillLvPlus(string.Empty);
                     menu.setSkillExp(0, 0, true);
