@@ -180,8 +180,6 @@ namespace view.ui
                     var campaignHistory = hist.CampaignHistoryList.FirstOrDefault(u => !u.HasRewarded);
                     if (campaignHistory != null)
                     {
-                        WaitingManager.getInstance().StartConnecting();
-                        ClientNotifier.Instance().Bind(this);
                         legendCampaignIDToClaim = campaignHistory.LegendCampaignID;
                         if (map != null)
                         {
@@ -190,7 +188,11 @@ namespace view.ui
                             {
                                 var entr = mapScript.GetEntrance(campaignHistory.LegendCampaignID);
                                 if (entr != null)
+                                {
+                                    WaitingManager.getInstance().StartConnecting();
+                                    ClientNotifier.Instance().Bind(this);
                                     entr.PlayBoxOpenAnime(() => DataSender.OpenLegendCampaignChest(campaignHistory.LegendCampaignID));
+                                }
                             }
                         }
                     }
