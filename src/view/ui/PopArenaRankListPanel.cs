@@ -162,12 +162,12 @@ namespace view.ui
                 {
                     // levelList is overwritten with the filtered charge rows because onItemClick
                     // looks up charge, consume and level taps in levelList. The visible rows come
-                    // from chargeList, which is not filtered.
+                    // from that same filtered list.
                     levelList = chargeList.FindAll(h => h.Rank > 0).ToList();
                     itemList.gameObject.SetActive(true);
                     itemList.setTransformFunction(transToLevelGameobject);
                     string selfRank = model.TxtConstants.TXT_RANK_NOTINCLUDE;
-                    var show = chargeList;
+                    var show = levelList;
                     if (chargeList.Count > 0)
                     {
                         LevelLadder self = chargeList.Find(s => s.Key == LocalCache.Gamer.GamerID);
@@ -182,13 +182,13 @@ namespace view.ui
                 }
                 else if (currentTabIndex == TAB_CONSUME)
                 {
-                    // Same as the charge tab: levelList becomes the tap lookup source, while
-                    // consumeList feeds the rows.
+                    // Same as the charge tab: levelList becomes the tap lookup source and also
+                    // feeds the rows.
                     levelList = consumeList.FindAll(h => h.Rank > 0).ToList();
                     itemList.gameObject.SetActive(true);
                     itemList.setTransformFunction(transToLevelGameobject);
                     string selfRank = model.TxtConstants.TXT_RANK_NOTINCLUDE;
-                    var show = consumeList;
+                    var show = levelList;
                     if (consumeList.Count > 0)
                     {
                         LevelLadder self = consumeList.Find(s => s.Key == LocalCache.Gamer.GamerID);
