@@ -81,16 +81,18 @@ namespace view.ui
                         string key = content[0];
                         string txt = content[1];
                         txt = txt.Replace("\\n", "\n");
-                        // Dictionary.Add throws if two announcements share the same key.
-                        list.Add(key, txt);
+                        // When two announcements share the same key, only the newest is kept.
+                        if (!list.ContainsKey(key))
+                            list.Add(key, txt);
                     }
                     else
                     {
                         string key = content[0];
                         key = key.Replace("\\n", "\n");
                         // Without a bar the loop index becomes the key, so "12" as a bar key could
-                        // clash with index 12.
-                        list.Add(i + string.Empty, key);
+                        // clash with index 12; the entry seen first is kept.
+                        if (!list.ContainsKey(i + string.Empty))
+                            list.Add(i + string.Empty, key);
                     }
                 }
 
