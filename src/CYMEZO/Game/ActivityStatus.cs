@@ -11,8 +11,7 @@ namespace CYMEZO.Game
 		/// <summary>
 		/// Unknown jumps to 9, leaving a gap after Pause.
 		/// </summary>
-		Unknown						= 9,
-		None = Waiting
+		Unknown						= 9
 	}
 
 	public enum ActivityType
