@@ -41,7 +41,7 @@ public class ShareUtils
 			content["title"] = TxtConstants.TXT_FIRELINE;
 			content["type"] = Convert.ToString(((int)ContentType.TYPE_IMAGE));
 			
-			ShareSDK.shareContent(PlatformType.WeChatMoments, //issue101 分享到朋友圈
+			ShareSDK.shareContent(PlatformType.WeChatMoments, //分享到朋友圈
 			content, new ShareResultEvent(ShareResult));
 		}
 	

@@ -18,7 +18,6 @@ namespace Utils.Unlocker
         public string UnlockInfo(int requiredLevel, string name)
         {
             string text = string.Format(TxtConstants.TXT_GAMERLEVELUNLOCK, requiredLevel);
-			//issue1032
             text += string.Format(TxtConstants.TXT_UNLOCKFUN, LanguageCache.Get("ButtonName_" + name));
             return text;
         }
