@@ -23,12 +23,19 @@ namespace Game.Tests
         {
             var bag = new List<Item> { At(0, Rows.Potion, 8) };
             var track = new List<Item>();
+            bag[0].IsTradable = true;
 
-            bag.AddItem(new Item(Rows.Potion, 25), track);
+            bag.AddItem(new Item(Rows.Potion, 25) { IsTradable = true }, track);
 
             Assert.Equal(new[] { 10, 10, 10, 3 }, bag.Select(i => i.Number));
             Assert.Equal(new[] { 0, 1, 2, 3 }, bag.Select(i => i.SlotKey));
             Assert.Equal(4, track.Count);
+            Assert.All(bag, i => Assert.True(i.IsTradable));
+
+            // A bag of empty slots alone starts at slot 0.
+            var empty = new List<Item> { null };
+            empty.AddItem(new Item(Rows.Potion, 3));
+            Assert.Equal(0, empty[1].SlotKey);
         }
 
         [Fact]
@@ -98,6 +105,10 @@ namespace Game.Tests
             Assert.False(bag.IsFull(new Item(Rows.Potion, 12)));
             Assert.True(bag.IsFull(new Item(Rows.Potion, 13)));
             Assert.True(bag.IsFull(new List<Item> { new Item(Rows.Sword), new Item(Rows.Gem) }));
+
+            // A tradable stack of the same id gives no room to an untradable item, nor takes any.
+            bag.Insert(1, new Item { SlotKey = 1, ItemID = Rows.Potion, Number = 10, IsTradable = true });
+            Assert.False(bag.IsFull(new Item(Rows.Potion, 12)));
         }
     }
 }

@@ -116,8 +116,8 @@ namespace CYMEZO.Game
             private static bool AddItemToList(this List<Item> list, Item item, List<Item> trackItemList = null)
             {
                 // The new slot key is one past the highest existing key, not the first free null
-                // slot. An empty list starts at 0.
-                int slotKey = list.Count > 0 ? list.Where(i => i != null).Select(i => i.SlotKey).Max() + 1 : 0;
+                // slot. A list with no item starts at 0.
+                int slotKey = list.Any(i => i != null) ? list.Where(i => i != null).Select(i => i.SlotKey).Max() + 1 : 0;
 
                 if (slotKey < 0) return false;
                 if (item != null) item.SlotKey = slotKey;
@@ -275,9 +275,9 @@ namespace CYMEZO.Game
                         if (t.Data.IsStackable)
                         {
                             var items = list.GetAll().FindAll(c => c.ItemID == t.ItemID && c.IsTradable == t.IsTradable);
-                            // Free room is the capacity of the matching stacks minus the total
-                            // held for that id.
-                            var surplusNumber = items.Count * t.Data.MaxStackNumber - list.GetAll(a => a.ItemID == t.ItemID).Sum(c => c.Number);
+                            // Free room is the capacity of the matching stacks minus what they
+                            // hold.
+                            var surplusNumber = items.Count * t.Data.MaxStackNumber - items.Sum(c => c.Number);
                             needNumber -= surplusNumber;
                         }
                         summaryTable.Add(t.ItemID, needNumber);
@@ -320,7 +320,8 @@ namespace CYMEZO.Game
                     ItemID = item.ItemID,
                     Number = number == -1 || number > item.Number ? item.Number : number,
                     HeroLevel = item.HeroLevel,
-                    HeroRank = item.HeroRank
+                    HeroRank = item.HeroRank,
+                    IsTradable = item.IsTradable
                 };
 
                 // The source's equipment data is copied, not shared.
