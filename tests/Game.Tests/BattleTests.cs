@@ -93,6 +93,13 @@ namespace Game.Tests
             ally.hp = 20;
             atk.attack(ally, new Damage(DamageType.CURE, 100));
             Assert.Equal(50, ally.hp);
+
+            // A raised total HP heals by the rise, and healing then stops at the raised total.
+            ally.AddAttributeAmplifier(Character.INDEX_TOTALHP, new LinearModifier(0, 1.2f, 0));
+            Assert.Equal(60, ally.hp);
+            ally.hp = 20;
+            atk.attack(ally, new Damage(DamageType.CURE, 100));
+            Assert.Equal(60, ally.hp);
         }
     }
 }

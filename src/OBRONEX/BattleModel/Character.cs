@@ -147,10 +147,10 @@ namespace OBRONEX.BattleModel
             }
             set
             {
-                // Setting hp clamps to 0..totalHP using the base total HP, not the modified one.
+                // Setting hp clamps to 0..totalHP, the total HP with its modifiers.
                 // Death fires before the clamp, on any positive-to-nonpositive change.
                 int oldHp = _values[INDEX_HP];
-                int totalHp = _values[INDEX_TOTALHP];
+                int totalHp = totalHP;
                 if (oldHp != value)
                 {
                     if (oldHp > 0 && value <= 0)
@@ -185,7 +185,7 @@ namespace OBRONEX.BattleModel
         {
             get
             {
-                return _values[INDEX_TOTALHP];
+                return GetAmplifiedValue(INDEX_TOTALHP);
             }
             set
             {
