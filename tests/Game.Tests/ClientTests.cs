@@ -138,6 +138,8 @@ namespace Game.Tests
         public void AnAckBeforeItsRepliesLeavesTheLateRepliesHeld()
         {
             LocalGamer gamer = Harness.SignedIn();
+            // Requests earlier tests left waiting for their ack.
+            GameClient.Instance().RequestQueue.Clear();
 
             DataSender.ChangeName("Late");
             int ticket;
@@ -150,6 +152,8 @@ namespace Game.Tests
 
             Assert.Equal("Tester", gamer.Name);
             Assert.Single(GameClient.Instance().UnprocessedMessages[ticket]);
+            // The ack found no reply held, yet no request waits: no timeout is due.
+            Assert.Equal(DateTime.MaxValue, GameClient.Instance().TimeoutTime);
         }
 
         [Fact]

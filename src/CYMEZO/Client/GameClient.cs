@@ -364,19 +364,19 @@ namespace CYMEZO.Client
 
                                 //从表里面移除掉这个原始包
                                 UnprocessedMessages.Remove(msgList[i].Ticket);
+                            }
 
-                                //如果整个等待队列都被处理过了
-                                if (RequestQueue.Count == 0)
+                            //如果整个等待队列都被处理过了
+                            if (RequestQueue.Count == 0)
+                            {
+                                // The deadline is cleared only once no queued request still
+                                // waits for its ack.
+                                TimeoutTime = System.DateTime.MaxValue;
+
+                                if (ShowReconnectingDialog)
                                 {
-                                    // The deadline is cleared only once no queued request still
-                                    // waits for its ack.
-                                    TimeoutTime = System.DateTime.MaxValue;
-
-                                    if (ShowReconnectingDialog)
-                                    {
-                                        ShowReconnectingDialog = false;
-                                        MessageBoxManager.getInstance().Over();
-                                    }
+                                    ShowReconnectingDialog = false;
+                                    MessageBoxManager.getInstance().Over();
                                 }
                             }
                         }
