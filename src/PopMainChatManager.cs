@@ -436,12 +436,12 @@ public class PopMainChatManager : PopManager
     {
         if (arg != null)
         {
-            // Blocking also sets chatPlayer, so that player becomes the private target too.
-            chatPlayer = (ChatMessage)arg;
-            if (chatPlayer != null)
+            // The blocked player is not made the private target.
+            ChatMessage blocked = (ChatMessage)arg;
+            if (blocked != null)
             {
                 WaitingManager.getInstance().StartConnecting();
-                COTK.Controllers.DataSender.AddBlackList(chatPlayer.GamerID);
+                COTK.Controllers.DataSender.AddBlackList(blocked.GamerID);
             }
         }
     }

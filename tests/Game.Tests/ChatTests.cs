@@ -203,6 +203,10 @@ namespace Game.Tests
                 game.Type(CARD + " onBlackListClick");
                 Playing.Until(() => LocalCache.Gamer.BlackList.Any(g => g.GamerID == other.Gamer.GamerID));
                 Assert.Contains(other.Gamer.GamerID, made.SocialData.BlackList);
+                // Blocking makes no private target: a private send has no one to go to.
+                game.Type(CHAT + "/LabelPrivateSend set_text 你好");
+                game.Type(CHAT + " onPrivateSendClick send");
+                Assert.Equal(model.TxtConstants.TXT_CHAT_WARINING_LOCK, Tip());
 
                 // Its next message does not come, and the channel's list leaves its messages out.
                 other.Send(MessageCode.SendMessage, GlobalVar.ChannelWorld, "还在吗" + game.User.Substring(6, 4));
