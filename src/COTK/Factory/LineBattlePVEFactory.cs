@@ -56,7 +56,7 @@ namespace COTK.Factory
         /// <summary>
         /// Handles only the three mob unit types. Any other type returns null.
         /// </summary>
-        protected IBattleUnit CreateBattleUnit(UnitData data, Transform heroRoot, ISkillFactory skillFactory, UnitData[] teamMember)
+        protected virtual IBattleUnit CreateBattleUnit(UnitData data, Transform heroRoot, ISkillFactory skillFactory, UnitData[] teamMember)
         {
             switch (data.unitType)
             {
@@ -168,8 +168,8 @@ namespace COTK.Factory
             heroRoot.AddComponent<HeroLabelManager>();
             var mobSource = SourceCache<MobSource>.GetSource(data.ID);
 
-            // Calls the non-virtual helper, so the 'new' version in LineBattleTowerUnitFactory is
-            // never reached from here. If it returns null, the next line throws.
+            // Virtual, so LineBattleTowerUnitFactory's override runs here too. If it returns null,
+            // the next line throws.
             var model = CreateBattleUnit(data, heroRoot.transform, skillFactory,teamMember);
             model.Data = data;
 
@@ -187,8 +187,8 @@ namespace COTK.Factory
                 cameraDistance*=1.4f;
             }
 
-            // The casts assume every unit is a HeroUnitModel with a HeroController. A
-            // StaticUnitController would fail this cast.
+            // The casts assume every unit is a HeroUnitModel with a HeroController;
+            // StaticUnitController derives from HeroController.
             var _initer = new StateMachineIniter((HeroController)controller, (HeroUnitModel)model, createOver);
             var renderer = new GeneralBattleHeroRenderer(model.getRoot(), (HeroUnitModel)model, mobSource.ModelID, _initer.OnModelCreated,data.sizeScale * cameraDistance);
             model.setBattleUnitRenderer(renderer);

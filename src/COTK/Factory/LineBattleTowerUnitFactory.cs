@@ -21,11 +21,7 @@ namespace COTK.Factory{
         {
         }
 
-        /// <summary>
-        /// Declared with 'new', not override, so it runs only through a reference typed as this
-        /// class. The inherited createBattleUnit bypasses it.
-        /// </summary>
-        protected new IBattleUnit CreateBattleUnit(UnitData data, Transform heroRoot, model.skill.ISkillFactory skillFactory, UnitData[] teamMember)
+        protected override IBattleUnit CreateBattleUnit(UnitData data, Transform heroRoot, model.skill.ISkillFactory skillFactory, UnitData[] teamMember)
         {
             var unit = base.CreateBattleUnit(data, heroRoot, skillFactory, teamMember);
             switch (data.unitType)
