@@ -35,7 +35,7 @@ namespace DrasaNia.Framework
 
         }
 
-        static Mutex mutex = new Mutex();
+        AutoResetEvent mutex = new AutoResetEvent(true);
         public void Start()
         {
             this.listenSocket.Listen(this.numConnections);
@@ -97,8 +97,7 @@ namespace DrasaNia.Framework
                 }
                 catch (SocketException ex)
                 {
-                    SocketToken token = e.UserToken as SocketToken;
-                    Console.WriteLine("Error when processing data received from {0}:\r\n{1}", token.Connection.RemoteEndPoint, ex.ToString());
+                    Console.WriteLine("Error when processing data received from {0}:\r\n{1}", connectSocket.RemoteEndPoint, ex.ToString());
                 }
                 catch (Exception ex)
                 {
@@ -205,6 +204,7 @@ namespace DrasaNia.Framework
 
         public void SendData(SocketToken token, byte[] data)
         {
+            if (data.Length > sendBufferSize || token.IsBusy) throw new InvalidOperationException("The send buffer cannot take this data now");
             Buffer.BlockCopy(data, 0, token.SendBuffer, token.SendOffset, data.Length);
             SendData(token, data.Length);
         }
@@ -283,7 +283,7 @@ namespace DrasaNia.Framework
         public void Stop()
         {
             listenSocket.Close();
-            mutex.ReleaseMutex();
+            mutex.Set();
         }
 
 
