@@ -176,7 +176,7 @@ public class ClientModule : MonoBehaviour
         RenewRoute(GameLogType.SetConnectionInfo, CoreDispatcher.SetReconnectKey);
         RenewRoute(GameLogType.Logout, CoreDispatcher.Logout);
 
-        RenewRoute(GameLogType.SetChargeAPI, GamerDispatcher.GetOnlineReward);
+        RenewRoute(GameLogType.SetChargeAPI, CoreDispatcher.SetChargeAPI);
         RenewRoute(GameLogType.GamerInfoQuery, GamerDispatcher.QueryGamerInfo);
         RenewRoute(GameLogType.GamerGainExp, GamerDispatcher.GainExp);
         RenewRoute(GameLogType.GamerGainVIPExp, GamerDispatcher.GainVIPExp);
