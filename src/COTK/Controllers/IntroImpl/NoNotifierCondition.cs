@@ -14,12 +14,11 @@ namespace COTK.Controllers.IntroImpl
 
         public bool match(int step, string UIID)
         {
-            // Matches only when at least one checker reports a notification, despite the class
-            // name.
+            // Matches only when no checker reports a notification.
             List<INotifyChecker> lsts = ClientNotifier.Instance().FindAll<INotifyChecker>();
             int count = lsts.Select(c => c.CheckNeedNotify()).Sum();
             
-            return count > 0;
+            return count == 0;
         }
 
         public void onConditionOver()
