@@ -31,10 +31,9 @@ namespace model.notice
 		public void initData(XmlNode node)
 		{
 			isLoop = bool.Parse(node.Attributes[ISLOOP].Value);
-			// noticeID and cycle are read only for looping notices; a one-shot notice keeps ID 0
-			// and cycle 0.
+			noticeID = int.Parse(node.Attributes[NOTICEID].Value);
+			// cycle is read only for looping notices; a one-shot notice keeps cycle 0.
 			if(isLoop){
-				noticeID = int.Parse(node.Attributes[NOTICEID].Value);
 				cycle = float.Parse(node.Attributes[CYCLE].Value);
 			}
 			content = node.Attributes[CONTENT].Value;
