@@ -11,13 +11,14 @@ namespace model.skill.skillImpl
     public class FuryRecorverOnHPUPEffect : RecycleableEffect<FuryRecorverOnHPUP>
     {
         /// <summary>
-        /// Never assigned, so it stays 0 and every processor built here adds 0 fury.
+        /// Fury per healed hit point, handed to every processor built here.
         /// </summary>
         private float rate;
         HeroUnitModel owner;
-        public FuryRecorverOnHPUPEffect(HeroUnitModel model) : base(model)
+        public FuryRecorverOnHPUPEffect(HeroUnitModel model, float rate) : base(model)
         {
             owner = model;
+            this.rate = rate;
         }
 
         #region implemented abstract members of RecycleableEffect
