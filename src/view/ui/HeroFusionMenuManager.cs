@@ -123,11 +123,9 @@ namespace view.ui
         }
         public override void destory(object arg)
         {
-            // menu is dereferenced here before the null check below, so destory expects
-            // onInstantiated to have run.
-            menu.destory();
             if(menu != null)
             {
+                menu.destory();
                 menu.close();
             }
             if(!isHasBG && windowBG != null)
