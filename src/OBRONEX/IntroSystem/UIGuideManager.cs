@@ -317,6 +317,8 @@ namespace OBRONEX.IntroSystem
 		{
 			uiCamera.eventReceiverMask = uiMask;
 			hilightObj = null;
+			if(targetButton != null)
+				targetButton.gameObject.layer = LayerMask.NameToLayer(LayerConstants.UILAYER);
 			targetButton = null;
 			shieldBtn = null;
 			isHighlighting = false;
