@@ -107,7 +107,8 @@ namespace Game.Tests
             Assert.True(bag.IsFull(new List<Item> { new Item(Rows.Sword), new Item(Rows.Gem) }));
 
             // A tradable stack of the same id gives no room to an untradable item, nor takes any.
-            bag.Insert(1, new Item { SlotKey = 1, ItemID = Rows.Potion, Number = 10, IsTradable = true });
+            bag.Insert(1, At(1, Rows.Potion, 10));
+            bag[1].IsTradable = true;
             Assert.False(bag.IsFull(new Item(Rows.Potion, 12)));
         }
     }
