@@ -36,6 +36,11 @@ namespace Game.Tests
             var empty = new List<Item> { null };
             empty.AddItem(new Item(Rows.Potion, 3));
             Assert.Equal(0, empty[1].SlotKey);
+
+            // A stack whose slot key runs past the list's count, after removals, is topped up too.
+            var gapped = new List<Item> { At(4, Rows.Potion, 8) };
+            gapped.AddItem(new Item(Rows.Potion, 2));
+            Assert.Equal(10, gapped.Single().Number);
         }
 
         [Fact]
@@ -66,12 +71,15 @@ namespace Game.Tests
         [Fact]
         public void RemovingTakesFromEachStackInTurnAndDropsEmptiedStacks()
         {
-            var bag = new List<Item> { At(0, Rows.Potion, 4), At(1, Rows.Gem, 1), At(2, Rows.Potion, 10) };
+            // An empty slot and a placeholder (item 0) lie among the stacks; the clean-up drops the placeholder alone.
+            var bag = new List<Item> { At(0, Rows.Potion, 4), null, At(1, Rows.Gem, 1), At(2, Rows.Potion, 10), At(3, 0, 0) };
             var track = new List<Item>();
 
             bag.RemoveItem(Rows.Potion, 6, ref track);
+            bag.CleanUp();
 
-            Assert.Equal(new[] { 1, 2 }, bag.Select(i => i.SlotKey));
+            Assert.Null(bag[0]);
+            Assert.Equal(new[] { 1, 2 }, bag.GetAll().Select(i => i.SlotKey));
             Assert.Equal(8, bag.GetItemBySlotKey(2).Number);
             Assert.Equal(new[] { 4, 2 }, track.Select(i => i.Number));
             Assert.Equal(new[] { 0, 2 }, track.Select(i => i.SlotKey));

@@ -58,9 +58,7 @@ namespace CYMEZO.Game
 
             public static Item GetItemBySlotKey(this List<Item> list, int slotKey)
             {
-                // Unlike the other finders, this has no null guard, so a null slot in the list
-                // throws.
-                return list.FirstOrDefault(s => s.SlotKey == slotKey);
+                return list.FirstOrDefault(s => s != null && s.SlotKey == slotKey);
             }
 
             public static List<Item> GetAll(this List<Item> list)
@@ -84,9 +82,8 @@ namespace CYMEZO.Game
             public static void AddItem(this List<Item> list, Item newItem, List<Item> trackItemList = null, int slotKeyFrom = -1, int slotKeyTo = -1)
             {
                 if (slotKeyFrom == -1) { slotKeyFrom = 0; }
-                // The default upper bound is Count - 1, which compares against SlotKey values, not
-                // list indices.
-                if (slotKeyTo == -1) { slotKeyTo = list.Count - 1; }
+                // By default every slot key is in range: keys may run past the list's count after removals.
+                if (slotKeyTo == -1) { slotKeyTo = int.MaxValue; }
 
                 var stackList = list.GetAll(i => i.ItemID == newItem.ItemID && i.IsTradable == newItem.IsTradable && i.SlotKey >= slotKeyFrom && i.SlotKey <= slotKeyTo);
                 if (newItem.Data.IsStackable)
@@ -169,7 +166,7 @@ namespace CYMEZO.Game
 
             public static void RemoveItem(this List<Item> list, int slotKey)
             {
-                list.RemoveAll(i => i.SlotKey == slotKey);
+                list.RemoveAll(i => i != null && i.SlotKey == slotKey);
             }
 
         #endregion
@@ -416,7 +413,7 @@ namespace CYMEZO.Game
             /// </summary>
             public static void CleanUp(this List<Item> itemList)
             {
-                itemList.RemoveAll(i => i.ItemID == 0);
+                itemList.RemoveAll(i => i != null && i.ItemID == 0);
             }
 
         #endregion
