@@ -70,13 +70,14 @@ namespace DrasaNia.Framework
         private void ProcessAccept(SocketAsyncEventArgs e)
         {
             Socket connectSocket = e.AcceptSocket;
-            if (connectSocket.Connected)
+            if (connectSocket != null && connectSocket.Connected)
             {
+                SocketAsyncEventArgs receiveEventArgs = null;
                 try
                 {
 
                     int receiveIndex = receiveEventPool.Pop();
-                    SocketAsyncEventArgs receiveEventArgs = CollectionHelper.Get(receiveEventPool.ItemList, receiveIndex);
+                    receiveEventArgs = CollectionHelper.Get(receiveEventPool.ItemList, receiveIndex);
                     if (receiveEventArgs != null)
                     {
                         SocketToken token = new SocketToken(connectSocket, receiveBufferSize, InitializeToken, Mode, null);
@@ -98,13 +99,20 @@ namespace DrasaNia.Framework
                 catch (SocketException ex)
                 {
                     Console.WriteLine("Error when processing data received from {0}:\r\n{1}", connectSocket.RemoteEndPoint, ex.ToString());
+                    CloseClientSocket(receiveEventArgs);
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.ToString());
+                    CloseClientSocket(receiveEventArgs);
                 }
 
                 //Accept the next connection request
+                this.StartAccept(e);
+            }
+            else if (e.SocketError != SocketError.OperationAborted)
+            {
+                // A failed accept still takes the next one; only a closed listener stops.
                 this.StartAccept(e);
             }
         }
@@ -137,7 +145,7 @@ namespace DrasaNia.Framework
                 }
                 catch (System.Exception ex)
                 {
-
+                    Console.WriteLine(ex.ToString());
                 }
                 try
                 {
@@ -149,9 +157,14 @@ namespace DrasaNia.Framework
                             ProcessReceive(e);
                         }
                     }
+                    else
+                    {
+                        CloseClientSocket(e);
+                    }
                 }
                 catch
                 {
+                    CloseClientSocket(e);
                 }
             }
             else
@@ -183,7 +196,7 @@ namespace DrasaNia.Framework
                         }
                         catch (System.Exception ex)
                         {
-
+                            Console.WriteLine(ex.ToString());
                         }
                     }
                 }
@@ -269,9 +282,10 @@ namespace DrasaNia.Framework
                     {
                         token.IsBusy = false;
                     }
+                    // HTTP mode closes the connection after its answer; the receive on it then returns the pool slots.
                     if (Mode == SocketMode.HTTP)
                     {
-                        CloseClientSocket(e);
+                        token.Dispose();
                     }
                 }
                 catch (Exception ex)
