@@ -106,13 +106,11 @@ namespace DrasaNia.Framework
                     Console.WriteLine(ex.ToString());
                     CloseClientSocket(receiveEventArgs);
                 }
-
-                //Accept the next connection request
-                this.StartAccept(e);
             }
-            else if (e.SocketError != SocketError.OperationAborted)
+
+            //Accept the next connection request, after a failed accept too; only a closed listener stops
+            if (e.SocketError != SocketError.OperationAborted)
             {
-                // A failed accept still takes the next one; only a closed listener stops.
                 this.StartAccept(e);
             }
         }
