@@ -92,12 +92,16 @@ namespace GameServer
                 Console.WriteLine("GameServer: answer too long to send: " + frame.Length + " bytes");
                 return;
             }
-            // SocketListener.SendData skips a frame while the token's last send is still going.
-            while (token.IsBusy && token.Connection.Connected)
+            // SocketListener.SendData refuses a frame while the token's last send is still going. A push may come
+            // from outside the answers' lock (the tests' other gamer), so the wait and the send go together.
+            lock (token)
             {
-                Thread.Sleep(1);
+                while (token.IsBusy && token.Connection.Connected)
+                {
+                    Thread.Sleep(1);
+                }
+                listener.SendData(token, frame);
             }
-            listener.SendData(token, frame);
             Console.WriteLine("GameServer: answered ticket " + ticket + " with " + string.Join(", ", messages.Select(m => ((GameLogType)m.Type).ToString())));
         }
 
